@@ -1,0 +1,88 @@
+namespace Garlelio.Core.ToolkitBase.Data.Payload.RX;
+
+using System;
+using Data.Schema;
+using Garlelio.Core.ToolkitBase.Data.Types;
+using Garlelio.Core.ToolkitBase.Data.Types.Enums;
+using Garlelio.Core.ToolkitBase.Interfaces;
+
+/// <summary>
+/// Version 03 moves the setup version to byte 8 and the battery type to byte 9, and adds a 2-byte
+/// low-volt cutout at 38.
+/// </summary>
+public class MsgCellGroupSetup_03
+{
+    internal const MsgTypes MsgType = MsgTypes.CellGroupSetupInfo_03;
+    internal const int MsgLength = 40;
+    
+    public static void Parse(byte[] buffer, IDataCache data)
+    {
+        if (buffer is null)
+        {
+            throw new ArgumentNullException();
+        }
+        
+        if (buffer.Length == MsgLength)
+        {
+            CellGroupSetupSchema setup = data.CellGroupSetup;
+            
+            if (setup.DisableRefresh)
+            {
+                return;
+            }
+            
+            lock (setup.thisLock)
+            {
+                // The battery type moved to byte 9 here, while v01 and v02 read it from byte 8.
+                setup.BattTypeID = (BattTypes)buffer[9];
+                setup.FirstNodeID = buffer[10];
+                setup.LastNodeID = buffer[11];
+
+                setup.NomCellVolt = MsgConverter.ToVoltFromMilli(buffer, 12);
+                setup.LoCellVolt = MsgConverter.ToVoltFromMilli(buffer, 14);
+                setup.HiCellVolt = MsgConverter.ToVoltFromMilli(buffer, 16);
+                setup.BypassVoltLevel = MsgConverter.ToVoltFromMilli(buffer, 18);
+
+                setup.BypassAmpLimit = MsgConverter.ToAmpFromMilli(buffer, 20);
+                setup.BypassTempLimit = MsgConverter.ToCelcius(buffer, 22);
+                setup.LoCellTemp = MsgConverter.ToCelcius(buffer, 23);
+                setup.HiCellTemp = MsgConverter.ToCelcius(buffer, 24);
+
+                setup.DiffNomCellsInSeries = BitConverter.ToBoolean(buffer,25);
+                setup.NomCellsInSeries = buffer[26];
+
+                setup.AllowEntireRange = BitConverter.ToBoolean(buffer, 27);
+                setup.EntireFirstNodeID = buffer[28];
+                setup.EntireLastNodeID = buffer[29];
+
+                // The bypass-extra mode is sent as a full enum byte here, not a flag, so values
+                // the enum doesn't define pass through unchecked.
+                setup.BypassExtraMode = (BypassExtraModes)buffer[30];
+
+                setup.BypassExtraInterval = BitConverter.ToUInt16(buffer, 31);
+
+                setup.CellMonTypeID = (CellMonTypes)buffer[33];
+                setup.BypassImpedance = (decimal)BitConverter.ToSingle(buffer, 34);
+                // The cutout comes from the message here, whereas older versions copy it from the
+                // nominal cell voltage.
+                setup.BypassLoVoltCutout = MsgConverter.ToVoltFromMilli(buffer, 38);
+                setup.BypassShuntChargeLimit = data.ShuntSetup.ChargeIdle;
+                setup.BypassShuntDischgLimit = data.ShuntSetup.DischgIdle;
+                setup.BypassShuntSocLo = 85; // Workaround until Update 40/41 TX/RX
+                setup.BypassCellVoltBanding = 0.10M; // Workaround until Update 40/41 TX/RX (Deprecating)
+                setup.BypassCellVoltDiff = 0.01M; // Workaround until Update 40/41 TX/RX (Deprecating)
+                setup.BypassStableInterval = 6000; // Workaround until Update 40/41 TX/RX
+                setup.BypassExtraAmpLimit = 0.8M; // Workaround until Update 40/41 TX/RX
+                setup.LoIgnoreTemp = -40; // Workaround until Update 40/41 TX/RX
+                setup.PreloadInitRange = false; // Prototype flag (No longer used)
+                setup.ReducedBalTime = false; // Prototype flag (No longer used)
+                setup.CollectRxTime = DateTime.Now;
+                setup.SetupVers = buffer[8];
+            }                
+        }
+        else
+        {
+            throw new ArgumentOutOfRangeException();
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using Garlelio.Core.ToolkitBase.Data.Types;
+using Garlelio.Core.ToolkitBase.Interfaces;
+
+namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
+{
+    /// <summary>
+    /// This message provides various statistical info for the: CellGroup, System and ShuntMonitor.
+    /// It's a full width message with two extra values (txBypassExtra, repeatCellV)
+    /// Freq. ~1Hz (more frequent update during active BMS.TX)
+    /// </summary>
+    public class MsgStatusFast_03
+    {
+        internal const MsgTypes MsgType = MsgTypes.StatusFastInfo_03;
+
+        internal const int MsgLength = 80; // width of message payload in bytes
+
+        /// <summary>
+        /// 80 bytes: the MsgStatusFast_02 layout plus TxBypassExtra at 77 and RepeatCellV at 78-79.
+        /// Any other length throws ArgumentOutOfRangeException, and null throws
+        /// ArgumentNullException.
+        /// </summary>
+        public static void Parse(byte[] buffer, IDataCache data)
+        {
+            if (buffer == null) { throw new ArgumentNullException(); }
+            if (buffer.Length == MsgLength)
+            {
+                // Failures are rethrown as an ArgumentException named after this class, with the
+                // cause as the inner exception. Groups already written keep the new values.
+                try
+                {
+                    DateTime rxTime = DateTime.Now;
+
+                    // Group=CellGroup
+                    var schema = data.CellGroupStatus;
+                    lock (schema.thisLock)
+                    {
+                        schema.PollerMode = (Enums.CmuPollerModes)buffer[8];
+                        schema.TxAckCount = buffer[9];
+
+                        schema.TxOpStatus_NodeID = buffer[10];
+                        schema.TxOpStatus_USN = buffer[11];
+                        schema.TxOpParam_NodeID = buffer[12];
+
+                        // Read from the tail of the message, out of offset order, because byte 77
+                        // only exists in this 80-byte layout. Any nonzero byte gives true.
+                        schema.TxBypassExtra = BitConverter.ToBoolean(buffer, 77);
+                        // Two bytes per voltage at 13 and 15, then one byte per temperature at 17
+                        // and 18.
+                        schema.MinCellVolt = MsgConverter.ToVoltFromMilli(buffer, 13);
+                        schema.MaxCellVolt = MsgConverter.ToVoltFromMilli(buffer, 15);
+
+                        schema.MinCellTemp = MsgConverter.ToCelcius(buffer, 17);
+                        schema.MaxCellTemp = MsgConverter.ToCelcius(buffer, 18);
+
+                        schema.RxOpStatus_NodeID = buffer[19];
+                        schema.RxOpStatus_GroupAck = buffer[20];
+                        schema.RxOpStatus_USN = buffer[21];
+                        schema.RxOpParam_NodeID = buffer[22];
+                        // Two-byte unsigned value at 78-79, the last bytes of the message.
+                        schema.RepeatCellV = BitConverter.ToUInt16(buffer, 78);
+
+                        schema.CollectRxTime = rxTime;
+                    }
+
+                    // Group=System
+                    var schema2 = data.SystemStatus;
+                    lock (schema2.thisLock)
+                    {
+                        schema2.OpState = (Enums.SysOpStates)buffer[23];
+                        schema2.AuthMode = (Enums.SysAuthModes)buffer[24];
+                        schema2.SupplyVolt = MsgConverter.ToSupplyV(buffer, 25);
+                        schema2.AmbientTemp = MsgConverter.ToCelcius(buffer, 27);
+                        // DeviceTime spans bytes 28-31. The SoC byte follows at 32.
+                        schema2.DeviceTime = MsgConverter.ToDateTime(buffer, 28);
+
+                        schema2.CollectRxTime = rxTime;
+                    }
+
+                    // Group=ShuntMonitor
+                    var schema3 = data.ShuntStatus;
+                    lock (schema3.thisLock)
+                    {
+                        schema3.SoC = MsgConverter.ToSoc(buffer, 32);
+                        schema3.Celcius = MsgConverter.ToCelcius(buffer, 33);
+                        // A NaN or infinite float at 34 or 38 makes the decimal cast throw
+                        // OverflowException, which is wrapped below.
+                        schema3.NomCapacityToFull = (decimal)BitConverter.ToSingle(buffer, 34);
+                        schema3.NomCapacityToEmpty = (decimal)BitConverter.ToSingle(buffer, 38);
+
+                        schema3.PollerMode = (Enums.ShuntPollerModes)buffer[42];
+                        schema3.Status = (Enums.ShuntStatuses)buffer[43];
+
+                        schema3.HasShuntLoSocRecal = BitConverter.ToBoolean(buffer, 44);
+                        schema3.HasShuntHiSocRecal = BitConverter.ToBoolean(buffer, 45);
+
+                        //>> Derived values
+                        schema3.HasShuntOkSocRange = !schema3.HasShuntLoSocRecal && !schema3.HasShuntHiSocRecal;
+
+                        schema3.CollectRxTime1 = rxTime;
+                    }
+                    // Group=Expansion
+                    var schema4 = data.ExpansionStatus;
+                    lock (schema4.thisLock)
+                    {
+                        schema4.OutputFet5 = BitConverter.ToBoolean(buffer, 46);
+                        schema4.OutputFet6 = BitConverter.ToBoolean(buffer, 47);
+                        schema4.OutputFet7 = BitConverter.ToBoolean(buffer, 48);
+                        schema4.OutputFet8 = BitConverter.ToBoolean(buffer, 49);
+
+                        schema4.OutputRelay1 = BitConverter.ToBoolean(buffer, 50);
+                        schema4.OutputRelay2 = BitConverter.ToBoolean(buffer, 51);
+                        schema4.OutputRelay3 = BitConverter.ToBoolean(buffer, 52);
+                        schema4.OutputRelay4 = BitConverter.ToBoolean(buffer, 53);
+
+                        schema4.OutputPwm1 = BitConverter.ToUInt16(buffer, 54);
+                        schema4.OutputPwm2 = BitConverter.ToUInt16(buffer, 56);
+
+                        schema4.Input1_RunIdleMode = BitConverter.ToBoolean(buffer, 58);
+                        schema4.Input2_ChargeNormalMode = BitConverter.ToBoolean(buffer, 59);
+                        schema4.Input3_BattContactor = BitConverter.ToBoolean(buffer, 60);
+                        schema4.Input4_LoadContactor = BitConverter.ToBoolean(buffer, 61);
+
+                        schema4.Input5_SigIn = buffer[62];
+                        schema4.InputAIN1 = BitConverter.ToUInt16(buffer, 63);
+                        schema4.InputAIN2 = BitConverter.ToUInt16(buffer, 65);
+
+                        //>> Derived values
+                        // For the definition Input6==1 of the logic (API), an assumption is made 
+                        // that InputAIN2 (1.8V) indicates a continous 1.8v analog measurement or a 1 if logic high.
+                        schema4.Input6 = (schema4.InputAIN2 > 0) ? true : false;
+
+                        schema4.CollectRxTime = rxTime;
+                    }
+                    // Uses the same rxTime as the other groups, so all groups from one message
+                    // share a timestamp.
+                    var schema5 = data.LiveCellStats;
+                    lock (schema5.thisLock)
+                    {
+                        // Floats at 67 and 71, then one-byte IDs at 75 and 76. A NaN or infinite
+                        // float throws on the decimal cast.
+                        schema5.MinBypassSession = (decimal)BitConverter.ToSingle(buffer, 67);
+                        schema5.MaxBypassSession = (decimal)BitConverter.ToSingle(buffer, 71);
+                        schema5.MinBypassSession_ID = buffer[75];
+                        schema5.MaxBypassSession_ID = buffer[76];
+                        schema5.CollectRxTime = rxTime;
+                    }
+                }
+                catch (Exception e) 
+                {
+                    throw new ArgumentException(typeof(MsgStatusFast_03).Name, e);
+                }
+            }
+            else
+            {
+                throw new ArgumentOutOfRangeException();
+            }
+        }
+    }
+}

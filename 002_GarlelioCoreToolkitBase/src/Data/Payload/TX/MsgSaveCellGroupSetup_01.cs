@@ -1,0 +1,91 @@
+using Garlelio.Core.ToolkitBase.Data.Types;
+using Garlelio.Core.ToolkitBase.Data.Types.Enums;
+using Garlelio.Core.ToolkitBase.Interfaces;
+
+namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
+{
+    /// <summary>
+    /// Builds the 54-byte cell group setup: fields at 8-50, token at 51-52, checksum at 53-54.
+    /// </summary>
+    public class MsgSaveCellGroupSetup_01
+    {
+        internal const MsgTypes MsgType = MsgTypes.CmdSave_CellGroupSetup_01;
+        internal const int MsgLength = 54;
+
+
+        /// <summary>
+        /// Bytes 12 and 15 take one flag bit at the LSB; the other bits of those bytes are left at
+        /// whatever the merge writes.
+        /// </summary>
+        public static byte[] GetBytes(ICellGroupSetupSchema setup, IConnectionMsgHeader stats, IDataCache data)
+        {
+            // Offsets are packed with no padding, so two-byte fields can start on odd indexes such
+            // as 45, 47 and 49.
+            var bytMsg = MsgHeader.Prepare(stats, MsgLength, MsgType);
+
+            //byte 8 uint8, set to 1
+            bytMsg[8] = setup.SetupVers;
+            //byte 9 Battery Type ID
+            bytMsg[9] = (byte)setup.BattTypeID;
+            //byte 10 1st Addr Of Node Into 1st Batt Grp
+            bytMsg[10] = setup.FirstNodeID;
+            //byte 11 last Addr Of Node Into 1st Batt Grp
+            bytMsg[11] = setup.LastNodeID;
+            //byte 12 1 bit on LSB is (0)single or (1)split
+            MsgConverter.Merge(bytMsg, 12, BitPosition.LSB, setup.AllowEntireRange);
+            //byte 13 1st Addr Of Node Into 2ND Batt Grp
+            bytMsg[13] = setup.EntireFirstNodeID;
+            //byte 14 last Addr Of Node Into 2ND Batt Grp
+            bytMsg[14] = setup.EntireLastNodeID;
+            //byte 15 1 bit on LSB is (0)same Ammh fr both batt grp or (1)diff ammh each
+            MsgConverter.Merge(bytMsg, 15, BitPosition.LSB, setup.DiffNomCellsInSeries);
+            //byte 16 uint8
+            bytMsg[16] = setup.NomCellsInSeries;
+            //byte 17 uint8
+            bytMsg[17] = setup.CellMonTypeID;
+            //byte 18-19 int16 {mV over int16, mV targeted on 1st batt grp} Nom Cell Voltage
+            MsgConverter.MergeMilliVolt(bytMsg, 18, setup.NomCellVolt);
+            //byte 20-21 int16 {mV over int16, mV targeted on 1st batt grp} Allow Lo Alarm Cell Voltage
+            MsgConverter.MergeMilliVolt(bytMsg, 20, setup.LoCellVolt);
+            //byte 22-23 int16 {mV over int16, mV targeted on 1st batt grp} Allow Hi Alarm Cell Voltage
+            MsgConverter.MergeMilliVolt(bytMsg, 22, setup.HiCellVolt);
+            //byte 24-25 int16 {mV  over int16} Balance Req Volt
+            MsgConverter.MergeMilliVolt(bytMsg, 24, setup.BypassVoltLevel);
+            //byte 26-27 int16 {mA over int16} Balance Req Amp
+            MsgConverter.MergeMilliAmp(bytMsg, 26, setup.BypassAmpLimit);
+            //byte 28 int8 {ï¿½C over int8} Balance Req Temperaure
+            MsgConverter.MergeCelcius(bytMsg, 28, setup.BypassTempLimit);
+            //byte 29 int8 {ï¿½C over int8}
+            MsgConverter.MergeCelcius(bytMsg, 29, setup.LoCellTemp);
+            //byte 30 int8 {ï¿½C over int8}
+            MsgConverter.MergeCelcius(bytMsg, 30, setup.HiCellTemp);
+            //byte 31 bypass mode
+            bytMsg[31] = (byte)setup.BypassExtraMode;
+            //byte 32-33 nteger seconds
+            MsgConverter.Merge(bytMsg, 32, setup.BypassExtraInterval);
+            //byte 34-37 IEEE Single precision floating point in Ohms
+            MsgConverter.Merge(bytMsg, 34, (float)setup.BypassImpedance);
+            //byte 38-39 mV over int16
+            MsgConverter.MergeMilliVolt(bytMsg, 38, setup.BypassLoVoltCutout);
+            //byte 40-41 dA over uint16 on first battery group
+            MsgConverter.MergeShuntAmp(bytMsg, 40, setup.BypassShuntChargeLimit, data);
+            //byte 42-43 dA over uint16 on first battery group
+            MsgConverter.MergeShuntAmp(bytMsg, 42, setup.BypassShuntDischgLimit, data);
+            //byte 44 % * uint8 on first battery group
+            MsgConverter.MergeSoC(bytMsg, 44, setup.BypassShuntSocLo);
+            //byte 45-46 mV over int16
+            MsgConverter.MergeMilliVolt(bytMsg, 45, setup.BypassCellVoltBanding);
+            //byte 47-48 mV over int16
+            MsgConverter.MergeMilliVolt(bytMsg, 47, setup.BypassCellVoltDiff);
+            //byte 49-50 integer seconds
+            MsgConverter.Merge(bytMsg, 49, setup.BypassStableInterval);
+
+            // Token at 51 follows the last two-byte field at 49-50.
+            Types.MsgConverter.MergeAuthToken(bytMsg, 51, data);
+
+            //byte 53-54 CRC
+            Types.MsgConverter.MergeChecksum(bytMsg, 53);
+            return bytMsg;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+namespace Garlelio.Core.ToolkitBase.Data.Types.Enums;
+/// <summary>
+/// Byte-backed command codes numbered 0 to 58 without gaps; a new code takes 59 unless an existing
+/// value is reused.
+/// </summary>
+public enum CommandTypes : byte
+{
+    Identify = 0,
+    Acknowledge = 1,
+    Error = 2,
+    InfoQuery = 3,
+    InfoSystemStatus = 4,
+    InfoSystemSetup = 5,
+    SaveSystemSetup = 6,
+    FactorySubTask = 7,
+    InfoCellGroupSetup = 8,
+    SaveCellGroupSetup = 9,
+    InfoCellGroupStatus = 10,
+    SyncCellGroupCommand = 11,
+    InfoShuntSetup = 12,
+    SaveShuntSetup = 13,
+    InfoShuntMetrics = 14,
+    SaveShuntMetrics = 15,
+    InfoShuntStatus1 = 16,
+    InfoShuntStatus2 = 17,
+    InfoExpansionSetup = 18,
+    SaveExpansionSetup = 19,
+    InfoExpansionStatus = 20,
+    InfoCommsChSetup = 21,
+    SaveCommsChSetup = 22,
+    InfoCriticalSetup = 23,
+    SaveCriticalSetup = 24,
+    InfoCriticalStatus = 25,
+    InfoChargeSetup = 26,
+    SaveChargeSetup = 27,
+    InfoChargeStatus = 28,
+    InfoDischargeSetup = 29,
+    SaveDischargeSetup = 30,
+    InfoDischargeStatus = 31,
+    InfoThermalSetup = 32,
+    SaveThermalSetup = 33,
+    InfoThermalStatus = 34,
+    InfoRemoteSetup = 35,
+    SaveRemoteSetup = 36,
+    InfoRemoteStatus = 37,
+    InfoLifetimeMetrics = 38,
+    SaveLifetimeMetrics = 39,
+    InfoLiveCellStats = 40,
+    InfoDailySession = 41,
+    InfoDailySessionHistRqst = 42,
+    InfoDailySessionHistResp = 43,
+    InfoNodeStatus = 44,
+    InfoNodeFull = 45,
+    /// <summary>
+    /// SaveStripCycleSetup (46) and InfoStripCycleSetup (50) do not sit next to each other, unlike
+    /// most Info/Save pairs.
+    /// </summary>
+    SaveStripCycleSetup = 46,
+    InfoQuickSessionHistRqst = 47,
+    InfoQuickSessionHistResp = 48,
+    TechnicianSubTask = 49,
+    InfoStripCycleSetup = 50,
+    InfoFactoryStatus = 51,
+    InfoSoCLimitSetup = 52,
+    SaveSoCLimitSetup = 53,
+    InfoSoCLimitStatus = 54,
+    InfoSchedulerSetup = 55,
+    SaveSchedulerSetup = 56,
+    InfoTimeSyncSetup = 57,
+    SaveTimeSyncSetup = 58
+}

@@ -1,0 +1,10 @@
+namespace Garlelio.Core.ToolkitBase.Data.Types.Enums;
+/// <summary>
+/// Int-backed, not byte; Off is 0, so an unset value reads as Off.
+/// </summary>
+public enum ControlStatePowerStatus
+{
+    Charging = 1,
+    Discharging = 2,
+    Off = 0,
+}

@@ -1,0 +1,60 @@
+using System.ComponentModel;
+using System.Xml.Serialization;
+
+namespace Garlelio.Core.ToolkitBase.Data.Types.Enums;
+/// <summary>
+/// Numeric values follow no declaration order; the Core members 11 to 13 are listed first and Exp3
+/// variants use 14 to 16.
+/// </summary>
+public enum ExtensionTemplateOptions : byte
+{
+    None = 0,
+    /// <summary>
+    /// Members with XmlEnum are saved under those "optN" names; the others are saved under their
+    /// member names, so renaming them breaks saved configurations.
+    /// </summary>
+    [Description("WatchmonCORE")]
+    [XmlEnum("opt11")]
+    WatchmonCore = 11,
+    [Description("WatchmonCORE + Expansion1-2")]
+    [XmlEnum("opt12")]
+    WatchmonCoreExp = 12,
+    [Description("WatchmonCORE + Expansion3")]
+    [XmlEnum("opt13")]
+    WatchmonCoreExp3 = 13,
+    [Description("Watchmon1 + 12v ExpansionBoard")]
+    ExpansionBoard12R1 = 1,
+    [Description("Watchmon1 + 48v ExpansionBoard")]
+    ExpansionBoard48R1 = 2,
+    [Description("Watchmon CMC2")]
+    WatchMonCmC20 = 3,
+    [Description("Watchmon CMC3")]
+    WatchMonCmC30 = 4,
+    [Description("Watchmon4")]
+    WatchMon4 = 5,
+    [Description("Watchmon4 + Expansion")]
+    WatchMon4expR1 = 6,
+    [Description("Watchmon4 + Expansion3")]
+    [XmlEnum("opt14")]
+    WatchMon4Exp3 = 14,
+    [Description("Watchmon5")]
+    WatchMon5 = 7,
+    [Description("Watchmon5 + Expansion")]
+    WatchMon5expR1 = 8,
+    [Description("Watchmon5 + Expansion3")]
+    [XmlEnum("opt15")]
+    WatchMon5Exp3 = 15,
+    [Description("Watchmon7")]
+    [XmlEnum("opt9")]
+    WatchMon7 = 9,
+    [Description("Watchmon7 + Expansion")]
+    [XmlEnum("opt10")]
+    WatchMon7exp = 10,
+    [Description("Watchmon7 + Expansion3")]
+    [XmlEnum("opt16")]
+    WatchMon7Exp3 = 16,
+    /// <summary>
+    /// Custom is 255, outside the numbered template range.
+    /// </summary>
+    Custom = 255
+}

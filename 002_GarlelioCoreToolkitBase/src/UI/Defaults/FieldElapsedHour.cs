@@ -1,0 +1,23 @@
+namespace Garlelio.Core.ToolkitBase.UI.Defaults;
+
+public class FieldElapsedHour {
+	public const string TextFormat = "{0:F1}";
+
+	public const string Format = "F1";
+
+	public const decimal MaxValue = 24;
+
+	public const decimal MinValue = 0;
+
+	public const decimal Increment = 1;
+
+	/// <summary>
+	/// Applies 0 to 24 in whole steps, though the display keeps one decimal.
+	/// </summary>
+	public static void AdjustLimits(IFieldControl input) {
+		input.Maximum = MaxValue;
+		input.Minimum = MinValue;
+		input.Increment = Increment;
+		input.TextFormat = TextFormat;
+	}
+}

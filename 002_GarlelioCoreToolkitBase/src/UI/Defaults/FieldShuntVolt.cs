@@ -1,0 +1,23 @@
+namespace Garlelio.Core.ToolkitBase.UI.Defaults;
+
+public class FieldShuntVolt {
+	public const string Format = "F2";
+
+	public const string TextFormat = "{0:F2}";
+
+	public const decimal MaxValue = 1_000;
+
+	public const decimal MinValue = 0;
+
+	public const decimal Increment = 1;
+
+	/// <summary>
+	/// Applies 0 to 1000 in whole steps, though the display keeps two decimals.
+	/// </summary>
+	public static void AdjustLimits(IFieldControl input) {
+		input.Maximum = MaxValue;
+		input.Minimum = MinValue;
+		input.Increment = Increment;
+		input.TextFormat = TextFormat;
+	}
+}

@@ -1,0 +1,15 @@
+using Garlelio.Data.Models;
+using Garlelio.Repositories.Interfaces;
+using BrilaRo.Managers;
+using BrilaRo.ViewModels.Configuration;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace BrilaRo.Views.Configuration
+{
+  [XamlCompilation(XamlCompilationOptions.Compile)]
+  public partial class ChargeControlPage : PageBase
+  {
+  }
+}

@@ -1,0 +1,12 @@
+using Microsoft.Maui.Controls.Xaml;
+
+namespace BrilaRo.Views.Configuration;
+
+public partial class ChargeControlPage : PageBase
+{
+    public ChargeControlPage()
+    {
+        // Loads the XAML layout; named elements stay null until this runs.
+        InitializeComponent();
+    }
+}

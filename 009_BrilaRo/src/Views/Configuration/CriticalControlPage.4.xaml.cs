@@ -1,0 +1,9 @@
+using Garlelio.Data.Models;
+using BrilaRo.ViewModels.Configuration;
+
+namespace BrilaRo.Views.Configuration;
+
+public partial class CriticalControlPage : PageBase
+{
+    
+}

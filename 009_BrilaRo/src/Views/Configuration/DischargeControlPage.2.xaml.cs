@@ -1,0 +1,14 @@
+using BrilaRo.ViewModels.Configuration;
+
+namespace BrilaRo.Views.Configuration;
+
+public partial class DischargeControlPage
+{
+    public DischargeControlPage(DischargeControlPageViewModel viewModel) : base(Garlelio.Data.ViewTypeType.ConfigurationMenu) 
+    {
+        // Set before InitializeComponent so XAML bindings resolve against the view model
+        // immediately.
+        BindingContext = viewModel;
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,8 @@
+using BrilaRo.ViewModels.Configuration;
+using CommunityToolkit.Mvvm.Input;
+
+namespace BrilaRo.Views.Configuration;
+
+public partial class ExpansionHardwarePage : PageBase
+{
+}

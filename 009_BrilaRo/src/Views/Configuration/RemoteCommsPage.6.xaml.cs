@@ -1,0 +1,8 @@
+using BrilaRo.Localization;
+
+namespace BrilaRo.Views.Configuration;
+
+public partial class RemoteCommsPage : PageBase
+{
+
+}

@@ -1,0 +1,125 @@
+using BrilaRo.Enums;
+using BrilaRo.Services;
+using BrilaRo.ViewModels;
+using BrilaRo.ViewModels.Configuration;
+using Microsoft.Maui.Controls;
+
+namespace BrilaRo.Views.Configuration;
+
+public partial class ThermalControlPage : PageBase
+{
+    /// <summary>
+    /// Builds the page in code. Every path resolves against the BindingContext and is matched
+    /// case-sensitively. A wrong path fails silently and leaves the view at its default.
+    /// </summary>
+    private View CreateThermalControlContent()
+    {
+        var menu = new ContentView();
+        // TwoWay, so hiding the menu from the view writes false back to IsMenuVisible.
+        menu.SetBinding(VisualElement.IsVisibleProperty, "IsMenuVisible", BindingMode.TwoWay);
+
+        var titleLabel = new Label();
+        titleLabel.SetBinding(Label.TextProperty, "StatusIconsViewModel.SubItemTitle");
+
+        var statusMessageLabel = new Label();
+        statusMessageLabel.SetBinding(Label.TextProperty, "StatusMessage");
+
+        var statusResultLabel = new Label();
+        statusResultLabel.SetBinding(Label.TextProperty, "StatusResult");
+
+        var editButton = new Button();
+        editButton.SetBinding(VisualElement.IsVisibleProperty, "AllowEdit");
+
+        var editingLabel = new Label();
+        // The editing label and the edit bar both follow IsEdit, so they always appear together.
+        editingLabel.SetBinding(VisualElement.IsVisibleProperty, "IsEdit");
+
+        editButton.SetBinding(Button.CommandProperty, "EditCommand");
+
+        var connectedLabel = new Label();
+        connectedLabel.SetBinding(VisualElement.IsVisibleProperty, "DeviceConnected");
+
+        var deviceTimeLabel = new Label();
+        deviceTimeLabel.SetBinding(Label.TextProperty, "DeviceTime");
+
+        var setupRxTimeLabel = new Label();
+        // Nested paths refresh only when each object along the path raises property-change
+        // notifications.
+        setupRxTimeLabel.SetBinding(Label.TextProperty, "ControlModel.SetupRxTime");
+
+        var editBar = new HorizontalStackLayout();
+        editBar.SetBinding(VisualElement.IsVisibleProperty, "IsEdit");
+
+        var saveButton = new Button();
+        saveButton.SetBinding(Button.CommandProperty, "SaveCommand");
+
+        var undoButton = new Button();
+        undoButton.SetBinding(Button.CommandProperty, "UndoCommand");
+
+        var defaultButton = new Button();
+        defaultButton.SetBinding(Button.CommandProperty, "DefaultCommand");
+
+        editBar.Children.Add(saveButton);
+        editBar.Children.Add(undoButton);
+        editBar.Children.Add(defaultButton);
+
+        var onStateCoolSwitch = new Switch();
+        // TwoWay, so toggling the switch writes IsOnStateCool straight into ControlModel.
+        onStateCoolSwitch.SetBinding(Switch.IsToggledProperty, "ControlModel.IsOnStateCool", BindingMode.TwoWay);
+
+        var onStateCoolLabel = new Label();
+        onStateCoolLabel.SetBinding(Label.TextProperty, "ControlModel.IsOnStateCoolText");
+
+        var controlModeButton = new Button();
+        controlModeButton.SetBinding(Button.CommandProperty, "OpenPickerCommand");
+        // Tied to IsEdit, so the control mode changes only in edit mode.
+        controlModeButton.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
+        controlModeButton.SetBinding(Button.TextProperty, "ControlModel.ControlModeCool");
+
+        var hiCellTempRow = new VerticalStackLayout();
+        // The whole high-temperature block, highlight included, is hidden unless hasCellsInTempHi
+        // is true.
+        hiCellTempRow.SetBinding(VisualElement.IsVisibleProperty, "ControlModel.hasCellsInTempHi");
+
+        var hiCellTempHighlight = new BoxView();
+        hiCellTempHighlight.SetBinding(VisualElement.IsVisibleProperty, "ControlModel.HighlightHiCellTemp");
+
+        var hiCellTempButton = new Button();
+        hiCellTempButton.SetBinding(Button.CommandProperty, "ShowNumpadCommand");
+        hiCellTempButton.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
+        hiCellTempButton.SetBinding(Button.TextProperty, "ControlModel.HiCellTemp");
+
+        var heatHiCellTempGapButton = new Button();
+        heatHiCellTempGapButton.SetBinding(Button.CommandProperty, "ShowNumpadCommand");
+        heatHiCellTempGapButton.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
+        heatHiCellTempGapButton.SetBinding(Button.TextProperty, "ControlModel.HeatHiCellTempGap");
+
+        var hiCellTempTextLabel = new Label();
+        hiCellTempTextLabel.SetBinding(Label.TextProperty, "ControlModel.HiCellTempText");
+
+        // In a vertical stack, the highlight is drawn above the button, not behind it.
+        hiCellTempRow.Children.Add(hiCellTempHighlight);
+        hiCellTempRow.Children.Add(hiCellTempButton);
+        hiCellTempRow.Children.Add(heatHiCellTempGapButton);
+        hiCellTempRow.Children.Add(hiCellTempTextLabel);
+
+        // The order of insertion sets the top-to-bottom order on screen.
+        var layout = new VerticalStackLayout();
+        layout.Children.Add(menu);
+        layout.Children.Add(titleLabel);
+        layout.Children.Add(statusMessageLabel);
+        layout.Children.Add(statusResultLabel);
+        layout.Children.Add(editButton);
+        layout.Children.Add(editingLabel);
+        layout.Children.Add(connectedLabel);
+        layout.Children.Add(deviceTimeLabel);
+        layout.Children.Add(setupRxTimeLabel);
+        layout.Children.Add(editBar);
+        layout.Children.Add(onStateCoolSwitch);
+        layout.Children.Add(onStateCoolLabel);
+        layout.Children.Add(controlModeButton);
+        layout.Children.Add(hiCellTempRow);
+
+        return layout;
+    }
+}

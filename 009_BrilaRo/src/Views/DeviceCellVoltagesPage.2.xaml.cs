@@ -1,0 +1,5 @@
+namespace BrilaRo.Views;
+
+public partial class DeviceCellVoltagesPage : PageBase
+{
+}

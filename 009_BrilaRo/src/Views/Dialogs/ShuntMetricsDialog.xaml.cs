@@ -1,0 +1,18 @@
+using BrilaRo.ViewModels.Dialogs;
+
+namespace BrilaRo.Views.Dialogs;
+
+public partial class ShuntMetricsDialog : Grid
+{
+    #region Constructors
+    public ShuntMetricsDialog()
+    {
+        InitializeComponent();
+
+        // Display size is in pixels; dividing by density gives layout units, e.g. 1080 / 2.75 ≈
+        // 393.
+        WidthRequest = DeviceDisplay.Current.MainDisplayInfo.Width / DeviceDisplay.Current.MainDisplayInfo.Density;
+        HeightRequest = DeviceDisplay.Current.MainDisplayInfo.Height / DeviceDisplay.Current.MainDisplayInfo.Density;
+    }
+    #endregion
+}
