@@ -137,6 +137,18 @@ namespace Garlelio.Localization {
             }
         }
         
+        public static string ChargeControlView_StatusHint_ReDetect {
+            get {
+                return ResourceManager.GetString("ChargeControlView_StatusHint_ReDetect", resourceCulture);
+            }
+        }
+        
+        public static string Configure_ControlSetup_Title {
+            get {
+                return ResourceManager.GetString("Configure_ControlSetup_Title", resourceCulture);
+            }
+        }
+        
         public static string Lbl_ActChg {
             get {
                 return ResourceManager.GetString("Lbl_ActChg", resourceCulture);

@@ -1,12 +1,15 @@
 using System.Diagnostics;
 using System.IO;
 using System.Runtime;
+#if ANDROID
 using Android.Content;
 using Android.Runtime;
 using Android.Views;
+using BrilaRo.Platforms.Android;
+using Microsoft.Maui.Controls.Compatibility.Platform.Android;
+#endif
 using BrilaRo.Controls;
 using BrilaRo.Platforms;
-using BrilaRo.Platforms.Android;
 using BrilaRo.ViewModels;
 using CommunityToolkit.Maui;
 using epj.ProgressBar.Maui;
@@ -16,7 +19,6 @@ using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls.Compatibility.Hosting;
-using Microsoft.Maui.Controls.Compatibility.Platform.Android;
 using Microsoft.Maui.Controls.Handlers.Compatibility;
 using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Controls.Shapes;
@@ -62,12 +64,14 @@ public static class MauiProgram
                               })
                              .ConfigureLifecycleEvents(events =>
                               {
+#if ANDROID
                                   events.AddAndroid(android =>
                                   {
                                       // Runs every time an activity is created, so a recreated
                                       // activity gets the colour again.
                                       android.OnCreate((activity, bundle) => ApplyStatusBarColor(activity));
                                   });
+#endif
                               });
 
         TrustProvider.Register();
@@ -100,6 +104,7 @@ public static class MauiProgram
                         typeof(Analytics), typeof(Crashes));
     }
 
+#if ANDROID
     internal static void ApplyStatusBarColor(Android.App.Activity activity)
     {
         // Android applies SetStatusBarColor only when the status bar is not translucent and the
@@ -108,4 +113,5 @@ public static class MauiProgram
         activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
         activity.Window.SetStatusBarColor(Microsoft.Maui.Graphics.Color.FromArgb("#000B33").ToAndroid());
     }
+#endif
 }

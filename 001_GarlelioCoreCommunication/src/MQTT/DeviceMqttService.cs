@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 
 using MQTTnet;
-using MQTTnet.Client;
 
 using MQTTnet.Protocol;
 using MQTTnet.Extensions.ManagedClient;
@@ -56,7 +55,7 @@ public class DeviceMqttService : IDeviceMqttService
             PayloadMessageReceived?.Invoke(null, new DeviceResponseArgs
             {
                 Topic = t,
-                Payload = obj.ApplicationMessage.Payload,
+                Payload = obj.ApplicationMessage.Payload.ToArray(),
             });
         }
     }

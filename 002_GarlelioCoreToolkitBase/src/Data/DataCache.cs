@@ -1,7 +1,6 @@
 using Garlelio.Core.ToolkitBase.Data.Payload;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Extensions;
-using Garlelio.Core.ToolkitBase.Helpers;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using System.Collections.Generic;
 using System.Security.Cryptography;

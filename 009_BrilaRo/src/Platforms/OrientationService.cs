@@ -1,7 +1,9 @@
 using BrilaRo.Services.Interfaces;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices;
+#if ANDROID
 using Android.Content.PM;
+#endif
 
 namespace BrilaRo.Platforms
 {
@@ -13,6 +15,8 @@ namespace BrilaRo.Platforms
         /// </summary>
         public void SetOrientation(DisplayOrientation orientation)
         {
+            // Without a platform activity (plain net10.0) there is no orientation to request.
+#if ANDROID
             if (orientation == DisplayOrientation.Landscape)
             {
                 Platform.CurrentActivity.RequestedOrientation = ScreenOrientation.Landscape;
@@ -21,6 +25,7 @@ namespace BrilaRo.Platforms
             {
                 Platform.CurrentActivity.RequestedOrientation = ScreenOrientation.Portrait;
             }
+#endif
         }
     }
 }

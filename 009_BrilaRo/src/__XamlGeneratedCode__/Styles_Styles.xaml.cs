@@ -2,7 +2,6 @@ using System.Linq;
 
 namespace __XamlGeneratedCode__
 {
-    [Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Resources\\Styles\\Styles.xaml")]
     [Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
     public partial class __Type2E638D0326550A74 : global::Microsoft.Maui.Controls.ResourceDictionary

@@ -5,7 +5,6 @@ using Garlelio.Core.ToolkitBase.Data.Payload.Json.TX;
 using Garlelio.Core.ToolkitBase.EventArgs;
 
 using MQTTnet;
-using MQTTnet.Client;
 
 using System;
 using System.Collections.Generic;
@@ -35,7 +34,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
             // ends with this path is handled here.
             if (topic.EndsWith(CmdTopics.HubTeamDeviceListPath))
             {
-                var response = MqttService.DeserializeJsonPayload<TeamDeviceListResponse>(args.ApplicationMessage.Payload);
+                var response = MqttService.DeserializeJsonPayload<TeamDeviceListResponse>(args.ApplicationMessage.Payload.ToArray());
                 // The sender passed is null, so handlers must tell replies apart by Topic and by
                 // the runtime type of Payload.
                 HubMessageReceived?.Invoke(null, new HubResponseEventArgs
@@ -46,7 +45,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
             }
             else if (topic.EndsWith(CmdTopics.HubTeamDeviceAddPath))
             {
-                var response = MqttService.DeserializeJsonPayload<TeamDeviceAddResponse>(args.ApplicationMessage.Payload);
+                var response = MqttService.DeserializeJsonPayload<TeamDeviceAddResponse>(args.ApplicationMessage.Payload.ToArray());
                 HubMessageReceived?.Invoke(null, new HubResponseEventArgs
                 {
                     Topic = topic,
@@ -55,7 +54,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
             }
             else if (topic.EndsWith(CmdTopics.HubTeamDeviceRemovePath))
             {
-                var response = MqttService.DeserializeJsonPayload<TeamDeviceRemoveResponse>(args.ApplicationMessage.Payload);
+                var response = MqttService.DeserializeJsonPayload<TeamDeviceRemoveResponse>(args.ApplicationMessage.Payload.ToArray());
                 HubMessageReceived?.Invoke(null, new HubResponseEventArgs
                 {
                     Topic = topic,

@@ -5,7 +5,6 @@ using Garlelio.Core.ToolkitBase.Data.Payload.Json.TX;
 using Garlelio.Core.ToolkitBase.EventArgs;
 
 using MQTTnet;
-using MQTTnet.Client;
 
 using System;
 using System.Collections.Generic;
@@ -27,7 +26,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
 
             if (topic.EndsWith(CmdTopics.HubTeamListPath))
             {
-                var response = MqttService.DeserializeJsonPayload<TeamListResponse>(args.ApplicationMessage.Payload);
+                var response = MqttService.DeserializeJsonPayload<TeamListResponse>(args.ApplicationMessage.Payload.ToArray());
                 HubMessageReceived?.Invoke(null, new HubResponseEventArgs
                 {
                     Topic = topic,
@@ -36,7 +35,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
             }
             else if(topic.EndsWith(CmdTopics.HubTeamAddPath))
             {
-                var response = MqttService.DeserializeJsonPayload<TeamAddResponse>(args.ApplicationMessage.Payload);
+                var response = MqttService.DeserializeJsonPayload<TeamAddResponse>(args.ApplicationMessage.Payload.ToArray());
                 HubMessageReceived?.Invoke(null, new HubResponseEventArgs
                 {
                     Topic = topic,
@@ -45,7 +44,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
             }
             else if(topic.EndsWith(CmdTopics.HubTeamEditPath))
             {
-                var response = MqttService.DeserializeJsonPayload<TeamEditResponse>(args.ApplicationMessage.Payload);
+                var response = MqttService.DeserializeJsonPayload<TeamEditResponse>(args.ApplicationMessage.Payload.ToArray());
                 HubMessageReceived?.Invoke(null, new HubResponseEventArgs
                 {
                     Topic = topic,
@@ -54,7 +53,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
             }
             else if(topic.EndsWith(CmdTopics.HubTeamRemovePath))
             {
-                var response = MqttService.DeserializeJsonPayload<TeamRemoveResponse>(args.ApplicationMessage.Payload);
+                var response = MqttService.DeserializeJsonPayload<TeamRemoveResponse>(args.ApplicationMessage.Payload.ToArray());
                 HubMessageReceived?.Invoke(null, new HubResponseEventArgs
                 {
                     Topic = topic,

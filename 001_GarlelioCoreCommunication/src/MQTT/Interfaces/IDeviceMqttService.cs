@@ -1,5 +1,5 @@
 using Garlelio.Core.ToolkitBase.EventArgs;
-using MQTTnet.Client;
+using MQTTnet;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 using Garlelio.Core.ToolkitBase.Data.Payload;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using MQTTnet;
-using MQTTnet.Client;
 using MQTTnet.Extensions.ManagedClient;
 using System;
 using System.Threading.Tasks;

@@ -112,7 +112,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent {
                     if (_stats.Connected && _stats.EnableTx) {
                         // the Auth tech Key is submitted as the body of the next Modify_AuthMode.Override Msg
                         _cmdTx.Modify_AuthMode(AuthKey, SysAuthModes.Technician);
-                        _cmdTx.RequestInfo(CommandTypes.Info_To_Sys);
+                        _cmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
                         WaitForTechAuth();
                     }
                     break;
@@ -257,7 +257,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent {
                     // Serial sends no key inside the loop. It only asks for fresh status.
                     if (_stats.Connected && _data.SystemSetup.AllowTechAuthUsb) {
                         var currAttempt = 0;
-                        var authMode = SysAuthModes.None;
+                        var authMode = SysAuthModes.Default;
 
                         do {
                             currAttempt++;
@@ -272,7 +272,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent {
                                 // Setting the counter to the maximum ends the loop.
                                 currAttempt = maxWaitAttempts;
                             } else {
-                                _cmdTx.RequestInfo(CommandTypes.Info_To_Sys);
+                                _cmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
                                 System.Threading.Thread.Sleep(50);
                             }
 
@@ -284,7 +284,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent {
 
                     if (_stats.Connected && _data.SystemSetup.AllowTechAuthWifi) {
                         var currAttempt = 0;
-                        var authMode = SysAuthModes.None;
+                        var authMode = SysAuthModes.Default;
 
                         do {
                             currAttempt++;
@@ -299,7 +299,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent {
                                 // after each step.
                                 _cmdTx.Modify_AuthMode(AuthKey, SysAuthModes.Technician);
                                 System.Threading.Thread.Sleep(120);
-                                _cmdTx.RequestInfo(CommandTypes.Info_To_Sys);
+                                _cmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
                                 System.Threading.Thread.Sleep(120);
                             }
 
@@ -312,7 +312,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent {
 
                     if (_stats.Connected && _data.SystemSetup.AllowTechAuthMqtt) {
                         var currAttempt = 0;
-                        var authMode = SysAuthModes.None;
+                        var authMode = SysAuthModes.Default;
 
                         do {
                             currAttempt++;
@@ -325,7 +325,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent {
                             } else {
                                 _cmdTx.Modify_AuthMode(AuthKey, SysAuthModes.Technician);
                                 System.Threading.Thread.Sleep(120);
-                                _cmdTx.RequestInfo(CommandTypes.Info_To_Sys);
+                                _cmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
                                 System.Threading.Thread.Sleep(120);
                             }
 

@@ -1,6 +1,5 @@
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
-using Garlelio.Core.ToolkitBase.Helper;
 using Garlelio.Core.ToolkitBase.Interfaces;
 
 namespace Garlelio.Core.ToolkitBase.Data.Agent {

@@ -993,7 +993,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                     case CanbusModes.AtessInverter:
                     case CanbusModes.PylonHV:
                     case CanbusModes.BydEss:
-                    case CanbusModes.ElmofoRaceCar:
+                    case CanbusModes.QuadatorRaceCar:
                     case CanbusModes.Weco:
                     case CanbusModes.Soltaro:
                     case CanbusModes.MppSolarLiA:
@@ -1007,7 +1007,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                     case CanbusModes.BrusaNLG6:
                         setup.CanbusRemoteAddr = 0x0700;
                         break;
-                    case CanbusModes.ProjectByronTrainBrusa:
+                    case CanbusModes.ProjectRenverixTrainBrusa:
                         setup.CanbusRemoteAddr = 0x0700;
                         setup.CanbusBaseAddr = 0x0500;
                         break;
@@ -1016,12 +1016,12 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                         setup.CanbusBaseAddr = 0x0500;
                         setup.CanbusGroupAddr = 0x0520;
                         break;
-                    case CanbusModes.ElmofoMasterSupervisor:
+                    case CanbusModes.QuadatorMasterSupervisor:
                         setup.CanbusRemoteAddr = 0;
                         setup.CanbusBaseAddr = 0x400;
                         setup.CanbusGroupAddr = 0x550;
                         break;
-                    case CanbusModes.SlaveElmofo:
+                    case CanbusModes.SlaveQuadator:
                         setup.CanbusRemoteAddr = 0;
                         setup.CanbusBaseAddr = 0x540;
                         setup.CanbusGroupAddr = 0x520;
@@ -1049,16 +1049,16 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                         setup.CanbusRemoteAddr = 0x0000;
                         setup.CanbusBaseAddr = 0x300;
                         break;
-                    case CanbusModes.ElmofoBrusaNLG5:
+                    case CanbusModes.QuadatorBrusaNLG5:
                         setup.CanbusRemoteAddr = 0x0610;
                         setup.CanbusBaseAddr = 0x300;
                         break;
-                    case CanbusModes.PPKMasterSupervisor:
+                    case CanbusModes.PELDARELMasterSupervisor:
                         setup.CanbusRemoteAddr = 0x700;
                         setup.CanbusBaseAddr = 0x500;
                         setup.CanbusGroupAddr = 0x520;
                         break;
-                    case CanbusModes.PPKDualMaster:
+                    case CanbusModes.PELDARELDualMaster:
                         setup.CanbusRemoteAddr = 0x700;
                         setup.CanbusBaseAddr = 0x5f0;
                         setup.CanbusGroupAddr = 0x520;
@@ -1605,7 +1605,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                 case CanbusModes.Eltek2000HE:
                 case CanbusModes.NativeEnphase2000:
                 case CanbusModes.Victron250k:
-                case CanbusModes.ProjectByronTrainBrusa:
+                case CanbusModes.ProjectRenverixTrainBrusa:
                 case CanbusModes.VictronCCGX:
                 case CanbusModes.RedbackSH5000:
                 case CanbusModes.Native2:
@@ -1623,15 +1623,15 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                 case CanbusModes.StuderXCom:
                 case CanbusModes.AtessInverter:
                 case CanbusModes.PylonHV:
-                case CanbusModes.PPKMasterSupervisor:
-                case CanbusModes.PPKDualMaster:
-                case CanbusModes.ElmofoMasterSupervisor:
-                case CanbusModes.SlaveElmofo:
+                case CanbusModes.PELDARELMasterSupervisor:
+                case CanbusModes.PELDARELDualMaster:
+                case CanbusModes.QuadatorMasterSupervisor:
+                case CanbusModes.SlaveQuadator:
                 case CanbusModes.OrionBrusaNLG5:
                 case CanbusModes.OrionElcon:
                 case CanbusModes.BydEss:
-                case CanbusModes.ElmofoBrusaNLG5:
-                case CanbusModes.ElmofoRaceCar:
+                case CanbusModes.QuadatorBrusaNLG5:
+                case CanbusModes.QuadatorRaceCar:
                 case CanbusModes.Weco:
                 case CanbusModes.Soltaro:
                 case CanbusModes.MppSolarLiA:
@@ -1762,12 +1762,12 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
             result.ControlModeCool = ControlModes.Auto;
             result.StartTimerIntervalCool = 30000;      // No signicant difference
             result.StopTimerIntervalCool = 60000;
-            result.HiCellTemp = 42.0M;
-            result.HiAmbientTemp = 47.0M;
+            result.HiCellTemp = 42;
+            result.HiAmbientTemp = 47;
             // Cooling switches on at the high thresholds and off at the cutouts 5 degrees lower,
             // giving hysteresis of 42/37 for cells and 47/42 for ambient.
-            result.LoCellTempCutout = 37.0M;
-            result.LoAmbientCutout = 42.0M;
+            result.LoCellTempCutout = 37;
+            result.LoAmbientCutout = 42;
             result.MonitorHiCellTemp = true;
             result.MonitorHiAmbient = AmbientPresent;
             result.MonitorInBypass = true;
@@ -1777,10 +1777,10 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
             result.StopTimerIntervalHeat = 60000;
             // Heating switches on at the low thresholds and off at the cutouts 5 degrees higher,
             // giving 5/10 for cells and 0/5 for ambient.
-            result.LoCellTemp = 5.0M;
-            result.LoAmbientTemp = 0.0M;
-            result.HiCellTempCutout = 10.0M;
-            result.HiAmbientCutout = 5.0M;
+            result.LoCellTemp = 5;
+            result.LoAmbientTemp = 0;
+            result.HiCellTempCutout = 10;
+            result.HiAmbientCutout = 5;
             result.MonitorLoCellTemp = true;
             result.MonitorLoAmbient = AmbientPresent;
 
@@ -1872,8 +1872,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                 case CanbusModes.StuderXCom:
                 case CanbusModes.AtessInverter:
                 case CanbusModes.PylonHV:
-                case CanbusModes.ElmofoMasterSupervisor:
-                case CanbusModes.SlaveElmofo:
+                case CanbusModes.QuadatorMasterSupervisor:
+                case CanbusModes.SlaveQuadator:
                 case CanbusModes.OrionElcon:
                 case CanbusModes.BydEss:
                 case CanbusModes.Weco:
@@ -1898,11 +1898,11 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                     break;
                 case CanbusModes.BrusaNLG5:
                 case CanbusModes.BrusaNLG6:
-                case CanbusModes.ProjectByronTrainBrusa:
-                case CanbusModes.PPKMasterSupervisor:
-                case CanbusModes.PPKDualMaster:
+                case CanbusModes.ProjectRenverixTrainBrusa:
+                case CanbusModes.PELDARELMasterSupervisor:
+                case CanbusModes.PELDARELDualMaster:
                 case CanbusModes.OrionBrusaNLG5:
-                case CanbusModes.ElmofoBrusaNLG5:
+                case CanbusModes.QuadatorBrusaNLG5:
                     result.Charge_Scale16_volt = 10;
                     result.Charge_Scale16_amp = 10;
                     result.Charge_Scale16_va = 10;       // 10.0kW scale
@@ -1921,7 +1921,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                 case CanbusModes.Native:
                 case CanbusModes.PylonTechSMA:
                 case CanbusModes.SmaSunnyBoyStorage:
-                case CanbusModes.ElmofoRaceCar:
+                case CanbusModes.QuadatorRaceCar:
                     // Weirdness detection, requires 100.0V, 100.0A
                     result.Charge_Scale16_volt = 100;
                     result.Charge_Scale16_amp = 100;
@@ -2163,7 +2163,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                     break;
                 case CanbusModes.BrusaNLG5:
                 case CanbusModes.OrionBrusaNLG5:
-                case CanbusModes.ElmofoBrusaNLG5:
+                case CanbusModes.QuadatorBrusaNLG5:
                     // 48V model, 3.3kW, 125A max
                     result.Charge_NormVA = 160;
                     result.Charge_LimpVA = 20;
@@ -2179,9 +2179,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                     }
                     break;
                 case CanbusModes.BrusaNLG6:
-                case CanbusModes.ProjectByronTrainBrusa:
-                case CanbusModes.PPKMasterSupervisor:
-                case CanbusModes.PPKDualMaster:
+                case CanbusModes.ProjectRenverixTrainBrusa:
+                case CanbusModes.PELDARELMasterSupervisor:
+                case CanbusModes.PELDARELDualMaster:
                     // 48V model, 6.6kW, 600A max
                     result.Charge_NormVA = 320;
                     result.Charge_LimpVA = 20;

@@ -1,7 +1,6 @@
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Core.ToolkitBase.Extensions;
 using Garlelio.Core.ToolkitBase.Interfaces;
-using Garlelio.Core.ToolkitBase.Util;
 using System;
 using System.Xml.Schema;
 

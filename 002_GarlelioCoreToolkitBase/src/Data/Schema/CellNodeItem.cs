@@ -1,8 +1,6 @@
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Core.ToolkitBase.Extensions;
 using Garlelio.Core.ToolkitBase.Interfaces;
-using Garlelio.Core.ToolkitBase.Util;
-using Garlelio.Localization.WinFormTranslator;
 using System;
 using System.Text;
 using System.Xml.Schema;

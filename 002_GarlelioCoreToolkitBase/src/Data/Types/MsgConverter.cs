@@ -7,7 +7,7 @@ using Garlelio.Core.ToolkitBase.Interfaces;
 
 namespace Garlelio.Core.ToolkitBase.Data.Types;
 
-public class MsgConverter
+public static class MsgConverter
 {
     /// <summary>
     /// Timestamps are seconds since the 1970 epoch, taken as local time rather than UTC.
@@ -44,19 +44,19 @@ public class MsgConverter
         msg |= value ? (byte)flag : (byte)0;
     }
 
-    public static void Merge(byte[] msg, int index, BitPosition flag, bool value)
+    public static void Merge(this byte[] msg, int index, BitPosition flag, bool value)
     {
         byte b = msg[index];
         Merge(ref b, flag, value);
         msg[index] = b;
     }
 
-    public static void Merge(byte[] msg, int index, byte value)
+    public static void Merge(this byte[] msg, int index, byte value)
     {
         msg[index] = value;
     }
 
-    public static void Merge(byte[] msg, int index, float value)
+    public static void Merge(this byte[] msg, int index, float value)
     {
         try
         {
@@ -68,7 +68,7 @@ public class MsgConverter
         }
     }
 
-    public static void Merge(byte[] msg, int index, ulong value)
+    public static void Merge(this byte[] msg, int index, ulong value)
     {
         try
         {
@@ -80,7 +80,7 @@ public class MsgConverter
         }
     }
 
-    public static void Merge(byte[] msg, int index, long value)
+    public static void Merge(this byte[] msg, int index, long value)
     {
         try
         {
@@ -92,27 +92,27 @@ public class MsgConverter
         }
     }
 
-    public static void Merge(byte[] msg, int index, short value)
+    public static void Merge(this byte[] msg, int index, short value)
     {
         Array.Copy(BitConverter.GetBytes(value), 0, msg, index, lenInt16);
     }
 
-    public static void Merge(byte[] msg, int index, int value)
+    public static void Merge(this byte[] msg, int index, int value)
     {
         Array.Copy(BitConverter.GetBytes(value), 0, msg, index, lenInt32);
     }
 
-    public static void Merge(byte[] msg, int index, ushort value)
+    public static void Merge(this byte[] msg, int index, ushort value)
     {
         Array.Copy(BitConverter.GetBytes(value), 0, msg, index, lenInt16);
     }
 
-    public static void Merge(byte[] msg, int index, uint value)
+    public static void Merge(this byte[] msg, int index, uint value)
     {
         Array.Copy(BitConverter.GetBytes(value), 0, msg, index, lenInt32);
     }
 
-    public static void Merge(byte[] msg, int index, DateTime value)
+    public static void Merge(this byte[] msg, int index, DateTime value)
     {
         // Stored as four bytes, so dates before the epoch or past 2106 do not fit the field.
         Array.Copy(BitConverter.GetBytes((uint)(value - Jan1St1970).TotalSeconds), 0, msg, index, lenInt32);
@@ -128,7 +128,7 @@ public class MsgConverter
         Array.Copy(BitConverter.GetBytes(value.ToBinary()), 0, msg, index, lenDateTime);
     }
 
-    private uint DateTimeToDosTime(DateTime _dt)
+    private static uint DateTimeToDosTime(DateTime _dt)
     {
         // DOS layout: 2-second resolution, year counted from 1980, packed into 32 bits.
         return (uint)(
@@ -137,7 +137,7 @@ public class MsgConverter
         );
     }
 
-    private DateTime DosTimeToDateTime(uint _dt)
+    private static DateTime DosTimeToDateTime(uint _dt)
     {
         return new DateTime(
             (int)(_dt >> 25) + 1980,
@@ -154,14 +154,14 @@ public class MsgConverter
         return Encoding.ASCII.GetString(msg, index, count);
     }
 
-    public static void Merge(byte[] msg, String? Text, int index)
+    public static void Merge(this byte[] msg, String? Text, int index)
     {
         if (Text == null) return;
         // Writes Text.Length bytes with no bound check; characters outside ASCII become '?'.
         Encoding.ASCII.GetBytes(Text, 0, Text.Length, msg, index);
     }
 
-    public static void Merge(byte[] msg, String? Text, int index, int length)
+    public static void Merge(this byte[] msg, String? Text, int index, int length)
     {
         if (Text == null) return;
 
@@ -179,9 +179,9 @@ public class MsgConverter
 
     #region User Friendly
 
-    public static string ToCleanString(byte[] msg, int index, int count)
+    public static string ToCleanString(byte[] msg, int offset, int length)
     {
-        var str = ToRawString(msg, index, count);
+        var str = ToRawString(msg, offset, length);
         return CleanString(str)!;
     }
 
@@ -222,20 +222,20 @@ public class MsgConverter
         return Jan1St1970.AddSeconds(secs);
     }
 
-    public static sbyte ToCelcius(byte[] msg, int index)
+    public static sbyte ToCelcius(byte[] msg, int offset)
     {
         // Offset by 40; raw 0 is -40 °C and raw 65 is 25 °C.
-        return (sbyte)(msg[index] - 40);
+        return (sbyte)(msg[offset] - 40);
     }
 
-    public static decimal ToVoltFromMilli(byte[] msg, int index)
+    public static decimal ToVoltFromMilli(byte[] msg, int offset)
     {
-        return BitConverter.ToUInt16(msg, index) / MilliDenominator;
+        return BitConverter.ToUInt16(msg, offset) / MilliDenominator;
     }
 
-    public static decimal ToAmpFromMilli(byte[] msg, int index)
+    public static decimal ToAmpFromMilli(byte[] msg, int offset)
     {
-        return BitConverter.ToUInt16(msg, index) / MilliDenominator;
+        return BitConverter.ToUInt16(msg, offset) / MilliDenominator;
     }
 
     public static decimal ToSocLoRes(decimal value)
@@ -300,65 +300,65 @@ public class MsgConverter
         return (100 + rssi) * 2;
     }
 
-    public static void MergeMilliVolt(byte[] buffer, int index, decimal value)
+    public static void MergeMilliVolt(this byte[] buffer, int index, decimal value)
     {
         // The decimal-to-ushort cast throws OverflowException for values below 0 or above 65.535
         // V.
         Buffer.BlockCopy(BitConverter.GetBytes((UInt16)(value * MilliDenominator)), 0, buffer, index, lenInt16);
     }
 
-    public static void MergeMilliAmp(byte[] buffer, int index, decimal value)
+    public static void MergeMilliAmp(this byte[] buffer, int index, decimal value)
     {
         Buffer.BlockCopy(BitConverter.GetBytes((UInt16)(value * MilliDenominator)), 0, buffer, index, lenInt16);
     }
 
-    public static void MergeSupplyV(byte[] buffer, int index, decimal value)
+    public static void MergeSupplyV(this byte[] buffer, int index, decimal value)
     {
         Buffer.BlockCopy(BitConverter.GetBytes((UInt16)(value * 100m)), 0, buffer, index, lenInt16);
     }
 
-    public static void MergeCrate(byte[] buffer, int index, decimal value)
+    public static void MergeCrate(this byte[] buffer, int index, decimal value)
     {
         Buffer.BlockCopy(BitConverter.GetBytes((UInt16)(value * 100m)), 0, buffer, index, lenInt16);
     }
 
-    public static void MergeCelcius(byte[] buffer, int index, sbyte value)
+    public static void MergeCelcius(this byte[] buffer, int index, sbyte value)
     {
         var temp = (byte)(value + 40);
         buffer[index] = temp;
     }
 
-    public static void MergeSoC(byte[] buffer, int index, decimal value)
+    public static void MergeSoC(this byte[] buffer, int index, decimal value)
     {
         // The inverse of ToSoc; the byte cast throws for values outside -5 to 122.5.
         var temp = (byte)(value * 2m + 10m);
         buffer[index] = temp;
     }
 
-    public static void MergeTime(byte[] buffer, int index, DateTime value)
+    public static void MergeTime(this byte[] buffer, int index, DateTime value)
     {
         Buffer.BlockCopy(BitConverter.GetBytes((uint)(value - TimeUtils.Jan1St1970).TotalSeconds), 0, buffer, index, lenInt32);
     }
 
-    public static void MergeShuntV(byte[] buffer, int index, decimal value, IDataCache data)
+    public static void MergeShuntV(this byte[] buffer, int index, decimal value, IDataCache data)
     {
         var scale = data.ShuntSetup.Scale16_volt;
         MergeShuntV(buffer, index, value, scale);
     }
 
-    public static void MergeShuntV(byte[] buffer, int index, decimal value, decimal scale)
+    public static void MergeShuntV(this byte[] buffer, int index, decimal value, decimal scale)
     {
         if (scale == 0m) scale = 100m;
         Buffer.BlockCopy(BitConverter.GetBytes((UInt16)(value * scale)), 0, buffer, index, lenInt16);
     }
 
-    public static void MergeShuntAmp(byte[] buffer, int index, decimal value, IDataCache data)
+    public static void MergeShuntAmp(this byte[] buffer, int index, decimal value, IDataCache data)
     {
         var scale = data.ShuntSetup.Scale16_amp;
         MergeShuntAmp(buffer, index, value, scale);
     }
 
-    public static void MergeShuntAmp(byte[] buffer, int index, decimal value, decimal scale)
+    public static void MergeShuntAmp(this byte[] buffer, int index, decimal value, decimal scale)
     {
         if (scale == 0m) scale = 100m;
         Buffer.BlockCopy(BitConverter.GetBytes((UInt16)(value * scale)), 0, buffer, index, lenInt16);
@@ -368,7 +368,7 @@ public class MsgConverter
 
     #region FW Payload
 
-    public static void MergeChecksum(byte[] buffer, int index)
+    public static void MergeChecksum(this byte[] buffer, int index)
     {
         // Sums every byte except the last and stores the two's-complement there, so the whole
         // buffer sums to 0 mod 256. The index argument is ignored.
@@ -384,12 +384,12 @@ public class MsgConverter
         buffer[lastIndex] = (byte)((0 - checkSum) % 256);
     }
 
-    public static void MergeAuthToken(byte[] buffer, int index, IDataCache data)
+    public static void MergeAuthToken(this byte[] buffer, int index, IDataCache data)
     {
         Merge(buffer, index, data.SystemStatus.AuthToken);
     }
 
-    public static void MergeAuthToken(byte[] buffer, int index, UInt16 value)
+    public static void MergeAuthToken(this byte[] buffer, int index, UInt16 value)
     {
         Merge(buffer, index, value);
     }

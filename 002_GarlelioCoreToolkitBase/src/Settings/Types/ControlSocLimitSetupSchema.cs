@@ -26,7 +26,7 @@ namespace Garlelio.Core.ToolkitBase.Settings.Types
         /// Uses none as the default, so a band without a chosen basis is left out of the saved
         /// file.
         /// </summary>
-        [DefaultValue(SocLimitBasedOnModes.none)]
+        [DefaultValue(SocLimitBasedOnModes.Shunt)]
         public SocLimitBasedOnModes BasedOn1 { get; set; }
 
         [DefaultValue(0)]
@@ -57,7 +57,7 @@ namespace Garlelio.Core.ToolkitBase.Settings.Types
         [XmlElement("Monitor2")]
         public bool MonitorSoc2 { get; set; }
 
-        [DefaultValue(SocLimitBasedOnModes.none)]
+        [DefaultValue(SocLimitBasedOnModes.Shunt)]
         public SocLimitBasedOnModes BasedOn2 { get; set; }
 
         [DefaultValue(0)]
@@ -80,7 +80,7 @@ namespace Garlelio.Core.ToolkitBase.Settings.Types
         [XmlElement("Monitor3")]
         public bool MonitorSoc3 { get; set; }
 
-        [DefaultValue(SocLimitBasedOnModes.none)]
+        [DefaultValue(SocLimitBasedOnModes.Shunt)]
         public SocLimitBasedOnModes BasedOn3 { get; set; }
 
         [DefaultValue(0)]
@@ -103,7 +103,7 @@ namespace Garlelio.Core.ToolkitBase.Settings.Types
         [XmlElement("Monitor4")]
         public bool MonitorSoc4 { get; set; }
 
-        [DefaultValue(SocLimitBasedOnModes.none)]
+        [DefaultValue(SocLimitBasedOnModes.Shunt)]
         public SocLimitBasedOnModes BasedOn4 { get; set; }
 
         [DefaultValue(0)]

@@ -24,7 +24,7 @@ public class MqttCustomItem : IComparable<IMqttCustomItem>, IMqttCustomItem, IMq
     /// XmlIgnore keeps the profile out of this item's XML.
     /// </summary>
     [XmlIgnore]
-    [DefaultValue(MqttProfiles.profile0)]
+    [DefaultValue(MqttProfiles.Default)]
     public MqttProfiles MqttProfile { get; set; }
 
     [DefaultValue(0)]
@@ -39,7 +39,7 @@ public class MqttCustomItem : IComparable<IMqttCustomItem>, IMqttCustomItem, IMq
     [XmlElement("Host")]
     public string Server { get; set; }
 
-    [DefaultValue(MqttSecureMethods.mode0)]
+    [DefaultValue(MqttSecureMethods.Default)]
     [XmlElement("TkSecure")]
     public MqttSecureMethods TkSecureMethod { get; set; }
 
@@ -68,7 +68,7 @@ public class MqttCustomItem : IComparable<IMqttCustomItem>, IMqttCustomItem, IMq
     [XmlElement("TkPwd")]
     public string TkPassword { get; set; }
 
-    [DefaultValue(MqttSecureMethods.mode0)]
+    [DefaultValue(MqttSecureMethods.Default)]
     [XmlElement("Secure")]
     public MqttSecureMethods SecureMethod { get; set; }
 

@@ -31,7 +31,7 @@ public class MqttDeviceItem : IComparable<IMqttDeviceItem>, IMqttDeviceItem
     [XmlElement("Key")]
     public string CloudKey { get; set; }
 
-    [DefaultValue(MqttProfiles.profile0)]
+    [DefaultValue(MqttProfiles.Default)]
     [XmlElement("Profile")]
     public MqttProfiles MqttProfile { get; set; }
 

@@ -18,10 +18,10 @@ public class MqttPropSetupSchema : IMqttPropSetupSchema
     [DefaultValue(0)]
     public ushort SetupVers { get; set; }
 
-    [DefaultValue(MqttProfiles.profile0)]
+    [DefaultValue(MqttProfiles.Default)]
     public MqttProfiles MqttProfile { get; set; }
 
-    [DefaultValue(MqttSecureMethods.mode0)]
+    [DefaultValue(MqttSecureMethods.Default)]
     public MqttSecureMethods SecureMethod { get; set; }
 
     [DefaultValue(0)]

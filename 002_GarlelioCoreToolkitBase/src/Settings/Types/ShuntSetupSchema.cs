@@ -96,19 +96,19 @@ namespace Garlelio.Core.ToolkitBase.Settings.Types
         /// <summary>
         /// Gets or sets the filter volt.
         /// </summary>
-        [DefaultValue(ShuntFilterVoltModes.none)]
+        [DefaultValue(ShuntFilterVoltModes.Live)]
         public ShuntFilterVoltModes FilterVolt { get; set; }
 
         /// <summary>
         /// Gets or sets the filter amp.
         /// </summary>
-        [DefaultValue(ShuntFilterAmpModes.none)]
+        [DefaultValue(ShuntFilterAmpModes.Live)]
         public ShuntFilterAmpModes FilterAmp { get; set; }
 
         /// <summary>
         /// Gets or sets the type of the shunt.
         /// </summary>
-        [DefaultValue(ShuntTypes.none)]
+        [DefaultValue(ShuntTypes.None)]
         public ShuntTypes ShuntTypeID { get; set; }
 
         // Transducer Configuration =====

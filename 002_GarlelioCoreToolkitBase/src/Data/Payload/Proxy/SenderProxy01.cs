@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
-using Garlelio.Core.ToolkitBase.Device.Model;
 using Garlelio.Core.ToolkitBase.Data.Payload;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using Garlelio.Core.ToolkitBase.Data.Payload.TX;
@@ -359,9 +358,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
         public void Fetch_ListWifiAP()
         {
             if (_settings.TransportMode == TransportModes.Serial)
-                RequestInfo(CmdRequestTypes.RqstWifiAP);
+                RequestInfo(CmdRequestTypes.WifiNearbyList);
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         public void Modify_JoinWifiAP(string ssid, string pwd)
@@ -372,7 +371,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         public void Modify_ForgetWifiAP()
@@ -383,7 +382,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         /// <summary>
@@ -391,7 +390,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
         /// </summary>
         public void Fetch_WifiRadioStatus()
         {
-            RequestInfo(CmdRequestTypes.RqstWifiRadioStatus);
+            RequestInfo(CmdRequestTypes.WifiRadioStatus);
         }
 
         /// <summary>
@@ -406,7 +405,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         public void Modify_SocCycles(UInt16 SocCycles)
@@ -456,7 +455,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         public void Modify_MqttFullCache()
@@ -654,130 +653,130 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
             switch (info)
             {
                 case CommandTypes.InfoSystemStatus:
-                    RequestInfo(CmdRequestTypes.RqstSystemStatus);
+                    RequestInfo(CmdRequestTypes.StatusCommsInfo);
                     break;
 
                 case CommandTypes.InfoSystemSetup:
-                    RequestInfo(CmdRequestTypes.RqstSystemSetup);
+                    RequestInfo(CmdRequestTypes.SystemSetupInfo);
                     break;
 
                 case CommandTypes.InfoCellGroupSetup:
-                    RequestInfo(CmdRequestTypes.RqstCellGroupSetup);
+                    RequestInfo(CmdRequestTypes.CellGroupSetupInfo);
                     break;
 
                 case CommandTypes.InfoCellGroupStatus:
-                    RequestInfo(CmdRequestTypes.RqstCellGroupStatus);
+                    RequestInfo(CmdRequestTypes.StatusRapidInfo);
                     break;
 
                 case CommandTypes.InfoShuntSetup:
-                    RequestInfo(CmdRequestTypes.RqstShuntSetup);
+                    RequestInfo(CmdRequestTypes.ShuntSetupInfo);
                     break;
 
                 case CommandTypes.InfoShuntMetrics:
-                    RequestInfo(CmdRequestTypes.RqstShuntMetrics);
+                    RequestInfo(CmdRequestTypes.ShuntMetric);
                     break;
 
                 case CommandTypes.InfoShuntStatus1:
-                    RequestInfo(CmdRequestTypes.RqstShuntStatus1);
+                    RequestInfo(CmdRequestTypes.StatusFastInfo);
                     break;
 
                 case CommandTypes.InfoShuntStatus2:
-                    RequestInfo(CmdRequestTypes.RqstShuntStatus2);
+                    RequestInfo(CmdRequestTypes.StatusSlowInfo);
                     break;
 
                 case CommandTypes.InfoExpansionSetup:
-                    RequestInfo(CmdRequestTypes.RqstExpansionSetup);
+                    RequestInfo(CmdRequestTypes.ExpansionSetupInfo);
                     break;
 
                 case CommandTypes.InfoExpansionStatus:
-                    RequestInfo(CmdRequestTypes.RqstShuntStatus1);
+                    RequestInfo(CmdRequestTypes.StatusFastInfo);
                     break;
 
                 case CommandTypes.InfoCommsChSetup:
-                    RequestInfo(CmdRequestTypes.RqstCommsChSetup);
+                    RequestInfo(CmdRequestTypes.CommsChSetupInfo);
                     break;
 
                 case CommandTypes.InfoCriticalSetup:
-                    RequestInfo(CmdRequestTypes.RqstCriticalSetup);
+                    RequestInfo(CmdRequestTypes.CriticalSetupInfo);
                     break;
 
                 case CommandTypes.InfoCriticalStatus:
-                    RequestInfo(CmdRequestTypes.RqstControlAlarmStatus);
+                    RequestInfo(CmdRequestTypes.ControlLogicStatusInfo);
                     break;
 
                 case CommandTypes.InfoChargeSetup:
-                    RequestInfo(CmdRequestTypes.RqstChargeSetup);
+                    RequestInfo(CmdRequestTypes.ChargeSetupInfo);
                     break;
 
                 case CommandTypes.InfoChargeStatus:
-                    RequestInfo(CmdRequestTypes.RqstControlAlarmStatus);
+                    RequestInfo(CmdRequestTypes.ControlLogicStatusInfo);
                     break;
 
                 case CommandTypes.InfoDischargeSetup:
-                    RequestInfo(CmdRequestTypes.RqstDischargeSetup);
+                    RequestInfo(CmdRequestTypes.DischgSetupInfo);
                     break;
 
                 case CommandTypes.InfoDischargeStatus:
-                    RequestInfo(CmdRequestTypes.RqstControlAlarmStatus);
+                    RequestInfo(CmdRequestTypes.ControlLogicStatusInfo);
                     break;
 
                 case CommandTypes.InfoThermalSetup:
-                    RequestInfo(CmdRequestTypes.RqstThermalSetup);
+                    RequestInfo(CmdRequestTypes.ThermalSetupInfo);
                     break;
 
                 case CommandTypes.InfoThermalStatus:
-                    RequestInfo(CmdRequestTypes.RqstControlAlarmStatus);
+                    RequestInfo(CmdRequestTypes.ControlLogicStatusInfo);
                     break;
 
                 case CommandTypes.InfoRemoteSetup:
-                    RequestInfo(CmdRequestTypes.RqstRemoteSetup);
+                    RequestInfo(CmdRequestTypes.RemoteSetupInfo);
                     break;
 
                 case CommandTypes.InfoRemoteStatus:
-                    RequestInfo(CmdRequestTypes.RqstRemoteStatus);
+                    RequestInfo(CmdRequestTypes.RemoteStatusInfo);
                     break;
 
                 case CommandTypes.InfoStripCycleSetup:
-                    RequestInfo(CmdRequestTypes.RqstStripCycleSetup);
+                    RequestInfo(CmdRequestTypes.StripCycleSetupInfo);
                     break;
 
                 case CommandTypes.InfoLifetimeMetrics:
-                    RequestInfo(CmdRequestTypes.RqstLifetimeMetrics);
+                    RequestInfo(CmdRequestTypes.LifetimeMetricA);
                     break;
 
                 case CommandTypes.InfoLiveCellStats:
-                    RequestInfo(CmdRequestTypes.RqstShuntStatus1);
+                    RequestInfo(CmdRequestTypes.StatusFastInfo);
                     break;
 
                 case CommandTypes.InfoDailySession:
-                    RequestInfo(CmdRequestTypes.RqstDailySession);
+                    RequestInfo(CmdRequestTypes.DailySessionInfo);
                     break;
 
                 case CommandTypes.InfoNodeStatus:
-                    RequestInfo(CmdRequestTypes.RqstNodeStatus);
+                    RequestInfo(CmdRequestTypes.CellsStatusInfo);
                     break;
 
                 case CommandTypes.InfoNodeFull:
-                    RequestInfo(CmdRequestTypes.RqstCmuSetupFull);
+                    RequestInfo(CmdRequestTypes.CellsFullInfo);
                     break;
 
                 case CommandTypes.InfoSoCLimitSetup:
-                    RequestInfo(CmdRequestTypes.RqstSocLimitSetup);
+                    RequestInfo(CmdRequestTypes.SocLimitSetupInfo);
                     break;
 
                 case CommandTypes.InfoSoCLimitStatus:
-                    RequestInfo(CmdRequestTypes.RqstControlAlarmStatus);
+                    RequestInfo(CmdRequestTypes.ControlLogicStatusInfo);
                     break;
 
                 // A scheduler setup query sends two requests, setup then status, so the scheduler
                 // view gets both in one call. Callers should expect two outgoing packets here.
                 case CommandTypes.InfoSchedulerSetup:
-                    RequestInfo(CmdRequestTypes.RqstControlSchedulerSetup);
-                    RequestInfo(CmdRequestTypes.RqstSchedulerStatus);
+                    RequestInfo(CmdRequestTypes.SchedulerASetupInfo);
+                    RequestInfo(CmdRequestTypes.SchedulerBSetupInfo);
                     break;
 
                 case CommandTypes.InfoTimeSyncSetup:
-                    RequestInfo(CmdRequestTypes.RqstTimeSyncSetup);
+                    RequestInfo(CmdRequestTypes.TimeSyncSetupInfo);
                     break;
 
                 // Unmapped query kinds send nothing and raise no error.
@@ -809,7 +808,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         public void Modify_SystemDataPreset(UInt16 preset)
@@ -820,7 +819,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         /// <summary>
@@ -829,13 +828,13 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
         public void RunTaskFactory(FactorySubTasks condition)
         {
             if( _settings.TransportMode == TransportModes.Serial || 
-                _settings.TransportMode == TransportModes.WiFi)
+                _settings.TransportMode == TransportModes.Wifi)
             {
                 Byte[] txBuffer = CmdTask_RunTask_Factory.GetBytes(condition, _stats, _data);
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         public void DeleteAll_DailySession()
@@ -846,7 +845,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
         public void DeleteAll_QuickSession()
@@ -857,7 +856,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.Proxy
                 OnSenderPacket(txBuffer);
             }
             else
-                throw new Exception(Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
+                throw new Exception(Garlelio.Localization.AppResources.Lbl_MessageOnlyViaUsbConnection);
         }
 
 

@@ -55,9 +55,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                     cgSetup.DiffNomCellsInSeries = BitConverter.ToBoolean(buffer, 25);
                     cgSetup.NomCellsInSeries = buffer[26];
                     // Byte 27 is a bit field; three flags are read from the same byte.
-                    cgSetup.AllowEntireRange = MsgConverter.ToBit(buffer, 27, BitPosition.Bit_1);
-                    cgSetup.PreloadInitRange = MsgConverter.ToBit(buffer, 27, BitPosition.Bit_2);
-                    cgSetup.ReducedBalTime = MsgConverter.ToBit(buffer, 27, BitPosition.Bit_8);
+                    cgSetup.AllowEntireRange = MsgConverter.ToBit(buffer, 27, BitPosition.Zero);
+                    cgSetup.PreloadInitRange = MsgConverter.ToBit(buffer, 27, BitPosition.One);
+                    cgSetup.ReducedBalTime = MsgConverter.ToBit(buffer, 27, BitPosition.Three);
                     cgSetup.EntireFirstNodeID = buffer[28];
                     cgSetup.EntireLastNodeID = buffer[29];
                     cgSetup.BypassExtraMode = (BypassExtraModes)buffer[30];

@@ -1,6 +1,7 @@
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using System;
+using Enums = Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 {

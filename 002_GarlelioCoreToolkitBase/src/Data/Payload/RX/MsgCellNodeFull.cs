@@ -3,6 +3,7 @@ using static Garlelio.Core.ToolkitBase.Data.Types.MsgConverter;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using Garlelio.Core.ToolkitBase.Data.Schema;
+using Enums = Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 {

@@ -2,6 +2,7 @@ using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using System;
+using Enums = Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 {

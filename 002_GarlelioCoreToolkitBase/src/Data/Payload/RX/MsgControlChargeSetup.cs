@@ -2,6 +2,7 @@ using System;
 using static Garlelio.Core.ToolkitBase.Data.Types.MsgConverter;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Interfaces;
+using Enums = Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 {
@@ -38,13 +39,13 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 					{
 						src.ControlMode = (Enums.ControlChargeModes)buffer[8];
 						// Byte 9 packs seven separate flags in bits 0 to 6.
-						src.AllowLimPowerStage = ToBit(buffer, 9, Enums.BitPosition.Bit0);
-						src.PauseWhenCriticalOff = ToBit(buffer, 9, Enums.BitPosition.Bit1);
-						src.IgnoreBypassRelief = ToBit(buffer, 9, Enums.BitPosition.Bit2);
-						src.RemoteAmpOffUseNonZero = ToBit(buffer, 9, Enums.BitPosition.Bit3);
-						src.RemoteAmpOffUseNormal = ToBit(buffer, 9, Enums.BitPosition.Bit4);
-						src.RemoteVoltUseDynamic = ToBit(buffer, 9, Enums.BitPosition.Bit5);
-						src.AllowBypassCellVolt = ToBit(buffer, 9, Enums.BitPosition.Bit6);
+						src.AllowLimPowerStage = ToBit(buffer, 9, Enums.BitPosition.Zero);
+						src.PauseWhenCriticalOff = ToBit(buffer, 9, Enums.BitPosition.One);
+						src.IgnoreBypassRelief = ToBit(buffer, 9, Enums.BitPosition.Two);
+						src.RemoteAmpOffUseNonZero = ToBit(buffer, 9, Enums.BitPosition.Three);
+						src.RemoteAmpOffUseNormal = ToBit(buffer, 9, Enums.BitPosition.Four);
+						src.RemoteVoltUseDynamic = ToBit(buffer, 9, Enums.BitPosition.Five);
+						src.AllowBypassCellVolt = ToBit(buffer, 9, Enums.BitPosition.Six);
 						src.AllowBypassLimPower = BitConverter.ToBoolean(buffer, 10);
 						src.AllowBypassComplete = BitConverter.ToBoolean(buffer, 11);
 						src.InitalBypassAmp = ToAmpFromMilli(buffer, 12);

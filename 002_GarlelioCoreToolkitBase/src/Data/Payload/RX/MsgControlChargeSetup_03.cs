@@ -56,13 +56,13 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                         ccs.ControlMode = (ControlChargeModes)buffer[8];
                         // Unlike the 55-byte format, byte 9 is a bit field holding seven separate
                         // flags in bits 0 to 6.
-                        ccs.AllowLimPowerStage           = MsgConverter.ToBit(buffer, 9, BitPosition.bit0);
-                        ccs.PauseWhenCriticalOff         = MsgConverter.ToBit(buffer, 9, BitPosition.bit1);
-                        ccs.IgnoreBypassRelief           = MsgConverter.ToBit(buffer, 9, BitPosition.bit2);
-                        ccs.RemoteAmpOffUseNonZero       = MsgConverter.ToBit(buffer, 9, BitPosition.bit3);
-                        ccs.RemoteAmpOffUseNormal        = MsgConverter.ToBit(buffer, 9, BitPosition.bit4);
-                        ccs.RemoteVoltUseDynamic         = MsgConverter.ToBit(buffer, 9, BitPosition.bit5);
-                        ccs.AllowBypassCellVolt          = MsgConverter.ToBit(buffer, 9, BitPosition.bit6);
+                        ccs.AllowLimPowerStage           = MsgConverter.ToBit(buffer, 9, BitPosition.Zero);
+                        ccs.PauseWhenCriticalOff         = MsgConverter.ToBit(buffer, 9, BitPosition.One);
+                        ccs.IgnoreBypassRelief           = MsgConverter.ToBit(buffer, 9, BitPosition.Two);
+                        ccs.RemoteAmpOffUseNonZero       = MsgConverter.ToBit(buffer, 9, BitPosition.Three);
+                        ccs.RemoteAmpOffUseNormal        = MsgConverter.ToBit(buffer, 9, BitPosition.Four);
+                        ccs.RemoteVoltUseDynamic         = MsgConverter.ToBit(buffer, 9, BitPosition.Five);
+                        ccs.AllowBypassCellVolt          = MsgConverter.ToBit(buffer, 9, BitPosition.Six);
                         /* bit 7 is reserved */
                         ccs.AllowBypassLimPower = BitConverter.ToBoolean(buffer, 10);
                         ccs.AllowBypassComplete = BitConverter.ToBoolean(buffer, 11);

@@ -2,6 +2,7 @@ using System;
 using static Garlelio.Core.ToolkitBase.Data.Types.MsgConverter;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Interfaces;
+using Enums = Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 {
@@ -76,12 +77,12 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 					src.PrechargeTimeInterval = BitConverter.ToUInt32(buffer, 62);
 					src.IgnoreShuntOverdue = BitConverter.ToBoolean(buffer, 66);
 					// Byte 67 packs six flags in bits 0 to 5.
-					src.MonitorRemoteOverdue = ToBit(buffer, 67, Enums.BitPosition.Bit0);
-					src.MonitorRestart = ToBit(buffer, 67, Enums.BitPosition.Bit1);
-					src.RemoteCriticalWakeSleep = ToBit(buffer, 67, Enums.BitPosition.Bit2);
-					src.SkipStartupPreload = ToBit(buffer, 67, Enums.BitPosition.Bit3);
-					src.StopChgDisPriorOff = ToBit(buffer, 67, Enums.BitPosition.Bit4);
-					src.MonitorShuntSocLo = ToBit(buffer, 67, Enums.BitPosition.Bit5);
+					src.MonitorRemoteOverdue = ToBit(buffer, 67, Enums.BitPosition.Zero);
+					src.MonitorRestart = ToBit(buffer, 67, Enums.BitPosition.One);
+					src.RemoteCriticalWakeSleep = ToBit(buffer, 67, Enums.BitPosition.Two);
+					src.SkipStartupPreload = ToBit(buffer, 67, Enums.BitPosition.Three);
+					src.StopChgDisPriorOff = ToBit(buffer, 67, Enums.BitPosition.Four);
+					src.MonitorShuntSocLo = ToBit(buffer, 67, Enums.BitPosition.Five);
 					src.RecoverSupplyGapVolt = ToShuntVolt(buffer, 68, data);
 					src.RecoverShuntChargeLimit = ToShuntAmp(buffer, 70, data);
 					src.RecoverShuntDischgLimit = ToShuntAmp(buffer, 72, data);

@@ -2,6 +2,7 @@ using System;
 using static Garlelio.Core.ToolkitBase.Data.Types.MsgConverter;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Interfaces;
+using Enums = Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 {
@@ -39,9 +40,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 						src.ControlMode = (Enums.ControlDischgModes)buffer[8];
 						// Only bits 0, 1 and 3 of byte 9 are read here; bit 2 is not mapped for
 						// discharge.
-						src.AllowLimPowerStage = ToBit(buffer, 9, Enums.BitPosition.Bit0);
-						src.PauseWhenCriticalOff = ToBit(buffer, 9, Enums.BitPosition.Bit1);
-						src.RemoteAmpOffUseNonZero = ToBit(buffer, 9, Enums.BitPosition.Bit3);
+						src.AllowLimPowerStage = ToBit(buffer, 9, Enums.BitPosition.Zero);
+						src.PauseWhenCriticalOff = ToBit(buffer, 9, Enums.BitPosition.One);
+						src.RemoteAmpOffUseNonZero = ToBit(buffer, 9, Enums.BitPosition.Three);
 						src.MonitorCellTempLo = BitConverter.ToBoolean(buffer, 10);
 						src.MonitorCellTempHi = BitConverter.ToBoolean(buffer, 11);
 						src.CellTempLo = ToCelcius(buffer, 12);

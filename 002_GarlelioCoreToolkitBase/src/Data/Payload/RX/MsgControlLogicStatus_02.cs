@@ -2,7 +2,6 @@ using System;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Core.ToolkitBase.Interfaces;
-using Garlelio.Core.ToolkitBase.Utilities;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 {

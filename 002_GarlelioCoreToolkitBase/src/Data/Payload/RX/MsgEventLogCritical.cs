@@ -141,38 +141,38 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 
                 #region Group control critical
 
-                // Bytes 69 to 71 are never read. Flags are tested by mask within a byte, so Bit_16
-                // is the value 16, the fifth bit, and not bit number sixteen.
-                msgParsed.IsBattOkState = MsgConverter.ToBit(buffer, 72, BitPosition.Bit_1);
-                msgParsed.IsBattOkCalc = MsgConverter.ToBit(buffer, 72, BitPosition.Bit_2);
-                msgParsed.IsTransition = MsgConverter.ToBit(buffer, 72, BitPosition.Bit_4);
-                msgParsed.hasCellsOverdue = MsgConverter.ToBit(buffer, 72, BitPosition.Bit_8);
-                msgParsed.hasCellsInVoltLo = MsgConverter.ToBit(buffer, 72, BitPosition.Bit_16);
-                msgParsed.hasCellsInVoltHi = MsgConverter.ToBit(buffer, 72, BitPosition.Bit_32);
-                msgParsed.hasCellsInTempLo = MsgConverter.ToBit(buffer, 72, BitPosition.Bit_64);
-                msgParsed.hasCellsInTempHi = MsgConverter.ToBit(buffer, 72, BitPosition.Bit_128);
-                msgParsed.hasSupplyVoltLo = MsgConverter.ToBit(buffer, 73, BitPosition.Bit_1);
-                msgParsed.hasSupplyVoltHi = MsgConverter.ToBit(buffer, 73, BitPosition.Bit_2);
-                msgParsed.hasAmbientTempLo = MsgConverter.ToBit(buffer, 73, BitPosition.Bit_4);
-                msgParsed.hasAmbientTempHi = MsgConverter.ToBit(buffer, 73, BitPosition.Bit_8);
-                msgParsed.hasShuntLoVolt = MsgConverter.ToBit(buffer, 73, BitPosition.Bit_16);
-                msgParsed.hasShuntHiVolt = MsgConverter.ToBit(buffer, 73, BitPosition.Bit_32);
-                msgParsed.hasShuntLoIdleVolt = MsgConverter.ToBit(buffer, 73, BitPosition.Bit_64);
+                // Bytes 69 to 71 are never read. Flags are tested by mask within a byte, so Four
+                // is the value 16, the fifth bit.
+                msgParsed.IsBattOkState = MsgConverter.ToBit(buffer, 72, BitPosition.Zero);
+                msgParsed.IsBattOkCalc = MsgConverter.ToBit(buffer, 72, BitPosition.One);
+                msgParsed.IsTransition = MsgConverter.ToBit(buffer, 72, BitPosition.Two);
+                msgParsed.hasCellsOverdue = MsgConverter.ToBit(buffer, 72, BitPosition.Three);
+                msgParsed.hasCellsInVoltLo = MsgConverter.ToBit(buffer, 72, BitPosition.Four);
+                msgParsed.hasCellsInVoltHi = MsgConverter.ToBit(buffer, 72, BitPosition.Five);
+                msgParsed.hasCellsInTempLo = MsgConverter.ToBit(buffer, 72, BitPosition.Six);
+                msgParsed.hasCellsInTempHi = MsgConverter.ToBit(buffer, 72, BitPosition.Seven);
+                msgParsed.hasSupplyVoltLo = MsgConverter.ToBit(buffer, 73, BitPosition.Zero);
+                msgParsed.hasSupplyVoltHi = MsgConverter.ToBit(buffer, 73, BitPosition.One);
+                msgParsed.hasAmbientTempLo = MsgConverter.ToBit(buffer, 73, BitPosition.Two);
+                msgParsed.hasAmbientTempHi = MsgConverter.ToBit(buffer, 73, BitPosition.Three);
+                msgParsed.hasShuntLoVolt = MsgConverter.ToBit(buffer, 73, BitPosition.Four);
+                msgParsed.hasShuntHiVolt = MsgConverter.ToBit(buffer, 73, BitPosition.Five);
+                msgParsed.hasShuntLoIdleVolt = MsgConverter.ToBit(buffer, 73, BitPosition.Six);
                 // Only masks 1, 2, 64 and 128 of byte 74 are decoded here. The middle bits of that
                 // byte are ignored.
-                msgParsed.hasShuntPeakCharge = MsgConverter.ToBit(buffer, 74, BitPosition.Bit_1);
-                msgParsed.hasShuntPeakDischg = MsgConverter.ToBit(buffer, 74, BitPosition.Bit_2);
-                msgParsed.IsCriticalRecovery = MsgConverter.ToBit(buffer, 74, BitPosition.Bit_64);
-                msgParsed.IsCriticalPrecharge = MsgConverter.ToBit(buffer, 74, BitPosition.Bit_128);
+                msgParsed.hasShuntPeakCharge = MsgConverter.ToBit(buffer, 74, BitPosition.Zero);
+                msgParsed.hasShuntPeakDischg = MsgConverter.ToBit(buffer, 74, BitPosition.One);
+                msgParsed.IsCriticalRecovery = MsgConverter.ToBit(buffer, 74, BitPosition.Six);
+                msgParsed.IsCriticalPrecharge = MsgConverter.ToBit(buffer, 74, BitPosition.Seven);
 
                 #endregion Group control critical
 
                 #region Group control charge
 
-                msgParsed.Charge_IsOnState = MsgConverter.ToBit(buffer, 75, BitPosition.Bit_1);
-                msgParsed.Charge_IsLimPower = MsgConverter.ToBit(buffer, 75, BitPosition.Bit_2);
-                msgParsed.Charge_hasCellsInBypass = MsgConverter.ToBit(buffer, 75, BitPosition.Bit_4);
-                msgParsed.Charge_hasBypassTempRelief = MsgConverter.ToBit(buffer, 75, BitPosition.Bit_8);
+                msgParsed.Charge_IsOnState = MsgConverter.ToBit(buffer, 75, BitPosition.Zero);
+                msgParsed.Charge_IsLimPower = MsgConverter.ToBit(buffer, 75, BitPosition.One);
+                msgParsed.Charge_hasCellsInBypass = MsgConverter.ToBit(buffer, 75, BitPosition.Two);
+                msgParsed.Charge_hasBypassTempRelief = MsgConverter.ToBit(buffer, 75, BitPosition.Three);
 
                 #endregion control charge
 
@@ -180,31 +180,31 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 
                 // Discharge flags share byte 75 with the charge flags, taking masks 16 and 32
                 // after charge's 1 to 8. Masks 64 and 128 of byte 75 are not read.
-                msgParsed.Dischg_IsOnState = MsgConverter.ToBit(buffer, 75, BitPosition.Bit_16);
-                msgParsed.Dischg_IsLimPower = MsgConverter.ToBit(buffer, 75, BitPosition.Bit_32);
+                msgParsed.Dischg_IsOnState = MsgConverter.ToBit(buffer, 75, BitPosition.Four);
+                msgParsed.Dischg_IsLimPower = MsgConverter.ToBit(buffer, 75, BitPosition.Five);
 
                 #endregion Group control discharge
 
                 #region Group expan status
 
-                msgParsed.OutputFet5 = MsgConverter.ToBit(buffer, 76, BitPosition.Bit_1);
-                msgParsed.OutputFet6 = MsgConverter.ToBit(buffer, 76, BitPosition.Bit_2);
-                msgParsed.OutputFet7 = MsgConverter.ToBit(buffer, 76, BitPosition.Bit_4);
-                msgParsed.OutputFet8 = MsgConverter.ToBit(buffer, 76, BitPosition.Bit_8);
-                msgParsed.OutputRelay1 = MsgConverter.ToBit(buffer, 76, BitPosition.Bit_16);
-                msgParsed.OutputRelay2 = MsgConverter.ToBit(buffer, 76, BitPosition.Bit_32);
-                msgParsed.OutputRelay3 = MsgConverter.ToBit(buffer, 76, BitPosition.Bit_64);
-                msgParsed.OutputRelay4 = MsgConverter.ToBit(buffer, 76, BitPosition.Bit_128);
-                msgParsed.Input1_RunIdleMode = MsgConverter.ToBit(buffer, 77, BitPosition.Bit_1);
-                msgParsed.Input2_ChargeNormalMode = MsgConverter.ToBit(buffer, 77, BitPosition.Bit_2);
-                msgParsed.Input3_BattContactor = MsgConverter.ToBit(buffer, 77, BitPosition.Bit_4);
-                msgParsed.Input4_LoadContactor = MsgConverter.ToBit(buffer, 77, BitPosition.Bit_8);
+                msgParsed.OutputFet5 = MsgConverter.ToBit(buffer, 76, BitPosition.Zero);
+                msgParsed.OutputFet6 = MsgConverter.ToBit(buffer, 76, BitPosition.One);
+                msgParsed.OutputFet7 = MsgConverter.ToBit(buffer, 76, BitPosition.Two);
+                msgParsed.OutputFet8 = MsgConverter.ToBit(buffer, 76, BitPosition.Three);
+                msgParsed.OutputRelay1 = MsgConverter.ToBit(buffer, 76, BitPosition.Four);
+                msgParsed.OutputRelay2 = MsgConverter.ToBit(buffer, 76, BitPosition.Five);
+                msgParsed.OutputRelay3 = MsgConverter.ToBit(buffer, 76, BitPosition.Six);
+                msgParsed.OutputRelay4 = MsgConverter.ToBit(buffer, 76, BitPosition.Seven);
+                msgParsed.Input1_RunIdleMode = MsgConverter.ToBit(buffer, 77, BitPosition.Zero);
+                msgParsed.Input2_ChargeNormalMode = MsgConverter.ToBit(buffer, 77, BitPosition.One);
+                msgParsed.Input3_BattContactor = MsgConverter.ToBit(buffer, 77, BitPosition.Two);
+                msgParsed.Input4_LoadContactor = MsgConverter.ToBit(buffer, 77, BitPosition.Three);
                 // Input5 and both PWM outputs are held as ushort 0 or 1 rather than bool, so the
                 // single bit is widened here to match those field types.
-                msgParsed.Input5_SigIn = (MsgConverter.ToBit(buffer, 77, BitPosition.Bit_16)) ? (ushort)1 : (ushort)0;
-                msgParsed.Input6 = MsgConverter.ToBit(buffer, 77, BitPosition.Bit_32);
-                msgParsed.OutputPwm1 = (MsgConverter.ToBit(buffer, 77, BitPosition.Bit_64)) ? (ushort)1 : (ushort)0;
-                msgParsed.OutputPwm2 = (MsgConverter.ToBit(buffer, 77, BitPosition.Bit_128)) ? (ushort)1 : (ushort)0;
+                msgParsed.Input5_SigIn = (MsgConverter.ToBit(buffer, 77, BitPosition.Four)) ? (ushort)1 : (ushort)0;
+                msgParsed.Input6 = MsgConverter.ToBit(buffer, 77, BitPosition.Five);
+                msgParsed.OutputPwm1 = (MsgConverter.ToBit(buffer, 77, BitPosition.Six)) ? (ushort)1 : (ushort)0;
+                msgParsed.OutputPwm2 = (MsgConverter.ToBit(buffer, 77, BitPosition.Seven)) ? (ushort)1 : (ushort)0;
 
                 #endregion Group expan status
             }

@@ -194,112 +194,112 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                 payload.PowerRateCalc = (PlcPowerRates)buffer[69];
 
                 // BYTE 70 -> Byte
-                payload.IsOnState = MsgConverter.ToBit(buffer, 70, BitPosition.Allowed);
+                payload.IsOnState = MsgConverter.ToBit(buffer, 70, BitPosition.Zero);
 
                 // BYTE 70 -> Byte
-                payload.IsLimPower = MsgConverter.ToBit(buffer, 70, BitPosition.Restricted);
+                payload.IsLimPower = MsgConverter.ToBit(buffer, 70, BitPosition.One);
 
                 // BYTE 70 -> Byte
-                payload.IsTransition = MsgConverter.ToBit(buffer, 70, BitPosition.Transition);
+                payload.IsTransition = MsgConverter.ToBit(buffer, 70, BitPosition.Two);
 
                 // BYTE 70 -> Byte
-                payload.hasCellVoltLo = MsgConverter.ToBit(buffer, 70, BitPosition.CellVoltLo);
+                payload.hasCellVoltLo = MsgConverter.ToBit(buffer, 70, BitPosition.Three);
 
                 // BYTE 70 -> Byte
-                payload.hasCellVoltPause = MsgConverter.ToBit(buffer, 70, BitPosition.CellVoltPause);
+                payload.hasCellVoltPause = MsgConverter.ToBit(buffer, 70, BitPosition.Four);
 
                 // BYTE 70 -> Byte
-                payload.hasCellVoltLimPower = MsgConverter.ToBit(buffer, 70, BitPosition.CellVoltLimPower);
+                payload.hasCellVoltLimPower = MsgConverter.ToBit(buffer, 70, BitPosition.Five);
 
                 // BYTE 70 -> Byte
-                payload.hasCellTempLo = MsgConverter.ToBit(buffer, 70, BitPosition.CellTempLo);
+                payload.hasCellTempLo = MsgConverter.ToBit(buffer, 70, BitPosition.Six);
 
                 // BYTE 70 -> Byte
-                payload.hasCellTempHi = MsgConverter.ToBit(buffer, 70, BitPosition.CellTempHi);
+                payload.hasCellTempHi = MsgConverter.ToBit(buffer, 70, BitPosition.Seven);
 
                 // BYTE 71 -> Byte
-                payload.hasAmbientTempLo = MsgConverter.ToBit(buffer, 71, BitPosition.AmbientTempLo);
+                payload.hasAmbientTempLo = MsgConverter.ToBit(buffer, 71, BitPosition.Zero);
 
                 // BYTE 71 -> Byte
-                payload.hasAmbientTempHi = MsgConverter.ToBit(buffer, 71, BitPosition.AmbientTempHi);
+                payload.hasAmbientTempHi = MsgConverter.ToBit(buffer, 71, BitPosition.One);
 
                 // BYTE 71 -> Byte
-                payload.hasSupplyVoltLo = MsgConverter.ToBit(buffer, 71, BitPosition.SupplyVoltLo);
+                payload.hasSupplyVoltLo = MsgConverter.ToBit(buffer, 71, BitPosition.Two);
 
                 // BYTE 71 -> Byte
-                payload.hasSupplyVoltPause = MsgConverter.ToBit(buffer, 71, BitPosition.SupplyVoltPause);
+                payload.hasSupplyVoltPause = MsgConverter.ToBit(buffer, 71, BitPosition.Three);
 
                 // BYTE 71 -> Byte
-                payload.hasShuntVoltLo = MsgConverter.ToBit(buffer, 71, BitPosition.ShuntVoltLo);
+                payload.hasShuntVoltLo = MsgConverter.ToBit(buffer, 71, BitPosition.Four);
 
                 // BYTE 71 -> Byte
-                payload.hasShuntVoltPause = MsgConverter.ToBit(buffer, 71, BitPosition.ShuntVoltPause);
+                payload.hasShuntVoltPause = MsgConverter.ToBit(buffer, 71, BitPosition.Five);
 
                 // BYTE 71 -> Byte
-                payload.hasShuntVoltLimPower = MsgConverter.ToBit(buffer, 71, BitPosition.ShuntVoltLimPower);
+                payload.hasShuntVoltLimPower = MsgConverter.ToBit(buffer, 71, BitPosition.Six);
 
                 // BYTE 72 -> Byte
-                payload.hasShuntSocLo = MsgConverter.ToBit(buffer, 72, BitPosition.ShuntSocLo);
+                payload.hasShuntSocLo = MsgConverter.ToBit(buffer, 72, BitPosition.Zero);
 
                 // BYTE 72 -> Byte
-                payload.hasShuntSocPause = MsgConverter.ToBit(buffer, 72, BitPosition.ShuntSocPause);
+                payload.hasShuntSocPause = MsgConverter.ToBit(buffer, 72, BitPosition.One);
 
                 // BYTE 72 -> Byte
-                payload.IsBattOkState = MsgConverter.ToBit(buffer, 72, BitPosition.BattOkState);
+                payload.IsBattOkState = MsgConverter.ToBit(buffer, 72, BitPosition.Five);
 
                 // BYTE 72 -> Byte
-                payload.Charge_IsOnState = MsgConverter.ToBit(buffer, 72, BitPosition.ChargeFetState);
+                payload.Charge_IsOnState = MsgConverter.ToBit(buffer, 72, BitPosition.Six);
 
                 // BYTE 72 -> Byte
-                payload.Charge_IsLimPower = MsgConverter.ToBit(buffer, 72, BitPosition.ChargeFetLimPower);
+                payload.Charge_IsLimPower = MsgConverter.ToBit(buffer, 72, BitPosition.Seven);
 
                 // BYTE 73 -> Byte
-                payload.OutputFet5 = MsgConverter.ToBit(buffer, 73, BitPosition.OutputFet5);
+                payload.OutputFet5 = MsgConverter.ToBit(buffer, 73, BitPosition.Zero);
 
                 // BYTE 73 -> Byte
-                payload.OutputFet6 = MsgConverter.ToBit(buffer, 73, BitPosition.OutputFet6);
+                payload.OutputFet6 = MsgConverter.ToBit(buffer, 73, BitPosition.One);
 
                 // BYTE 73 -> Byte
-                payload.OutputFet7 = MsgConverter.ToBit(buffer, 73, BitPosition.OutputFet7);
+                payload.OutputFet7 = MsgConverter.ToBit(buffer, 73, BitPosition.Two);
 
                 // BYTE 73 -> Byte
-                payload.OutputFet8 = MsgConverter.ToBit(buffer, 73, BitPosition.OutputFet8);
+                payload.OutputFet8 = MsgConverter.ToBit(buffer, 73, BitPosition.Three);
 
                 // BYTE 73 -> Byte
-                payload.OutputRelay1 = MsgConverter.ToBit(buffer, 73, BitPosition.OutputRelay1);
+                payload.OutputRelay1 = MsgConverter.ToBit(buffer, 73, BitPosition.Four);
 
                 // BYTE 73 -> Byte
-                payload.OutputRelay2 = MsgConverter.ToBit(buffer, 73, BitPosition.OutputRelay2);
+                payload.OutputRelay2 = MsgConverter.ToBit(buffer, 73, BitPosition.Five);
 
                 // BYTE 73 -> Byte
-                payload.OutputRelay3 = MsgConverter.ToBit(buffer, 73, BitPosition.OutputRelay3);
+                payload.OutputRelay3 = MsgConverter.ToBit(buffer, 73, BitPosition.Six);
 
                 // BYTE 73 -> Byte
-                payload.OutputRelay4 = MsgConverter.ToBit(buffer, 73, BitPosition.OutputRelay4);
+                payload.OutputRelay4 = MsgConverter.ToBit(buffer, 73, BitPosition.Seven);
 
                 // BYTE 74 -> Byte
-                payload.Input1_RunIdleMode = MsgConverter.ToBit(buffer, 74, BitPosition.InputBit1);
+                payload.Input1_RunIdleMode = MsgConverter.ToBit(buffer, 74, BitPosition.Zero);
 
                 // BYTE 74 -> Byte
-                payload.Input2_ChargeNormalMode = MsgConverter.ToBit(buffer, 74, BitPosition.InputBit2);
+                payload.Input2_ChargeNormalMode = MsgConverter.ToBit(buffer, 74, BitPosition.One);
 
                 // BYTE 74 -> Byte
-                payload.Input3_BattContactor = MsgConverter.ToBit(buffer, 74, BitPosition.InputBit3);
+                payload.Input3_BattContactor = MsgConverter.ToBit(buffer, 74, BitPosition.Two);
 
                 // BYTE 74 -> Byte
-                payload.Input4_LoadContactor = MsgConverter.ToBit(buffer, 74, BitPosition.InputBit4);
+                payload.Input4_LoadContactor = MsgConverter.ToBit(buffer, 74, BitPosition.Three);
 
                 // BYTE 74 -> Byte
-                payload.Input5_SigIn = MsgConverter.ToBit(buffer, 74, BitPosition.InputBit5) == true ? (ushort)1 : (ushort)0;
+                payload.Input5_SigIn = MsgConverter.ToBit(buffer, 74, BitPosition.Four) == true ? (ushort)1 : (ushort)0;
 
                 // BYTE 74 -> Byte
-                payload.Input6 = MsgConverter.ToBit(buffer, 74, BitPosition.InputBit6);
+                payload.Input6 = MsgConverter.ToBit(buffer, 74, BitPosition.Five);
 
                 // BYTE 74 -> Byte
-                payload.OutputPwm1 = MsgConverter.ToBit(buffer, 74, BitPosition.OutputPwmFlag1) == true ? (ushort)1 : (ushort)0;
+                payload.OutputPwm1 = MsgConverter.ToBit(buffer, 74, BitPosition.Six) == true ? (ushort)1 : (ushort)0;
 
                 // BYTE 74 -> Byte
-                payload.OutputPwm2 = MsgConverter.ToBit(buffer, 74, BitPosition.OutputPwmFlag2) == true ? (ushort)1 : (ushort)0;
+                payload.OutputPwm2 = MsgConverter.ToBit(buffer, 74, BitPosition.Seven) == true ? (ushort)1 : (ushort)0;
 
             }
             else

@@ -42,26 +42,26 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                 schema.CellNodeMax = BitConverter.ToInt16(buffer, 22);
                 schema.CellNodeBypMax = BitConverter.ToInt16(buffer, 24);
 
-                schema.Enable_Master = MsgConverter.ToBit(buffer, 26, BitPosition.x01);
-                schema.Enable_SysSetup = MsgConverter.ToBit(buffer, 26, BitPosition.x02);
+                schema.Enable_Master = MsgConverter.ToBit(buffer, 26, BitPosition.Zero);
+                schema.Enable_SysSetup = MsgConverter.ToBit(buffer, 26, BitPosition.One);
 
-                schema.Enable_Limit = MsgConverter.ToBit(buffer, 26, BitPosition.x04);
-                schema.Enable_OpStatus = MsgConverter.ToBit(buffer, 26, BitPosition.x08);
-                schema.Enable_Exp = MsgConverter.ToBit(buffer, 26, BitPosition.x10);
-                schema.Enable_Shunt = MsgConverter.ToBit(buffer, 26, BitPosition.x20);
+                schema.Enable_Limit = MsgConverter.ToBit(buffer, 26, BitPosition.Two);
+                schema.Enable_OpStatus = MsgConverter.ToBit(buffer, 26, BitPosition.Three);
+                schema.Enable_Exp = MsgConverter.ToBit(buffer, 26, BitPosition.Four);
+                schema.Enable_Shunt = MsgConverter.ToBit(buffer, 26, BitPosition.Five);
 
-                schema.Enable_StatC = MsgConverter.ToBit(buffer, 26, BitPosition.x40);
-                schema.Enable_StatB = MsgConverter.ToBit(buffer, 26, BitPosition.x80);
+                schema.Enable_StatC = MsgConverter.ToBit(buffer, 26, BitPosition.Six);
+                schema.Enable_StatB = MsgConverter.ToBit(buffer, 26, BitPosition.Seven);
 
                 // Bit 0x08 of byte 27 is not read.
-                schema.Enable_CellV = MsgConverter.ToBit(buffer, 27, BitPosition.x01);
-                schema.Enable_CellT = MsgConverter.ToBit(buffer, 27, BitPosition.x02);
-                schema.Enable_CellB = MsgConverter.ToBit(buffer, 27, BitPosition.x04);
+                schema.Enable_CellV = MsgConverter.ToBit(buffer, 27, BitPosition.Zero);
+                schema.Enable_CellT = MsgConverter.ToBit(buffer, 27, BitPosition.One);
+                schema.Enable_CellB = MsgConverter.ToBit(buffer, 27, BitPosition.Two);
 
-                schema.UseFingerprint = MsgConverter.ToBit(buffer, 27, BitPosition.x10);
-                schema.UsePassword = MsgConverter.ToBit(buffer, 27, BitPosition.x20);
-                schema.UseCredientials = MsgConverter.ToBit(buffer, 27, BitPosition.x40);
-                schema.SendUtcTime = MsgConverter.ToBit(buffer, 27, BitPosition.x80);
+                schema.UseFingerprint = MsgConverter.ToBit(buffer, 27, BitPosition.Four);
+                schema.UsePassword = MsgConverter.ToBit(buffer, 27, BitPosition.Five);
+                schema.UseCredientials = MsgConverter.ToBit(buffer, 27, BitPosition.Six);
+                schema.SendUtcTime = MsgConverter.ToBit(buffer, 27, BitPosition.Seven);
 
                 // The prefix takes 8 bytes from 28 and the server 32 bytes from 36, so together
                 // they fill the buffer to 68.

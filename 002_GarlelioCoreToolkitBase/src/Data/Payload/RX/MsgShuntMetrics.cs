@@ -34,8 +34,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
             lock (schema.thisLock)
             {
                 // Both flags come from byte 9; byte 8 holds the setup version.
-                schema.hasShuntSocCountLo = MsgConverter.ToBit(buffer, 9, BitPosition.x01);
-                schema.hasShuntSocCountHi = MsgConverter.ToBit(buffer, 9, BitPosition.x02);
+                schema.hasShuntSocCountLo = MsgConverter.ToBit(buffer, 9, BitPosition.Zero);
+                schema.hasShuntSocCountHi = MsgConverter.ToBit(buffer, 9, BitPosition.One);
 
                 schema.ShuntSocCycles = BitConverter.ToUInt16(buffer, 10);
 

@@ -60,10 +60,10 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                     shunt.PowerVA = Convert.ToDecimal(BitConverter.ToSingle(buffer, MsgIndex.ShuntPowerLo));
 
                     shunt.SoC = MsgConverter.ToSoc(buffer, MsgIndex.ShuntSocPct);
-                    shunt.HasShuntSocCountLo = MsgConverter.ToBit(buffer, MsgIndex.ShuntSocFlags, BitPosition.Bit01);
-                    shunt.HasShuntSocCountHi = MsgConverter.ToBit(buffer, MsgIndex.ShuntSocFlags, BitPosition.Bit02);
-                    shunt.HasShuntLoSocRecal = MsgConverter.ToBit(buffer, MsgIndex.ShuntSocFlags, BitPosition.Bit03);
-                    shunt.HasShuntHiSocRecal = MsgConverter.ToBit(buffer, MsgIndex.ShuntSocFlags, BitPosition.Bit04);
+                    shunt.HasShuntSocCountLo = MsgConverter.ToBit(buffer, MsgIndex.ShuntSocFlags, BitPosition.Zero);
+                    shunt.HasShuntSocCountHi = MsgConverter.ToBit(buffer, MsgIndex.ShuntSocFlags, BitPosition.One);
+                    shunt.HasShuntLoSocRecal = MsgConverter.ToBit(buffer, MsgIndex.ShuntSocFlags, BitPosition.Two);
+                    shunt.HasShuntHiSocRecal = MsgConverter.ToBit(buffer, MsgIndex.ShuntSocFlags, BitPosition.Three);
 
                     // Derived rather than read: the SoC range counts as fine only when neither the
                     // low nor the high recalibration flag is set.

@@ -167,19 +167,19 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
 
             // Bits 1, 2, 4, 5 and 8 of the first flag byte are read; bits 3, 6 and 7 are not used
             // here.
-            result.Critical_IsBattOkState = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Bit01);
-            result.Critical_IsTransition = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Bit02);
-            result.Thermal_IsOnStateHeat = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Bit04);
-            result.Thermal_IsOnStateCool = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Bit05);
-            result.IsActiveBroadcast = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Bit08);
+            result.Critical_IsBattOkState = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Zero);
+            result.Critical_IsTransition = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.One);
+            result.Thermal_IsOnStateHeat = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Three);
+            result.Thermal_IsOnStateCool = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Four);
+            result.IsActiveBroadcast = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag1, BitPosition.Seven);
 
             // Bits 1 to 6 of the second flag byte map to charge and discharge state.
-            result.Charge_IsOnState = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Bit01);
-            result.Charge_IsLimPower = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Bit02);
-            result.Dischg_IsOnState = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Bit03);
-            result.Dischg_IsLimPower = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Bit04);
-            result.Charge_hasCellsInBypass = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Bit05);
-            result.Charge_hasBypassTempRelief = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Bit06);
+            result.Charge_IsOnState = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Zero);
+            result.Charge_IsLimPower = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.One);
+            result.Dischg_IsOnState = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Two);
+            result.Dischg_IsLimPower = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Three);
+            result.Charge_hasCellsInBypass = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Four);
+            result.Charge_hasBypassTempRelief = MsgConverter.ToBit(buffer, MsgIndex.CriticalStateFlag2, BitPosition.Five);
 
             result.MinCellVolt = MsgConverter.ToVoltFromMilli(buffer, MsgIndex.CellMinVolt);
             result.MaxCellVolt = MsgConverter.ToVoltFromMilli(buffer, MsgIndex.CellMaxVolt);

@@ -59,30 +59,30 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                 var dataCritical = data.ControlCriticalStatus;
                 lock (dataCritical.thisLock)
                 {
-                    dataCritical.IsBattOkState = MsgConverter.ToBit(buffer, 10, BitPosition.Bit1);
-                    dataCritical.IsTransition = MsgConverter.ToBit(buffer, 10, BitPosition.Bit2);
+                    dataCritical.IsBattOkState = MsgConverter.ToBit(buffer, 10, BitPosition.Zero);
+                    dataCritical.IsTransition = MsgConverter.ToBit(buffer, 10, BitPosition.One);
                     dataCritical.CollectRxMisc = dtNow;
                 }
 
                 var dataThermal = data.ControlThermalStatus;
                 lock (dataThermal.thisLock)
                 {
-                    dataThermal.IsOnStateCool = MsgConverter.ToBit(buffer, 10, BitPosition.Bit4);
-                    dataThermal.IsOnStateHeat = MsgConverter.ToBit(buffer, 10, BitPosition.Bit5);
+                    dataThermal.IsOnStateCool = MsgConverter.ToBit(buffer, 10, BitPosition.Three);
+                    dataThermal.IsOnStateHeat = MsgConverter.ToBit(buffer, 10, BitPosition.Four);
                     dataThermal.CollectRxMisc = dtNow;
                 }
 
                 var dataCharge = data.ControlChargeStatus;
                 lock (dataCharge.thisLock)
                 {
-                    dataCharge.IsOnState = MsgConverter.ToBit(buffer, 11, BitPosition.Bit1);
-                    dataCharge.IsLimPower = MsgConverter.ToBit(buffer, 11, BitPosition.Bit2);
+                    dataCharge.IsOnState = MsgConverter.ToBit(buffer, 11, BitPosition.Zero);
+                    dataCharge.IsLimPower = MsgConverter.ToBit(buffer, 11, BitPosition.One);
                 }
                 var dataDischg = data.ControlDischargeStatus;
                 lock (dataDischg.thisLock)
                 {
-                    dataDischg.IsOnState = MsgConverter.ToBit(buffer, 11, BitPosition.Bit3);
-                    dataDischg.IsLimPower = MsgConverter.ToBit(buffer, 11, BitPosition.Bit4);
+                    dataDischg.IsOnState = MsgConverter.ToBit(buffer, 11, BitPosition.Two);
+                    dataDischg.IsLimPower = MsgConverter.ToBit(buffer, 11, BitPosition.Three);
                     dataDischg.CollectRxMisc = dtNow;
                 }
 
@@ -90,8 +90,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                 // CollectRxMisc may be seen apart from the on and limit flags written above.
                 lock (dataCharge.thisLock)
                 {
-                    dataCharge.hasCellsInBypass = MsgConverter.ToBit(buffer, 11, BitPosition.Bit5);
-                    dataCharge.hasBypassTempRelief = MsgConverter.ToBit(buffer, 11, BitPosition.Bit6);
+                    dataCharge.hasCellsInBypass = MsgConverter.ToBit(buffer, 11, BitPosition.Four);
+                    dataCharge.hasBypassTempRelief = MsgConverter.ToBit(buffer, 11, BitPosition.Five);
                     dataCharge.CollectRxMisc = dtNow;
                 }
 

@@ -160,16 +160,16 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
             {
                 buff.OpState = (SysOpStates)buffer[8];
                 buff.AuthMode = (SysAuthModes)buffer[9];
-                buff.Critical_IsBattOkState = MsgConverter.ToBit(buffer, 10, BitPosition.Bit1);
-                buff.Critical_IsTransition = MsgConverter.ToBit(buffer, 10, BitPosition.Bit2);
-                buff.Thermal_IsOnStateHeat = MsgConverter.ToBit(buffer, 10, BitPosition.Bit4);
-                buff.Thermal_IsOnStateCool = MsgConverter.ToBit(buffer, 10, BitPosition.Bit5);
-                buff.Charge_IsOnState = MsgConverter.ToBit(buffer, 11, BitPosition.Bit1);
-                buff.Charge_IsLimPower = MsgConverter.ToBit(buffer, 11, BitPosition.Bit2);
-                buff.Dischg_IsOnState = MsgConverter.ToBit(buffer, 11, BitPosition.Bit3);
-                buff.Dischg_IsLimPower = MsgConverter.ToBit(buffer, 11, BitPosition.Bit4);
-                buff.Charge_hasCellsInBypass = MsgConverter.ToBit(buffer, 11, BitPosition.Bit5);
-                buff.Charge_hasBypassTempRelief = MsgConverter.ToBit(buffer, 11, BitPosition.Bit6);
+                buff.Critical_IsBattOkState = MsgConverter.ToBit(buffer, 10, BitPosition.Zero);
+                buff.Critical_IsTransition = MsgConverter.ToBit(buffer, 10, BitPosition.One);
+                buff.Thermal_IsOnStateHeat = MsgConverter.ToBit(buffer, 10, BitPosition.Three);
+                buff.Thermal_IsOnStateCool = MsgConverter.ToBit(buffer, 10, BitPosition.Four);
+                buff.Charge_IsOnState = MsgConverter.ToBit(buffer, 11, BitPosition.Zero);
+                buff.Charge_IsLimPower = MsgConverter.ToBit(buffer, 11, BitPosition.One);
+                buff.Dischg_IsOnState = MsgConverter.ToBit(buffer, 11, BitPosition.Two);
+                buff.Dischg_IsLimPower = MsgConverter.ToBit(buffer, 11, BitPosition.Three);
+                buff.Charge_hasCellsInBypass = MsgConverter.ToBit(buffer, 11, BitPosition.Four);
+                buff.Charge_hasBypassTempRelief = MsgConverter.ToBit(buffer, 11, BitPosition.Five);
                 buff.MinCellVolt = MsgConverter.ToVoltFromMilli(buffer, 12);
                 buff.MaxCellVolt = MsgConverter.ToVoltFromMilli(buffer, 14);
                 buff.AvgCellVolt = MsgConverter.ToVoltFromMilli(buffer, 16);

@@ -48,11 +48,11 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                     sys.QuickSessNumOfRecords = BitConverter.ToUInt16(buffer, 20);
                     sys.QuickSessMaxNumOfRecords = BitConverter.ToUInt16(buffer, 22);
                     // Byte 24 is a flag byte; each bit maps to one independent boolean.
-                    sys.ProcessControl = MsgConverter.ToBit(buffer, 24, BitPosition.B1);
-                    sys.IsInitialStartup = MsgConverter.ToBit(buffer, 24, BitPosition.B2);
-                    sys.IgnoreWhenCellsOverdue = MsgConverter.ToBit(buffer, 24, BitPosition.B3);
-                    sys.IgnoreWhenShuntsOverdue = MsgConverter.ToBit(buffer, 24, BitPosition.B4);
-                    sys.MonitoringEnabled = MsgConverter.ToBit(buffer, 24, BitPosition.B5);
+                    sys.ProcessControl = MsgConverter.ToBit(buffer, 24, BitPosition.Zero);
+                    sys.IsInitialStartup = MsgConverter.ToBit(buffer, 24, BitPosition.One);
+                    sys.IgnoreWhenCellsOverdue = MsgConverter.ToBit(buffer, 24, BitPosition.Two);
+                    sys.IgnoreWhenShuntsOverdue = MsgConverter.ToBit(buffer, 24, BitPosition.Three);
+                    sys.MonitoringEnabled = MsgConverter.ToBit(buffer, 24, BitPosition.Four);
                     sys.CollectRxMisc = rxTime;
                 }
                 ShuntStatusSchema shu = data.ShuntStatus;

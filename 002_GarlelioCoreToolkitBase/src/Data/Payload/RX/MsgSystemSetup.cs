@@ -45,11 +45,11 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                     setup.SysName = MsgConverter.ToCleanString(buffer, 22, 20);
                     setup.AssetCode = MsgConverter.ToCleanString(buffer, 42, 20);
                     // Bytes 62 and 63 are flag bytes, and bit B1 of byte 63 is not read.
-                    setup.AllowTechAuthUsb = MsgConverter.ToBit(buffer, 62, BitPosition.B1);
-                    setup.AllowTechAuthWifi = MsgConverter.ToBit(buffer, 62, BitPosition.B2);
-                    setup.AllowTechAuthMqtt = MsgConverter.ToBit(buffer, 62, BitPosition.B3);
-                    setup.AllowProgUpdateWifi = MsgConverter.ToBit(buffer, 63, BitPosition.B2);
-                    setup.AllowProgUpdateMqtt = MsgConverter.ToBit(buffer, 63, BitPosition.B3);
+                    setup.AllowTechAuthUsb = MsgConverter.ToBit(buffer, 62, BitPosition.Zero);
+                    setup.AllowTechAuthWifi = MsgConverter.ToBit(buffer, 62, BitPosition.One);
+                    setup.AllowTechAuthMqtt = MsgConverter.ToBit(buffer, 62, BitPosition.Two);
+                    setup.AllowProgUpdateWifi = MsgConverter.ToBit(buffer, 63, BitPosition.One);
+                    setup.AllowProgUpdateMqtt = MsgConverter.ToBit(buffer, 63, BitPosition.Two);
                     setup.PresetID = BitConverter.ToUInt16(buffer, 64);
                     setup.FirmwareVers = BitConverter.ToUInt16(buffer, 66);
                     setup.HardwareVers = BitConverter.ToUInt16(buffer, 68);

@@ -40,10 +40,10 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                 lock (sync.thisLock)
                 {
                     // Byte 9 holds four sync flags in bits B1 to B4.
-                    sync.HasWebSync          = MsgConverter.ToBit(buffer, 9, BitPosition.B1);
-                    sync.HasDST              = MsgConverter.ToBit(buffer, 9, BitPosition.B2);
-                    sync.DisableSyncExtRtc   = MsgConverter.ToBit(buffer, 9, BitPosition.B3);
-                    sync.DisableSyncToolkit  = MsgConverter.ToBit(buffer, 9, BitPosition.B4);
+                    sync.HasWebSync          = MsgConverter.ToBit(buffer, 9, BitPosition.Zero);
+                    sync.HasDST              = MsgConverter.ToBit(buffer, 9, BitPosition.One);
+                    sync.DisableSyncExtRtc   = MsgConverter.ToBit(buffer, 9, BitPosition.Two);
+                    sync.DisableSyncToolkit  = MsgConverter.ToBit(buffer, 9, BitPosition.Three);
 
                     sync.AreaID              = BitConverter.ToUInt16(buffer, 12);
                     sync.LocationID          = BitConverter.ToUInt16(buffer, 14);

@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
 {
@@ -8,7 +7,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Fetch_CmuCombinedSum
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_FetchCmuCombinedSum;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_FetchCmuCombinedSum;
         /// <summary>
         /// Layout: header 0-7, node ID at 8, token 9-10, checksum 11.
         /// </summary>

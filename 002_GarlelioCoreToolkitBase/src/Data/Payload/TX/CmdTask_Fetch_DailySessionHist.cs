@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types;
 
@@ -10,7 +9,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Fetch_DailySessionHist
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_FetchDailySessionHist;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_FetchDailySessionHist;
         /// <summary>
         /// Layout: header 0-7, record ID at 8-9, token 10-11, checksum 12.
         /// </summary>

@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 using Garlelio.Core.ToolkitBase.Data.Types;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
@@ -9,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Fetch_QuickSessionHist
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_FetchQuickSessionHist;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_FetchQuickSessionHist;
         /// <summary>
         /// Layout: header 0-7, record ID at 8-9, token 10-11, checksum 12. This is the same shape
         /// as the daily history request.

@@ -7,7 +7,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_AuthKey
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ModifyAuthKey;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ModifyAuthKey;
         /// <summary>
         /// Layout: header 0-7, current key 8-11, new key 12-15, token 16-17, checksum 18.
         /// </summary>

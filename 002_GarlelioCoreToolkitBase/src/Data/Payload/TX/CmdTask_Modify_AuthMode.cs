@@ -8,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_AuthMode
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ModifyAuthMode;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ModifyAuthMode;
         /// <summary>
         /// Layout: header 0-7, key 8-11, mode at 12, token 13-14, checksum 15.
         /// </summary>

@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
@@ -9,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_BypassTestOutcome
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_BypassOutcome;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_BypassOutcome;
         /// <summary>
         /// Layout: header 0-7, outcome at 8, token 9-10, checksum 11.
         /// </summary>

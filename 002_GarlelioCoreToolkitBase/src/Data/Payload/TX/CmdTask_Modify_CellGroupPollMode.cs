@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
@@ -9,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_CellGroupPollMode
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_CellGroupMode;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_CellGroupMode;
         /// <summary>
         /// Layout: header 0-7, poll mode at 8, token 9-10, checksum 11.
         /// </summary>

@@ -7,7 +7,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_CellMonBypass
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ManualCellMonBypass;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ManualCellMonBypass;
         /// <summary>
         /// Layout: header 0-7, node at 8, bypass PWM at 9, time 10-11, token 12-13, checksum 14.
         /// </summary>

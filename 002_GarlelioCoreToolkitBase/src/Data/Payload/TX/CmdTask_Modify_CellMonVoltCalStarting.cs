@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 using Garlelio.Core.ToolkitBase.Data.Types;
 
 namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
@@ -8,7 +7,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_CellMonVoltCalStarting
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_CellMonVoltCalStarting;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_CellMonVoltCalStarting;
         /// <summary>
         /// Layout: header 0-7, node at 8, offset at 9, token 10-11, checksum 12.
         /// </summary>

@@ -8,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_JoinWifiAP
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_JoinWifiAP;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_JoinWifiAP;
         /// <summary>
         /// Layout: header 0-7, SSID 8-39, password 40-103, token 104-105, checksum 106, for 107
         /// bytes.

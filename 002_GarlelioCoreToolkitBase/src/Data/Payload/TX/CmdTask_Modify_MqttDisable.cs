@@ -8,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_MqttDisable
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ModifyMqttDisable;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ModifyMqttDisable;
         /// <summary>
         /// Layout: header 0-7, a one-byte field at 8 held at 0, token 9-10, checksum 11.
         /// </summary>

@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
@@ -10,7 +9,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_PostCanbusAdhocMsg
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_PostCanbusAdhocMsg;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_PostCanbusAdhocMsg;
         /// <summary>
         /// Layout: header 0-7, frame ID 8-11, length at 12, extended flag in bit 0 of byte 13, data
         /// 14-21, token 22-23, checksum 24.
@@ -39,7 +38,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
              MsgConverter.Merge(buffer, 3 + 1 + 8, len);
 
              // The extended-ID flag uses only bit B0 of byte 13.
-             MsgConverter.Merge(buffer, 3 + 1 + 9, BitPosition.FLAG_B0, ext);
+             MsgConverter.Merge(buffer, 3 + 1 + 9, BitPosition.Zero, ext);
 
             // All eight data bytes go out as one ulong, whatever len says. The length field tells
             // the receiver how many of them count.

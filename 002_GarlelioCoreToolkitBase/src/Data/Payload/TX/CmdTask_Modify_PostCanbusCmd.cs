@@ -10,7 +10,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_PostCanbusCmd
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_PostCanbusCommand;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_PostCanbusCommand;
         /// <summary>
         /// Layout: header 0-7, option1 8-11, option2 12-15, token 16-17, checksum 18.
         /// </summary>

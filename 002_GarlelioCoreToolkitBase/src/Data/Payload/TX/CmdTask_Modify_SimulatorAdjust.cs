@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
@@ -10,7 +9,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_SimulatorAdjust
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ModifySimulatorAdjust;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ModifySimulatorAdjust;
         /// <summary>
         /// Layout: header 0-7, flags 8, bypass count 9, cell volt 10-13, cell temp 14-15, shunt
         /// volt 16-17, shunt amp 18-21, amp delta 22-23, then 24-25, token 26-27, checksum 28.
@@ -32,8 +31,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
 
             // Byte 8 holds two switches: bit B0 for automatic shunt current and bit B1 for rapid
             // cell changes.
-            MsgConverter.Merge(buffer, 3 + 1 + 4, BitPosition.FLAG_B0, setup.ShuntAmpAuto);
-            MsgConverter.Merge(buffer, 3 + 1 + 4, BitPosition.FLAG_B1, setup.RapidCell);
+            MsgConverter.Merge(buffer, 3 + 1 + 4, BitPosition.Zero, setup.ShuntAmpAuto);
+            MsgConverter.Merge(buffer, 3 + 1 + 4, BitPosition.One, setup.RapidCell);
             
             MsgConverter.Merge(buffer, 3 + 1 + 5, setup.BypassMaxNum);
             

@@ -7,7 +7,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_SocCycles
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ModifySocCount;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ModifySocCount;
         /// <summary>
         /// Layout: header 0-7, cycle count 8-9, token 10-11, checksum 12.
         /// </summary>

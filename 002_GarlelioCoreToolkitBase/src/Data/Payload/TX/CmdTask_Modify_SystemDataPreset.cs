@@ -1,4 +1,3 @@
-using Garlelio.Core.ToolkitBase.Data.Payload.Types;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types;
 
@@ -9,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_SystemDataPreset
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ModifySystemDataPreset;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ModifySystemDataPreset;
         /// <summary>
         /// Layout: header 0-7, fixed 4-byte constant 8-11, preset 12-13, token 14-15, checksum 16.
         /// </summary>

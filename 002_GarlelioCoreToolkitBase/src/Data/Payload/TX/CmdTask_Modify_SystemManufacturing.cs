@@ -7,7 +7,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_SystemManufacturing
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ModifySystemManufacturing;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ModifySystemManufacturing;
         /// <summary>
         /// Layout: header 0-7, fixed 4-byte constant 8-11, hardware version 12-13, serial 14-17,
         /// token 18-19, checksum 20.

@@ -8,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_SystemTimeSync
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_SystemTimeSync;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_SystemTimeSync;
         /// <summary>
         /// Layout: header 0-7, time 8-11, token 12-13, checksum 14.
         /// </summary>

@@ -7,7 +7,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_ToSocCapacity
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_ModifySocCapacity;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_ModifySocCapacity;
         /// <summary>
         /// Layout: header 0-7, state of charge at 8, token 9-10, checksum 11.
         /// </summary>

@@ -8,7 +8,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
     /// </summary>
     public class CmdTask_Modify_WifiTxMode
     {
-        internal const Data.Types.Enums.MsgTypes MsgType = Data.Types.Enums.MsgTypes.CmdTask_WifiTxMode;
+        internal const MsgTypes MsgType = MsgTypes.CmdTask_WifiTxMode;
         /// <summary>
         /// Layout: header 0-7, poll mode at 8, token 9-10, checksum 11.
         /// </summary>

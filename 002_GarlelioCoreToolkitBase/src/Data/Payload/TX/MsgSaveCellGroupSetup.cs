@@ -49,14 +49,14 @@ public class MsgSaveCellGroupSetup
         retVal[11] = (byte)setup.LastNodeID;
 
         // Three flags share byte 12, using bits 0, 1 and 3. Bit 2 is not written by this method.
-        MsgConverter.Merge(retVal, 12, BitPosition.Position0, setup.AllowEntireRange);
-        MsgConverter.Merge(retVal, 12, BitPosition.Position1, setup.PreloadInitRange);
-        MsgConverter.Merge(retVal, 12, BitPosition.Position3, setup.ReducedBalTime);
+        MsgConverter.Merge(retVal, 12, BitPosition.Zero, setup.AllowEntireRange);
+        MsgConverter.Merge(retVal, 12, BitPosition.One, setup.PreloadInitRange);
+        MsgConverter.Merge(retVal, 12, BitPosition.Three, setup.ReducedBalTime);
 
         retVal[13] = (byte)setup.EntireFirstNodeID;
         retVal[14] = (byte)setup.EntireLastNodeID;
 
-        MsgConverter.Merge(retVal, 15, BitPosition.Position0, setup.DiffNomCellsInSeries);
+        MsgConverter.Merge(retVal, 15, BitPosition.Zero, setup.DiffNomCellsInSeries);
         retVal[16] = (byte)setup.NomCellsInSeries;
         retVal[17] = (byte)setup.CellMonTypeID;
 

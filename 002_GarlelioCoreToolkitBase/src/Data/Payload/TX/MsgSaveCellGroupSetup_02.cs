@@ -25,25 +25,25 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             var bytMsg = MsgHeader.Prepare(stats, MsgLength, MsgType);
 
             //byte 8 uint8, set to 1
-            bytMsg[8] = setup.SetupVers;
+            bytMsg[8] = (byte)setup.SetupVers;
             //byte 9 Battery Type ID
             bytMsg[9] = (byte)setup.BattTypeID;
             //byte 10 1st Addr Of Node Into 1st Batt Grp
-            bytMsg[10] = setup.FirstNodeID;
+            bytMsg[10] = (byte)setup.FirstNodeID;
             //byte 11 last Addr Of Node Into 1st Batt Grp
-            bytMsg[11] = setup.LastNodeID;
+            bytMsg[11] = (byte)setup.LastNodeID;
             //byte 12 1 bit on LSB is (0)single or (1)split
-            MsgConverter.Merge(bytMsg, 12, Types.Enums.BitPosition.LSB, setup.AllowEntireRange);
+            MsgConverter.Merge(bytMsg, 12, Types.Enums.BitPosition.Zero, setup.AllowEntireRange);
             //byte 13 1st Addr Of Node Into 2ND Batt Grp
-            bytMsg[13] = setup.EntireFirstNodeID;
+            bytMsg[13] = (byte)setup.EntireFirstNodeID;
             //byte 14 last Addr Of Node Into 2ND Batt Grp
-            bytMsg[14] = setup.EntireLastNodeID;
+            bytMsg[14] = (byte)setup.EntireLastNodeID;
             //byte 15 1 bit on LSB is (0)same Ammh fr both batt grp or (1)diff ammh each
-            MsgConverter.Merge(bytMsg, 15, Types.Enums.BitPosition.LSB, setup.DiffNomCellsInSeries);
+            MsgConverter.Merge(bytMsg, 15, Types.Enums.BitPosition.Zero, setup.DiffNomCellsInSeries);
             //byte 16 uint8
-            bytMsg[16] = setup.NomCellsInSeries;
+            bytMsg[16] = (byte)setup.NomCellsInSeries;
             //byte 17 uint8
-            bytMsg[17] = setup.CellMonTypeID;
+            bytMsg[17] = (byte)setup.CellMonTypeID;
             //byte 18-19 int16 {mV over int16, mV targeted on 1st batt grp} Nom Cell Voltage
             MsgConverter.MergeMilliVolt(bytMsg, 18, setup.NomCellVolt);
             //byte 20-21 int16 {mV over int16, mV targeted on 1st batt grp} Allow Lo Alarm Cell Voltage

@@ -45,12 +45,12 @@ public class MsgSaveCommsChSetup
         retVal[08] = (byte)setup.SetupVers;
         
         // Each broadcast flag uses bit 0 of its own byte.
-        MsgConverter.Merge(retVal, 09, BitPosition.Position0, setup.UsbTxBroadcast);
-        MsgConverter.Merge(retVal, 10, BitPosition.Position0, setup.WifiUdpTxBroadcast);
+        MsgConverter.Merge(retVal, 09, BitPosition.Zero, setup.UsbTxBroadcast);
+        MsgConverter.Merge(retVal, 10, BitPosition.Zero, setup.WifiUdpTxBroadcast);
         // The mode is cast to a byte, so only its low 8 bits are sent.
         retVal[11] = (byte)setup.WifiBroadcastMode;
         
-        MsgConverter.Merge(retVal, 12, BitPosition.Position0, setup.CanbusTxBroadcast);
+        MsgConverter.Merge(retVal, 12, BitPosition.Zero, setup.CanbusTxBroadcast);
         retVal[13] = (byte)setup.CanbusMode;
         // Each CAN address takes 4 bytes: remote 14 to 17, base 18 to 21, and group 22 to 25.
         MsgConverter.Merge(retVal, 14, setup.CanbusRemoteAddr);
@@ -58,7 +58,7 @@ public class MsgSaveCommsChSetup
         MsgConverter.Merge(retVal, 18, setup.CanbusBaseAddr);
         MsgConverter.Merge(retVal, 22, setup.CanbusGroupAddr);
         
-        MsgConverter.Merge(retVal, 26, BitPosition.Position0, setup.MqttTxBroadcast);
+        MsgConverter.Merge(retVal, 26, BitPosition.Zero, setup.MqttTxBroadcast);
         retVal[27] = (byte)setup.MqttBroadcastMode;
         
         // The token takes bytes 28 and 29. data may be null when no device is connected.

@@ -24,16 +24,16 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             var bytMsg = MsgHeader.Prepare(stats, MsgLength, MsgType);
 
             //byte 8 uint8, set to 1
-            bytMsg[8] = setup.SetupVers;
+            bytMsg[8] = (byte)setup.SetupVers;
 
             //byte 9 0x01 bit on LSB enable usb tx broadcast
-            MsgConverter.Merge(bytMsg, 9, BitPosition.LSB, setup.UsbTxBroadcast);
+            MsgConverter.Merge(bytMsg, 9, BitPosition.Zero, setup.UsbTxBroadcast);
             //byte 10 0x01 bit on LSB enable wifi UDP tx broadcast
-            MsgConverter.Merge(bytMsg, 10, BitPosition.LSB, setup.WifiUdpTxBroadcast);
+            MsgConverter.Merge(bytMsg, 10, BitPosition.Zero, setup.WifiUdpTxBroadcast);
             //byte 11 Enumerated Wifi Broadcast Mode
             bytMsg[11] = (byte)setup.WifiBroadcastMode;
             //byte 12 0x01 bit on LSB enable canbus broadcast
-            MsgConverter.Merge(bytMsg, 12, BitPosition.LSB, setup.CanbusTxBroadcast);
+            MsgConverter.Merge(bytMsg, 12, BitPosition.Zero, setup.CanbusTxBroadcast);
             //byte 13 Enumerated Canbus Mode
             bytMsg[13] = (byte)setup.CanbusMode;
             //byte 14-17 uint32 remote canbus hw address

@@ -47,61 +47,61 @@ public class MsgSaveControlChargeSetup
         MsgConverter.Merge(retVal, 14, setup.StartTimerInterval);
 
         // Byte 18 packs seven flags in bits 0 to 6. Bit 7 is not written here.
-        MsgConverter.Merge(retVal, 18, BitPosition.Position0, setup.AllowLimPowerStage);
-        MsgConverter.Merge(retVal, 18, BitPosition.Position1, setup.PauseWhenCriticalOff);
-        MsgConverter.Merge(retVal, 18, BitPosition.Position2, setup.IgnoreBypassRelief);
-        MsgConverter.Merge(retVal, 18, BitPosition.Position3, setup.RemoteAmpOffUseNonZero);
-        MsgConverter.Merge(retVal, 18, BitPosition.Position4, setup.RemoteAmpOffUseNormal);
-        MsgConverter.Merge(retVal, 18, BitPosition.Position5, setup.RemoteVoltUseDynamic);
-        MsgConverter.Merge(retVal, 18, BitPosition.Position6, setup.AllowBypassCellVolt);
+        MsgConverter.Merge(retVal, 18, BitPosition.Zero, setup.AllowLimPowerStage);
+        MsgConverter.Merge(retVal, 18, BitPosition.One, setup.PauseWhenCriticalOff);
+        MsgConverter.Merge(retVal, 18, BitPosition.Two, setup.IgnoreBypassRelief);
+        MsgConverter.Merge(retVal, 18, BitPosition.Three, setup.RemoteAmpOffUseNonZero);
+        MsgConverter.Merge(retVal, 18, BitPosition.Four, setup.RemoteAmpOffUseNormal);
+        MsgConverter.Merge(retVal, 18, BitPosition.Five, setup.RemoteVoltUseDynamic);
+        MsgConverter.Merge(retVal, 18, BitPosition.Six, setup.AllowBypassCellVolt);
         
         // Cell voltages take 2 bytes each (19, 21, 23), and the monitor flag follows at 25.
         MsgConverter.MergeMilliVolt(retVal, 19, setup.CellVoltHi);
         MsgConverter.MergeMilliVolt(retVal, 21, setup.CellVoltResume);
         MsgConverter.MergeMilliVolt(retVal, 23, setup.CellVoltLimPower);
 
-        MsgConverter.Merge      (retVal, 25, BitPosition.Position0, setup.MonitorCellVoltHi);
+        MsgConverter.Merge      (retVal, 25, BitPosition.Zero, setup.MonitorCellVoltHi);
         // Temperatures take a single byte each, so Lo and Hi sit at adjacent offsets, 26 and 27.
         MsgConverter.MergeCelcius(retVal, 26, setup.CellTempLo);
         
         MsgConverter.MergeCelcius(retVal, 27, setup.CellTempHi);
 
-        MsgConverter.Merge      (retVal, 28, BitPosition.Position0, setup.MonitorCellTempLo);
-        MsgConverter.Merge      (retVal, 29, BitPosition.Position0, setup.MonitorCellTempHi);
+        MsgConverter.Merge      (retVal, 28, BitPosition.Zero, setup.MonitorCellTempLo);
+        MsgConverter.Merge      (retVal, 29, BitPosition.Zero, setup.MonitorCellTempHi);
         MsgConverter.MergeCelcius(retVal, 30, setup.AmbientTempLo);
 
         MsgConverter.MergeCelcius(retVal, 31, setup.AmbientTempHi);
 
-        MsgConverter.Merge      (retVal, 32, BitPosition.Position0, setup.MonitorAmbientLo);
-        MsgConverter.Merge      (retVal, 33, BitPosition.Position0, setup.MonitorAmbientHi);
+        MsgConverter.Merge      (retVal, 32, BitPosition.Zero, setup.MonitorAmbientLo);
+        MsgConverter.Merge      (retVal, 33, BitPosition.Zero, setup.MonitorAmbientHi);
         // Supply voltages take 2 bytes each, at 34 and 36.
         MsgConverter.MergeSupplyV(retVal, 34, setup.SupplyVoltHi);
 
         MsgConverter.MergeSupplyV(retVal, 36, setup.SupplyVoltResume);
 
-        MsgConverter.Merge        (retVal, 38, BitPosition.Position0, setup.MonitorSupplyHi);
+        MsgConverter.Merge        (retVal, 38, BitPosition.Zero, setup.MonitorSupplyHi);
         // The shunt voltages receive data, which may be null when not connected. Each takes 2
         // bytes: 39, 41 and 43.
         MsgConverter.MergeShuntV  (retVal, 39, setup.ShuntVoltHi,     data);
         MsgConverter.MergeShuntV  (retVal, 41, setup.ShuntVoltResume, data);
         MsgConverter.MergeShuntV  (retVal, 43, setup.ShuntVoltLimPower, data);
-        MsgConverter.Merge        (retVal, 45, BitPosition.Position0, setup.MonitorShuntVoltHi);
+        MsgConverter.Merge        (retVal, 45, BitPosition.Zero, setup.MonitorShuntVoltHi);
         // State of charge values take 1 byte each, at 46 and 47.
         MsgConverter.MergeSoC     (retVal, 46, setup.ShuntSocHi);
         MsgConverter.MergeSoC     (retVal, 47, setup.ShuntSocResume);
-        MsgConverter.Merge        (retVal, 48, BitPosition.Position0, setup.MonitorShuntSocHi);
+        MsgConverter.Merge        (retVal, 48, BitPosition.Zero, setup.MonitorShuntSocHi);
         // The bypass currents take 2 bytes each, at 49 and 51.
         MsgConverter.MergeMilliAmp(retVal, 49, setup.InitalBypassAmp);
 
         MsgConverter.MergeMilliAmp(retVal, 51, setup.FinalBypassAmp);
 
-        MsgConverter.Merge(retVal, 53, BitPosition.Position0, setup.AllowBypassLimPower);
-        MsgConverter.Merge(retVal, 54, BitPosition.Position0, setup.AllowBypassComplete);
+        MsgConverter.Merge(retVal, 53, BitPosition.Zero, setup.AllowBypassLimPower);
+        MsgConverter.Merge(retVal, 54, BitPosition.Zero, setup.AllowBypassComplete);
 
         // The value is narrowed to float and takes 4 bytes, 55 to 58.
         MsgConverter.Merge(retVal, 55, (float)setup.BypassSessionLo);
 
-        MsgConverter.Merge(retVal, 59, BitPosition.Position0, setup.AllowBypassSession);
+        MsgConverter.Merge(retVal, 59, BitPosition.Zero, setup.AllowBypassSession);
 
         MsgConverter.MergeMilliVolt(retVal, 60, setup.CompleteResumeCellVolt);
         MsgConverter.MergeMilliVolt(retVal, 62, setup.InitalBypassVolt);

@@ -33,13 +33,13 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             bytes.Merge(14, setup.StartTimerInterval);
 
             // Offset 18 packs seven flags into one byte; each flag must keep its own bit position.
-            bytes.Merge(18, BitPosition.Bit01, setup.AllowLimPowerStage);
-            bytes.Merge(18, BitPosition.Bit02, setup.PauseWhenCriticalOff);
-            bytes.Merge(18, BitPosition.Bit03, setup.IgnoreBypassRelief);
-            bytes.Merge(18, BitPosition.Bit04, setup.RemoteAmpOffUseNonZero);
-            bytes.Merge(18, BitPosition.Bit05, setup.RemoteAmpOffUseNormal);
-            bytes.Merge(18, BitPosition.Bit06, setup.RemoteVoltUseDynamic);
-            bytes.Merge(18, BitPosition.Bit07, setup.AllowBypassCellVolt);
+            bytes.Merge(18, BitPosition.Zero, setup.AllowLimPowerStage);
+            bytes.Merge(18, BitPosition.One, setup.PauseWhenCriticalOff);
+            bytes.Merge(18, BitPosition.Two, setup.IgnoreBypassRelief);
+            bytes.Merge(18, BitPosition.Three, setup.RemoteAmpOffUseNonZero);
+            bytes.Merge(18, BitPosition.Four, setup.RemoteAmpOffUseNormal);
+            bytes.Merge(18, BitPosition.Five, setup.RemoteVoltUseDynamic);
+            bytes.Merge(18, BitPosition.Six, setup.AllowBypassCellVolt);
 
             // Cell voltages are written as two bytes each, from 19 to 24, before the single-byte
             // temperatures that follow.
@@ -47,41 +47,41 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             bytes.MergeMilliVolt(21, setup.CellVoltResume);
             bytes.MergeMilliVolt(23, setup.CellVoltLimPower);
 
-            bytes.Merge(25, BitPosition.Bit01, setup.MonitorCellVoltHi);
+            bytes.Merge(25, BitPosition.Zero, setup.MonitorCellVoltHi);
             bytes.MergeCelcius(26, setup.CellTempLo);
             bytes.MergeCelcius(27, setup.CellTempHi);
-            bytes.Merge(28, BitPosition.Bit01, setup.MonitorCellTempLo);
-            bytes.Merge(29, BitPosition.Bit01, setup.MonitorCellTempHi);
+            bytes.Merge(28, BitPosition.Zero, setup.MonitorCellTempLo);
+            bytes.Merge(29, BitPosition.Zero, setup.MonitorCellTempHi);
 
             bytes.MergeCelcius(30, setup.AmbientTempLo);
             bytes.MergeCelcius(31, setup.AmbientTempHi);
-            bytes.Merge(32, BitPosition.Bit01, setup.MonitorAmbientLo);
-            bytes.Merge(33, BitPosition.Bit01, setup.MonitorAmbientHi);
+            bytes.Merge(32, BitPosition.Zero, setup.MonitorAmbientLo);
+            bytes.Merge(33, BitPosition.Zero, setup.MonitorAmbientHi);
 
             bytes.MergeSupplyV(34, setup.SupplyVoltHi);
             bytes.MergeSupplyV(36, setup.SupplyVoltResume);
-            bytes.Merge(38, BitPosition.Bit01, setup.MonitorSupplyHi);
+            bytes.Merge(38, BitPosition.Zero, setup.MonitorSupplyHi);
 
             // Shunt voltages are scaled using the cache, so the same setup can encode differently
             // depending on what data holds.
             bytes.MergeShuntV(39, setup.ShuntVoltHi, data);
             bytes.MergeShuntV(41, setup.ShuntVoltResume, data);
             bytes.MergeShuntV(43, setup.ShuntVoltLimPower, data);
-            bytes.Merge(45, BitPosition.Bit01, setup.MonitorShuntVoltHi);
+            bytes.Merge(45, BitPosition.Zero, setup.MonitorShuntVoltHi);
 
             bytes.MergeSoC(46, setup.ShuntSocHi);
             bytes.MergeSoC(47, setup.ShuntSocResume);
-            bytes.Merge(48, BitPosition.Bit01, setup.MonitorShuntSocHi);
+            bytes.Merge(48, BitPosition.Zero, setup.MonitorShuntSocHi);
 
             bytes.MergeMilliAmp(49, setup.InitalBypassAmp);
             bytes.MergeMilliAmp(51, setup.FinalBypassAmp);
 
-            bytes.Merge(53, BitPosition.Bit01, setup.AllowBypassLimPower);
-            bytes.Merge(54, BitPosition.Bit01, setup.AllowBypassComplete);
+            bytes.Merge(53, BitPosition.Zero, setup.AllowBypassLimPower);
+            bytes.Merge(54, BitPosition.Zero, setup.AllowBypassComplete);
             // The session value is written as a four-byte float, filling 55 to 58 before the flag
             // at 59.
             bytes.Merge(55, (float)setup.BypassSessionLo);
-            bytes.Merge(59, BitPosition.Bit01, setup.AllowBypassSession);
+            bytes.Merge(59, BitPosition.Zero, setup.AllowBypassSession);
             // The token takes two bytes, 60 and 61, and must be merged before the checksum so the
             // checksum covers it.
             bytes.MergeAuthToken(60, data);

@@ -52,49 +52,49 @@ public class MsgSaveControlCriticalSetup
         MsgConverter.Merge(retVal, 18, setup.TimeoutManualOverride);
         MsgConverter.Merge(retVal, 22, setup.PrechargeTimeInterval);
         // Bytes 26 to 28 each hold one flag in bit 0.
-        MsgConverter.Merge(retVal, 26, BitPosition.Position0, setup.AutoRecovery);
-        MsgConverter.Merge(retVal, 27, BitPosition.Position0, setup.IgnoreCellsOverdue);
-        MsgConverter.Merge(retVal, 28, BitPosition.Position0, setup.IgnoreShuntOverdue);
+        MsgConverter.Merge(retVal, 26, BitPosition.Zero, setup.AutoRecovery);
+        MsgConverter.Merge(retVal, 27, BitPosition.Zero, setup.IgnoreCellsOverdue);
+        MsgConverter.Merge(retVal, 28, BitPosition.Zero, setup.IgnoreShuntOverdue);
         // Byte 29 packs six flags in bits 0 to 5. Bits 6 and 7 are not written here.
-        MsgConverter.Merge(retVal, 29, BitPosition.Position0, setup.MonitorRemoteOverdue);
-        MsgConverter.Merge(retVal, 29, BitPosition.Position1, setup.MonitorRestart);
-        MsgConverter.Merge(retVal, 29, BitPosition.Position2, setup.RemoteCriticalWakeSleep);
-        MsgConverter.Merge(retVal, 29, BitPosition.Position3, setup.SkipStartupPreload);
-        MsgConverter.Merge(retVal, 29, BitPosition.Position4, setup.StopChgDisPriorOff);
-        MsgConverter.Merge(retVal, 29, BitPosition.Position5, setup.MonitorShuntSocLo);
+        MsgConverter.Merge(retVal, 29, BitPosition.Zero, setup.MonitorRemoteOverdue);
+        MsgConverter.Merge(retVal, 29, BitPosition.One, setup.MonitorRestart);
+        MsgConverter.Merge(retVal, 29, BitPosition.Two, setup.RemoteCriticalWakeSleep);
+        MsgConverter.Merge(retVal, 29, BitPosition.Three, setup.SkipStartupPreload);
+        MsgConverter.Merge(retVal, 29, BitPosition.Four, setup.StopChgDisPriorOff);
+        MsgConverter.Merge(retVal, 29, BitPosition.Five, setup.MonitorShuntSocLo);
 
         // Voltages take 2 bytes each, temperatures 1 byte, and every Lo/Hi pair is followed by its
         // own pair of monitor flag bytes.
         MsgConverter.MergeMilliVolt(retVal, 30, setup.CellVoltLo);
         MsgConverter.MergeMilliVolt(retVal, 32, setup.CellVoltHi);
-        MsgConverter.Merge(retVal, 34, BitPosition.Position0, setup.MonitorCellVoltLo);
-        MsgConverter.Merge(retVal, 35, BitPosition.Position0, setup.MonitorCellVoltHi);
+        MsgConverter.Merge(retVal, 34, BitPosition.Zero, setup.MonitorCellVoltLo);
+        MsgConverter.Merge(retVal, 35, BitPosition.Zero, setup.MonitorCellVoltHi);
         MsgConverter.MergeCelcius(retVal, 36, setup.CellTempLo);
         MsgConverter.MergeCelcius(retVal, 37, setup.CellTempHi);
-        MsgConverter.Merge(retVal, 38, BitPosition.Position0, setup.MonitorCellTempLo);
-        MsgConverter.Merge(retVal, 39, BitPosition.Position0, setup.MonitorCellTempHi);
+        MsgConverter.Merge(retVal, 38, BitPosition.Zero, setup.MonitorCellTempLo);
+        MsgConverter.Merge(retVal, 39, BitPosition.Zero, setup.MonitorCellTempHi);
         MsgConverter.MergeSupplyV(retVal, 40, setup.SupplyVoltLo);
         MsgConverter.MergeSupplyV(retVal, 42, setup.SupplyVoltHi);
-        MsgConverter.Merge(retVal, 44, BitPosition.Position0, setup.MonitorSupplyLo);
-        MsgConverter.Merge(retVal, 45, BitPosition.Position0, setup.MonitorSupplyHi);
+        MsgConverter.Merge(retVal, 44, BitPosition.Zero, setup.MonitorSupplyLo);
+        MsgConverter.Merge(retVal, 45, BitPosition.Zero, setup.MonitorSupplyHi);
         MsgConverter.MergeCelcius(retVal, 46, setup.AmbientTempLo);
         MsgConverter.MergeCelcius(retVal, 47, setup.AmbientTempHi);
-        MsgConverter.Merge(retVal, 48, BitPosition.Position0, setup.MonitorAmbientLo);
-        MsgConverter.Merge(retVal, 49, BitPosition.Position0, setup.MonitorAmbientHi);
+        MsgConverter.Merge(retVal, 48, BitPosition.Zero, setup.MonitorAmbientLo);
+        MsgConverter.Merge(retVal, 49, BitPosition.Zero, setup.MonitorAmbientHi);
         // The shunt voltages receive data, which may be null when not connected. They take 2 bytes
         // each: 50, 52 and 54.
         MsgConverter.MergeShuntV(retVal, 50, setup.ShuntVoltLo, data);
         MsgConverter.MergeShuntV(retVal, 52, setup.ShuntVoltHi, data);
         MsgConverter.MergeShuntV(retVal, 54, setup.ShuntVoltLoIdle, data);
-        MsgConverter.Merge(retVal, 56, BitPosition.Position0, setup.MonitorShuntVoltLo);
-        MsgConverter.Merge(retVal, 57, BitPosition.Position0, setup.MonitorShuntVoltHi);
-        MsgConverter.Merge(retVal, 58, BitPosition.Position0, setup.MonitorShuntVoltLoIdle);
+        MsgConverter.Merge(retVal, 56, BitPosition.Zero, setup.MonitorShuntVoltLo);
+        MsgConverter.Merge(retVal, 57, BitPosition.Zero, setup.MonitorShuntVoltHi);
+        MsgConverter.Merge(retVal, 58, BitPosition.Zero, setup.MonitorShuntVoltLoIdle);
 
         // Peak currents take 2 bytes each, at 59 and 61. Their flags follow at 63 and 64.
         MsgConverter.MergeShuntAmp(retVal, 59, setup.ShuntPeakCharge, data);
         MsgConverter.MergeShuntAmp(retVal, 61, setup.ShuntPeakDischg, data);
-        MsgConverter.Merge(retVal, 63, BitPosition.Position0, setup.MonitorShuntPeakCharge);
-        MsgConverter.Merge(retVal, 64, BitPosition.Position0, setup.MonitorShuntPeakDischg);
+        MsgConverter.Merge(retVal, 63, BitPosition.Zero, setup.MonitorShuntPeakCharge);
+        MsgConverter.Merge(retVal, 64, BitPosition.Zero, setup.MonitorShuntPeakDischg);
         // C-rate values take 2 bytes each, at 65 and 67.
         MsgConverter.MergeCrate(retVal, 65, setup.ShuntCrateCharge);
         MsgConverter.MergeCrate(retVal, 67, setup.ShuntCrateDischg);

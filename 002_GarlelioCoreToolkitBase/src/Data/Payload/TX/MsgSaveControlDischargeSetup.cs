@@ -28,33 +28,33 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             msg.Merge(14, setup.StartTimerInterval);
 
             // from here literally one LOC per field, just to get the bits right
-            msg.Merge(18, BitPosition._B0, setup.AllowLimPowerStage);
-            msg.Merge(18, BitPosition._B1, setup.PauseWhenCriticalOff);
-            msg.Merge(18, BitPosition._B3, setup.RemoteAmpOffUseNonZero);
+            msg.Merge(18, BitPosition.Zero, setup.AllowLimPowerStage);
+            msg.Merge(18, BitPosition.One, setup.PauseWhenCriticalOff);
+            msg.Merge(18, BitPosition.Three, setup.RemoteAmpOffUseNonZero);
             msg.MergeMilliVolt(19, setup.CellVoltLo);
             msg.MergeMilliVolt(21, setup.CellVoltResume);
             msg.MergeMilliVolt(23, setup.CellVoltLimPower);
-            msg.Merge(25, BitPosition._B0, setup.MonitorCellVoltLo);
+            msg.Merge(25, BitPosition.Zero, setup.MonitorCellVoltLo);
             msg.MergeCelcius(26, setup.CellTempLo);
             msg.MergeCelcius(27, setup.CellTempHi);
-            msg.Merge(28, BitPosition._B0, setup.MonitorCellTempLo);
-            msg.Merge(29, BitPosition._B0, setup.MonitorCellTempHi);
+            msg.Merge(28, BitPosition.Zero, setup.MonitorCellTempLo);
+            msg.Merge(29, BitPosition.Zero, setup.MonitorCellTempHi);
             msg.MergeCelcius(30, setup.AmbientTempLo);
             msg.MergeCelcius(31, setup.AmbientTempHi);
-            msg.Merge(32, BitPosition._B0, setup.MonitorAmbientLo);
-            msg.Merge(33, BitPosition._B0, setup.MonitorAmbientHi);
+            msg.Merge(32, BitPosition.Zero, setup.MonitorAmbientLo);
+            msg.Merge(33, BitPosition.Zero, setup.MonitorAmbientHi);
             msg.MergeSupplyV(34, setup.SupplyVoltLo);
             msg.MergeSupplyV(36, setup.SupplyVoltResume);
-            msg.Merge(38, BitPosition._B0, setup.MonitorSupplyLo);
+            msg.Merge(38, BitPosition.Zero, setup.MonitorSupplyLo);
             // Shunt voltages are converted using the data cache, so the bytes written for the same
             // setting can differ with what the cache holds.
             msg.MergeShuntV(39, setup.ShuntVoltLo, data);
             msg.MergeShuntV(41, setup.ShuntVoltResume, data);
             msg.MergeShuntV(43, setup.ShuntVoltLimPower, data);
-            msg.Merge(45, BitPosition._B0, setup.MonitorShuntVoltLo);
+            msg.Merge(45, BitPosition.Zero, setup.MonitorShuntVoltLo);
             msg.MergeSoC(46, setup.ShuntSocLo);
             msg.MergeSoC(47, setup.ShuntSocResume);
-            msg.Merge(48, BitPosition._B0, setup.MonitorShuntSocLo);
+            msg.Merge(48, BitPosition.Zero, setup.MonitorShuntSocLo);
 
             // The auth token takes 2 bytes (49 and 50), and the checksum is the last byte, at
             // MsgLength - 1 = 51. The checksum is merged after every other byte is written, so it
@@ -168,7 +168,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             // 8 - 79
             Array.Copy(setup.TimeSlots, 96, msg, 8, 9 * 8);
 
-            msg.Merge(80, BitPosition._B0, setup.MasterEnable);
+            msg.Merge(80, BitPosition.Zero, setup.MasterEnable);
             // In this message SetupVers comes after the slot data, not at offset 8 as in the other
             // setups, because offsets 8 to 79 hold the slots.
             msg[81] = (byte)setup.SetupVers;
@@ -198,25 +198,25 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             msg[9] = 0;
 
             msg[10] = (byte)setup.BasedOn1;
-            msg.Merge(11, BitPosition._B0, setup.MonitorSoc1);
+            msg.Merge(11, BitPosition.Zero, setup.MonitorSoc1);
             msg.MergeSoC(12, setup.ShuntSocLo1);
             msg.MergeSoC(13, setup.ShuntSocHi1);
             msg.MergeSoC(14, setup.ShuntSocLoCutout1);
             msg.MergeSoC(15, setup.ShuntSocHiCutout1);
             msg[16] = (byte)setup.BasedOn2;
-            msg.Merge(17, BitPosition._B0, setup.MonitorSoc2);
+            msg.Merge(17, BitPosition.Zero, setup.MonitorSoc2);
             msg.MergeSoC(18, setup.ShuntSocLo2);
             msg.MergeSoC(19, setup.ShuntSocHi2);
             msg.MergeSoC(20, setup.ShuntSocLoCutout2);
             msg.MergeSoC(21, setup.ShuntSocHiCutout2);
             msg[22] = (byte)setup.BasedOn3;
-            msg.Merge(23, BitPosition._B0, setup.MonitorSoc3);
+            msg.Merge(23, BitPosition.Zero, setup.MonitorSoc3);
             msg.MergeSoC(24, setup.ShuntSocLo3);
             msg.MergeSoC(25, setup.ShuntSocHi3);
             msg.MergeSoC(26, setup.ShuntSocLoCutout3);
             msg.MergeSoC(27, setup.ShuntSocHiCutout3);
             msg[28] = (byte)setup.BasedOn4;
-            msg.Merge(29, BitPosition._B0, setup.MonitorSoc4);
+            msg.Merge(29, BitPosition.Zero, setup.MonitorSoc4);
             msg.MergeSoC(30, setup.ShuntSocLo4);
             msg.MergeSoC(31, setup.ShuntSocHi4);
             msg.MergeSoC(32, setup.ShuntSocLoCutout4);
@@ -251,8 +251,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             msg.MergeMilliVolt(22, setup.CellVoltLo);
             msg.MergeShuntV(24, setup.ShuntVoltLo, data);
 
-            msg.Merge(26, BitPosition._B0, setup.MonitorShuntVoltLo);
-            msg.Merge(27, BitPosition._B0, setup.MonitorCellVoltLo);
+            msg.Merge(26, BitPosition.Zero, setup.MonitorShuntVoltLo);
+            msg.Merge(27, BitPosition.Zero, setup.MonitorCellVoltLo);
 
             msg.MergeAuthToken(28, data);
             msg.MergeChecksum(30);
@@ -285,9 +285,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             msg.Merge(14, setup.StartTimerIntervalHeat);
 
             msg.MergeCelcius(18, setup.LoCellTemp);
-            msg.Merge(19, BitPosition._B0, setup.MonitorLoCellTemp);
+            msg.Merge(19, BitPosition.Zero, setup.MonitorLoCellTemp);
             msg.MergeCelcius(20, setup.LoAmbientTemp);
-            msg.Merge(21, BitPosition._B0, setup.MonitorLoAmbient);
+            msg.Merge(21, BitPosition.Zero, setup.MonitorLoAmbient);
 
             // cool
 
@@ -298,13 +298,13 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             msg.Merge(27, setup.StartTimerIntervalCool);
 
             msg.MergeCelcius(31, setup.HiCellTemp);
-            msg.Merge(32, BitPosition._B0, setup.MonitorHiCellTemp);
+            msg.Merge(32, BitPosition.Zero, setup.MonitorHiCellTemp);
             msg.MergeCelcius(33, setup.HiAmbientTemp);
-            msg.Merge(34, BitPosition._B0, setup.MonitorHiAmbient);
+            msg.Merge(34, BitPosition.Zero, setup.MonitorHiAmbient);
 
             // cutouts
 
-            msg.Merge(35, BitPosition._B0, setup.MonitorInBypass);
+            msg.Merge(35, BitPosition.Zero, setup.MonitorInBypass);
             msg.MergeCelcius(36, setup.LoCellTempCutout);
             msg.MergeCelcius(37, setup.LoAmbientCutout);
             msg.MergeCelcius(38, setup.HiCellTempCutout);
@@ -404,26 +404,26 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             // The flags are built in a local byte and then written once, so every bit of offset 26
             // comes only from these eight values and nothing already in msg[26] is kept.
             byte _26 = 0;
-            MsgConverter.Merge(ref _26, BitPosition._B0, setup.Enable_Master);
-            MsgConverter.Merge(ref _26, BitPosition._B1, setup.Enable_SysSetup);
-            MsgConverter.Merge(ref _26, BitPosition._B2, setup.Enable_Limit);
-            MsgConverter.Merge(ref _26, BitPosition._B3, setup.Enable_OpStatus);
-            MsgConverter.Merge(ref _26, BitPosition._B4, setup.Enable_Exp);
-            MsgConverter.Merge(ref _26, BitPosition._B5, setup.Enable_Shunt);
-            MsgConverter.Merge(ref _26, BitPosition._B6, setup.Enable_StatC);
-            MsgConverter.Merge(ref _26, BitPosition._B7, setup.Enable_StatB);
+            MsgConverter.Merge(ref _26, BitPosition.Zero, setup.Enable_Master);
+            MsgConverter.Merge(ref _26, BitPosition.One, setup.Enable_SysSetup);
+            MsgConverter.Merge(ref _26, BitPosition.Two, setup.Enable_Limit);
+            MsgConverter.Merge(ref _26, BitPosition.Three, setup.Enable_OpStatus);
+            MsgConverter.Merge(ref _26, BitPosition.Four, setup.Enable_Exp);
+            MsgConverter.Merge(ref _26, BitPosition.Five, setup.Enable_Shunt);
+            MsgConverter.Merge(ref _26, BitPosition.Six, setup.Enable_StatC);
+            MsgConverter.Merge(ref _26, BitPosition.Seven, setup.Enable_StatB);
             msg[26] = _26;
 
             // Bit 3 is never set here, so it stays 0 in the byte written to offset 27.
             byte _27 = 0;
-            MsgConverter.Merge(ref _27, BitPosition._B0, setup.Enable_CellV);
-            MsgConverter.Merge(ref _27, BitPosition._B1, setup.Enable_CellT);
-            MsgConverter.Merge(ref _27, BitPosition._B2, setup.Enable_CellB);
+            MsgConverter.Merge(ref _27, BitPosition.Zero, setup.Enable_CellV);
+            MsgConverter.Merge(ref _27, BitPosition.One, setup.Enable_CellT);
+            MsgConverter.Merge(ref _27, BitPosition.Two, setup.Enable_CellB);
             // reserved
-            MsgConverter.Merge(ref _27, BitPosition._B4, setup.UseFingerprint);
-            MsgConverter.Merge(ref _27, BitPosition._B5, setup.UsePassword);
-            MsgConverter.Merge(ref _27, BitPosition._B6, setup.UseCredientials);
-            MsgConverter.Merge(ref _27, BitPosition._B7, setup.SendUtcTime);
+            MsgConverter.Merge(ref _27, BitPosition.Four, setup.UseFingerprint);
+            MsgConverter.Merge(ref _27, BitPosition.Five, setup.UsePassword);
+            MsgConverter.Merge(ref _27, BitPosition.Six, setup.UseCredientials);
+            MsgConverter.Merge(ref _27, BitPosition.Seven, setup.SendUtcTime);
             msg[27] = _27;
 
 

@@ -34,23 +34,23 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
 
             // Each temperature takes one byte, and its monitor flag sits in the next byte.
             bytes.MergeCelcius(18, setup.LoCellTemp);
-            bytes.Merge(19, BitPosition.Bit01, setup.MonitorLoCellTemp);
+            bytes.Merge(19, BitPosition.Zero, setup.MonitorLoCellTemp);
 
             bytes.MergeCelcius(20, setup.LoAmbientTemp);
-            bytes.Merge(21, BitPosition.Bit01, setup.MonitorLoAmbient);
+            bytes.Merge(21, BitPosition.Zero, setup.MonitorLoAmbient);
 
             bytes[22] = (byte)setup.ControlModeCool;
             bytes.Merge(23, setup.StopTimerIntervalCool);
             bytes.Merge(27, setup.StartTimerIntervalCool);
 
             bytes.MergeCelcius(31, setup.HiCellTemp);
-            bytes.Merge(32, BitPosition.Bit01, setup.MonitorHiCellTemp);
+            bytes.Merge(32, BitPosition.Zero, setup.MonitorHiCellTemp);
 
             bytes.MergeCelcius(33, setup.HiAmbientTemp);
-            bytes.Merge(34, BitPosition.Bit01, setup.MonitorHiAmbient);
+            bytes.Merge(34, BitPosition.Zero, setup.MonitorHiAmbient);
 
             // This bypass flag is shared by heat and cool and comes after both blocks.
-            bytes.Merge(35, BitPosition.Bit01, setup.MonitorInBypass);
+            bytes.Merge(35, BitPosition.Zero, setup.MonitorInBypass);
             bytes.MergeAuthToken(36, data);
 
             bytes.MergeChecksum(38);

@@ -22,7 +22,7 @@ public class MsgSaveShuntSetup
 
         // Capacity is stored as a 4-byte float, which takes up bytes 10 through 13.
         MsgConverter.Merge(result, 10, (float)setup.NomCapacity_mAh);
-        MsgConverter.Merge(result, 14, BitPosition.First, setup.ReverseFlow);
+        MsgConverter.Merge(result, 14, BitPosition.Zero, setup.ReverseFlow);
         // The idle currents are scaled using the same Scale16_amp value that is also sent at
         // offset 44.
         MsgConverter.MergeShuntAmp(result, 15, setup.ChargeIdle, setup.Scale16_amp);
@@ -30,11 +30,11 @@ public class MsgSaveShuntSetup
         // Each SoC value takes a single byte, which is why the next field sits at 20.
         MsgConverter.MergeSoC(result, 19, setup.SocCountLo);
         MsgConverter.MergeSoC(result, 20, setup.SocCountHi);
-        MsgConverter.Merge(result, 21, BitPosition.First, setup.MonitorSocLoRecal);
-        MsgConverter.Merge(result, 22, BitPosition.First, setup.MonitorSocHiRecal);
+        MsgConverter.Merge(result, 21, BitPosition.Zero, setup.MonitorSocLoRecal);
+        MsgConverter.Merge(result, 22, BitPosition.Zero, setup.MonitorSocHiRecal);
         MsgConverter.MergeSoC(result, 23, setup.SocLoRecal);
         MsgConverter.MergeSoC(result, 24, setup.SocHiRecal);
-        MsgConverter.Merge(result, 25, BitPosition.First, setup.MonitorInBypassRecal);
+        MsgConverter.Merge(result, 25, BitPosition.Zero, setup.MonitorInBypassRecal);
         // The granularity values are 4 bytes each: 26, 30, 34 and 38.
         MsgConverter.Merge(result, 26, setup.Granularity_volt);
         MsgConverter.Merge(result, 30, setup.Granularity_amp);

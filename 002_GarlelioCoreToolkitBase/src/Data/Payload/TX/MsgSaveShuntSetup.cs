@@ -30,7 +30,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             bytes[09] = (byte)setup.ShuntTypeID;
             // Capacity is sent as a four-byte float, so it loses precision for large mAh values.
             bytes.Merge(10, (float)setup.NomCapacity_mAh);
-            bytes.Merge(14, BitPosition.Bit01, setup.ReverseFlow);
+            bytes.Merge(14, BitPosition.Zero, setup.ReverseFlow);
 
             // Idle currents are scaled by Scale16_amp, which is also written at 44; both need to
             // come from the same setup.
@@ -40,11 +40,11 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             // State-of-charge values take one byte each, from 19 to 24, with flags in between.
             bytes.MergeSoC(19, setup.SocCountLo);
             bytes.MergeSoC(20, setup.SocCountHi);
-            bytes.Merge(21, BitPosition.Bit01, setup.MonitorSocLoRecal);
-            bytes.Merge(22, BitPosition.Bit01, setup.MonitorSocHiRecal);
+            bytes.Merge(21, BitPosition.Zero, setup.MonitorSocLoRecal);
+            bytes.Merge(22, BitPosition.Zero, setup.MonitorSocHiRecal);
             bytes.MergeSoC(23, setup.SocLoRecal);
             bytes.MergeSoC(24, setup.SocHiRecal);
-            bytes.Merge(25, BitPosition.Bit01, setup.MonitorInBypassRecal);
+            bytes.Merge(25, BitPosition.Zero, setup.MonitorInBypassRecal);
 
             // Granularities are four bytes each, from 26 to 41.
             bytes.Merge(26, setup.Granularity_volt);
@@ -87,18 +87,18 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             bytes[08] = (byte)setup.SetupVers;
             bytes[09] = (byte)setup.ShuntTypeID;
             bytes.Merge(10, (float)setup.NomCapacity_mAh);
-            bytes.Merge(14, BitPosition.Bit01, setup.ReverseFlow);
+            bytes.Merge(14, BitPosition.Zero, setup.ReverseFlow);
 
             bytes.MergeShuntAmp(15, setup.ChargeIdle, setup.Scale16_amp);
             bytes.MergeShuntAmp(17, setup.DischgIdle, setup.Scale16_amp);
 
             bytes.MergeSoC(19, setup.SocCountLo);
             bytes.MergeSoC(20, setup.SocCountHi);
-            bytes.Merge(21, BitPosition.Bit01, setup.MonitorSocLoRecal);
-            bytes.Merge(22, BitPosition.Bit01, setup.MonitorSocHiRecal);
+            bytes.Merge(21, BitPosition.Zero, setup.MonitorSocLoRecal);
+            bytes.Merge(22, BitPosition.Zero, setup.MonitorSocHiRecal);
             bytes.MergeSoC(23, setup.SocLoRecal);
             bytes.MergeSoC(24, setup.SocHiRecal);
-            bytes.Merge(25, BitPosition.Bit01, setup.MonitorInBypassRecal);
+            bytes.Merge(25, BitPosition.Zero, setup.MonitorInBypassRecal);
 
             bytes.Merge(26, setup.Granularity_volt);
             bytes.Merge(30, setup.Granularity_amp);

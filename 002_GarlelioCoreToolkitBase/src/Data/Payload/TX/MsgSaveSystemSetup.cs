@@ -26,17 +26,17 @@ public class MsgSaveSystemSetup
         MsgConverter.Merge(result, setup.SysName, 22);
         MsgConverter.Merge(result, setup.AssetCode, 42);
         // The three tech-auth permissions share byte 62 as bits 1 to 3.
-        MsgConverter.Merge(result, 62, BitPosition.First, setup.AllowTechAuthUsb);
-        MsgConverter.Merge(result, 62, BitPosition.Second, setup.AllowTechAuthWifi);
-        MsgConverter.Merge(result, 62, BitPosition.Third, setup.AllowTechAuthMqtt);
-        MsgConverter.Merge(result, 63, BitPosition.First, setup.AllowQuickSession);
+        MsgConverter.Merge(result, 62, BitPosition.Zero, setup.AllowTechAuthUsb);
+        MsgConverter.Merge(result, 62, BitPosition.One, setup.AllowTechAuthWifi);
+        MsgConverter.Merge(result, 62, BitPosition.Two, setup.AllowTechAuthMqtt);
+        MsgConverter.Merge(result, 63, BitPosition.Zero, setup.AllowQuickSession);
         MsgConverter.Merge(result, 64, setup.QuickSessionInterval);
         // Bit positions on byte 69 begin at Second, so the First bit is never set there.
-        MsgConverter.Merge(result, 68, BitPosition.First, setup.ShowScheduler);
-        MsgConverter.Merge(result, 68, BitPosition.Second, setup.ShowStripCycle);
-        MsgConverter.Merge(result, 68, BitPosition.Third, setup.ShowMqtt);
-        MsgConverter.Merge(result, 69, BitPosition.Second, setup.AllowProgUpdateWifi);
-        MsgConverter.Merge(result, 69, BitPosition.Third, setup.AllowProgUpdateMqtt);
+        MsgConverter.Merge(result, 68, BitPosition.Zero, setup.ShowScheduler);
+        MsgConverter.Merge(result, 68, BitPosition.One, setup.ShowStripCycle);
+        MsgConverter.Merge(result, 68, BitPosition.Two, setup.ShowMqtt);
+        MsgConverter.Merge(result, 69, BitPosition.One, setup.AllowProgUpdateWifi);
+        MsgConverter.Merge(result, 69, BitPosition.Two, setup.AllowProgUpdateMqtt);
         MsgConverter.MergeAuthToken(result, 70, data);
         MsgConverter.MergeChecksum(result, 72);
         

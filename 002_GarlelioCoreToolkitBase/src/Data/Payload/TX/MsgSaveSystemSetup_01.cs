@@ -36,7 +36,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             bytes.Merge(setup.SysCode, 18);
             bytes.Merge(setup.SysName, 26);
             bytes.Merge(setup.AssetCode, 46);
-            bytes.Merge(66, BitPosition.Bit01, setup.AllowTechAuthUsb);
+            bytes.Merge(66, BitPosition.Zero, setup.AllowTechAuthUsb);
             // The token takes 67–68, so the checksum falls at 69.
             bytes.MergeAuthToken(67, data);
 

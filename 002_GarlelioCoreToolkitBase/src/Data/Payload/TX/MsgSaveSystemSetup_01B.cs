@@ -36,8 +36,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             bytes.Merge(setup.SysCode, 14);
             bytes.Merge(setup.SysName, 22);
             bytes.Merge(setup.AssetCode, 42);
-            bytes.Merge(62, BitPosition.Bit01, setup.AllowTechAuthUsb);
-            bytes.Merge(63, BitPosition.Bit01, setup.AllowQuickSession);
+            bytes.Merge(62, BitPosition.Zero, setup.AllowTechAuthUsb);
+            bytes.Merge(63, BitPosition.Zero, setup.AllowQuickSession);
             // The quick session interval takes four bytes, 64 to 67, before the token at 68.
             bytes.Merge(64, setup.QuickSessionInterval);
             bytes.MergeAuthToken(68, data);

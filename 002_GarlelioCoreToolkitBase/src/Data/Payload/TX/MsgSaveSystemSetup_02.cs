@@ -62,12 +62,12 @@ public class MsgSaveSystemSetup_02
         // AssetCode fills 42 to 61 (20 bytes). The flag bytes start right after it.
         MsgConverter.Merge(retVal, setup.AssetCode, 42);
 
-        MsgConverter.Merge(retVal, 62, BitPosition.Position0, setup.AllowTechAuthUsb);
-        MsgConverter.Merge(retVal, 63, BitPosition.Position0, setup.AllowQuickSession);
+        MsgConverter.Merge(retVal, 62, BitPosition.Zero, setup.AllowTechAuthUsb);
+        MsgConverter.Merge(retVal, 63, BitPosition.Zero, setup.AllowQuickSession);
         // The interval takes 4 bytes, 64 to 67, so the next flag sits at 68.
         MsgConverter.Merge(retVal, 64, setup.QuickSessionInterval);
-        MsgConverter.Merge(retVal, 68, BitPosition.Position0, setup.ShowScheduler);
-        MsgConverter.Merge(retVal, 69, BitPosition.Position0, setup.ShowStripCycle);
+        MsgConverter.Merge(retVal, 68, BitPosition.Zero, setup.ShowScheduler);
+        MsgConverter.Merge(retVal, 69, BitPosition.Zero, setup.ShowStripCycle);
         
         // The token takes bytes 70 and 71, just before the checksum. data may be null when no
         // device is connected.

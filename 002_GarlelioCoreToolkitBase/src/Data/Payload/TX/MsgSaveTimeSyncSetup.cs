@@ -19,10 +19,10 @@ public class MsgSaveTimeSyncSetup
         result[8] = (byte)setup.SetupVers;
 
         // Four option flags are packed into byte 9.
-        MsgConverter.Merge(result, 9, BitPosition.First, setup.HasWebSync);
-        MsgConverter.Merge(result, 9, BitPosition.Second, setup.HasDST);
-        MsgConverter.Merge(result, 9, BitPosition.Third, setup.DisableSyncExtRtc);
-        MsgConverter.Merge(result, 9, BitPosition.Fourth, setup.DisableSyncToolkit);
+        MsgConverter.Merge(result, 9, BitPosition.Zero, setup.HasWebSync);
+        MsgConverter.Merge(result, 9, BitPosition.One, setup.HasDST);
+        MsgConverter.Merge(result, 9, BitPosition.Two, setup.DisableSyncExtRtc);
+        MsgConverter.Merge(result, 9, BitPosition.Three, setup.DisableSyncToolkit);
         // Bytes 10–11 are written as zero.
         MsgConverter.Merge(result, 10, 0);
         MsgConverter.Merge(result, 12, setup.AreaID);

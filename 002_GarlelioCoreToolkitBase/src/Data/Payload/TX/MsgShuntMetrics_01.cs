@@ -25,8 +25,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             bytes.MergeTime(16, setup.lastTimeSocCountLo);
             bytes.MergeTime(20, setup.lastTimeSocCountHi);
 
-            bytes.Merge(24, BitPosition.Bit01, setup.hasShuntSocCountLo);
-            bytes.Merge(25, BitPosition.Bit01, setup.hasShuntSocCountHi);
+            bytes.Merge(24, BitPosition.Zero, setup.hasShuntSocCountLo);
+            bytes.Merge(25, BitPosition.Zero, setup.hasShuntSocCountHi);
 
             // 26~89 reserved
             bytes.Merge(90, (short)setup.ShuntSocCycles);

@@ -89,7 +89,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Types.Enums
         CellmateK9,
         [XmlEnum("opt13")]
         [System.ComponentModel.Description("Cellmate K9-LTO 16-3s")]
-        CellmateK9LTO
+        CellmateK9LTO,
+        BM2P_J3_07 = 14,
+        BM2PP_J4_06 = 15
     }
 
     /// <summary>
@@ -280,6 +282,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Types.Enums
         Lychee_SMA_LG_Solax,
         [System.ComponentModel.Description("Eltek FlatPack2 HE2000/48")]
         Eltek2000HE,
+        NativeEnphase2000 = 12,
         /// <summary>
         /// The Reserved labels carry the member's numeric value, here 13, so keep them aligned when
         /// members move.

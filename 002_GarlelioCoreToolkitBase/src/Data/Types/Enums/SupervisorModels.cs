@@ -37,5 +37,9 @@ public enum SupervisorModels : byte {
     Watchmon7 = 7,
     [XmlEnum("MM8")]
     [Description("Multimon 15S")]
-    Multimon8 = 8
+    Multimon8 = 8,
+    Watchmon4A = 9,
+    Watchmon5Lite = 10,
+    Watchmon3A = 11,
+    Watchmon3R = 12
 }

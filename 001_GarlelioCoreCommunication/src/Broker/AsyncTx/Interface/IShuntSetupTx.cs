@@ -1,0 +1,8 @@
+using Garlelio.Core.ToolkitBase.Data.Schema;
+
+namespace Garlelio.Core.Communication.Broker.AsyncTx.Interface
+{
+    public interface IShuntSetupTx : IAsyncTxSetup<ShuntSetupSchema>
+    {
+    }
+}

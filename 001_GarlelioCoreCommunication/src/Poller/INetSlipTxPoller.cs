@@ -1,0 +1,8 @@
+using Garlelio.Core.ToolkitBase.Interfaces;
+
+namespace Garlelio.Core.Communication.Poller
+{
+    public interface INetSlipTxPoller : ITxPoller
+    {
+    }
+}
