@@ -1,4 +1,5 @@
 using System.Globalization;
+using Garlelio.Localization;
 using Microsoft.Maui.Graphics.Converters;
 
 namespace BrilaRo.Converters;

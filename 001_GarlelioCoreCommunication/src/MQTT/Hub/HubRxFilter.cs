@@ -1,3 +1,4 @@
+using System.Buffers;
 using System;
 
 using Garlelio.Core.Communication.MQTT.Interfaces;
@@ -29,7 +30,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
             MqttService.ReceivePayloadHandle += OnReceivePayloadHandle;
             _stats = stats;
         }
-        private void OnReceivePayloadHandle(MQTTnet.Client.MqttApplicationMessageReceivedEventArgs args)
+        private void OnReceivePayloadHandle(MQTTnet.MqttApplicationMessageReceivedEventArgs args)
         {
             // Only topics under "Hub/D/" go further; all others belong to other listeners and are
             // not counted as errors.
@@ -43,8 +44,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
             try
             {
                 var topic = message.Topic;
-                // The whole backing array of the payload segment is used, not just the segment.
-                var rxbytes = message.PayloadSegment.Array;
+                var rxbytes = message.Payload.ToArray();
 
                 if (topic == null)
                 {

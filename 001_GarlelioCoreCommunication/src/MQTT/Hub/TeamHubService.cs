@@ -1,3 +1,4 @@
+using System.Buffers;
 using Garlelio.Core.Communication.MQTT.Interfaces;
 using Garlelio.Core.ToolkitBase.Constants;
 using Garlelio.Core.ToolkitBase.Data.Payload.Json.RX;

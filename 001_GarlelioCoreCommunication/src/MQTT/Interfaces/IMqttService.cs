@@ -13,7 +13,7 @@ namespace Garlelio.Core.Communication.MQTT.Interfaces
     public interface IMqttService : IDisposable
     {
         IManagedMqttClient Client { get; }
-        MqttFactory Factory { get; }
+        MqttClientFactory Factory { get; }
 
         event Action<MqttApplicationMessageReceivedEventArgs> ReceivePayloadHandle;
         Task<bool> StartAsync();
