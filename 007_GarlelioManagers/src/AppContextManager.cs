@@ -1,10 +1,7 @@
 using Garlelio.Common.Enums;
 using Garlelio.Core.Communication.MQTT.Interfaces;
-using Garlelio.Core.ToolkitBase.Adapter.MQTT;
-using Garlelio.Core.ToolkitBase.Data.Payload.MQTT.IP4;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Core.ToolkitBase.Interfaces;
-using Garlelio.Core.ToolkitBase.Services;
 using Garlelio.Entities;
 using Garlelio.Entities.Request;
 using Garlelio.Entities.Response;
@@ -175,11 +172,11 @@ namespace Garlelio.Managers
                     Broker.ModifyConnectionNone();
                     break;
 
-                case TransportModes.USB:
+                case TransportModes.Serial:
                     Broker.ModifyConnectionUsb(portName);
                     break;
 
-                case TransportModes.WiFi:
+                case TransportModes.Wifi:
                     // The cast is unchecked, so values above 65535 wrap. For example, 70000
                     // becomes 4464.
                     Broker.ModifyConnectionWifi((ushort)systemId);
@@ -189,7 +186,7 @@ namespace Garlelio.Managers
                     Broker.ModifyConnectionMQTT();
                     break;
 
-                case TransportModes.USB_Legacy:
+                case TransportModes.UsbLegacy:
                     Broker.ModifyConnectionUsbLegacy(portName);
                     break;
             }

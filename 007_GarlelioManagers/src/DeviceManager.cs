@@ -171,7 +171,7 @@ namespace Garlelio.Managers
         /// </summary>
         public void SubscribeDeviceTopics()
         {
-            if (_appContextManager.CurrentConnection != TransportModes.Mqtt)
+            if (_appContextManager.CurrentConnection != TransportModes.MQTT)
             {
                 return;
             }
@@ -201,7 +201,7 @@ namespace Garlelio.Managers
         /// </summary>
         public void UnsubscribeDeviceTopics()
         {
-            if (_appContextManager.CurrentConnection != TransportModes.Mqtt)
+            if (_appContextManager.CurrentConnection != TransportModes.MQTT)
             {
                 return;
             }
@@ -281,7 +281,7 @@ namespace Garlelio.Managers
 
             switch (msgUpdateStatus)
             {
-                case MsgUpdateStatus.Live:
+                case MsgUpdateStatus.StatusLiveDisplayInfo:
                     if (liveData is ILiveDisplayStatusSchema status)
                     {
                         // The incoming status is copied into a fresh instance, so the event
@@ -308,27 +308,27 @@ namespace Garlelio.Managers
                         UpdateDeviceFromLiveDisplayStatus(deviceId, liveStatus);
                     }
                     break;
-                case MsgUpdateStatus.SummaryNodes:
-                case MsgUpdateStatus.CellNodes:
-                case MsgUpdateStatus.SummaryCellNodes:
-                case MsgUpdateStatus.IfReadStat:
-                case MsgUpdateStatus.SummaryIfReadStat:
+                case MsgUpdateStatus.CellNodeBypassInfo:
+                case MsgUpdateStatus.CellNodeStatusInfo:
+                case MsgUpdateStatus.CellNodeParamInfo:
+                case MsgUpdateStatus.CellNodeCommsInfo:
+                case MsgUpdateStatus.CellsFullInfo:
                     // All cell-node message kinds share one save path. The handler is raised only
                     // after the nodes are stored.
                     SaveCellNodes(CellNodesInfoReceived);
                     break;
-                case MsgUpdateStatus.CellStatRapid:
+                case MsgUpdateStatus.StatusRapidInfo:
                     UpdateDeviceFromRapidInfo(deviceId, x);
                     break;
-                case MsgUpdateStatus.StatusFast:
+                case MsgUpdateStatus.StatusFastInfo:
                     UpdateDeviceFromFastInfo(deviceId, x);
                     break;
                 // Remote setup and remote status are not persisted. GetDeviceAsync reads them
                 // straight from the data cache, so only a refresh event is needed.
-                case MsgUpdateStatus.RemoteControlSetup:
+                case MsgUpdateStatus.ControlRemoteSetup:
                     UpdateDeviceFromRemote(deviceId, x);
                     break;
-                case MsgUpdateStatus.RemoteControlStatus:
+                case MsgUpdateStatus.ControlRemoteStatus:
                     UpdateDeviceFromRemote(deviceId, x);
                     break;
                 case MsgUpdateStatus.ShuntSetup:
@@ -337,7 +337,7 @@ namespace Garlelio.Managers
                 case MsgUpdateStatus.StatusSlow:
                     UpdateDeviceFromStatusSlow(deviceId, x);
                     break;
-                case MsgUpdateStatus.Offline:
+                case MsgUpdateStatus.DeviceLink:
                     // Connection state follows the cache's MQTT online flag. Going offline wipes
                     // the cache and stored stats rather than showing stale values.
                     x.DeviceConnected = x.SystemStatus.MqttDeviceRxOnline;
@@ -357,13 +357,13 @@ namespace Garlelio.Managers
                     }
                     Task.Run(async () => { await InvokeDeviceUpdate(deviceId); });
                     break;
-                case MsgUpdateStatus.CellGroupSetup:
+                case MsgUpdateStatus.CellGroupSetupInfo:
                     UpdateDeviceFromCellGroupSetup(deviceId, x);
                     break;
-                case MsgUpdateStatus.CommsChSetup:
+                case MsgUpdateStatus.CommsChSetupInfo:
                     UpdateDeviceFromCommsChSetup(deviceId, x);
                     break;
-                case MsgUpdateStatus.ControlChargeSetup:
+                case MsgUpdateStatus.ChargeSetupInfo:
                     UpdateControlChargeSetup(deviceId, x);
                     break;
                 default:
@@ -679,11 +679,11 @@ namespace Garlelio.Managers
             {
                 var device = _appContextManager.CurrentDevice;
 
-                _senderProxy.RequestInfo(
-                    CmdRequestTypes.StatusFast
-                        | CmdRequestTypes.CellStatRapid
-                        | CmdRequestTypes.SlowMsg
-                        | CmdRequestTypes.OLD_CellNodes);
+                // CmdRequestTypes are record ids, not flags, so each record is asked for on its own.
+                _senderProxy.RequestInfo(CmdRequestTypes.StatusFastInfo);
+                _senderProxy.RequestInfo(CmdRequestTypes.StatusRapidInfo);
+                _senderProxy.RequestInfo(CmdRequestTypes.StatusSlowInfo);
+                _senderProxy.RequestInfo(CmdRequestTypes.CellsStatusInfo);
             }
         }
 
@@ -709,11 +709,11 @@ namespace Garlelio.Managers
 
             switch (mode)
             {
-                case TransportModes.Udp:
+                case TransportModes.Wifi:
                     _netUdpService.MessageReceived += MessageReceived;
                     break;
 
-                case TransportModes.Mqtt:
+                case TransportModes.MQTT:
                     _deviceHubService.HubMessageReceived += OnHubMessageReceivedHandler;
                     _deviceMqttService.PayloadMessageReceived += OnDevicePayloadMessageReceived;
                     break;

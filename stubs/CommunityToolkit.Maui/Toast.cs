@@ -1,4 +1,5 @@
 // Stand-in for CommunityToolkit.Maui: Toast (Alerts) with IToast and ToastDuration (Core); the host shows the text.
+using System.Threading;
 using CommunityToolkit.Maui.Core;
 
 namespace CommunityToolkit.Maui.Core

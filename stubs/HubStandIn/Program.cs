@@ -1,19 +1,23 @@
 // Stand-in for the cloud hub: console entry. Usage:
-//   HubStandIn [--port 1883] [--user email:password]... [--device systemId:serialNo:name[:code]]...
+//   HubStandIn [[--port] 1883] [--user email:password]... [--device systemId:serialNo:name[:code]]...
 // Then type "forcelogout <userid>" to push a forced logout to that user's sessions.
+using System.Threading;
 using HubStandIn;
 
 int port = 1883;
 var seedUsers = new List<string[]>();
 var seedDevices = new List<string[]>();
-for (int i = 0; i + 1 < args.Length; i += 2)
+for (int i = 0; i < args.Length; i++)
 {
+    string Value() => i + 1 < args.Length ? args[++i] : throw new ArgumentException($"{args[i]} needs a value");
     switch (args[i])
     {
-        case "--port": port = int.Parse(args[i + 1]); break;
-        case "--user": seedUsers.Add(args[i + 1].Split(':', 2)); break;
-        case "--device": seedDevices.Add(args[i + 1].Split(':', 4)); break;
-        default: Console.Error.WriteLine($"unknown option {args[i]}"); return 2;
+        case "--port": port = int.Parse(Value()); break;
+        case "--user": seedUsers.Add(Value().Split(':', 2)); break;
+        case "--device": seedDevices.Add(Value().Split(':', 4)); break;
+        default:
+            if (!int.TryParse(args[i], out port)) { Console.Error.WriteLine($"unknown option {args[i]}"); return 2; }
+            break;
     }
 }
 

@@ -1,5 +1,6 @@
 // Stand-in for MQTTnet.Extensions.ManagedClient (absent for MQTTnet 5): a managed client over MQTTnet 5's IMqttClient that
 // reconnects, keeps its subscriptions across reconnects and queues publishes while offline.
+using System.Threading;
 using MQTTnet.Packets;
 using MQTTnet.Protocol;
 
@@ -94,12 +95,12 @@ public class ManagedMqttClient : IManagedMqttClient
             if (client.IsConnected) await client.DisconnectAsync(new MqttClientDisconnectOptions());
             return;
         }
-        var running = loop;
+        var running = Interlocked.Exchange(ref loop, null);
         if (running == null) return;
-        loopCancel.Cancel();
+        var cancel = loopCancel;
+        cancel.Cancel();
         try { await running; } catch (OperationCanceledException) { }
-        loop = null;
-        loopCancel.Dispose();
+        cancel.Dispose();
         if (client.IsConnected) await client.DisconnectAsync(new MqttClientDisconnectOptions());
     }
 

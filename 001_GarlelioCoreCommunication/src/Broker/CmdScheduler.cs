@@ -27,7 +27,7 @@ namespace Garlelio.Core.Communication.Broker
         {
             switch (_broker.TransportMode)
             {
-                case TransportModes.BroughtUART:
+                case TransportModes.Wifi:
                     _netScheduler.Start();
                     break;
             }
@@ -36,7 +36,7 @@ namespace Garlelio.Core.Communication.Broker
         {
             switch (_broker.TransportMode)
             {
-                case TransportModes.BroughtUART:
+                case TransportModes.Wifi:
                     _netScheduler.Stop();
                     break;
             }
@@ -45,7 +45,7 @@ namespace Garlelio.Core.Communication.Broker
         {
             switch (_broker.TransportMode)
             {
-                case TransportModes.BroughtUART:
+                case TransportModes.Wifi:
                     _netScheduler.Pause();
                     break;
             }
@@ -54,7 +54,7 @@ namespace Garlelio.Core.Communication.Broker
         {
             switch (_broker.TransportMode)
             {
-                case TransportModes.BroughtUART:
+                case TransportModes.Wifi:
                     _netScheduler.Resume();
                     break;
             }

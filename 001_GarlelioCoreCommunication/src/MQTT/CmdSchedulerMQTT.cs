@@ -93,7 +93,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
     public EventHandler DevicePing { get; set; }
     public MqttWakeupOpstate OperatingState { get; set; }
     public int SwitchCounter { get; set; }
-    private bool IsWakeupEnabled { get { return _watchMonToolkitSettings.MqttClientPingMode != MqttClientPingEnum.Disabled; } }
+    private bool IsWakeupEnabled { get { return _watchMonToolkitSettings.MqttClientPingMode != MqttClientPingModes.Disabled; } }
 
     public void Dispose()
     {
@@ -133,7 +133,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
         {
             switch (OperatingState)
             {
-                case MqttWakeupOpstate.Disconnected:
+                case MqttWakeupOpstate.Offline:
                     SwitchTo_Listener();
                     break;
 
@@ -160,7 +160,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
         }
         else
         {
-            OperatingState = MqttWakeupOpstate.Disconnected;
+            OperatingState = MqttWakeupOpstate.Offline;
         }
 
         lock (thisLock)
@@ -238,7 +238,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
 
         lock (thisLock)
         {
-            OperatingState = MqttWakeupOpstate.Disconnected;
+            OperatingState = MqttWakeupOpstate.Offline;
         }
     }
     #endregion

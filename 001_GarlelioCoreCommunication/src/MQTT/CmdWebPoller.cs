@@ -113,7 +113,7 @@ public class CmdWebPoller : ICmdWebPoller
         // The REST ping runs even if the MQTT enqueue failed, because each step has its own try.
         try
         {
-            if (_broker.TransportMode == TransportModes.RestApi)
+            if (_broker.TransportMode == TransportModes.WebAccess)
             {
                 await _hubTxWriter.WritePing();
             }

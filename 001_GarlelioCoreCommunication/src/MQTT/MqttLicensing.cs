@@ -122,16 +122,16 @@ namespace Garlelio.Core.Communication.MQTT
                 var unitType = "WMC";
                 switch (_stats.SupervisorFwModel)
                 {
-                    case SupervisorModels.Supervisor4:
+                    case SupervisorModels.Watchmon4:
                         unitType = "WM4";
                         break;
-                    case SupervisorModels.Supervisor5:
+                    case SupervisorModels.Watchmon5:
                         unitType = "WM5";
                         break;
-                    case SupervisorModels.Supervisor7:
+                    case SupervisorModels.Watchmon7:
                         unitType = "WM7";
                         break;
-                    case SupervisorModels.Supervisor8:
+                    case SupervisorModels.Multimon8:
                         unitType = "MM8";
                         break;
                 }

@@ -29,13 +29,15 @@ namespace Garlelio.Core.Communication.Network
 
         private IPAddress RxAddress { get; set; }
 
+        private IPAddress DeviceAddress => IPAddress.TryParse(_settings?.DeviceAddress, out var address) ? address : IPAddress.Broadcast;
+
         public NetUdpMessageReceivedDelegate MessageReceived { get; set; }
 
         public ushort SystemID => _settings?.SystemID ?? 0;
 
         private NetUdpTransport Engine { get; set; }
 
-        public bool ConnectViaNetwork => _settings?.TransportMode == TransportModes.Udp;
+        public bool ConnectViaNetwork => _settings?.TransportMode == TransportModes.Wifi;
 
         public NetUdpService(IDataCache data, ISlipProcessor slipProcessor, IConnectionMsgHeader stats, IWatchMonToolkitSettings settings, ISenderProxy cmdTx)
         {
@@ -48,7 +50,7 @@ namespace Garlelio.Core.Communication.Network
             Engine = new NetUdpTransport();
             Engine.rxPort = UMONHUB_UDP_PORT;
             Engine.LocalAddress = IPAddress.Any;
-            Engine.RemoteAddress = IPAddress.Broadcast;
+            Engine.RemoteAddress = DeviceAddress;
             Engine.BroadcastLoopback = false;
 
             Engine.ReceivePacket += Engine_ReceivePacket;
@@ -78,7 +80,7 @@ namespace Garlelio.Core.Communication.Network
                     _data.SystemStatus.MqttIsActiveBroadcast = false;
                     _data.SystemStatus.MqttDeviceRxOnline = false;
 
-                    MessageReceived?.Invoke(MsgUpdateStatus.ConnectionStats, null);
+                    MessageReceived?.Invoke(MsgUpdateStatus.DeviceLink, null);
                 }
             }
 
@@ -119,10 +121,10 @@ namespace Garlelio.Core.Communication.Network
             {
                 IPEndPoint endpoint;
                 // Until a discovery packet from the configured system supplies an address,
-                // commands are broadcast.
+                // commands go to the configured device address (broadcast by default).
                 if (RxAddress == null)
                 {
-                    endpoint = new IPEndPoint(IPAddress.Broadcast, UDP_TX_PORT);
+                    endpoint = new IPEndPoint(DeviceAddress, UDP_TX_PORT);
                 }
                 else
                 {
@@ -208,67 +210,67 @@ namespace Garlelio.Core.Communication.Network
                     // the transport is still broadcasting.
                     switch (messageType)
                     {
-                        case MsgTypes.SystemDisco:
+                        case MsgTypes.SystemDiscoInfo:
                             discoSystem = MsgSystemDisco.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.SystemDisco_01:
+                        case MsgTypes.SystemDiscoInfo_01:
                             discoSystem = MsgSystemDisco_01.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.SystemSetup:
+                        case MsgTypes.SystemSetupInfo:
                             discoSystem = MsgSystemSetup.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.SystemSetup_01:
+                        case MsgTypes.SystemSetupInfo_01:
                             discoSystem = MsgSystemSetup_01.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.SystemSetup_02:
+                        case MsgTypes.SystemSetupInfo_02:
                             discoSystem = MsgSystemSetup_02.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.SystemSetup_03:
+                        case MsgTypes.SystemSetupInfo_03:
                             discoSystem = MsgSystemSetup_03.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.SystemSetup_04:
+                        case MsgTypes.SystemSetupInfo_04:
                             discoSystem = MsgSystemSetup_04.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.SystemSetup_05:
+                        case MsgTypes.SystemSetupInfo_05:
                             discoSystem = MsgSystemSetup_05.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.DiscoDevice_01:
+                        case MsgTypes.DeviceDiscoInfo_01:
                             discoSystem = MsgDeviceDisco_01.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.DiscoDevice_02:
+                        case MsgTypes.DeviceDiscoInfo_02:
                             discoSystem = MsgDeviceDisco_02.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
 
                             break;
-                        case MsgTypes.DiscoDevice_03:
+                        case MsgTypes.DeviceDiscoInfo_03:
                             discoSystem = MsgDeviceDisco_03.ParseDisco(rxbytes, _data);
 
                             UpdateIPAddress(discoSystem, address);
@@ -300,488 +302,482 @@ namespace Garlelio.Core.Communication.Network
                         {
                             #region Status
 
-                            case MsgTypes.CellNodeBypass:
+                            case MsgTypes.CellNodeBypassInfo:
                                 MsgCellNodeBypass.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.DataStats ,null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CellNodeBypassInfo ,null);
 
                                 break;
 
-                            case MsgTypes.CellNodeBypass_01:
+                            case MsgTypes.CellNodeBypassInfo_01:
                                 MsgCellNodeBypass_01.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.DataStats, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CellNodeBypassInfo, null);
 
                                 break;
 
-                            case MsgTypes.CellNodeStatus:
+                            case MsgTypes.CellNodeStatusInfo:
                                 MsgCellNodeStatus.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.CellStatus, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CellNodeStatusInfo, null);
 
                                 break;
 
-                            case MsgTypes.CellNodeStatus_01:
+                            case MsgTypes.CELLS_STATUS_INFO:
                                 MsgCellNodeStatus_01.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.CellStatus, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CellNodeStatusInfo, null);
 
                                 break;
 
-                            case MsgTypes.CellNodeComms:
+                            case MsgTypes.CellNodeCommsInfo:
                                 MsgCellNodeComms.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.CommsStats, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CellNodeCommsInfo, null);
 
                                 break;
 
-                            case MsgTypes.CellNodeParam:
+                            case MsgTypes.CellNodeParamInfo:
                                 MsgCellNodeParam.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.DataInfo, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CellNodeParamInfo, null);
 
                                 break;
 
-                            case MsgTypes.CellNodeFull:
+                            case MsgTypes.CellsFullInfo:
                                 MsgCellNodeFull.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.DataStatsFull, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CellsFullInfo, null);
 
                                 break;
 
-                            case MsgTypes.CellNodeFull_01:
+                            case MsgTypes.CellsFullInfo_01:
                                 MsgCellNodeFull_01.Parse(rxbytes, _data);
                                 break;
 
-                            case MsgTypes.StatusRapid:
+                            case MsgTypes.StatusRapidInfo:
                                 MsgStatusRapid.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.RealtimeStatus, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.StatusRapidInfo, null);
 
                                 break;
 
-                            case MsgTypes.StatusRapid_01:
+                            case MsgTypes.StatusRapidInfo_01:
                                 MsgStatusRapid_01.Parse(rxbytes, _data);
                                 break;
 
-                            case MsgTypes.StatusRapid_02:
+                            case MsgTypes.StatusRapidInfo_02:
                                 MsgStatusRapid_02.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.RealtimeStatus, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.StatusRapidInfo, null);
 
                                 break;
 
-                            case MsgTypes.StatusFast:
+                            case MsgTypes.StatusFastInfo:
                                 MsgStatusFast.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.FastStatus, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.StatusFastInfo, null);
 
                                 break;
 
-                            case MsgTypes.StatusFast_01:
+                            case MsgTypes.StatusFastInfo_01:
                                 MsgStatusFast_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.StatusFast_02:
+                            case MsgTypes.StatusFastInfo_02:
                                 MsgStatusFast_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.StatusFast_03:
+                            case MsgTypes.StatusFastInfo_03:
                                 MsgStatusFast_03.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.FastStatus, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.StatusFastInfo, null);
 
                                 break;
 
-                            case MsgTypes.StatusSlow:
+                            case MsgTypes.StatusSlowInfo:
                                 MsgStatusSlow.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.StatusSlow_01:
+                            case MsgTypes.StatusSlowInfo_01:
                                 MsgStatusSlow_01.Parse(rxbytes, _data);
                                 break;
 
-                            case MsgTypes.StatusSlow_02:
+                            case MsgTypes.StatusSlowInfo_02:
                                 MsgStatusSlow_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.Status_ControlLogic:
+                            case MsgTypes.ControlLogicStatusInfo:
                                 MsgControlLogicStatus.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.Status_ControlLogic_01:
+                            case MsgTypes.ControlLogicStatusInfo_01:
                                 MsgControlLogicStatus_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.Status_ControlLogic_02:
+                            case MsgTypes.ControlLogicStatusInfo_02:
                                 MsgControlLogicStatus_02.Parse(rxbytes, _data);
 
                                 break;
-                            case MsgTypes.StatusComms:
+                            case MsgTypes.StatusCommsInfo:
                                 MsgStatusComms.Parse(rxbytes, _data);
                                 break;
 
-                            case MsgTypes.StatusComms_01:
+                            case MsgTypes.StatusCommsInfo_01:
                                 MsgStatusComms_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.StatusComms_02:
+                            case MsgTypes.StatusCommsInfo_02:
                                 MsgStatusComms_02.Parse(rxbytes, _data);
                                 break;
 
-                            case MsgTypes.StatusLiveDisplay:
+                            case MsgTypes.StatusLiveDisplayInfo:
                                 MsgStatusLiveDisplay.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.DisplayStatus, MsgStatusLiveDisplay.ParseBuffer(rxbytes, _data));
+                                MessageReceived?.Invoke(MsgUpdateStatus.StatusLiveDisplayInfo, MsgStatusLiveDisplay.ParseBuffer(rxbytes, _data));
 
                                 break;
 
-                            case MsgTypes.StatusLiveDisplay_01:
+                            case MsgTypes.StatusLiveDisplayInfo_01:
                                 MsgStatusLiveDisplay_01.Parse(rxbytes, _data);
                                 break;
 
-                            case MsgTypes.StatusLiveDisplay_02:
+                            case MsgTypes.StatusLiveDisplayInfo_02:
                                 MsgStatusLiveDisplay_02.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.DisplayStatus, MsgStatusLiveDisplay_02.ParseBuffer(rxbytes, _data));
+                                MessageReceived?.Invoke(MsgUpdateStatus.StatusLiveDisplayInfo, MsgStatusLiveDisplay_02.ParseBuffer(rxbytes, _data));
 
                                 break;
 
-                            case MsgTypes.StatusLiveDisplay_03:
+                            case MsgTypes.StatusLiveDisplayInfo_03:
                                 MsgStatusLiveDisplay_03.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.DisplayStatus, MsgStatusLiveDisplay_03.ParseBuffer(rxbytes, _data));
+                                MessageReceived?.Invoke(MsgUpdateStatus.StatusLiveDisplayInfo, MsgStatusLiveDisplay_03.ParseBuffer(rxbytes, _data));
 
                                 break;
 
-                            case MsgTypes.RemoteControlStatus:
+                            case MsgTypes.RemoteStatusInfo:
                                 MsgControlRemoteStatus.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.RemoteStatus, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.ControlRemoteStatus, null);
 
                                 break;
 
-                            case MsgTypes.RemoteControlStatus_01:
+                            case MsgTypes.RemoteStatusInfo_01:
                                 MsgControlRemoteStatus_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SystemSetup:
+                            case MsgTypes.SystemSetupInfo:
                                 MsgSystemSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SystemSetup_01:
+                            case MsgTypes.SystemSetupInfo_01:
                                 MsgSystemSetup_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SystemSetup_02:
+                            case MsgTypes.SystemSetupInfo_02:
                                 MsgSystemSetup_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SystemSetup_03:
+                            case MsgTypes.SystemSetupInfo_03:
                                 MsgSystemSetup_03.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SystemSetup_04:
+                            case MsgTypes.SystemSetupInfo_04:
                                 MsgSystemSetup_04.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SystemSetup_05:
+                            case MsgTypes.SystemSetupInfo_05:
                                 MsgSystemSetup_05.Parse(rxbytes, _data);
 
                                 break;
 
 
-                            case MsgTypes.CellGroupSetup:
+                            case MsgTypes.CellGroupSetupInfo:
                                 MsgCellGroupSetup.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.SetupGroup, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CellGroupSetupInfo, null);
 
                                 break;
 
-                            case MsgTypes.CellGroupSetup_01:
+                            case MsgTypes.CellGroupSetupInfo_01:
                                 MsgCellGroupSetup_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.CellGroupSetup_02:
+                            case MsgTypes.CellGroupSetupInfo_02:
                                 MsgCellGroupSetup_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.CellGroupSetup_03:
+                            case MsgTypes.CellGroupSetupInfo_03:
                                 MsgCellGroupSetup_03.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.CellGroupSetup_04:
+                            case MsgTypes.CellGroupSetupInfo_04:
                                 MsgCellGroupSetup_04.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.CellGroupSetup_05:
+                            case MsgTypes.CellGroupSetupInfo_05:
                                 MsgCellGroupSetup_05.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ShuntSetup:
+                            case MsgTypes.ShuntSetupInfo:
                                 MsgShuntSetup.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.SetupShunt, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.ShuntSetup, null);
 
                                 break;
 
-                            case MsgTypes.ShuntSetup_01:
+                            case MsgTypes.ShuntSetupInfo_01:
                                 MsgShuntSetup_01.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.SetupShunt, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.ShuntSetup, null);
 
                                 break;
 
-                            case MsgTypes.ShuntSetup_02:
+                            case MsgTypes.ShuntSetupInfo_02:
                                 MsgShuntSetup_02.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.SetupShunt, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.ShuntSetup, null);
 
                                 break;
 
-                            case MsgTypes.ShuntSetup_03:
+                            case MsgTypes.ShuntSetupInfo_03:
                                 MsgShuntSetup_03.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.SetupShunt, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.ShuntSetup, null);
 
                                 break;
 
-                            case MsgTypes.ExpansionSetup:
+                            case MsgTypes.ExpanSetupInfo:
                                 MsgExpansionSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ExpansionSetup_01:
+                            case MsgTypes.ExpanSetupInfo_01:
                                 MsgExpansionSetup_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ExpansionSetup_02:
+                            case MsgTypes.ExpanSetupInfo_02:
                                 MsgExpansionSetup_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ExpansionSetup_03:
+                            case MsgTypes.ExpanSetupInfo_03:
                                 MsgExpansionSetup_03.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.CommsChSetup:
+                            case MsgTypes.CommsChSetupInfo:
                                 MsgCommsChSetup.Parse(rxbytes, _data);
 
-                                MessageReceived?.Invoke(MsgUpdateStatus.SetupComms, null);
+                                MessageReceived?.Invoke(MsgUpdateStatus.CommsChSetupInfo, null);
 
                                 break;
 
-                            case MsgTypes.CommsChSetup_01:
+                            case MsgTypes.CommsChSetupInfo_01:
                                 MsgCommsChSetup_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.CommsChSetup_02:
+                            case MsgTypes.CommsChSetupInfo_02:
                                 MsgCommsChSetup_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.CommsChSetup_03:
+                            case MsgTypes.CommsChSetupInfo_03:
                                 MsgCommsChSetup_03.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.CommsChSetup_04:
+                            case MsgTypes.CommsChSetupInfo_04:
                                 MsgCommsChSetup_04.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.TimeSyncSetup:
+                            case MsgTypes.TimeSyncSetupInfo:
                                 MsgTimeSyncSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlCriticalSetup:
+                            case MsgTypes.CriticalSetupInfo:
                                 MsgControlCriticalSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlCriticalSetup_01:
+                            case MsgTypes.CriticalSetupInfo_01:
                                 MsgControlCriticalSetup_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlCriticalSetup_02:
+                            case MsgTypes.CriticalSetupInfo_02:
                                 MsgControlCriticalSetup_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlChargeSetup:
+                            case MsgTypes.ChargeSetupInfo:
                                 MsgControlChargeSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlChargeSetup_01:
+                            case MsgTypes.ChargeSetupInfo_01:
                                 MsgControlChargeSetup_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlChargeSetup_02:
+                            case MsgTypes.ChargeSetupInfo_02:
                                 MsgControlChargeSetup_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlDischargeSetup:
+                            case MsgTypes.DischgSetupInfo:
                                 MsgControlDischargeSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlThermalSetup:
+                            case MsgTypes.ThermalSetupInfo:
                                 MsgControlThermalSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlThermalSetup_01:
+                            case MsgTypes.ThermalSetupInfo_01:
                                 MsgControlThermalSetup_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlThermalSetup_02:
+                            case MsgTypes.ThermalSetupInfo_02:
                                 MsgControlThermalSetup_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlRemoteSetup:
+                            case MsgTypes.RemoteSetupInfo:
                                 MsgControlRemoteSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlRemoteSetup_01:
+                            case MsgTypes.RemoteSetupInfo_01:
                                 MsgControlRemoteSetup_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlRemoteSetup_02:
+                            case MsgTypes.RemoteSetupInfo_02:
                                 MsgControlRemoteSetup_02.Parse(rxbytes, _data);
                                 break;
 
-                            case MsgTypes.ControlSchedulerASetup:
+                            case MsgTypes.SchedulerASetupInfo:
                                 MsgControlSchedulerASetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlSchedulerBSetup:
+                            case MsgTypes.SchedulerBSetupInfo:
                                 MsgControlSchedulerBSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlStripCycleSetup:
+                            case MsgTypes.StripCycleSetupInfo:
                                 MsgControlStripCycleSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlSocLimitSetup:
+                            case MsgTypes.SocLimitSetupInfo:
                                 MsgControlSocLimitSetup.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqTelemGen:
+                            case MsgTypes.MqTelemSetupInfo_General:
                                 MsgMqTelemGen.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqTelemID:
+                            case MsgTypes.MqTelemSetupInfo_Identity:
                                 MsgMqTelemID.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqTelemPwd:
+                            case MsgTypes.MqTelemSetupInfo_Password:
                                 MsgMqTelemPwd.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqttPropGen:
+                            case MsgTypes.MqttPropSetupInfo_General:
                                 MsgMqttPropGen.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqttPropTopic:
+                            case MsgTypes.MqttPropSetupInfo_Topic:
                                 MsgMqttPropTopic.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqttPropID:
+                            case MsgTypes.MqttPropSetupInfo_Identity:
                                 MsgMqttPropID.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqttPropPwd:
+                            case MsgTypes.MqttPropSetupInfo_Password:
                                 MsgMqttPropPwd.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqttPropCloudKey:
+                            case MsgTypes.MqttPropSetupInfo_CloudKey:
                                 MsgMqttPropCloudKey.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.MqttPropTiming:
+                            case MsgTypes.MqttPropSetupInfo_Timing:
                                 MsgMqttPropTiming.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.StatusOpTrace:
+                            case MsgTypes.CmdInfo_OpTraceText:
                                 MsgStatusOpTrace.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.EventLogCritical:
+                            case MsgTypes.EventLog_Critical:
                                 MsgEventLogCritical.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.EventLogCharge:
+                            case MsgTypes.EventLog_Charge:
                                 MsgEventLogCharge.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.EventLogDischarge:
+                            case MsgTypes.EventLog_Discharge:
                                 MsgEventLogDischarge.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.RapidStats:
+                            case MsgTypes.CELLS_RAPID_STATS_INFO:
                                 MsgRapidStats.Parse(rxbytes, _data);
 
                                 break;
 
-                            // The _01_1 variant is parsed by the same parser as CellGroupSetup_01.
-                            case MsgTypes.CellGroupSetup_01_1:
-                                MsgCellGroupSetup_01.Parse(rxbytes, _data);
-
-                                break;
-
-                            case MsgTypes.SystemExtStatus:
+                            case MsgTypes.SYSTEM_EXTSTATUS_INFO:
                                 MsgSystemExtStatus.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlDischargeSetup_01:
+                            case MsgTypes.DischgSetupInfo_01:
                                 MsgControlDischargeSetup_01.Parse(rxbytes, _data);
 
                                 break;
@@ -796,88 +792,87 @@ namespace Garlelio.Core.Communication.Network
 
                                 break;
 
-                            case MsgTypes.LifetimeMetrics_01:
+                            case MsgTypes.LifetimeMetric_01:
                                 MsgLifetimeMetrics_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.LifetimeMetrics_02:
+                            case MsgTypes.LifetimeMetric_02:
                                 MsgLifetimeMetrics_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.LifetimeMetrics_03:
+                            case MsgTypes.LifetimeMetricA_03:
                                 MsgLifetimeMetricsA_03.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.LifetimeMetrics:
+                            case MsgTypes.LifetimeMetricA:
                                 MsgLifetimeMetricsA.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.LifetimeMetricsB:
+                            case MsgTypes.LifetimeMetricB:
                                 MsgLifetimeMetricsB.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SessionSummaryRealtime:
+                            case MsgTypes.DailySessionInfo:
                                 MsgDailySession.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SessionSummaryRealtime_01:
+                            case MsgTypes.DailySessionInfo_01:
                                 MsgDailySession_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SessionSummaryHistory:
+                            case MsgTypes.DailySessionHistResp:
                                 MsgDailySessionHist.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SessionSummaryQuickHistory:
+                            case MsgTypes.QuickSessionHistResp:
                                 MsgQuickSessionHist.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SessionSummaryQuick:
+                            case MsgTypes.QuickSessionMetrics:
                                 MsgQuickSessionMetrics.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SystemDisco:
+                            case MsgTypes.SystemDiscoInfo:
                                 MsgSystemDisco.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.SystemDisco_01:
+                            case MsgTypes.SystemDiscoInfo_01:
                                 MsgSystemDisco_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.DiscoDevice_01:
+                            case MsgTypes.DeviceDiscoInfo_01:
                                 MsgDeviceDisco_01.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.DiscoDevice_02:
+                            case MsgTypes.DeviceDiscoInfo_02:
                                 MsgDeviceDisco_02.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.DiscoDevice_03:
+                            case MsgTypes.DeviceDiscoInfo_03:
                                 MsgDeviceDisco_03.Parse(rxbytes, _data);
 
                                 break;
 
-                            case MsgTypes.ControlFurtherSetup:
-                            case MsgTypes.ControlFurtherSetup_01:
+                            case MsgTypes.MiscA_SetupInfo:
                                 break;
 
                             default:
                                 // Unrecognised types are reset to 0 so the counters below log them
-                                // as unknown. ControlFurtherSetup types are deliberately listed as
+                                // as unknown. MiscA_SetupInfo is deliberately listed as
                                 // known but carry no parsing.
                                 messageType = 0;
                                 break;
@@ -931,7 +926,7 @@ namespace Garlelio.Core.Communication.Network
                 {
                     _stats.Connected = _stats.EnableRx;
 
-                    _cmdTx.RequestInfo(CmdRequestTypes.InfoSystemDisco_13);
+                    _cmdTx.RequestInfo(CmdRequestTypes.SystemDiscoInfo);
                 }
             }
         }
@@ -1019,7 +1014,7 @@ namespace Garlelio.Core.Communication.Network
             bool pingEventMissing = _data.CommsChSetup.CollectRxTime == DateTime.MinValue;
 
             //send a request if WiFi is set to active
-            bool pingEventActiveWifi = _data.CommsChSetup.WifiBroadcastMode == WifiBroadcastModes.Always;
+            bool pingEventActiveWifi = _data.CommsChSetup.WifiBroadcastMode == WifiBroadcastModes.Verbose;
 
             if (pingEventMissing || pingEventActiveWifi)
             {
@@ -1094,23 +1089,20 @@ namespace Garlelio.Core.Communication.Network
 
             switch (_settings.MqttClientPingMode)
             {
-                case MqttClientPingModes.Fast_2m:
+                case MqttClientPingModes.min2:
                     pingInterval = 6 * 60 / 3;
                     break;
 
-                case MqttClientPingModes.Fast_3m:
+                case MqttClientPingModes.min3:
                     pingInterval = 6 * 60 / 2;
                     break;
 
-                case MqttClientPingModes.Fast_4m:
+                case MqttClientPingModes.min4:
                     pingInterval = 6 * 60 * 2 / 3;
                     break;
 
-                case MqttClientPingModes.Fast_5m:
+                case MqttClientPingModes.min5:
                     pingInterval = 6 * 60 * 5 / 6;
-                    break;
-
-                case MqttClientPingModes.Normal_6m:
                     break;
 
                 default:

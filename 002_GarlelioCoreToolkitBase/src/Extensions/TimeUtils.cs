@@ -66,11 +66,11 @@ namespace Garlelio.Core.ToolkitBase.Extensions
         /// <summary>
         /// Both DateTime.MinValue and the epoch itself mean no time was received.
         /// </summary>
-        public static bool MissingRxTime(DateTime input)
+        public static bool MissingRxTime(this DateTime input)
         {
             return (input == DateTime.MinValue || input == EpochValue);
         }
-        public static bool MissingRxTime(DateTime? input)
+        public static bool MissingRxTime(this DateTime? input)
         {
             return (input == null || MissingRxTime(input.Value));
         }

@@ -14,6 +14,11 @@ namespace Garlelio.Core.ToolkitBase.Interfaces
 
         string SerialName { get; set; }
 
+        /// <summary>
+        /// Address the UDP transport sends to until a device answers; 255.255.255.255 broadcasts.
+        /// </summary>
+        string DeviceAddress { get; set; }
+
         bool DisableNoConnectPopup { get; set; }
 
         bool HideChecklist_NodeChart { get; set; }

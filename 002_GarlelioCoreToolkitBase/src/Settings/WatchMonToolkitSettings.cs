@@ -26,6 +26,11 @@ namespace Garlelio.Core.ToolkitBase.Settings
         public string SerialName { set; get; }
 
         [Category("Connection")]
+        [DisplayName("Device address")]
+        [DefaultValue("255.255.255.255")]
+        public string DeviceAddress { set; get; }
+
+        [Category("Connection")]
         [DisplayName("Disable popup when no connection")]
         [DefaultValue(false)]
         public bool DisableNoConnectPopup { set; get; }
@@ -236,6 +241,7 @@ namespace Garlelio.Core.ToolkitBase.Settings
 
             TransportMode = TransportModes.Serial;
             SerialName = "Auto";
+            DeviceAddress = "255.255.255.255";
 
             // The parameterless constructor passes false, so deserialized settings keep blank
             // ThingSpeak setups until the XML fills them.

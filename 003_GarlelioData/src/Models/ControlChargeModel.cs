@@ -33,7 +33,7 @@ namespace Garlelio.Data.Models
         /// The mode list is built once per instance from the enum. Its values are the descriptions
         /// that SelectedControlMode holds.
         /// </summary>
-        private readonly Dictionary<ControlChargeModes, string> _controlModes = Data.Enum.EnumHelper.ToDictionary<ControlChargeModes>();
+        private readonly Dictionary<ControlChargeModes, string> _controlModes = EnumHelper.EnumToDictionary<ControlChargeModes>();
         public Dictionary<ControlChargeModes, string> ControlModes => _controlModes;
 
         private string _selectedControlMode;

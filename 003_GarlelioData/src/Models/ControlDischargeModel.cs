@@ -376,7 +376,7 @@ namespace Garlelio.Data.Models
         {
             MapSetup(data.ControlDischargeSetup);
             MapStatus(data.ControlDischargeStatus);
-            SelectedControlMode = GetDescription<ControlDischgModes>(Setup.ControlMode);
+            SelectedControlMode = Setup.ControlMode.GetDescription();
             // Recovery counts as enabled whenever the resume threshold differs from the low
             // threshold. For example, a low of 3.0 and a resume of 3.2 enables it, while 3.0 and
             // 3.0 disables it.

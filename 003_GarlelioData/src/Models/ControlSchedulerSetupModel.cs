@@ -1,7 +1,6 @@
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Core.ToolkitBase.Interfaces;
-using Garlelio.Protocol.BtpMessage.Types.Enums;
 using Newtonsoft.Json;
 using ReactiveUI;
 using System;

@@ -25,7 +25,7 @@ public class ControlSocLimitSetupModel : ReactiveObject
     /// Index 0 is the On label and index 1 the Off label. The StateText assignments in
     /// Map(IDataCache) depend on this order.
     /// </summary>
-    private readonly string[] _stateText = [Localization.Resources.LabelOn, Localization.Resources.LabelOff];
+    private readonly string[] _stateText = ["On", "Off"];
 
     private ControlSocLimitSetupSchema _setup = new();
 

@@ -2,7 +2,7 @@ using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using ReactiveUI;
 
-using static Garlelio.Core.ToolkitBase.Data.Types.Enums;
+using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
 namespace Garlelio.Data.Models;
 

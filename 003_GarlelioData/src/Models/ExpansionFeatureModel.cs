@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using ReactiveUI;
-using static Garlelio.Core.ToolkitBase.Data.Types.Enums;
+using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 
 namespace Garlelio.Data.Models;
 

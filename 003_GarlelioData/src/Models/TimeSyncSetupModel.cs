@@ -1,6 +1,5 @@
 using Garlelio.Core.ToolkitBase.Data.Agent;
 using Garlelio.Core.ToolkitBase.Data.Schema;
-using Garlelio.Localization.Extensions;
 using ReactiveUI;
 namespace Garlelio.Data.Models
 {

@@ -1,7 +1,6 @@
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Core.ToolkitBase.Extensions;
 using Garlelio.Core.ToolkitBase.Interfaces;
-using Garlelio.Localization.Extensions;
 using ReactiveUI;
 
 namespace Garlelio.Data.Models

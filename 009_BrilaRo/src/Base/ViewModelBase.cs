@@ -4,7 +4,6 @@ using BrilaRo.Services;
 using BrilaRo.ViewModels;
 using Garlelio.Common.Enums;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
-using Garlelio.Entities.Enums;
 using Garlelio.Managers.Interfaces;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Prism.AppModel;

@@ -1,5 +1,4 @@
 using Garlelio.Core.ToolkitBase.Data.Schema;
-using Garlelio.Core.ToolkitBase.Tools;
 using Garlelio.Data.Models;
 using Garlelio.Localization;
 using BrilaRo.Helpers;

@@ -1,18 +1,14 @@
 using System;
 using System.Threading.Tasks;
 using Garlelio.Common.Enums;
-using Garlelio.Common.Messages;
-using Garlelio.Common.Utility;
 using Garlelio.Entities;
 using Garlelio.Localization;
-using BrilaRo.Common.Messages;
 using BrilaRo.Services.Interfaces;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.ApplicationModel;
 using Prism.Navigation;
 using Prism.Services;
 using Garlelio.Managers.Interfaces;
-using Garlelio.Common.Enums.MessageActions;
 
 namespace BrilaRo.Services
 {

@@ -1,5 +1,6 @@
 using Garlelio.Localization;
 using BrilaRo.Base;
+using BrilaRo.Presenters;
 using BrilaRo.Extensions;
 using BrilaRo.Services;
 using BrilaRo.Services.Interfaces;
@@ -46,7 +47,7 @@ namespace BrilaRo.ViewModels
         [RelayCommand]
         async Task NavigateBack()
         {
-            await NavigationService.NavigateAsync($"../{nameof(TypeWelcomePageSource.LoginPage)}");
+            await NavigationService.NavigateAsync($"../{ViewNames.Login}");
         }
 
         /// <summary>
@@ -90,7 +91,7 @@ namespace BrilaRo.ViewModels
         [RelayCommand]
         async Task SignIn()
         {
-            await NavigationService.NavigateAsync($"../{nameof(TypeWelcomePageSource.LoginPage)}");
+            await NavigationService.NavigateAsync($"../{ViewNames.Login}");
         }
 
         bool CanSendLink() => !IsPageBusy;

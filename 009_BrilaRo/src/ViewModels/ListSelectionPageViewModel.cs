@@ -43,8 +43,8 @@ namespace BrilaRo.ViewModels
             { "SelectedFromList", selected }
             };
 
-            // The pick is returned to RegistrationPage under "SelectedFromList".
-            await NavigationService.GoBackToAsync("RegistrationPage", np);
+            // The pick is returned under "SelectedFromList" to the page that opened this one.
+            await NavigationService.GoBackAsync(np);
         }
 
         [RelayCommand]

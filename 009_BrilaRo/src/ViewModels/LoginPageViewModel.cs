@@ -4,7 +4,6 @@ using Garlelio.Entities.Response;
 using Garlelio.Localization;
 using Garlelio.Managers.Interfaces;
 using BrilaRo.Base;
-using BrilaRo.Commands;
 using BrilaRo.Controls;
 using BrilaRo.Extensions;
 using BrilaRo.Services;

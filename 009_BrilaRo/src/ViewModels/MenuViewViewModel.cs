@@ -1,5 +1,3 @@
-using Garlelio.Common.Helpers;
-
 namespace BrilaRo.ViewModels;
 
 public partial class MenuViewViewModel : ObservableObject, IDisposable

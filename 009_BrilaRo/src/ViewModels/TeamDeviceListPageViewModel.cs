@@ -130,7 +130,7 @@ public partial class TeamDeviceListPageViewModel : ViewModelBase
                                 });
                             }
                         }
-                    }, waitForCompletion: true, throwException: true);
+                    }, maskExceptions: false);
                 });
 
         }
@@ -197,7 +197,7 @@ public partial class TeamDeviceListPageViewModel : ViewModelBase
             // The default is ascending, so the first tap sorts descending.
             _ascending = !_ascending;
             OnPropertyChanged(nameof(Devices));
-        }, waitForCompletion: true, throwException: true);
+        }, maskExceptions: false);
     }
 
     [RelayCommand]
@@ -219,7 +219,7 @@ public partial class TeamDeviceListPageViewModel : ViewModelBase
                 _devices = e.Devices != null ? e.Devices.Select(a => new DeviceListItemModel(a)).ToList() : new List<DeviceListItemModel>();
                 OnPropertyChanged(nameof(Devices));
             }
-        }, waitForCompletion: true, throwException: true);
+        }, maskExceptions: false);
     }
 
     private List<DeviceListItemModel> GetDevices()

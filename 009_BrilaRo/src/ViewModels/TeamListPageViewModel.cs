@@ -4,6 +4,7 @@ using Garlelio.Entities.Request;
 using Garlelio.Entities.Response;
 using Garlelio.Managers.Interfaces;
 using BrilaRo.Base;
+using BrilaRo.Presenters;
 using BrilaRo.Extensions;
 using BrilaRo.Models;
 using BrilaRo.Services;
@@ -147,7 +148,7 @@ namespace BrilaRo.ViewModels
                     if (isOk)
                     {
                         AppContextManager.LogoutUser();
-                        await NavigationService.NavigateAsync($"../{nameof(TypeWelcomePageSource.WelcomePage)}");
+                        await NavigationService.NavigateAsync($"../{ViewNames.Welcome}");
                     }
                 });
         }

@@ -15,7 +15,6 @@ using Garlelio.Core.Communication.MQTT.Interfaces;
 using Microsoft.Maui.Devices;
 using BrilaRo.Extensions;
 using Microsoft.Maui.ApplicationModel;
-using static BrilaRo.Helpers.Utils;
 
 namespace BrilaRo.ViewModels;
 

@@ -23,8 +23,6 @@ using CommunityToolkit.Mvvm.Input;
 using DynamicData;
 using Garlelio.Managers.Interfaces;
 using Prism.Services;
-using BrilaRo.Comparer;
-using static BrilaRo.Helpers.Utils;
 using Constants =  Garlelio.Common.Constants;
 
 namespace BrilaRo.ViewModels;

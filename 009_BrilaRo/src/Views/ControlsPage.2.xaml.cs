@@ -2,8 +2,6 @@ using BrilaRo.ViewModels;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Graphics;
-using Garlelio.Common.Localize;
-using Garlelio.Common.Constants;
 using CommunityToolkit.Maui.Markup;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls;
@@ -12,7 +10,6 @@ using BrilaRo.Controls;
 
 namespace BrilaRo.Views;
 
-[XamlFilePath("Views\\ControlsPage.xaml")]
 public partial class ControlsPage : PageBase
 {
 	public ControlsPage(ControlsPageViewModel vm) : base(vm)

@@ -1,5 +1,3 @@
-using BrilaRo.Models.Controls;
-
 namespace BrilaRo.Views;
 
 public partial class ControlsPage : PageBase

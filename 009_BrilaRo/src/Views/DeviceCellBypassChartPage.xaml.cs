@@ -6,4 +6,8 @@ namespace BrilaRo.Views;
 /// <seealso cref="PageBase" />
 public partial class DeviceCellBypassChartPage
 {
+    public DeviceCellBypassChartPage()
+    {
+        InitializeComponent();
+    }
 }

@@ -9,15 +9,4 @@ namespace BrilaRo.Views;
 
 public partial class DeviceCellTemperaturesPage : PageBase
 {
-    #region Constructors
-    /// <summary>
-    /// Constructor. Called by the XAML Loader.
-    /// </summary>
-    public DeviceCellTemperaturesPage()
-    {
-        // Builds the controls declared in this page's XAML; named elements stay null until it
-        // runs.
-        InitializeComponent();
-    }
-    #endregion Constructors
 }

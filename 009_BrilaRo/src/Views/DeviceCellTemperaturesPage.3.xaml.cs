@@ -12,6 +12,11 @@ namespace BrilaRo.Views;
 		/// </summary>
 		private sealed partial class CellTemperatureRowTemplate
 		{
+			/// <summary>
+			/// The elements the row is built under, nearest first; resources are looked up through them.
+			/// </summary>
+			internal object[] parentValues = System.Array.Empty<object>();
+
 			internal object LoadDataTemplate()
 			{
 				var grid = new Grid();

@@ -6,16 +6,6 @@ namespace BrilaRo.Views
 {
     public partial class DeviceCellTemperaturesPage : PageBase
     {
-        public DeviceCellTemperaturesPage()
-        {
-            // The returned object is disposed when the block ends, so it covers only the command
-            // call below.
-            using (_ = _Perfy.Start())
-            {
-                ((ToolbarItem)this.ToolbarItems[2]).Command.Execute(null);
-            }
-        }
-
         private static DataTemplate CreateCellTemperatureItemTemplate()
         {
             return new DataTemplate(() =>

@@ -5,11 +5,6 @@ namespace BrilaRo.Views;
 
 public partial class DeviceCellVoltagesPage : PageBase
 {
-	public DeviceCellVoltagesPage()
-	{
-		InitializeComponent();
-	}
-
 	/// <summary>
 	/// Keeps this injected constructor through trimming whenever the page type itself is kept.
 	/// </summary>

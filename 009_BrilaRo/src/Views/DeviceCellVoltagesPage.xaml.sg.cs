@@ -8,7 +8,6 @@ using Microsoft.Maui.Graphics;
 
 namespace BrilaRo.Views
 {
-	[global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Views\\Devices\\DeviceCellVoltagesPage.xaml")]
 	public partial class DeviceCellVoltagesPage : global::BrilaRo.Views.PageBase
 	{
 		private View CreateCellVoltageItemView()

@@ -1,7 +1,4 @@
-using Garlelio.Localization.Resources;
-using BrilaRo.Constants;
 using BrilaRo.Models;
-using BrilaRo.ViewModels.Pages;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using LiveChartsCore.Measure;
 using Microsoft.Maui.Controls;

@@ -1,7 +1,5 @@
 using System;
-using System.Threading;
 using Garlelio.Core.Communication.Broker.AsyncTx.Interface;
-using Garlelio.Core.ToolkitBase.Data.Functions;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;

@@ -26,7 +26,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _data = data;
         }
 
-        protected override CommandTypes CommandType => CommandTypes.CellGroupHardwareSetup;
+        protected override CommandTypes CommandType => CommandTypes.InfoCellGroupSetup;
 
         public override void CmdWrite()
         {

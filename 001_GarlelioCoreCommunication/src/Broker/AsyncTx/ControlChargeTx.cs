@@ -26,7 +26,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _data = data;
         }
 
-        protected override CommandTypes CommandType => CommandTypes.ControlEnableCharge;
+        protected override CommandTypes CommandType => CommandTypes.InfoChargeSetup;
 
         public override void BeginSend(ControlChargeSetupSchema setup)
         {
@@ -85,7 +85,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
         /// </summary>
         protected override void RequestInfo()
         {
-            CmdTx.RequestInfo(CmdRequestTypes.ControlEnableCharge);
+            CmdTx.RequestInfo(CmdRequestTypes.ChargeSetupInfo);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _data = data;
         }
 
-        protected override CommandTypes CommandType => CommandTypes.ControlEnableDischarge;
+        protected override CommandTypes CommandType => CommandTypes.InfoDischargeSetup;
 
         public override void BeginSend(ControlDischargeSetupSchema setup)
         {

@@ -116,10 +116,10 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     CmdTx.Write(Setup, 2);
                     break;
                 case 3:
-                    CmdTx.RequestInfo(CmdRequestTypes.ControlSchedulerSetup);
+                    CmdTx.RequestInfo(CmdRequestTypes.SchedulerASetupInfo);
                     break;
                 case 4:
-                    CmdTx.RequestInfo(CmdRequestTypes.ControlSchedulerGrid);
+                    CmdTx.RequestInfo(CmdRequestTypes.SchedulerBSetupInfo);
                     break;
             }
         }

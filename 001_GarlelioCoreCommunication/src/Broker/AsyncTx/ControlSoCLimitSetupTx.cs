@@ -83,7 +83,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
         /// </summary>
         protected override void RequestInfo()
         {
-            CmdTx.RequestInfo(CmdRequestTypes.ControlSocLimit);
+            CmdTx.RequestInfo(CmdRequestTypes.SocLimitSetupInfo);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _data = data;
         }
 
-        protected override CommandTypes CommandType => CommandTypes.ControlThermalSetup;
+        protected override CommandTypes CommandType => CommandTypes.InfoThermalSetup;
 
         public override void CmdWrite()
         {

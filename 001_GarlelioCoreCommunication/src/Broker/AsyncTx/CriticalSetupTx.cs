@@ -26,7 +26,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _data = data;
         }
 
-        protected override CommandTypes CommandType => CommandTypes.ControlCriticalSetup;
+        protected override CommandTypes CommandType => CommandTypes.InfoCriticalSetup;
 
         public override void CmdWrite()
         {

@@ -26,7 +26,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _data = data;
         }
 
-        protected override CommandTypes CommandType => CommandTypes.ExpansionSetup;
+        protected override CommandTypes CommandType => CommandTypes.InfoExpansionSetup;
 
         public override void CmdWrite()
         {

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using Garlelio.Core.Communication.Broker.AsyncTx.Interface;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
@@ -27,7 +26,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _data = data;
         }
 
-        protected override CommandTypes CommandType => CommandTypes.CommsChSetup;
+        protected override CommandTypes CommandType => CommandTypes.InfoCommsChSetup;
 
         public override void CmdWrite()
         {

@@ -160,7 +160,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     {
                         // An activity request is sent on every failed check. This gives the device
                         // up to MaxAttempts (5) chances to reply.
-                        CmdTx.RequestInfo(CmdRequestTypes.Activity);
+                        CmdTx.RequestInfo(CmdRequestTypes.StatusRapidInfo);
                         Step -= 1;
                     }
                     break;
@@ -182,32 +182,32 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     _data.CommsChSetup.CollectRxTime = DateTime.MinValue;                    
 
                     OnProgressTask("Collect General Web Properties");
-                    CmdTx.RequestInfo(CmdRequestTypes.MqttPropGen);
+                    CmdTx.RequestInfo(CmdRequestTypes.MqttProp_General);
                     break;
 
                 case 6:
                     OnProgressTask("Collect Web Prop");
-                    CmdTx.RequestInfo(CmdRequestTypes.MqttProp);
+                    CmdTx.RequestInfo(CmdRequestTypes.MqttProp_Password);
                     break;
 
                 case 7:
                     OnProgressTask("Collect Web Identity");
-                    CmdTx.RequestInfo(CmdRequestTypes.MqttID);
+                    CmdTx.RequestInfo(CmdRequestTypes.MqttProp_ID);
                     break;
 
                 case 8:
                     OnProgressTask("Collect Web CloudKey");
-                    CmdTx.RequestInfo(CmdRequestTypes.MqttCloudKey);
+                    CmdTx.RequestInfo(CmdRequestTypes.MqttProp_CloudKey);
                     break;
 
                 case 9:
                     OnProgressTask("Collect System setup");
-                    CmdTx.RequestInfo(CmdRequestTypes.System);
+                    CmdTx.RequestInfo(CmdRequestTypes.SystemSetupInfo);
                     break;
 
                 case 10:
                     OnProgressTask("Collect Integration setup");
-                    CmdTx.RequestInfo(CmdRequestTypes.Integration);
+                    CmdTx.RequestInfo(CmdRequestTypes.CommsChSetupInfo);
                     TimerAgent.SetInterval(IntervalRqstReply);
                     Attempt = 0;
                     break;
@@ -251,7 +251,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     else
                     {
                         OnProgressTask("Collect General Web Properties");
-                        CmdTx.RequestInfo(CmdRequestTypes.MqttPropGen);
+                        CmdTx.RequestInfo(CmdRequestTypes.MqttProp_General);
                         Step -= 2;
                     }
                     break;
@@ -287,7 +287,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     else
                     {
                         OnProgressTask("Collect Web Prop");
-                        CmdTx.RequestInfo(CmdRequestTypes.MqttProp);
+                        CmdTx.RequestInfo(CmdRequestTypes.MqttProp_Password);
                         Step -= 2;
                     }
                     break;
@@ -323,7 +323,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     else
                     {
                         OnProgressTask("Collect Web Identity");
-                        CmdTx.RequestInfo(CmdRequestTypes.MqttID);
+                        CmdTx.RequestInfo(CmdRequestTypes.MqttProp_ID);
                         Step -= 2;
                     }
                     break;
@@ -359,7 +359,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     else
                     {
                         OnProgressTask("Collect Web CloudKey");
-                        CmdTx.RequestInfo(CmdRequestTypes.MqttCloudKey);
+                        CmdTx.RequestInfo(CmdRequestTypes.MqttProp_CloudKey);
                         Step -= 2;
                     }
                     break;
@@ -391,7 +391,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                 // setup. "Step -= 3" then returns to case 19 for the next check.
                 case 20:
                     OnProgressTask("Collect System setup");
-                    CmdTx.RequestInfo(CmdRequestTypes.System);
+                    CmdTx.RequestInfo(CmdRequestTypes.SystemSetupInfo);
                     break;
 
                 case 21:
@@ -405,7 +405,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     else
                     {
                         OnProgressTask("Collect Integration setup");
-                        CmdTx.RequestInfo(CmdRequestTypes.Integration);
+                        CmdTx.RequestInfo(CmdRequestTypes.CommsChSetupInfo);
                         Step -= 3;
                     }
                     break;
@@ -540,7 +540,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                 if (sad.CollectRxTime != DateTime.MinValue
                     && sad.ShowMqtt
                     && scd.CollectRxTime != DateTime.MinValue
-                    && scd.MqttBroadcastMode != MqttBroadcastModes.Off
+                    && scd.MqttBroadcastMode != MqttBroadcastModes.Disabled
                     && scd.MqttTxBroadcast == true
                 )
                 {

@@ -131,7 +131,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _settings.LicensingExpiryDate = new DateTime?(DateTime.MinValue);
 
             // Reset state
-            _data.SystemStatus.WifiState = WifiOpStates.Unknown;
+            _data.SystemStatus.WifiState = WifiOpStates.BroadcastStart;
 
             // Reset flags
             WebDatRxCount = 0;
@@ -181,7 +181,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     }
                     else
                     {
-                        CmdTx.RequestInfo(CmdRequestTypes.GetWifiInfo);
+                        CmdTx.RequestInfo(CmdRequestTypes.StatusCommsInfo);
                         TimerAgent.SetInterval(this.IntervalMonitor);
                         // Undo the coming increment so the next tick retries this same check, one
                         // IntervalMonitor later.
@@ -364,7 +364,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                         Attempt = 0;
                         // The device may have restarted, so the last Wi-Fi state is treated as
                         // stale until a new status arrives.
-                        _data.SystemStatus.WifiState = WifiOpStates.Unknown;
+                        _data.SystemStatus.WifiState = WifiOpStates.BroadcastStart;
                        TimerAgent.SetInterval(this.IntervalShort);
                         OnSubTaskSuccess("Reconnect device via USB");
                     }
@@ -420,7 +420,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     else
                     {
                         // Asking for Wi-Fi info refreshes the MqttState that the check reads.
-                        CmdTx.RequestInfo(CmdRequestTypes.GetWifiInfo);
+                        CmdTx.RequestInfo(CmdRequestTypes.StatusCommsInfo);
                         TimerAgent.SetInterval(this.IntervalMonitor);
                         Step -= 1;
                     }
@@ -478,7 +478,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                 case 19: // Sent updated web command, for response to force a msg update
                     OnProgressTask("Trigger web command request");
                     TimerAgent.SetInterval(this.IntervalRqstReply);
-                    CmdTx.RequestInfo(CmdRequestTypes.GetPayload);
+                    CmdTx.RequestInfo(CmdRequestTypes.DeviceDiscoInfo);
                     break;
 
                 case 20: // Verify Web Cache - received a response from command 
@@ -509,7 +509,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                 case 21: // Setup Device to Push Cache - Sent command, to push setup and status
                     TimerAgent.SetInterval(this.IntervalRqstReply);
                     OnProgressTask("Trigger device to push full web cache");
-                    CmdTx.RequestInfo(CmdRequestTypes.PushConfStatus);
+                    CmdTx.RequestInfo(CmdRequestTypes.Poller_FullCache);
                     break;
 
                 case 22: // Verify Cache - Determine if some records missing,
@@ -593,7 +593,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
         /// </summary>
         private bool Task_Verify_WifiJoinAp()
         {
-            hasWifiJoinAp = (_data.SystemStatus.WifiState == WifiOpStates.Ready);
+            hasWifiJoinAp = (_data.SystemStatus.WifiState == WifiOpStates.BroadcastRunning);
             return hasWifiJoinAp;
         }
 
@@ -809,7 +809,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
 
         private bool MissingRxTime(DateTime input)
         {
-            if (input.MissingRxTime())
+            if (TimeUtils.MissingRxTime(input))
                 return true;
 
             // A record stamped before the last tracked payload send time is treated as stale, so

@@ -46,7 +46,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             Part = 0;
 
             // start timer cycle
-            TimerAgent.SetInterval(this.IntervalShort);
+            TimerAgent.SetInterval(IntervalShort);
             TimerAgent.Start();
         }
 
@@ -76,7 +76,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
 
         protected override void RequestInfo()
         {
-            CmdTx.RequestInfo(CmdRequestTypes.GetMqttTiming);
+            CmdTx.RequestInfo(CmdRequestTypes.MqttProp_Timing);
         }
     }
 }

@@ -1,7 +1,6 @@
 using Garlelio.Core.Communication.Broker.AsyncTx.Interface;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
-using Garlelio.Core.ToolkitBase.Event.Args;
 using Garlelio.Core.ToolkitBase.Extensions;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using System;
@@ -27,7 +26,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
 
         protected override CommandTypes CommandType
         {
-            get { return CommandTypes.RemoteCommsSetup; }
+            get { return CommandTypes.InfoRemoteSetup; }
         }
 
         public override void CmdWrite()
@@ -51,7 +50,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             }
 
             // MQTT transport runs three stages; other transports run two.
-            if (_broker.TransportMode == TransportModes.Mqtt)
+            if (_broker.TransportMode == TransportModes.MQTT)
             {
                 StageCount = 3;
             }

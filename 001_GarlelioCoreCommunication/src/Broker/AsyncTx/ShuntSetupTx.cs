@@ -1,7 +1,6 @@
 using Garlelio.Core.Communication.Broker.AsyncTx.Interface;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
-using Garlelio.Core.ToolkitBase.Event.Args;
 using Garlelio.Core.ToolkitBase.Extensions;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using System;
@@ -27,7 +26,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
 
         protected override CommandTypes CommandType
         {
-            get { return CommandTypes.SetSystemConfig; }
+            get { return CommandTypes.InfoShuntSetup; }
         }
 
         public override void CmdWrite()
@@ -49,7 +48,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                 setup.CollectRxTime = DateTime.MinValue;
             }
 
-            if (_broker.TransportMode == TransportModes.Mqtt)
+            if (_broker.TransportMode == TransportModes.MQTT)
             {
                 StageCount = 2;
             }

@@ -1,7 +1,6 @@
 using Garlelio.Core.Communication.Broker.AsyncTx.Interface;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
-using Garlelio.Core.ToolkitBase.Event.Args;
 using Garlelio.Core.ToolkitBase.Extensions;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using System;
@@ -25,7 +24,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             _data = data;
         }
 
-        protected override CommandTypes CommandType => CommandTypes.TimeSyncSetup;
+        protected override CommandTypes CommandType => CommandTypes.InfoTimeSyncSetup;
 
         public override void BeginSend(TimeSyncSetupSchema setup)
         {

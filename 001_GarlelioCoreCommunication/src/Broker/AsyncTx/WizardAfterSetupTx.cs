@@ -130,16 +130,16 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                     return;
 
                 case 7:
-                    CmdTx.RequestInfo(CommandTypes.SessionMetrics);
+                    CmdTx.RequestInfo(CmdRequestTypes.SessionMetric);
                     return;
 
                 case 8:
-                    CmdTx.RequestInfo(CmdRequestTypes.DailySession);
+                    CmdTx.RequestInfo(CmdRequestTypes.DailySessionInfo);
                     TimerAgent.SetInterval(IntervalMonitor);
                     return;
 
                 case 9:
-                    CmdTx.RequestInfo(CmdRequestTypes.LifetimeMetrics);
+                    CmdTx.RequestInfo(CmdRequestTypes.LifetimeMetricA);
                     return;
 
                 case 10:

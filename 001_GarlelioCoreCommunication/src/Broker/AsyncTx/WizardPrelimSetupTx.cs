@@ -36,7 +36,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
             WizardPrelimSchema.Copy(Setup, setup);
             // Setting the Wi-Fi state to Unknown stops a cached Connected state from passing the
             // Wi-Fi check before a fresh status arrives.
-            _data.SystemStatus.WifiState = WifiOpStates.Unknown;
+            _data.SystemStatus.WifiState = WifiOpStates.BroadcastStart;
             _hasTimeOk = false;
             _hasUsbConnect = false;
             _hasWifiJoinAp = false;
@@ -56,7 +56,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                 case 1:
                     Attempt++;
                     OnProgressTask($"Request device time (attempt {Attempt})");
-                    CmdTx.RequestInfo(CmdRequestTypes.SystemStatus);
+                    CmdTx.RequestInfo(CmdRequestTypes.StatusCommsInfo);
                     return;
 
                 case 2:
@@ -98,7 +98,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                 case 3:
                     Attempt++;
                     OnProgressTask(string.Format("Request device wifi status (attempt {0})", Attempt));
-                    CmdTx.RequestInfo(CmdRequestTypes.SystemStatus);
+                    CmdTx.RequestInfo(CmdRequestTypes.StatusCommsInfo);
                     return;
 
                 case 4:
@@ -158,7 +158,7 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
 
         private bool Task_Verify_WifiJoinAp()
         {
-            _hasWifiJoinAp = _data.SystemStatus.WifiState == WifiOpStates.Connected;
+            _hasWifiJoinAp = _data.SystemStatus.WifiState == WifiOpStates.BroadcastRunning;
             return _hasWifiJoinAp;
         }
 

@@ -567,7 +567,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload
         // possible messages map
         StatusLiveDisplayInfo = 1,
         /// <summary>
-        /// This is 2. Each following member is one higher, ending with SchedulerBSetupInfo at 24.
+        /// This is 2. Each following member is one higher, ending with UpdateUI at 25.
         /// </summary>
         CellNodeStatusInfo,
         CellNodeBypassInfo,
@@ -592,5 +592,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload
         StatusCommsInfo,
         SchedulerASetupInfo,
         SchedulerBSetupInfo,
+        /// <summary>
+        /// Refresh request with no record of its own (25).
+        /// </summary>
+        UpdateUI,
     }
 }

@@ -41,6 +41,8 @@ public static class EnumHelper
         return Enum.GetValues(type).Cast<T>().ToDictionary(value => value, GetDescription);
     }
 
+    public static Dictionary<T, string> EnumToDictionary<T>() where T : new() => typeof(T).ToDictionary<T>();
+
     public static ObservableCollection<string> ToObservableValues<T>(this Type type) where T : new()
     {
         if (type == null)
@@ -63,7 +65,7 @@ public static class EnumHelper
     /// <typeparam name="T"></typeparam>
     /// <param name="description"></param>
     /// <returns></returns>
-    public static T? GetValueFromDescription<T>(string description) where T : Enum
+    public static T? GetValueFromDescription<T>(this string description) where T : Enum
     {
         var type = typeof(T);
 

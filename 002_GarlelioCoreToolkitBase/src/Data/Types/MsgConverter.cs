@@ -27,7 +27,7 @@ public static class MsgConverter
 
     #region Buffer Converter
 
-    public static bool ToBit(byte msg, BitPosition flag)
+    public static bool ToBit(this byte msg, BitPosition flag)
     {
         // True only when every bit in flag is set, not just any of them.
         return (msg & (byte)flag) == (byte)flag;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Garlelio.Common.Enums;
-using Garlelio.Core.Communication.Broker.AsyncTx.Impl;
 using Garlelio.Core.Communication.Broker.AsyncTx.Interface;
 using Garlelio.Core.ToolkitBase.Data.Schema;
 using Garlelio.Core.ToolkitBase.Data.Types;

@@ -9,7 +9,6 @@ using Garlelio.Core.ToolkitBase.Extensions;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using Garlelio.Core.ToolkitBase.Settings;
 using Garlelio.Core.ToolkitBase.Settings.Types;
-using Garlelio.Core.ToolkitBase.Utils;
 using Garlelio.Data.Extensions;
 using Garlelio.Data.Models;
 using Garlelio.Entities;

@@ -6,6 +6,6 @@ public partial class CellMonitorHardwarePage : PageBase
     {
         this.InitializeComponent();
         // Set after InitializeComponent so it overrides any title set in XAML.
-        this.Title = CellMonitorHardwareResource.MyTitle;
+        this.Title = AppResources.Title_CellMonitorHardware;
     }
 }

@@ -6,11 +6,6 @@ namespace BrilaRo.Views.Configuration;
 
 public partial class ChargeControlPage : PageBase
 {
-	public ChargeControlPage()
-	{
-		InitializeComponent();
-	}
-
 	private View CreateShuntVoltageSection()
 	{
 		var section = new VerticalStackLayout();

@@ -1,6 +1,5 @@
 using Garlelio.Data.Models;
 using Garlelio.Repositories.Interfaces;
-using BrilaRo.Managers;
 using BrilaRo.ViewModels.Configuration;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -8,7 +7,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace BrilaRo.Views.Configuration
 {
-  [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class ChargeControlPage : PageBase
   {
   }

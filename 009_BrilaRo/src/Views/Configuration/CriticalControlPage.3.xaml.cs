@@ -16,6 +16,9 @@ public partial class CriticalControlPage : PageBase
 	public CriticalControlPage()
 	{
 		InitializeComponent();
+#if __ANDROID__
+		NumPadContainer.HeightRequest = 450;
+#endif
 		InitLayout();
 	}
 

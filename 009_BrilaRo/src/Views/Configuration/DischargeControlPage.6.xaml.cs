@@ -4,9 +4,4 @@ namespace BrilaRo.Views.Configuration;
 
 public partial class DischargeControlPage : PageBase
 {
-    public DischargeControlPage()
-    {
-        // Builds the XAML-declared controls; named elements stay null until this runs.
-        InitializeComponent();
-    }
 }

@@ -1,5 +1,3 @@
-using BrilaRo.Core.Helpers;
-using BrilaRo.Core.Services;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Configuration;
 using Garlelio.Common.Enums;

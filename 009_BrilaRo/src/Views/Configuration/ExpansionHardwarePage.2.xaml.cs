@@ -1,16 +1,9 @@
-using Garlelio.Entities.Agent;
-using BrilaRo.Common;
-using BrilaRo.Common.Constants;
-using BrilaRo.Resources;
 using BrilaRo.ViewModels.Configuration;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Controls;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using System;
 using Garlelio.Data.Models;
-using Garlelio.Core.ToolkitBase.Data.Exceptions;
-using Garlelio.Core.ToolkitBase.Models;
-using BrilaRo.ValueConverters;
 
 namespace BrilaRo.Views.Configuration;
 

@@ -5,9 +5,4 @@ namespace BrilaRo.Views.Configuration;
 
 public partial class IntegrationHardwarePage : PageBase
 {
-    public IntegrationHardwarePage()
-    {
-        // Builds the XAML layout; named elements stay null until this runs.
-        InitializeComponent();
-    }
 }

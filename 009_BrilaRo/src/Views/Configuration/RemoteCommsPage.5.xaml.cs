@@ -3,17 +3,11 @@ using System.Threading;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Data.Models;
 
-using BrilaRo.Views.Controls;
 
 namespace BrilaRo.Views.Configuration;
 
 public partial class RemoteCommsPage : PageBase
 {
-    public RemoteCommsPage()
-    {
-        InitializeComponent();
-    }
-
     private async void Picker_Focused(object sender, FocusEventArgs e)
     {
         if (Application.Current != null)

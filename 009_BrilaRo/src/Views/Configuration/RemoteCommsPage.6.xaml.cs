@@ -1,4 +1,3 @@
-using BrilaRo.Localization;
 
 namespace BrilaRo.Views.Configuration;
 

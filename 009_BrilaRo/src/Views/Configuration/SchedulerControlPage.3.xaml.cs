@@ -1,9 +1,7 @@
 using Garlelio.Data.Models;
-using BrilaRo.ServiceContracts;
 using BrilaRo.ViewModels.Configuration;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Controls;
-using ApplicationSettings = BrilaRo.Services.ApplicationSettings;
 
 namespace BrilaRo.Views.Configuration;
 

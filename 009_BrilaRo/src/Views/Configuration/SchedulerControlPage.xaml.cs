@@ -1,4 +1,3 @@
-using BrilaRo.Resources.Styles.Controls;
 using BrilaRo.ViewModels.Configuration;
 
 namespace BrilaRo.Views.Configuration;

@@ -7,9 +7,4 @@ namespace BrilaRo.Views.Configuration;
 
 public partial class ShuntHardwarePage : PageBase
 {
-    public ShuntHardwarePage()
-    {
-        // Builds the XAML-declared controls; named elements stay null until this runs.
-        InitializeComponent();
-    }
 }

@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace BrilaRo.Views.Configuration;
 
-[XamlFilePath("Views\\Configuration\\ShuntHardwarePage.xaml")]
 public partial class ShuntHardwarePage : PageBase
 {
 

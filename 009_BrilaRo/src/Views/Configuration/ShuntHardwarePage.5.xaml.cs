@@ -12,14 +12,14 @@ public partial class ShuntHardwarePage : PageBase
 
         // Token 0 must match both Unregister calls; exit results are handled only while this page
         // is shown.
-        WeakReferenceMessenger.Default.Register<DialogResultMessage<int>>(this, OnExitDialogMessage, 0);
+        WeakReferenceMessenger.Default.Register<DialogResultMessage<int>, int>(this, 0, OnExitDialogMessage);
     }
 
     protected override void OnNavigatingFrom(INavigationParameters parameters)
     {
         base.OnNavigatingFrom(parameters);
 
-        WeakReferenceMessenger.Default.Unregister<DialogResultMessage<int>>(this, 0);
+        WeakReferenceMessenger.Default.Unregister<DialogResultMessage<int>, int>(this, 0);
     }
 
     private void OnExitDialogMessage(object recipient, DialogResultMessage<int> message)
@@ -29,7 +29,7 @@ public partial class ShuntHardwarePage : PageBase
             case 0:
                 // Unregister before navigating so a repeated dialog result cannot resubscribe or
                 // go back twice.
-                WeakReferenceMessenger.Default.Unregister<DialogResultMessage<int>>(this, 0);
+                WeakReferenceMessenger.Default.Unregister<DialogResultMessage<int>, int>(this, 0);
                 WeakReferenceMessenger.Default.Send(new SubscribeToConfigMessage());
                 (BindingContext as ShuntHardwarePageViewModel)?.GoBackCommand.Execute(null);
                 break;

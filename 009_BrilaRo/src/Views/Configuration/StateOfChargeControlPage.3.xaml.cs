@@ -107,5 +107,7 @@ public partial class StateOfChargeControlPage : PageBase
             "SocLimit.Status.hasHiTriggered2");
         
         #endregion
+
+        InitSocLimitBindings();
     }
 }

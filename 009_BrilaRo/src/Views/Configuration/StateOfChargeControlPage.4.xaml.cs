@@ -6,9 +6,4 @@ namespace BrilaRo.Views.Configuration;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class StateOfChargeControlPage : PageBase
 {        
-    public StateOfChargeControlPage()
-    {
-        // Builds the XAML-declared controls; they stay null until this runs.
-        InitializeComponent();
-    }
 }

@@ -1,15 +1,15 @@
-using BrilaRo.Components;
 using BrilaRo.ViewModels.Configuration;
 
 namespace BrilaRo.Views.Configuration;
 
 public partial class StateOfChargeControlPage : PageBase
 {
-	public StateOfChargeControlPage()
+	/// <summary>
+	/// The SoC-limit entries' bindings; the named entries exist only after InitializeComponent,
+	/// so the constructor calls this after it.
+	/// </summary>
+	private void InitSocLimitBindings()
 	{
-		// The named entries below are created here, so every SetBinding call must come after this
-		// line.
-		InitializeComponent();
 		#region Soc limit
 		// Six controls share this TwoWay binding to IsEdit. A change in any one writes back
 		// IsEdit, and edit mode then switches for all of them together.

@@ -4,9 +4,5 @@ namespace BrilaRo.Views.Configuration
 {
     public partial class StateOfChargeControlPage : PageBase
     {
-        public StateOfChargeControlPage() {
-            // Loads the XAML layout; named elements stay null until this runs.
-            InitializeComponent();
-        }
     }
 }

@@ -1,11 +1,6 @@
 using BrilaRo.ViewModels.Configuration;
 namespace BrilaRo.Views.Configuration;
 
-public partial class SystemHardwarePage : PageBase<SystemHardwarePageViewModel>
+public partial class SystemHardwarePage
 {
-	public SystemHardwarePage()
-	{
-		// Builds the XAML-declared controls; named elements stay null until this runs.
-		InitializeComponent();
-	}
 }

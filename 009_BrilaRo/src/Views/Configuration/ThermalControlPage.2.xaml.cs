@@ -1,4 +1,3 @@
-using BrilaRo.Enums;
 using BrilaRo.Services;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Configuration;

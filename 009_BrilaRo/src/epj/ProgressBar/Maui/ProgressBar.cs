@@ -1,4 +1,4 @@
-// Stand-in for epj.ProgressBar.Maui's ProgressBar view (the vendored part lacked it): the bar's colours and range, drawn by ProgressBarHandler.
+// Stand-in for epj.ProgressBar.Maui's ProgressBar view (the vendored part lacked it): the bar's colours and range; ProgressBarHandler is its handler.
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 
