@@ -16,6 +16,7 @@ global using Garlelio.Entities;
 global using Garlelio.Localization;
 global using Garlelio.Managers.Interfaces;
 global using BrilaRo.Base;
+global using BrilaRo.Controls;
 global using BrilaRo.Models;
 global using BrilaRo.Services;
 global using BrilaRo.Services.Interfaces;

@@ -32,6 +32,11 @@ public static class Program
         catch (OperationCanceledException)
         {
         }
+        catch (SocketException e)
+        {
+            Console.Error.WriteLine($"cannot use {options.Bind}:{options.Port}: {e.Message}");
+            return 1;
+        }
         return 0;
     }
 }
@@ -93,10 +98,12 @@ public sealed class Device : IDisposable
         CellStatus = 0x4132, CellBypass = 0x3D32, CellParam = 0x4233, CellFull = 0x4232,
         CellGroup = 0x4B36, Shunt = 0x4C34, Expansion = 0x4D34, CommsCh = 0x5335, TimeSync = 0x5A32,
         Critical = 0x4F33, Charge = 0x5034, Discharge = 0x5158, Thermal = 0x5233, Remote = 0x4E33,
-        SchedulerA = 0x5931, SchedulerB = 0x5932, StripCycle = 0x5A31, SocLimit = 0x5B31;
+        SchedulerA = 0x5931, SchedulerB = 0x5932, StripCycle = 0x5A31, SocLimit = 0x5B31,
+        MqttPwd = 0x5530, MqttGeneral = 0x5531, MqttId = 0x5532, MqttTopic = 0x5533, MqttCloudKey = 0x5534, MqttTiming = 0x5535,
+        TelemPwd = 0x5537, TelemGeneral = 0x5538, TelemId = 0x5539, Comms = 0x6132, RemoteStatus = 0x4932;
 
     // app -> device commands
-    const ushort FetchInfo = 0x2A41, ModifyAuthMode = 0x2A45, StartActiveBroadcast = 0x2A66;
+    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifyAuthMode = 0x2A45, StartActiveBroadcast = 0x2A66;
 
     static readonly Dictionary<ushort, (string Name, int Length)> Setups = new()
     {
@@ -105,6 +112,9 @@ public sealed class Device : IDisposable
         [Critical] = ("critical setup", 75), [Charge] = ("charge setup", 72), [Discharge] = ("discharge setup", 49),
         [Thermal] = ("thermal setup", 40), [Remote] = ("remote setup", 66), [SchedulerA] = ("scheduler A setup", 104),
         [SchedulerB] = ("scheduler B setup", 82), [StripCycle] = ("strip cycle setup", 28), [SocLimit] = ("SoC limit setup", 34),
+        [MqttPwd] = ("MQTT password", 10), [MqttGeneral] = ("MQTT general", 46), [MqttId] = ("MQTT identity", 72),
+        [MqttTopic] = ("MQTT topics", 88), [MqttCloudKey] = ("MQTT cloud key", 28), [MqttTiming] = ("MQTT timing", 46),
+        [TelemPwd] = ("telemetry password", 12), [TelemGeneral] = ("telemetry general", 68), [TelemId] = ("telemetry identity", 72),
     };
 
     /// <summary>
@@ -132,6 +142,9 @@ public sealed class Device : IDisposable
         [0x7932] = (SchedulerB, "8>8:74"),
         [0x7A31] = (StripCycle, "8>8 9>9 27>10 22>11:2 26>13 24>14:2 10>16:4 14>20:4 18>24:4"),
         [0x5D31] = (SocLimit, "8>8:26"),
+        [0x7530] = (MqttPwd, "40>8:2"), [0x7531] = (MqttGeneral, "8>8:38"), [0x7532] = (MqttId, "8>8:64"),
+        [0x7533] = (MqttTopic, "8>8:80"), [0x7534] = (MqttCloudKey, "8>8:20"), [0x7535] = (MqttTiming, "8>8:38"),
+        [0x7537] = (TelemPwd, "40>8:2"), [0x7538] = (TelemGeneral, "8>8:60"), [0x7539] = (TelemId, "8>8:64"),
     };
 
     const string CellGroupMap = "8>8 9>9 10>10 11>11 12>27 13>28 14>29 15>25 16>26 17>33 18>12:2 20>14:2 22>16:2 24>18:2 " +
@@ -155,6 +168,8 @@ public sealed class Device : IDisposable
     DateTime _last;
     double _soc = 62.5, _kWhCharge, _kWhDischarge;
     byte _authMode, _saveCount, _ticks, _seq;
+    readonly ushort _authToken = (ushort)Random.Shared.Next(1, ushort.MaxValue);
+    double _clockOffset; // seconds the app's time sync moved the device clock
     UdpClient _udp;
 
     public Device(DeviceOptions options, Action<string> log = null)
@@ -220,7 +235,16 @@ public sealed class Device : IDisposable
                 continue;
             }
             foreach (var frame in SlipDecode(result.Buffer))
-                Handle(frame, result.RemoteEndPoint);
+            {
+                try
+                {
+                    Handle(frame, result.RemoteEndPoint);
+                }
+                catch (IndexOutOfRangeException)
+                {
+                    Log($"<- {result.RemoteEndPoint}: frame 0x{BitConverter.ToUInt16(frame, 1):X4} too short ({frame.Length} bytes)");
+                }
+            }
         }
     }
 
@@ -288,6 +312,11 @@ public sealed class Device : IDisposable
                     }
                     replies = new() { DiscoFrame(), LiveFrame() };
                     break;
+                case SystemTimeSync:
+                    _clockOffset = BitConverter.ToUInt32(frame, 8) - (DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
+                    Log($"<- time sync to {new DateTime(1970, 1, 1).AddSeconds(BitConverter.ToUInt32(frame, 8)):yyyy-MM-dd HH:mm:ss}{note}");
+                    replies = new() { Record(TimeSync) };
+                    break;
                 case StartActiveBroadcast:
                     Log($"<- start active broadcast, {BitConverter.ToInt16(frame, 8)} s{note}");
                     replies = new();
@@ -349,6 +378,8 @@ public sealed class Device : IDisposable
             0 or 1 or 13 => new() { DiscoFrame() },
             2 => new() { RapidFrame() },
             3 => new() { FastFrame() },
+            6 => new() { RemoteStatusFrame() },
+            8 => new() { CommsFrame() },
             11 or 78 => CellStatusFrames(),
             12 or 79 => CellFullFrames(),
             80 => CellBypassFrames(),
@@ -368,9 +399,18 @@ public sealed class Device : IDisposable
             37 => new() { Record(StripCycle) },
             38 => new() { Record(SchedulerB) },
             39 => new() { Record(SocLimit) },
+            58 => new() { Record(TelemPwd) },
+            59 => new() { Record(TelemGeneral) },
+            60 => new() { Record(TelemId) },
+            67 => new() { Record(MqttPwd) },
+            68 => new() { Record(MqttGeneral) },
+            69 => new() { Record(MqttId) },
+            70 => new() { Record(MqttTiming) },
+            71 => new() { Record(MqttCloudKey) },
+            81 => new[] { MqttPwd, MqttGeneral, MqttId, MqttTopic, MqttCloudKey, MqttTiming }.Select(Record).ToList(),
             61 => new() { LiveFrame() },
             76 => setups.ToList(),
-            77 => new() { DiscoFrame(), LiveFrame(), RapidFrame(), FastFrame() },
+            77 => new() { DiscoFrame(), LiveFrame(), RapidFrame(), FastFrame(), CommsFrame(), RemoteStatusFrame() },
             85 => new List<byte[]> { RapidFrame() }.Concat(CellStatusFrames()).Concat(CellBypassFrames()).ToList(),
             73 or 75 => setups.Concat(Periodic()).Concat(CellParamFrames()).ToList(),
             _ => new(),
@@ -389,7 +429,12 @@ public sealed class Device : IDisposable
             var frames = new List<byte[]> { DiscoFrame(), Record(SystemSetup), LiveFrame(), RapidFrame(), FastFrame() };
             frames.AddRange(CellStatusFrames());
             frames.AddRange(CellBypassFrames());
-            if (_ticks % 5 == 1) frames.AddRange(CellParamFrames());
+            if (_ticks % 5 == 1)
+            {
+                frames.Add(CommsFrame());
+                frames.Add(RemoteStatusFrame());
+                frames.AddRange(CellParamFrames());
+            }
             return frames;
         }
     }
@@ -478,7 +523,7 @@ public sealed class Device : IDisposable
     int MaxTIdx => Array.IndexOf(_temp, _temp.Max());
     byte InBypass => (byte)_bypassMa.Count(a => a > 0);
     byte OpState => (byte)(_amp > 0.5 ? 4 : _amp < -0.5 ? 2 : 1); // charging, discharging, idle
-    static uint DeviceTime => (uint)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds; // local seconds
+    uint DeviceTime => (uint)((DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds + _clockOffset); // local seconds
 
     byte[] DiscoFrame()
     {
@@ -569,6 +614,43 @@ public sealed class Device : IDisposable
         f[43] = (byte)(_amp > 0.5 ? 4 : _amp < -0.5 ? 1 : 2);
         PutF(f, 67, _sessionAh.Values.DefaultIfEmpty().Min());
         PutF(f, 71, _sessionAh.Values.DefaultIfEmpty().Max());
+        return f;
+    }
+
+    byte[] CommsFrame()
+    {
+        var f = Stamp(NewFrame(Comms, 52));
+        Put32(f, 8, DeviceTime);
+        f[12] = OpState;
+        f[13] = _authMode;
+        Put16(f, 14, (double)_authToken);
+        f[17] = 3;                    // Wi-Fi broadcast running
+        f[18] = f[21] = f[23] = f[26] = f[27] = _ticks;
+        f[28] = 1;
+        f[29] = (byte)(_amp > 0.5 ? 4 : _amp < -0.5 ? 1 : 2);
+        f[36] = 1;
+        return f;
+    }
+
+    /// <summary>Remote charger/discharger status: targets from the remote setup, actuals following the battery.</summary>
+    byte[] RemoteStatusFrame()
+    {
+        var f = Stamp(NewFrame(RemoteStatus, 62));
+        var r = _records[Remote];
+        f[8] = f[9] = f[10] = _ticks;
+        for (var side = 0; side < 2; side++)
+        {
+            var o = side == 0 ? 11 : 37;
+            var setup = side == 0 ? 8 : 26;             // normal volt/amp/VA in the remote setup
+            var scale = side == 0 ? 20 : 38;            // their scale16 volt/amp/VA
+            var amp = side == 0 ? Math.Max(0, _amp) : Math.Max(0, -_amp);
+            f[o] = Cel(_temp.Average());
+            Array.Copy(r, setup, f, o + 1, 6);
+            Put16(f, o + 7, _shuntV * Math.Max((int)U16(r, scale), 1));
+            Put16(f, o + 9, amp * Math.Max((int)U16(r, scale + 2), 1));
+            Put16(f, o + 11, amp * _shuntV * Math.Max((int)U16(r, scale + 4), 1));
+            Put32(f, o + 21, DeviceTime);
+        }
         return f;
     }
 
@@ -710,6 +792,12 @@ public sealed class Device : IDisposable
         Put16(r, 26, 4800); Put16(r, 28, 10000); Put16(r, 32, 4900); Put16(r, 34, 2000);
         Put16(r, 38, 100); Put16(r, 40, 100); Put16(r, 42, 1); r[44] = 1;
 
+        var mg = _records[MqttGeneral];
+        mg[8] = 1; Put16(mg, 12, 1883); PutText(mg, 14, 32, "127.0.0.1");
+        PutText(_records[MqttId], 8, 32, $"bat{_options.Serial}");
+        PutText(_records[MqttTopic], 8, 20, $"BAT/{_options.Serial}");
+        _records[MqttTiming][8] = 1;
+        _records[TelemGeneral][8] = 1;
         _records[SchedulerB][81] = 1;
         _records[StripCycle][8] = 1;
         _records[SocLimit][8] = 1;

@@ -8,12 +8,12 @@ public class SessionManagerTests
     public async Task IdleMonitorTerminatesOnlyAfterTheIdleTimeWithoutActivity()
     {
         var terminated = new TaskCompletionSource<DateTime>(TaskCreationOptions.RunContinuationsAsynchronously);
-        var manager = new SessionManager { IdleTime = TimeSpan.FromMilliseconds(300) };
+        var manager = new SessionManager { IdleTime = TimeSpan.FromMilliseconds(1000) };
         manager.TerminateAppIdleSession = () => { terminated.TrySetResult(DateTime.UtcNow); return Task.CompletedTask; };
 
         manager.StartIdleMonitor();
-        // Activity every 100 ms for a second keeps the session alive.
-        for (int i = 0; i < 10; i++)
+        // Activity every 100 ms for two seconds keeps the session alive.
+        for (int i = 0; i < 20; i++)
         {
             await Task.Delay(100);
             manager.ResetIdleMonitor();
@@ -23,7 +23,7 @@ public class SessionManagerTests
         var lastActivity = DateTime.UtcNow;
         var done = await Task.WhenAny(terminated.Task, Task.Delay(5000));
         Assert.Same(terminated.Task, done);
-        Assert.True(terminated.Task.Result - lastActivity >= TimeSpan.FromMilliseconds(250));
+        Assert.True(terminated.Task.Result - lastActivity >= TimeSpan.FromMilliseconds(900));
     }
 
     [Fact]

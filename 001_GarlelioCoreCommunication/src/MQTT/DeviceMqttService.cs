@@ -146,7 +146,7 @@ public class DeviceMqttService : IDeviceMqttService
 
 
 
-    public byte[] PublishCmd(byte[] originalCmd)
+    public static byte[] PublishCmd(byte[] originalCmd)
     {
         // Input must be 12 to 200 bytes long, otherwise null is returned.
         if (originalCmd == null || originalCmd.Length < 12 || originalCmd.Length > 200)

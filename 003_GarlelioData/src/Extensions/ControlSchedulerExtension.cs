@@ -212,16 +212,16 @@ public static class ControlSchedulerExtension
             if (half) entry >>= 4;
             schedulerModel.ActiveStatus = schedulerModel.SelectedSchedulerOption switch
             {
-                SchedulerOptionTypes.ChargePrimary => entry.ToBit(BitPosition.bit_1),
-                SchedulerOptionTypes.ChargeAlt => entry.ToBit(BitPosition.bit_2),
-                SchedulerOptionTypes.DischargePrimary => entry.ToBit(BitPosition.bit_4),
-                SchedulerOptionTypes.DischargeAlt => entry.ToBit(BitPosition.bit_8),
+                SchedulerOptionTypes.ChargePrimary => entry.ToBit(BitPosition.Zero),
+                SchedulerOptionTypes.ChargeAlternative => entry.ToBit(BitPosition.One),
+                SchedulerOptionTypes.DischargePrimary => entry.ToBit(BitPosition.Two),
+                SchedulerOptionTypes.DischargeAlternative => entry.ToBit(BitPosition.Three),
                 _ => false
             };
-            schedulerModel.ChgrPrimary = entry.ToBit(BitPosition.bit_1);
-            schedulerModel.ChgrAlt = entry.ToBit(BitPosition.bit_2);
-            schedulerModel.DischgrPrimary = entry.ToBit(BitPosition.bit_4);
-            schedulerModel.DischgrAlt = entry.ToBit(BitPosition.bit_8);
+            schedulerModel.ChgrPrimary = entry.ToBit(BitPosition.Zero);
+            schedulerModel.ChgrAlt = entry.ToBit(BitPosition.One);
+            schedulerModel.DischgrPrimary = entry.ToBit(BitPosition.Two);
+            schedulerModel.DischgrAlt = entry.ToBit(BitPosition.Three);
         }
     }
 

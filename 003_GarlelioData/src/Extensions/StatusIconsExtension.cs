@@ -17,7 +17,7 @@ namespace Garlelio.Data.Extensions
         /// </summary>
         public static void SetDefaults(this StatusIconsModel status)
         {
-            status.SetTransportMode(TransportModes.Diconnected);
+            status.SetTransportMode(TransportModes.None);
             status.SetDischargePowerRateState(PlcPowerRates.Off);
             status.SetChargePowerRateState(PlcPowerRates.Off);
             status.IsConnected = new StatusDetails<bool>() { Value = false, Tip = WikiResources.SystemStatus_IsConnected };
@@ -62,7 +62,7 @@ namespace Garlelio.Data.Extensions
                 case TransportModes.Wifi:
                     status.TransportMode.Tip = WikiResources.SystemStatus_TransportWifi;
                     break;
-                case TransportModes.Mqtt:
+                case TransportModes.MQTT:
                     status.TransportMode.Tip = WikiResources.SystemStatus_TransportMQTT;
                     break;
                 default:
@@ -84,7 +84,7 @@ namespace Garlelio.Data.Extensions
                 case PlcPowerRates.Normal:
                     status.DischargePowerRateState.Tip = WikiResources.SystemStatus_DischargeNormal;
                     break;
-                case PlcPowerRates.Limp:
+                case PlcPowerRates.LimPower:
                     status.DischargePowerRateState.Tip = WikiResources.SystemStatus_DischargeLimp;
                     break;
                 case PlcPowerRates.Off:
@@ -106,7 +106,7 @@ namespace Garlelio.Data.Extensions
                 case PlcPowerRates.Normal:
                     status.ChargePowerRateState.Tip = WikiResources.SystemStatus_ChargeNormal;
                     break;
-                case PlcPowerRates.Limp:
+                case PlcPowerRates.LimPower:
                     status.ChargePowerRateState.Tip = WikiResources.SystemStatus_ChargeLimp;
                     break;
                 case PlcPowerRates.Off:

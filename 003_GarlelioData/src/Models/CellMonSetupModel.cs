@@ -733,7 +733,7 @@ namespace Garlelio.Data.Models {
 
             string pollerStatus;
             // In idle mode the poller status is always Idle, whatever the node IDs show.
-            if (grp.PollerMode == CmuPollerModes.IDLE) {
+            if (grp.PollerMode == CmuPollerModes.Idle) {
                 pollerStatus = AppResources.Lbl_Idle;
             } else {
                 // The poller counts as running when any of the three received IDs differs from the
@@ -751,7 +751,7 @@ namespace Garlelio.Data.Models {
 
             // Only EXTRA_LVL3 enables the highlight warnings below. Other nonzero extra modes
             // still set IsBypassExtraMode but raise no highlights.
-            var isExtraMode = setup.BypassExtraMode == BypassExtraModes.EXTRA_LVL3;
+            var isExtraMode = setup.BypassExtraMode == BypassExtraModes.AutoLevel;
 
             PollerStatus = pollerStatus;
             // Timeout is detected by comparing against the localized label just assigned, so both
@@ -759,7 +759,7 @@ namespace Garlelio.Data.Models {
             HighlightPollerStatus = pollerStatus == AppResources.Lbl_Timeout;
 
             // Any mode other than POLLER_ACTIVE is highlighted, including IDLE.
-            HighlightPollerMode = (grp.PollerMode != CmuPollerModes.POLLER_ACTIVE);
+            HighlightPollerMode = (grp.PollerMode != CmuPollerModes.Normal);
             // The & operator combines plain booleans here. Every highlight is false unless extra
             // mode level 3 is selected.
             HighlightBypassTempRelief = charge.hasBypassTempRelief & isExtraMode;
@@ -837,7 +837,7 @@ namespace Garlelio.Data.Models {
         /// <param name="type">Batt type</param>
         internal void CheckBattType(BattTypes type) {
             // Drives whether the low, nominal and high cell voltages are user editable.
-            IsBattTypeCustom = type == BattTypes.CUSTOM;
+            IsBattTypeCustom = type == BattTypes.Custom;
         }
 
         /// <summary>
@@ -846,7 +846,7 @@ namespace Garlelio.Data.Models {
         /// <param name="type">Cell monitor type</param>
         internal void CheckCellMonType(CellMonTypes type) {
             // Drives whether the cell monitor bypass options are user editable.
-            IsCellMonCustom = type == CellMonTypes.CUSTOM;
+            IsCellMonCustom = type == CellMonTypes.Custom;
         }
 
         /// <summary>
@@ -864,7 +864,7 @@ namespace Garlelio.Data.Models {
         internal void PresetBattTypeParameters() {
             // Custom battery types keep the user's values. Any other type overwrites the voltage
             // levels and cutout with that type's preset values.
-            if (BattTypeID != BattTypes.CUSTOM) {
+            if (BattTypeID != BattTypes.Custom) {
                 var setup = BattTypeID.PresetBattTypeParameters();
                 BypassVoltLevel = setup.BypassVoltLevel;
                 HiCellVolt = setup.HiCellVolt;
@@ -892,7 +892,7 @@ namespace Garlelio.Data.Models {
 
             // Impedance is kept for custom monitors. The amp limits below are always taken from
             // the lookup result, which for a custom type comes from the values passed in above.
-            if (CellMonTypeID != CellMonTypes.CUSTOM) {
+            if (CellMonTypeID != CellMonTypes.Custom) {
                 BypassImpedance = setup.BypassImpedance;
             }
             BypassAmpLimit = setup.BypassAmpLimit;

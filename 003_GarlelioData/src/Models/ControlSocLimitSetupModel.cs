@@ -384,15 +384,15 @@ public class ControlSocLimitSetupModel : ReactiveObject
     /// <returns>Flag wether or not the current mode is on</returns>
     public bool CurrentBasedOnState(SocLimitBasedOnModes modes)
     {
-        // The Battery, charge and discharge modes read _data and throw if no cache has been mapped
+        // The CriticalOk, charge and discharge modes read _data and throw if no cache has been mapped
         // yet. Any other mode returns false without touching _data.
         bool result = modes switch
         {
-            SocLimitBasedOnModes.Battery => _data.ControlCriticalStatus.IsBattOkState,
-            SocLimitBasedOnModes.ChargeEnable => _data.ControlChargeStatus.IsOnState,
-            SocLimitBasedOnModes.ChargeSoftStart => _data.ControlChargeStatus.AltPowerRateState == PlcPowerRates.SoftStart,
-            SocLimitBasedOnModes.DischargeEnable => _data.ControlDischargeStatus.IsOnState,
-            SocLimitBasedOnModes.DischargeSoftStart => _data.ControlDischargeStatus.AltPowerRateState == PlcPowerRates.SoftStart,
+            SocLimitBasedOnModes.CriticalOk => _data.ControlCriticalStatus.IsBattOkState,
+            SocLimitBasedOnModes.ChargePrimary => _data.ControlChargeStatus.IsOnState,
+            SocLimitBasedOnModes.ChargeAlternative => _data.ControlChargeStatus.AltPowerRateState == PlcPowerRates.LimPower,
+            SocLimitBasedOnModes.DischargePrimary => _data.ControlDischargeStatus.IsOnState,
+            SocLimitBasedOnModes.DischargeAlternative => _data.ControlDischargeStatus.AltPowerRateState == PlcPowerRates.LimPower,
             _ => false
         };
 

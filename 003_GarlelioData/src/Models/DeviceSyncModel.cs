@@ -75,7 +75,7 @@ public class DeviceSyncModel : ReactiveObject
         {
             StatusText = "Idle, restart Device-Sync";
         }
-        else if (groupStatus.PollerMode == CmuPollerModes.Ready)
+        else if (groupStatus.PollerMode == CmuPollerModes.Normal)
         {
             StatusText = "Ready to start";
         }

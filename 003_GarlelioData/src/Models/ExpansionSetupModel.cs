@@ -763,23 +763,23 @@ namespace Garlelio.Data.Models
             // a model overrides. NeoPixel status starts OFF and both analog inputs start at 0.
             var valueSet = new ExpansionSetupSchema
                            {
-                               NeoPixelExtStatusMode = NeoPixelExtStatusModes.OFF,
-                               Relay1 = RelayAssignments.Relay_off,
-                               Relay2 = RelayAssignments.Relay_off,
-                               Relay3 = RelayAssignments.Relay_off,
-                               Relay4 = RelayAssignments.Relay_off,
-                               Output5 = RelayAssignments.Relay_off,
-                               Output6 = RelayAssignments.Relay_off,
-                               Output7 = RelayAssignments.Relay_off,
-                               Output8 = RelayAssignments.Relay_off,
-                               Output9 = RelayAssignments.Relay_off,
-                               Output10 = RelayAssignments.Relay_off,
-                               Input1 = ExtensionInputOptions.Disabled,
-                               Input2 = ExtensionInputOptions.Disabled,
-                               Input3 = ExtensionInputOptions.Disabled,
-                               Input4 = ExtensionInputOptions.Disabled,
-                               Input5 = ExtensionInputOptions.Disabled,
-                               Input6 = ExtensionInputOptions.Disabled,
+                               NeoPixelExtStatusMode = NeoPixelExtStatusModes.None,
+                               Relay1 = RelayAssignments.None,
+                               Relay2 = RelayAssignments.None,
+                               Relay3 = RelayAssignments.None,
+                               Relay4 = RelayAssignments.None,
+                               Output5 = RelayAssignments.None,
+                               Output6 = RelayAssignments.None,
+                               Output7 = RelayAssignments.None,
+                               Output8 = RelayAssignments.None,
+                               Output9 = RelayAssignments.None,
+                               Output10 = RelayAssignments.None,
+                               Input1 = ExtensionInputOptions.None,
+                               Input2 = ExtensionInputOptions.None,
+                               Input3 = ExtensionInputOptions.None,
+                               Input4 = ExtensionInputOptions.None,
+                               Input5 = ExtensionInputOptions.None,
+                               Input6 = ExtensionInputOptions.None,
                                InputAIN1 = 0,
                                InputAIN2 = 0
                            };
@@ -795,8 +795,8 @@ namespace Garlelio.Data.Models
                 // fixed assignments and the other outputs stay off.
                 case SupervisorModels.Prime:
                     valueSet.ExtensionTemplate = ExtensionTemplateOptions.Discharger;
-                    valueSet.Output5 = RelayAssignments.HYSTERESIS_ALERT_PUMP;
-                    valueSet.Output6 = RelayAssignments.Rectifier_released_heater;
+                    valueSet.Output5 = RelayAssignments.FluidPumpRequired;
+                    valueSet.Output6 = RelayAssignments.HeatingRequired;
                     break;
                 case SupervisorModels.NexusKit:
                     valueSet.ExtensionTemplate = ExtensionTemplateOptions.RelaysWith4RelaysA6RelayB;

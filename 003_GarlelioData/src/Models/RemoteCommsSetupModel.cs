@@ -693,7 +693,7 @@ namespace Garlelio.Data.Models
         {
             // This recomputes HasRampTargets from the selected template, so a template changed in
             // the editor decides which group is written below.
-            HasRampTargets = RemoteTemplate == RemoteTemplateOptions.SixModes;
+            HasRampTargets = RemoteTemplate == RemoteTemplateOptions.RampedPower;
             var setup = new ControlRemoteSetupSchema
             {
                 Charge_Scale16_volt = (UInt16)ScaleChgrVolt,
@@ -780,8 +780,8 @@ namespace Garlelio.Data.Models
         /// </summary>
         internal void CheckTemplateOption(RemoteTemplateOptions option)
         {
-            HasRampTargets = option == RemoteTemplateOptions.SixModes;
-            AdvancedAdjust = option == RemoteTemplateOptions.AdvancedTemplate;
+            HasRampTargets = option == RemoteTemplateOptions.RampedPower;
+            AdvancedAdjust = option == RemoteTemplateOptions.HighLimpScale;
         }
         /// <summary>
         /// Clamps to the UInt16 range used by the device. Anything above 65535 becomes 65535, and

@@ -365,7 +365,7 @@ public class SetupWizardModel : ReactiveObject
 		else
 		{
 			ShuntTypeID = ShuntTypes.MiniShuntCT;
-			CanbusMode = CanbusModes.Disabled;
+			CanbusMode = CanbusModes.None;
 			NomCapacity_mAh = 80.0m;
 		}
 

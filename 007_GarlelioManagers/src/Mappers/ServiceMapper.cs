@@ -1,4 +1,6 @@
 using Garlelio.Core.ToolkitBase.Data.Payload.Json.TX;
+using Garlelio.Core.ToolkitBase.Data.Schema;
+using Garlelio.DataObjects.Interfaces;
 using Garlelio.Entities.Request;
 using Mapster;
 
@@ -20,6 +22,10 @@ namespace Garlelio.Managers.Mappers
         {
             config.NewConfig<UserRegistrationRequestEntity, UserRegistrationRequest>()
                 .Map(dest => dest.Country, src => src.CountryCode);
+
+            // The schema names this one in lower case.
+            config.NewConfig<ShuntStatusSchema, IDeviceShuntStatusDto>()
+                .Map(dest => dest.StatusVolt, src => src.statusVolt);
         }
     }
 }

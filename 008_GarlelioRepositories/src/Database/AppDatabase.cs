@@ -14,27 +14,25 @@ namespace Garlelio.Repositories.Database
         /// </summary>
         public AppDatabase() : base("3ca75ddf-1460-4c4c-829d-bat.db3")
         {
-            // These calls are neither awaited nor ordered against later queries, so a query issued
-            // right after construction can run before its table has been created.
-            DBAsync.CreateTableAsync<PreferenceDto>();
+            DB.CreateTable<PreferenceDto>();
 
-            DBAsync.CreateTableAsync<TeamDto>();
+            DB.CreateTable<TeamDto>();
             
-            DBAsync.CreateTableAsync<DeviceDto>();
-            DBAsync.CreateTableAsync<TeamDeviceDto>();
-            DBAsync.CreateTableAsync<DeviceCellStatsDto>();
-            DBAsync.CreateTableAsync<DeviceCellNodeItemDto>();
-            DBAsync.CreateTableAsync<DeviceShuntDto>();
-            DBAsync.CreateTableAsync<DeviceControlRemoteChargeDto>();
-            DBAsync.CreateTableAsync<DeviceControlRemoteDischargeDto>();
-            DBAsync.CreateTableAsync<DeviceSystemDto>();
-            DBAsync.CreateTableAsync<DeviceExpansionSetupDto>();
-            DBAsync.CreateTableAsync<DeviceExpansionStatusDto>();
-            DBAsync.CreateTableAsync<DeviceControlThermalSetupDto>();
-            DBAsync.CreateTableAsync<DeviceControlThermalStatusDto>();
-            DBAsync.CreateTableAsync<DeviceCellGroupSetupDto>();
-            DBAsync.CreateTableAsync<DeviceCellGroupStatusDto>();
-            DBAsync.CreateTableAsync<DeviceCommsChSetupDto>();
+            DB.CreateTable<DeviceDto>();
+            DB.CreateTable<TeamDeviceDto>();
+            DB.CreateTable<DeviceCellStatsDto>();
+            DB.CreateTable<DeviceCellNodeItemDto>();
+            DB.CreateTable<DeviceShuntDto>();
+            DB.CreateTable<DeviceControlRemoteChargeDto>();
+            DB.CreateTable<DeviceControlRemoteDischargeDto>();
+            DB.CreateTable<DeviceSystemDto>();
+            DB.CreateTable<DeviceExpansionSetupDto>();
+            DB.CreateTable<DeviceExpansionStatusDto>();
+            DB.CreateTable<DeviceControlThermalSetupDto>();
+            DB.CreateTable<DeviceControlThermalStatusDto>();
+            DB.CreateTable<DeviceCellGroupSetupDto>();
+            DB.CreateTable<DeviceCellGroupStatusDto>();
+            DB.CreateTable<DeviceCommsChSetupDto>();
         }
 
     }

@@ -284,7 +284,7 @@ public abstract partial class ViewModelBase : ObservableObject, IPageLifecycleAw
         // just navigates again.
         if (AppContextManager.CurrentConnection != connectionMode)
         {
-            if (connectionMode == TransportModes.Udp)
+            if (connectionMode == TransportModes.Wifi)
             {
                 // UDP setup runs in the background and is not awaited, so navigation goes on while
                 // it starts. The idle monitor stops for local wireless sessions.
@@ -301,13 +301,13 @@ public abstract partial class ViewModelBase : ObservableObject, IPageLifecycleAw
         
         switch (connectionMode)
         {
-            case TransportModes.Udp:
+            case TransportModes.Wifi:
                 AppContextManager.DataAgent.WatchDogAgent.Start();
                 page = $"../{ViewNames.WifiDeviceSelection}";
                 await NavigationService.NavigateAsync(page);
                 break;
 
-            case TransportModes.Teams:
+            case TransportModes.MQTT:
                 AppContextManager.DataAgent.WatchDogAgent.Start();
                 // A remembered login with a known user goes straight to the team list. Otherwise
                 // the login page is shown.

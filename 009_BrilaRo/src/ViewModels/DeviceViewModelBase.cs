@@ -54,10 +54,10 @@ namespace BrilaRo.ViewModels
 
             switch (AppContextManager.CurrentConnection)
             {
-                case TransportModes.WiFi:
+                case TransportModes.Wifi:
                     await NavigationService.NavigateAsync("../WifiDeviceSelectionPage");
                     break;
-                case TransportModes.Account:
+                case TransportModes.MQTT:
                     // Tells the team device list that devices are already loaded.
                     NavigationParameters np = new()
                     {
@@ -79,7 +79,7 @@ namespace BrilaRo.ViewModels
 
             // Only account connections are limited by role; a Wi-Fi connection always gets full
             // view and edit rights.
-            if (TransportMode == TransportModes.Account)
+            if (TransportMode == TransportModes.MQTT)
             {
                 InitRoles();
             }
@@ -109,7 +109,7 @@ namespace BrilaRo.ViewModels
 
             // For the account link, state comes from the data cache; otherwise it comes from the
             // broker's own link.
-            var isCloud = AppContextManager.CurrentConnection == TransportModes.Account;
+            var isCloud = AppContextManager.CurrentConnection == TransportModes.MQTT;
 
             DeviceConnected = isCloud
                 ? AppContextManager.DataCache.DeviceConnected

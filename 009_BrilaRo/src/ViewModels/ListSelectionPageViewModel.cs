@@ -6,6 +6,7 @@ using DynamicData;
 using Prism.Navigation;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
+using System.Threading;
 
 namespace BrilaRo.ViewModels
 {

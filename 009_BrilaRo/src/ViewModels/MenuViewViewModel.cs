@@ -1,3 +1,6 @@
+using System.Windows.Input;
+using Garlelio.Core.ToolkitBase.Data.Payload.Json.Rx;
+
 namespace BrilaRo.ViewModels;
 
 public partial class MenuViewViewModel : ObservableObject, IDisposable
@@ -133,7 +136,7 @@ public partial class MenuViewViewModel : ObservableObject, IDisposable
     {
         ItemType = itemType;
         // IsWeb must be set before SetCurrentTeam and SetMenu, because both read it.
-        IsWeb = _appContextManager.CurrentConnection == TransportModes.WebApi;
+        IsWeb = _appContextManager.CurrentConnection == TransportModes.MQTT;
         UserID = _appContextManager.LoggedInUserId;
         User = _appContextManager.CurrentUser;
         SetCurrentTeam(_appContextManager.CurrentTeam?.TeamName);

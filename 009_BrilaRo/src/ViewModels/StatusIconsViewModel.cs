@@ -87,14 +87,14 @@ public partial class StatusIconsViewModel : ObservableObject
                 case TransportModes.None:
                     StatusModel.IsConnected.Value = false;
                     break;
-                case TransportModes.LAN:
-                case TransportModes.BatConnect:
+                case TransportModes.Wifi:
+                case TransportModes.WebAccess:
                     StatusModel.IsConnected.Value = _appContextManager.Broker.IsConnected;
                     break;
-                case TransportModes.SmartConnect:
+                case TransportModes.MQTT:
                     StatusModel.IsConnected.Value = (_appContextManager.Broker.IsConnected && _appContextManager.DataCache.SystemStatus.MqttDeviceRxOnline);
                     break;
-                case TransportModes.UsbPort:
+                case TransportModes.Serial:
                     StatusModel.IsConnected.Value = _appContextManager.Broker.UsbConnected;
                     break;
             }

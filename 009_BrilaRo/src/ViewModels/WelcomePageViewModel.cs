@@ -65,7 +65,7 @@ public partial class WelcomePageViewModel : ViewModelBase
             AppContextManager.SetMisc(AppContextManager.CurrentPageInfo?.Misc);
             AppContextManager.SetCurrentDevice(AppContextManager.CurrentPageInfo?.DeviceEntity);
 
-            if (AppContextManager.CurrentPageInfo?.CurrentConnection == TransportModes.Udp)
+            if (AppContextManager.CurrentPageInfo?.CurrentConnection == TransportModes.Wifi)
             {
                 // UDP setup runs on another task and is not awaited, so navigation to the saved
                 // page does not wait for it.

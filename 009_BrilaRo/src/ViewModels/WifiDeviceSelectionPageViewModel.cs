@@ -95,7 +95,7 @@ public partial class WifiDeviceSelectionPageViewModel : ViewModelBase
 
             // For any mode other than UDP, control is handed off and the method returns before the
             // handlers are subscribed.
-            if (selectedConnectionMode != TransportModes.Udp)
+            if (selectedConnectionMode != TransportModes.Wifi)
             {
                 await OnConnectionModeChanged(selectedConnectionMode);
                 return;

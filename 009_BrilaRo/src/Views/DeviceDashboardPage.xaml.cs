@@ -1,6 +1,5 @@
 using BrilaRo.Models;
 using CommunityToolkit.Mvvm.DependencyInjection;
-using LiveChartsCore.Measure;
 using Microsoft.Maui.Controls;
 
 namespace BrilaRo.Views;

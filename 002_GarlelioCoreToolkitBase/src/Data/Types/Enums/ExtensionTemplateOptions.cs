@@ -56,5 +56,23 @@ public enum ExtensionTemplateOptions : byte
     /// <summary>
     /// Custom is 255, outside the numbered template range.
     /// </summary>
+    // Templates the expansion model (Garlelio.Data) names that have no counterpart above.
+    Invalid = 17,
+    Discharger = 18,
+    DishargerRealy = 19,
+    RelaysWith4RelaysA6RelayB = 20,
+    Relays4xInpOut = 21,
+    RelaysWith2RelaysA4RelayB = 22,
+    TemperatureSensors = 23,
+    TempGenset = 24,
+    Expansion = 25,
+    ExpansionNeoPixel = 26,
+    GenericRelayOutputs = 27,
+    NeoPixelDevice = 28,
+    DccFet4 = 29,
+    DccFet3 = 30,
+    Expansion2 = 31,
+    TwinExpansion = 32,
+    RelayExpansion = 33,
     Custom = 255
 }

@@ -36,5 +36,10 @@ public enum ShuntPollerModes : byte
     CanbusInvertEmulator_Start = 10,
     [Description("Canbus Sensor")]
     CanbusInvertEmulator_Running = 11,
+    // Modes the shunt status model (Garlelio.Data) names that have no counterpart above.
+    CanMake = 12,
+    CanMake_Setup = 13,
+    NormalBus = 14,
+    NormalBus_Setup = 15,
 
 }

@@ -79,6 +79,8 @@ public enum ShuntTypes : byte {
     [XmlEnum("S38-Can2000")]
     [Description("CanBus 2000A Inverter sensor")]
     CanbusInvert2000LV = 38,
+    // The setup wizard's (Garlelio.Data) default shunt, with no counterpart above.
+    MiniShuntCT = 39,
 
     /// <summary>
     /// Custom takes the top byte value so new types can be added below it.

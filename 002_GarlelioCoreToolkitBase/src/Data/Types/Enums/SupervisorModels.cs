@@ -41,5 +41,16 @@ public enum SupervisorModels : byte {
     Watchmon4A = 9,
     Watchmon5Lite = 10,
     Watchmon3A = 11,
-    Watchmon3R = 12
+    Watchmon3R = 12,
+    // Models the expansion model (Garlelio.Data) names; 14 is WatchmonCore.
+    BMS = 13,
+    Prime = 15,
+    NexusKit = 16,
+    SuperTouch = 17,
+    FMS = 18,
+    SCC = 19,
+    EMS4D = 20,
+    TwinNexusKit = 21,
+    EPSM2 = 22,
+    OPSM = 23
 }
