@@ -21,3 +21,5 @@ global using BrilaRo.Models;
 global using BrilaRo.Services;
 global using BrilaRo.Services.Interfaces;
 global using BrilaRo.ViewModels;
+// Prism's NavigationMode, not MAUI's (Microsoft.Maui.ApplicationModel, an implicit using) of the same name.
+global using NavigationMode = Prism.Navigation.NavigationMode;

@@ -27,7 +27,7 @@ public class MqttServiceTests : IAsyncLifetime
     private readonly MqttServer _server;
     private readonly List<string> _requests = new();
     private readonly DataCache _data = new();
-    private readonly WatchMonToolkitSettings _settings = new();
+    private readonly WatchMonToolkitSettings _settings = new() { TransportMode = TransportModes.MQTT };
     private readonly ConnectionStats _stats;
     private readonly MqttSetupManager _setupManager;
     private IMqttLicensing _licensing;

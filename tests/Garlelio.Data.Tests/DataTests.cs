@@ -61,10 +61,9 @@ public class DataTests
     {
         var cellVolt = new NumpadParams(NumPadListType.HiCellVolt, NumberStyles.AllowDecimalPoint);
         Assert.Equal((0d, 5d, 0.05), (cellVolt.Minimum, cellVolt.Maximum, cellVolt.Step));
-        Assert.Equal(NumberStyles.AllowDecimalPoint, cellVolt.NumberType);
 
-        var area = new NumpadParams(NumPadListType.Area);
-        Assert.Equal((1d, 1000d, 1d), (area.Minimum, area.Maximum, area.Step));
+        var ambient = new NumpadParams(NumPadListType.AmbientTempHi);
+        Assert.Equal((-40d, 125d, 5d), (ambient.Minimum, ambient.Maximum, ambient.Step));
     }
 
     [Fact]

@@ -8,7 +8,7 @@ public class SessionManagerTests
     public async Task IdleMonitorTerminatesOnlyAfterTheIdleTimeWithoutActivity()
     {
         var terminated = new TaskCompletionSource<DateTime>(TaskCreationOptions.RunContinuationsAsynchronously);
-        var manager = new SessionManager { IdleTime = TimeSpan.FromMilliseconds(1000) };
+        var manager = new SessionManager { IdleTime = TimeSpan.FromMilliseconds(1500) };
         manager.TerminateAppIdleSession = () => { terminated.TrySetResult(DateTime.UtcNow); return Task.CompletedTask; };
 
         manager.StartIdleMonitor();
@@ -23,7 +23,7 @@ public class SessionManagerTests
         var lastActivity = DateTime.UtcNow;
         var done = await Task.WhenAny(terminated.Task, Task.Delay(5000));
         Assert.Same(terminated.Task, done);
-        Assert.True(terminated.Task.Result - lastActivity >= TimeSpan.FromMilliseconds(900));
+        Assert.True(terminated.Task.Result - lastActivity >= TimeSpan.FromMilliseconds(1400));
     }
 
     [Fact]

@@ -54,17 +54,23 @@ namespace Garlelio.Core.Communication.MQTT
             var mqttClient = Factory.CreateMqttClient();
             mqttClient.ConnectedAsync += _ =>
             {
-                _stats.ConnectOk();
+                if (IsMqttMode) _stats.ConnectOk();
                 return Task.CompletedTask;
             };
             mqttClient.DisconnectedAsync += e =>
             {
-                _stats.UpdateConnectError(e.Exception?.Message ?? e.Reason.ToString());
+                if (IsMqttMode) _stats.UpdateConnectError(e.Exception?.Message ?? e.Reason.ToString());
                 return Task.CompletedTask;
             };
             _client = new ManagedMqttClient(mqttClient);
             _client.ApplicationMessageReceivedAsync += OnApplicationMessageReceived;
         }
+
+        /// <summary>
+        /// The link counters belong to the active transport; in Wi-Fi mode the hub connection
+        /// leaves them to the UDP service.
+        /// </summary>
+        private bool IsMqttMode => _settings.TransportMode == TransportModes.MQTT || _settings.TransportMode == TransportModes.WebAccess;
 
         public IManagedMqttClient Client => _client;
         public MqttClientFactory Factory { get; }
@@ -82,8 +88,8 @@ namespace Garlelio.Core.Communication.MQTT
         public bool IsConnected => _client.IsConnected;
 
         /// <summary>
-        /// Starts the managed client once (it then connects and reconnects by itself) and routes
-        /// the sender proxy to MQTT. True once started: subscriptions and messages given to the
+        /// Starts the managed client once (it then connects and reconnects by itself) and, in the
+        /// MQTT modes, routes the sender proxy to MQTT. True once started: subscriptions and messages given to the
         /// client are kept until the connection is up.
         /// </summary>
         public async Task<bool> StartAsync()
@@ -92,15 +98,15 @@ namespace Garlelio.Core.Communication.MQTT
             {
                 if (!_client.IsStarted)
                 {
-                    _stats.Increment_Connecting();
+                    if (IsMqttMode) _stats.Increment_Connecting();
                     await _client.StartAsync(BuildOptions());
                 }
 
-                cmdTx_Register();
+                if (IsMqttMode) cmdTx_Register();
             }
             catch (Exception ex)
             {
-                _stats.UpdateConnectError(ex.Message);
+                if (IsMqttMode) _stats.UpdateConnectError(ex.Message);
             }
 
             return _client.IsStarted;
@@ -150,7 +156,7 @@ namespace Garlelio.Core.Communication.MQTT
         /// </summary>
         public void Watchdog()
         {
-            if (_client.IsStarted && !_client.IsConnected)
+            if (IsMqttMode && _client.IsStarted && !_client.IsConnected)
             {
                 _stats.Increment_Connecting();
             }
@@ -220,7 +226,7 @@ namespace Garlelio.Core.Communication.MQTT
         private Task OnApplicationMessageReceived(MqttApplicationMessageReceivedEventArgs args)
         {
             var topic = args.ApplicationMessage.Topic;
-            _stats.Increment_RxTrafficLen((int)args.ApplicationMessage.Payload.Length);
+            if (IsMqttMode) _stats.Increment_RxTrafficLen((int)args.ApplicationMessage.Payload.Length);
 
             if (topic.StartsWith("BAT/") && topic.EndsWith("/license"))
             {

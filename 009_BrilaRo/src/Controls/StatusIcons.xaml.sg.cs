@@ -11,7 +11,6 @@ using global::Microsoft.Maui.Controls.PlatformConfiguration;
 using global::Microsoft.Maui.Graphics;
 using TapGestureRecognizer = global::Microsoft.Maui.Controls.TapGestureRecognizer;
 using PointerGestureRecognizer = global::Microsoft.Maui.Controls.PointerGestureRecognizer;
-using ClickGestureRecognizer = global::Microsoft.Maui.Controls.ClickGestureRecognizer;
 using DragGestureRecognizer = global::Microsoft.Maui.Controls.DragGestureRecognizer;
 using DropGestureRecognizer = global::Microsoft.Maui.Controls.DropGestureRecognizer;
 using Image = global::Microsoft.Maui.Controls.Image;

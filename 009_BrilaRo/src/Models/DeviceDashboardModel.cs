@@ -188,7 +188,7 @@ public partial class DeviceDashboardModel : ObservableObject
                     break;
 
                 // Idle shows zero at scale 1, the same as the initial texts.
-                case ControlStatePowerStatus.Idle:
+                case ControlStatePowerStatus.Off:
                     ControlStatePowerActualAmpText = DataViewCalc.GetScaledValueText(0, 1);
                     ControlStatePowerTargetAmpText = DataViewCalc.GetScaledValueText(0, 1);
                     break;
@@ -259,7 +259,7 @@ public partial class DeviceDashboardModel : ObservableObject
         else
         {
             ControlStatePowerText = AppResources.Title_PowerOff;
-            DevicePowerStatus = ControlStatePowerStatus.Idle;
+            DevicePowerStatus = ControlStatePowerStatus.Off;
         }
     }
 

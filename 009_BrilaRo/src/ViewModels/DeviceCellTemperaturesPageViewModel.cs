@@ -39,7 +39,7 @@ namespace BrilaRo.ViewModels
             // Placeholder display shown as offline until the device data is mapped in.
             DeviceDisplay = new DeviceDisplayModel
             {
-                DevicePowerStatus = Garlelio.Core.ToolkitBase.Data.Types.Enums.ControlStatePowerStatus.Offline
+                DevicePowerStatus = Garlelio.Core.ToolkitBase.Data.Types.Enums.ControlStatePowerStatus.Unavailable
             };
             Items = new ObservableCollection<CellNodeTemperatureItemModel>();
         }

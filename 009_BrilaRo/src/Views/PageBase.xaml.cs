@@ -2,7 +2,7 @@ using Garlelio.Common.Enums;
 
 namespace BrilaRo.Views;
 
-public partial class PageBase : ContentPage
+public partial class PageBase : ContentPage, INavigatedAware
 {
     #region Constructors
 
@@ -232,5 +232,22 @@ public partial class PageBase : ContentPage
         SetContentDisplayMode(ContentDisplayMode.Stretch);
     }
 
+    /// <summary>
+    /// For pages built with their view model: it becomes the binding context.
+    /// </summary>
+    public PageBase(object viewModel) : this()
+    {
+        BindingContext = viewModel;
+    }
+
     #endregion
+
+    /// <summary>
+    /// Prism tells the page, as it tells its view model, when it is navigated to and when it is left;
+    /// pages that react override these.
+    /// </summary>
+    protected virtual void OnNavigatedTo(INavigationParameters parameters) { }
+    protected virtual void OnNavigatingFrom(INavigationParameters parameters) { }
+    void INavigatedAware.OnNavigatedTo(INavigationParameters parameters) => OnNavigatedTo(parameters);
+    void INavigatedAware.OnNavigatedFrom(INavigationParameters parameters) => OnNavigatingFrom(parameters);
 }

@@ -127,11 +127,11 @@ namespace BrilaRo.ViewModels.Configuration
                     // This model only bans the two K9 cell monitor types. The series count is not
                     // checked.
                     case SupervisorModels.Model33V4s: //sr1
-                        if(CellMonSetup.CellMonTypeID == CellMonTypes.Cellmate_K9)
+                        if(CellMonSetup.CellMonTypeID == CellMonTypes.CellmateK9)
                         {
                             throw new Exception("Cellmate-K9 is not allowed");
                         }
-                        if (CellMonSetup.CellMonTypeID == CellMonTypes.Cellmate_K9_LTO)
+                        if (CellMonSetup.CellMonTypeID == CellMonTypes.CellmateK9LTO)
                         {
                             throw new Exception("Cellmate-K9 LTO is not allowed");
                         }
@@ -261,7 +261,7 @@ namespace BrilaRo.ViewModels.Configuration
             // group status is requested so the cache reflects what the device now holds.
             _asyncTxManager.CellMonHardwareSetup.SavedOk += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.CellGroupStatusType);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCellGroupStatus);
                 AppContextManager.BrokerScheduler.Resume();
                 InvokeOnMainThread(() =>
                 {
@@ -274,7 +274,7 @@ namespace BrilaRo.ViewModels.Configuration
             // Edit mode is left on after a timeout, so the entered values stay on screen.
             _asyncTxManager.CellMonHardwareSetup.ErrorTimeout += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.CellGroupStatusType);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCellGroupStatus);
                 AppContextManager.BrokerScheduler.Resume();
                 ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
             };

@@ -97,8 +97,8 @@ namespace BrilaRo.ViewModels.Configuration
             {
                 // Both the status and the received setup are requested again, so the cache picks
                 // up the configuration the device now holds.
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlChargeStatusType);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlChargeRxSetupType);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeStatus);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 InvokeOnMainThread(() =>
                 {
@@ -112,8 +112,8 @@ namespace BrilaRo.ViewModels.Configuration
             {
                 // The same refresh runs on timeout, so the form can show what the device actually
                 // kept.
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlChargeStatusType);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlChargeRxSetupType);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeStatus);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
             };

@@ -110,8 +110,8 @@ public partial class DischargeControlPageViewModel : ConfigViewModelBase
         // device. Both also resume the broker scheduler paused in SaveSetup.
         _asyncTxManager.ControlDischargeSetup.SavedOk += (_, _) =>
         {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoControlDischargeSetup);
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoControlDischargeMonitor);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeSetup);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeStatus);
             AppContextManager.BrokerScheduler.Resume();
             
             // The event may arrive off the UI thread, so the edit flags are cleared on the main
@@ -127,8 +127,8 @@ public partial class DischargeControlPageViewModel : ConfigViewModelBase
 
         _asyncTxManager.ControlDischargeSetup.ErrorTimeout += (_, _) =>
         {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoControlDischargeSetup);
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoControlDischargeMonitor);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeSetup);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeStatus);
             AppContextManager.BrokerScheduler.Resume();
             
             ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);

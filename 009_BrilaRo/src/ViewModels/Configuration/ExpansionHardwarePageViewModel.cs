@@ -67,7 +67,7 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
         _timer.SetInterval(1000);
         Templates = typeof(ExtensionTemplateOptions).ToDictionary<ExtensionTemplateOptions>();
         // Starts on Undefined until a received setup is mapped in Setup.
-        SelectedTemplate = Templates.FirstOrDefault(x => x.Key == ExtensionTemplateOptions.Undefined);
+        SelectedTemplate = Templates.FirstOrDefault(x => x.Key == ExtensionTemplateOptions.None);
         NeoPixelExtStatModes = typeof(NeoPixelExtStatusModes).ToDictionary<NeoPixelExtStatusModes>();
     }
 
@@ -94,7 +94,7 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
                     setup.ExtensionTemplate = SelectedTemplate.Key;
                     // The LED mode is sent only while the remote LED option is visible. Otherwise
                     // Undefined goes out, so a hidden selection is never transmitted.
-                    setup.NeoPixelExtStatusMode = RemoteLedVisible ? SelectedNeoPixel.Key : NeoPixelExtStatusModes.Undefined;
+                    setup.NeoPixelExtStatusMode = RemoteLedVisible ? SelectedNeoPixel.Key : NeoPixelExtStatusModes.None;
                     // The scheduler must be paused before BeginSend. Only the SavedOk and
                     // ErrorTimeout handlers attached in OnNavigatedTo resume it.
                     AppContextManager.BrokerScheduler.Pause();
@@ -130,7 +130,7 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
                                 {
                                     var setup = ExpansionSetup.MapSchema();
                                     setup.ExtensionTemplate = SelectedTemplate.Key;
-                                    setup.NeoPixelExtStatusMode = RemoteLedVisible ? SelectedNeoPixel.Key : NeoPixelExtStatusModes.Undefined;
+                                    setup.NeoPixelExtStatusMode = RemoteLedVisible ? SelectedNeoPixel.Key : NeoPixelExtStatusModes.None;
                                     AppContextManager.BrokerScheduler.Pause();
                                     _asyncTxManager.ExpansionSetup.BeginSend(setup);
                                 }
@@ -177,7 +177,7 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
             {
                 // After a save or a timeout, the setup is re-requested so the cache reflects the
                 // controller. The scheduler paused in Save is resumed.
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ExpansionSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoExpansionSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 InvokeOnMainThread(() =>
                 {
@@ -191,7 +191,7 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
 
             _asyncTxManager.ExpansionSetup.ErrorTimeout += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ExpansionSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoExpansionSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
             };
@@ -308,7 +308,7 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
     {
         switch (option)
         {
-            case ExtensionTemplateOptions.Undefined:
+            case ExtensionTemplateOptions.None:
             case ExtensionTemplateOptions.Universal:
             case ExtensionTemplateOptions.VariableLoadDiversion:
             case ExtensionTemplateOptions.HabShunt:
@@ -370,9 +370,9 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
             // match this branch and falls through to the fixed-role rules at the end.
             var inStreamRm = AppContextManager.DataCache;
             var connStats = AppContextManager.ConnectionStats;
-            if ((connStats.SupervisorFwModel == SupervisorModels.Supervisor6 && connStats.SupervisorFwVersion >= 4) ||
+            if ((connStats.SupervisorFwModel == SupervisorModels.Watchmon6 && connStats.SupervisorFwVersion >= 4) ||
                 connStats.SupervisorFwModel == SupervisorModels.Supervisor4MkII ||
-                connStats.SupervisorFwModel == SupervisorModels.Supervisor5 ||
+                connStats.SupervisorFwModel == SupervisorModels.Watchmon5 ||
                 connStats.SupervisorFwModel == SupervisorModels.Supervisor6MkII)
             {
                 if (FeatureOutUndefined())
@@ -380,8 +380,8 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
 
                 // Checks if there are identical output functions
                 if ((connStats.SupervisorFwModel == SupervisorModels.Supervisor4MkII && inStreamRm.SystemSetup.BuildNo <= 39) ||
-                    (connStats.SupervisorFwModel == SupervisorModels.Supervisor6 && inStreamRm.SystemSetup.BuildNo <= 92) ||
-                    (connStats.SupervisorFwModel == SupervisorModels.Supervisor5 && inStreamRm.SystemSetup.BuildNo <= 67) ||
+                    (connStats.SupervisorFwModel == SupervisorModels.Watchmon6 && inStreamRm.SystemSetup.BuildNo <= 92) ||
+                    (connStats.SupervisorFwModel == SupervisorModels.Watchmon5 && inStreamRm.SystemSetup.BuildNo <= 67) ||
                     (connStats.SupervisorFwModel == SupervisorModels.Supervisor6MkII && inStreamRm.SystemSetup.BuildNo <= 53))
                 {
                     if (VerifyHasOutputFunctionDuplicates())
@@ -397,7 +397,7 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
 
             // Supervisor7 accepts output assignments only. Every input, the template and the LED
             // mode must stay Undefined.
-            if (connStats.SupervisorFwModel == SupervisorModels.Supervisor7)
+            if (connStats.SupervisorFwModel == SupervisorModels.Watchmon7)
             {
                 if (FeatureOutUndefined())
                     throw new SavingException("Output cannot be assigned");
@@ -409,9 +409,9 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
                     ExpansionSetup.FeatureIn5.Selected.Key != ExtensionInputOptions.Undefined ||
                     ExpansionSetup.FeatureIn6.Selected.Key != ExtensionInputOptions.Undefined)
                     throw new SavingException("Input cannot be assigned");
-                if (SelectedTemplate.Key != ExtensionTemplateOptions.Undefined)
+                if (SelectedTemplate.Key != ExtensionTemplateOptions.None)
                     throw new SavingException("Template cannot be assigned");
-                if (SelectedNeoPixel.Key != NeoPixelExtStatusModes.Undefined)
+                if (SelectedNeoPixel.Key != NeoPixelExtStatusModes.None)
                     throw new SavingException("NeoPixelExtStatus cannot be assigned");
 
                 VerifyAuthorisationAgent();
@@ -421,11 +421,11 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
             // Every other model uses fixed input roles. For example, input 1 may only be Undefined
             // or Run/Idle, and input 4 must stay Undefined.
             if (ExpansionSetup.FeatureIn1.Selected.Key != ExtensionInputOptions.Undefined &&
-                ExpansionSetup.FeatureIn1.Selected.Key != ExtensionInputOptions.RunIdle)
+                ExpansionSetup.FeatureIn1.Selected.Key != ExtensionInputOptions.RunIdleMode)
                 throw new SavingException("Input 1 can only be Run/Idle");
 
             if (ExpansionSetup.FeatureIn2.Selected.Key != ExtensionInputOptions.Undefined &&
-                ExpansionSetup.FeatureIn2.Selected.Key != ExtensionInputOptions.ChargeNormal)
+                ExpansionSetup.FeatureIn2.Selected.Key != ExtensionInputOptions.ChargeNormalMode)
                 throw new SavingException("Input 2 can only be Charge/Normal");
 
             if (ExpansionSetup.FeatureIn3.Selected.Key != ExtensionInputOptions.Undefined &&
@@ -470,6 +470,40 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
             ShowResult(ex.Message, ResultType.Error, true);
             return false;
         }
+    }
+
+    /// <summary>
+    /// True when two outputs are given the same function; unassigned outputs are not counted.
+    /// </summary>
+    private bool VerifyHasOutputFunctionDuplicates()
+    {
+        var assigned = new[]
+            {
+                ExpansionSetup.FeatureOut1, ExpansionSetup.FeatureOut2, ExpansionSetup.FeatureOut3,
+                ExpansionSetup.FeatureOut4, ExpansionSetup.FeatureOut5, ExpansionSetup.FeatureOut6,
+                ExpansionSetup.FeatureOut7, ExpansionSetup.FeatureOut8, ExpansionSetup.FeatureOut9,
+                ExpansionSetup.FeatureOut10
+            }
+            .Select(x => x.Selected.Key)
+            .Where(x => x != RelayAssignments.None && x != RelayAssignments.Undefined)
+            .ToList();
+        return assigned.Count != assigned.Distinct().Count();
+    }
+
+    /// <summary>
+    /// True when two inputs are given the same function; unassigned inputs are not counted.
+    /// </summary>
+    private bool VerifyHasInputFunctionDuplicates()
+    {
+        var assigned = new[]
+            {
+                ExpansionSetup.FeatureIn1, ExpansionSetup.FeatureIn2, ExpansionSetup.FeatureIn3,
+                ExpansionSetup.FeatureIn4, ExpansionSetup.FeatureIn5, ExpansionSetup.FeatureIn6
+            }
+            .Select(x => x.Selected.Key)
+            .Where(x => x != ExtensionInputOptions.None && x != ExtensionInputOptions.Undefined)
+            .ToList();
+        return assigned.Count != assigned.Distinct().Count();
     }
 
     [RelayCommand]

@@ -62,7 +62,7 @@ public partial class IntegrationHardwarePageViewModel : ConfigViewModelBase
         {
             // Re-request the comms channel setup so the cache reflects what the device actually
             // holds after the save.
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.CommsChannelSetup);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCommsChSetup);
             AppContextManager.BrokerScheduler.Resume();
             InvokeOnMainThread(() =>
             {
@@ -75,7 +75,7 @@ public partial class IntegrationHardwarePageViewModel : ConfigViewModelBase
 
         _asyncTxManager.IntegrationSetup.ErrorTimeout += (_, _) =>
         {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.CommsChannelSetup);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCommsChSetup);
             AppContextManager.BrokerScheduler.Resume();
             string message = AppResources.Lbl_MessageConfigErrorTimeout;
             // A CollectRxTime of DateTime.MinValue means no setup has been received from the
@@ -267,17 +267,17 @@ public partial class IntegrationHardwarePageViewModel : ConfigViewModelBase
         {
             // Verbose and Limited broadcast need factory authorisation only when switching to
             // them; keeping the mode already on the device passes.
-            if (IntegrationSetup.MqttBroadcastMode == MqttBroadcastModes.X2_Verbose ||
-                IntegrationSetup.MqttBroadcastMode == MqttBroadcastModes.X5_Limited)
+            if (IntegrationSetup.MqttBroadcastMode == MqttBroadcastModes.Verbose ||
+                IntegrationSetup.MqttBroadcastMode == MqttBroadcastModes.Limited)
             {
                 if (AppContextManager.DataCache.CommsChSetup.MqttBroadcastMode != IntegrationSetup.MqttBroadcastMode &&
                     !AppContextManager.DataAgent.Authorisation.IsFactoryAuth)
                 {
-                    if (IntegrationSetup.MqttBroadcastMode == MqttBroadcastModes.X2_Verbose)
+                    if (IntegrationSetup.MqttBroadcastMode == MqttBroadcastModes.Verbose)
                     {
                         throw new Exception("Not authorised for WebAccess to be Verbose");
                     }
-                    else if (IntegrationSetup.MqttBroadcastMode == MqttBroadcastModes.X5_Limited)
+                    else if (IntegrationSetup.MqttBroadcastMode == MqttBroadcastModes.Limited)
                     {
                         throw new Exception("Not authorised for WebAccess to be Limited");
                     }

@@ -67,7 +67,7 @@ public partial class RemoteCommsPageViewModel : ConfigViewModelBase
         // and the scheduler paused in Save2 is resumed.
         _asyncTxManager.RemoteCommsSetup.SavedOk += (_, _) =>
         {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoFlash2);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoRemoteSetup);
             AppContextManager.BrokerScheduler.Resume();
             //clear IsEdit on main thread whether it's called from background thread or not
             InvokeOnMainThread(() =>
@@ -82,7 +82,7 @@ public partial class RemoteCommsPageViewModel : ConfigViewModelBase
         // send therefore leaves the scheduler running, the same as a successful one.
         _asyncTxManager.RemoteCommsSetup.ErrorTimeout += (_, _) =>
         {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoFlash2);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoRemoteSetup);
             AppContextManager.BrokerScheduler.Resume();
             ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
         };

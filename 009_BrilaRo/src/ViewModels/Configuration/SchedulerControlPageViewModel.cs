@@ -65,7 +65,7 @@ public partial class SchedulerControlPageViewModel : ConfigViewModelBase
         // what the device now holds.
         _asyncTxManager.ControlSchedulerSetup.SavedOk += (_, _) =>
         {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.Scheduler);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSchedulerSetup);
             AppContextManager.BrokerScheduler.Resume();
             // Leaving edit mode here lets the next timer tick map the refreshed cache into the
             // model.
@@ -79,7 +79,7 @@ public partial class SchedulerControlPageViewModel : ConfigViewModelBase
 
         _asyncTxManager.ControlSchedulerSetup.ErrorTimeout += (_, _) =>
         {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.Scheduler);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSchedulerSetup);
             AppContextManager.BrokerScheduler.Resume();
             ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
         };

@@ -493,7 +493,10 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
                 var sender = _asyncTxManager.CellMonHardwareSetup;
                 sender.ErrorTimeout += Stage2OnErrorTimeout;
                 sender.SavedOk += Stage2OnSavedOk;
-                sender.BeginSend(_cache.CellGroup);
+                // The cached settings hold the Settings.Types form; the sender takes the Data.Schema one.
+                var setup = new Garlelio.Core.ToolkitBase.Data.Schema.CellGroupSetupSchema();
+                setup.Copy(_cache.CellGroup);
+                sender.BeginSend(setup);
             }
             else
             {
@@ -625,7 +628,10 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
                 var sender = _asyncTxManager.IntegrationSetup;
                 sender.ErrorTimeout += Stage5OnErrorTimeout;
                 sender.SavedOk += Stage5OnSavedOk;
-                sender.BeginSend(_cache.CommsCh);
+                // The cached settings hold the Settings.Types form; the sender takes the Data.Schema one.
+                var setup = new Garlelio.Core.ToolkitBase.Data.Schema.CommsChSetupSchema();
+                setup.Copy(_cache.CommsCh);
+                sender.BeginSend(setup);
             }
             else
             {
@@ -713,7 +719,10 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
                 var sender = _asyncTxManager.ControlChargeSetup;
                 sender.ErrorTimeout += Stage7OnErrorTimeout;
                 sender.SavedOk += Stage7OnSavedOk;
-                sender.BeginSend(_cache.Charge);
+                // The cached settings hold the Settings.Types form; the sender takes the Data.Schema one.
+                var setup = new Garlelio.Core.ToolkitBase.Data.Schema.ControlChargeSetupSchema();
+                setup.Copy(_cache.Charge);
+                sender.BeginSend(setup);
             }
             else
             {
@@ -1377,10 +1386,10 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
     private void Stage0DefaultCellGroup()
     {
         var schema = _presetSetup.HardwareCellGroup(
-            battId: SetupWizard.BattTypeID,
-            monId: SetupWizard.CellMonTypeID,
-            lastNodeId: SetupWizard.LastNodeID,
-            seriesCount: SetupWizard.NomCellsInSeries);
+            battType: SetupWizard.BattTypeID,
+            cellMonType: SetupWizard.CellMonTypeID,
+            lastNodeID: SetupWizard.LastNodeID,
+            nomCount: SetupWizard.NomCellsInSeries);
 
         _cache.CellGroup.Copy(schema);
     }
@@ -1393,7 +1402,7 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         
         var schema = _presetSetup.HardwareShunt(
             shuntType: SetupWizard.ShuntTypeID, 
-            batteryCapacitymAh: capacityInMillis);
+            nomCapacity_mAh: capacityInMillis);
         
         _cache.Shunt.Copy(schema);
     }
@@ -1412,7 +1421,7 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             var schema = _presetSetup.HardwareCommsCh(
                 canbusMode: SetupWizard.CanbusMode,
-                includeMqtt: _cache.System.ShowMqtt);
+                showMqtt: _cache.System.ShowMqtt);
             
             _cache.CommsCh.Copy(schema);
         }
@@ -1538,7 +1547,7 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
             canbusMode: _cache.CommsCh.CanbusMode,
             critical: _cache.Critical,
             charge: _cache.Charge,
-            discharge: _cache.Discharge,
+            dischg: _cache.Discharge,
             cellGroup: _cache.CellGroup);
 
         _cache.Remote.Copy(schema);

@@ -161,9 +161,9 @@ public partial class ShuntHardwarePageViewModel : ConfigViewModelBase
         _asyncTxManager.ShuntSetup.SavedOk +=
             (sender, args) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ShuntRatings);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ShuntSetup);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ChargerSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntMetrics);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
 
                 //Resume Broker Query
                 AppContextManager.BrokerScheduler.Resume();
@@ -184,9 +184,9 @@ public partial class ShuntHardwarePageViewModel : ConfigViewModelBase
         _asyncTxManager.ShuntSetup.ErrorTimeout +=
             (sender, args) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ShuntRatings);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ShuntSetup);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ChargerSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntMetrics);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
 
                 //Resume Broker Query
                 AppContextManager.BrokerScheduler.Resume();

@@ -98,8 +98,8 @@ public partial class StateOfChargeControlPageViewModel : ConfigViewModelBase
         _asyncTxManager.ControlSoCLimitSetup.SavedOk +=
             (sender, args) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlSoCLimit);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.DeviceStatus);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSoCLimitSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
                 //Resume Broker Query
                 AppContextManager.BrokerScheduler.Resume();
 
@@ -118,8 +118,8 @@ public partial class StateOfChargeControlPageViewModel : ConfigViewModelBase
         _asyncTxManager.ControlSoCLimitSetup.ErrorTimeout +=
             (sender, args) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlSoCLimit);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.DeviceStatus);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSoCLimitSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
                 //Resume Broker Query
                 AppContextManager.BrokerScheduler.Resume();
 

@@ -225,7 +225,7 @@ namespace BrilaRo.ViewModels.Configuration
             // is cleared on the main thread.
             _asyncTxManager.SystemSetup.SavedOk += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.SystemSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 InvokeOnMainThread(() =>
                 {
@@ -239,7 +239,7 @@ namespace BrilaRo.ViewModels.Configuration
             // left on so the user can send again.
             _asyncTxManager.SystemSetup.ErrorTimeout += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.SystemSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
             };
@@ -327,7 +327,8 @@ namespace BrilaRo.ViewModels.Configuration
                         throw new Exception(ErrorResources.Error_InvalidSystemIdMaxValue);
                 }
 
-                switch (SystemSetup.HubID)
+                // HubID is a ushort, so it is compared as an int for the upper bound to compile.
+                switch ((int)SystemSetup.HubID)
                 {
                     case < 10000:
                         throw new Exception(ErrorResources.Error_InvalidHubIdMinValue);

@@ -170,8 +170,8 @@ namespace BrilaRo.ViewModels.Configuration
             // scheduler paused in InitModify, and leaves edit mode on the main thread.
             _asyncTxManager.ControlThermalSetup.SavedOk += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlInformation);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlThermalSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalStatus);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 InvokeOnMainThread(() =>
                 {
@@ -184,8 +184,8 @@ namespace BrilaRo.ViewModels.Configuration
             // mode stays on for a retry.
             _asyncTxManager.ControlThermalSetup.ErrorTimeout += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlInformation);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.ControlThermalSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalStatus);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
             };

@@ -31,7 +31,7 @@ public partial class DeviceCellBypassChartPageViewModel : DeviceViewModelBase
     {
         DeviceDisplay = new DeviceDisplayModel
         {
-            DevicePowerStatus = Garlelio.Core.ToolkitBase.Data.Types.Enums.ControlStatePowerStatus.DATA_MISSING
+            DevicePowerStatus = Garlelio.Core.ToolkitBase.Data.Types.Enums.ControlStatePowerStatus.Unavailable
         };
         Items = new ObservableCollection<CellNodeBypassItemModel>();
     }

@@ -16,6 +16,7 @@ using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Data.Models;
 using Garlelio.Entities;
 using Garlelio.Managers.Interfaces;
+using BrilaRo.Views;
 
 
 namespace BrilaRo.ViewModels.Devices;

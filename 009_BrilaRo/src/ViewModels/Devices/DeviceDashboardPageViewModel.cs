@@ -14,6 +14,7 @@ using Garlelio.Core.ToolkitBase.Interfaces;
 using Garlelio.Data.Models;
 using Garlelio.Entities;
 using Garlelio.Managers.Interfaces;
+using BrilaRo.Views;
 
 namespace BrilaRo.ViewModels.Devices;
 

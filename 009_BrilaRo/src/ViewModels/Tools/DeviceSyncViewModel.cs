@@ -128,7 +128,7 @@ public partial class DeviceSyncViewModel : ConfigViewModelBase
                 if (AppContextManager.DataAgent.Authorisation.VerifiedTechAuth())
                 {
                     Started = true;
-                    AppContextManager.CmdTx.Modify_CellGroupPollMode(CmuPollerModes.CMU_POLL_MODE_SETUP);
+                    AppContextManager.CmdTx.Modify_CellGroupPollMode(CmuPollerModes.SyncStart);
                 }
                 else
                 {
@@ -149,7 +149,7 @@ public partial class DeviceSyncViewModel : ConfigViewModelBase
         {
             try
             {
-                AppContextManager.CmdTx.Modify_CellGroupPollMode(CmuPollerModes.CMU_POLL_MODE_SETUP);
+                AppContextManager.CmdTx.Modify_CellGroupPollMode(CmuPollerModes.Normal);
 
                 Started = false;
             }

@@ -86,7 +86,7 @@ public partial class TimeSyncPageViewModel : ConfigViewModelBase
             // Save paused.
             _asyncTxManager.TimeSyncSetup.SavedOk += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.TimeSyncSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoTimeSyncSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 InvokeOnMainThread(() =>
                 {
@@ -97,7 +97,7 @@ public partial class TimeSyncPageViewModel : ConfigViewModelBase
             };
             _asyncTxManager.TimeSyncSetup.ErrorTimeout += (_, _) =>
             {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.TimeSyncSetup);
+                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoTimeSyncSetup);
                 AppContextManager.BrokerScheduler.Resume();
                 ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
             };

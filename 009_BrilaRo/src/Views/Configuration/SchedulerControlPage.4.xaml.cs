@@ -9,7 +9,7 @@ public partial class SchedulerControlPage : PageBase
     /// <summary>
     /// Creates the page with its view model
     /// </summary>
-    public SchedulerControlPage(SchedulerControlPageModel vm)
+    public SchedulerControlPage(SchedulerControlPageViewModel vm)
         : base(vm)
     {
         InitializeComponent();

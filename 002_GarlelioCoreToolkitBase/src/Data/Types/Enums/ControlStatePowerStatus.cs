@@ -7,4 +7,6 @@ public enum ControlStatePowerStatus
     Charging = 1,
     Discharging = 2,
     Off = 0,
+    // No status from the device (not connected or not yet received), as the app's telemetry pages show it.
+    Unavailable = 3,
 }

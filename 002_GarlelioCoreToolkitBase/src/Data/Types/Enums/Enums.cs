@@ -91,7 +91,12 @@ namespace Garlelio.Core.ToolkitBase.Data.Types.Enums
         [System.ComponentModel.Description("Cellmate K9-LTO 16-3s")]
         CellmateK9LTO,
         BM2P_J3_07 = 14,
-        BM2PP_J4_06 = 15
+        BM2PP_J4_06 = 15,
+        // Names the app's setup pages (BrilaRo view models) use that have no counterpart above.
+        NoType = 16,
+        None_Cellmon = 17,
+        Cellmon8S = 18,
+        VE_CellMon = 19
     }
 
     /// <summary>
@@ -446,6 +451,11 @@ namespace Garlelio.Core.ToolkitBase.Data.Types.Enums
         FordMach1 = 82,
         GMBoltFault = 83,
         MPPT = 84,
+        // Names the app's setup pages (BrilaRo view models) use that have no counterpart above.
+        Tgb = 85,
+        CanOpen = 86,
+        VectorH103 = 87,
+        VectorHv160 = 88,
     }
 
     /// <summary>

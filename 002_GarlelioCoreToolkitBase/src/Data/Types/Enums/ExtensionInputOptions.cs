@@ -24,6 +24,9 @@ public enum ExtensionInputOptions : byte
     [XmlEnum("ControlFault")]
     [Description("Remote Fault")]
     ControlChgDischgFault = 5,
+    // Inputs the expansion page (BrilaRo) names that have no counterpart above.
+    Sense20A = 6,
+    Sense75A = 7,
     [XmlEnum("Undefined")]
     [Description("Reserved")]
     Undefined = 255,

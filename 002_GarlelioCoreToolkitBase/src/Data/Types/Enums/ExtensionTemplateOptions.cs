@@ -74,5 +74,10 @@ public enum ExtensionTemplateOptions : byte
     Expansion2 = 31,
     TwinExpansion = 32,
     RelayExpansion = 33,
+    // Names the app's setup pages (BrilaRo view models) use that have no counterpart above.
+    Universal = 34,
+    VariableLoadDiversion = 35,
+    HabShunt = 36,
+    Habshunt30 = 37,
     Custom = 255
 }

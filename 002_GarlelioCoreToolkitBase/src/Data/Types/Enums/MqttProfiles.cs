@@ -24,6 +24,9 @@ public enum MqttProfiles : byte
     [Description("Garlelio Dev")]
     Dev = 3,
 
+    // The setup wizard's profile for the WatchMonLocalPlus model (BrilaRo), with no counterpart above.
+    Local = 5,
+
     /// <summary>
     /// Custom is 255 and is saved as "custom".
     /// </summary>

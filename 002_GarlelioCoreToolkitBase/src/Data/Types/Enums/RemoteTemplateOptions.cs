@@ -22,5 +22,13 @@ public enum RemoteTemplateOptions : byte
     DynamicRamped = 3,
     [Description("Dynamic Volt Targets")]
     [XmlEnum("opt5")]
-    DynamicVolt = 4
+    DynamicVolt = 4,
+    // Names the app's setup pages (BrilaRo view models) use that have no counterpart above.
+    RamAmmeter = 5,
+    GoodAmpDsgController = 6,
+    BadAmpDsgController = 7,
+    MaxCurrentOffload = 8,
+    ShuntIVT500A = 9,
+    ShuntIVT1100A = 10,
+    ZubaxTarget = 11
 }

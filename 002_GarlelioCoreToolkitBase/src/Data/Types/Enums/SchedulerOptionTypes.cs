@@ -10,4 +10,6 @@ public enum SchedulerOptionTypes : byte
     [Description("Charging Alternative")] ChargeAlternative = 1,
     [Description("Discharging Primary")] DischargePrimary = 2,
     [Description("Discharging Alternative")] DischargeAlternative = 3,
+    // The scheduler page's default (BrilaRo), with no counterpart above.
+    Disabled = 4,
 }

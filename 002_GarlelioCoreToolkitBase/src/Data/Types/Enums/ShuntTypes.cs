@@ -81,6 +81,8 @@ public enum ShuntTypes : byte {
     CanbusInvert2000LV = 38,
     // The setup wizard's (Garlelio.Data) default shunt, with no counterpart above.
     MiniShuntCT = 39,
+    // The shunt page's default preset (BrilaRo), with no counterpart above.
+    BMV712 = 40,
 
     /// <summary>
     /// Custom takes the top byte value so new types can be added below it.

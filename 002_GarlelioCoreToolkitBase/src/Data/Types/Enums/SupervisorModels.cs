@@ -52,5 +52,15 @@ public enum SupervisorModels : byte {
     EMS4D = 20,
     TwinNexusKit = 21,
     EPSM2 = 22,
-    OPSM = 23
+    OPSM = 23,
+    // Names the app's setup pages (BrilaRo view models) use that have no counterpart above.
+    Model33V4s = 24,
+    Model4S = 25,
+    Model4SeriesPlus = 26,
+    Model8Series = 27,
+    Model7V3s = 28,
+    BatSat = 29,
+    WatchMonLocalPlus = 30,
+    Supervisor4MkII = 31,
+    Supervisor6MkII = 32
 }
