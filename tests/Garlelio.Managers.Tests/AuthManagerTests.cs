@@ -28,7 +28,7 @@ public class AuthManagerTests
         await manager.LogonAsync(request);
 
         Assert.Same(reply.Task, await Task.WhenAny(reply.Task, Task.Delay(10000)));
-        var response = reply.Task.Result;
+        var response = await reply.Task;
         // The hub decrypts PwdE and compares it with the stored password.
         Assert.True(response.IsSuccess, response.Message);
         Assert.Equal("TESTER@EXAMPLE.COM", response.UserId);

@@ -23,7 +23,7 @@ public class SessionManagerTests
         var lastActivity = DateTime.UtcNow;
         var done = await Task.WhenAny(terminated.Task, Task.Delay(5000));
         Assert.Same(terminated.Task, done);
-        Assert.True(terminated.Task.Result - lastActivity >= TimeSpan.FromMilliseconds(1400));
+        Assert.True(await terminated.Task - lastActivity >= TimeSpan.FromMilliseconds(1400));
     }
 
     [Fact]

@@ -26,25 +26,24 @@ public class TeamManagerTests
         for (int round = 1; round <= 2; round++)
         {
             await manager.GetTeamsAsync(request);
-            await WaitUntil(() => System.Threading.Volatile.Read(ref replies) >= round);
+            await WaitUntil(() => Task.FromResult(System.Threading.Volatile.Read(ref replies) >= round));
         }
         Assert.True(last.IsSuccess);
         Assert.Equal("Seed Team", Assert.Single(last.Teams).TeamName);
 
-        List<Garlelio.Entities.TeamEntity> cached = null;
-        await WaitUntil(() => (cached = manager.GetCachedTeamsAsync("OWNER@EXAMPLE.COM").Result).Count > 0);
+        // The reply is stored after the event, in the background.
+        await WaitUntil(async () => (await manager.GetCachedTeamsAsync("OWNER@EXAMPLE.COM")).Count > 0);
         await Task.Delay(300);
-        cached = await manager.GetCachedTeamsAsync("OWNER@EXAMPLE.COM");
-        var team = Assert.Single(cached);
+        var team = Assert.Single(await manager.GetCachedTeamsAsync("OWNER@EXAMPLE.COM"));
         Assert.Equal("Seed Team", team.TeamName);
         Assert.Equal("Seed Team", (await manager.GetCachedTeamAsync("OWNER@EXAMPLE.COM", team.TeamId)).TeamName);
         Assert.Empty(await manager.GetCachedTeamsAsync("SOMEONE@EXAMPLE.COM"));
     }
 
-    private static async Task WaitUntil(Func<bool> condition)
+    private static async Task WaitUntil(Func<Task<bool>> condition)
     {
         var until = DateTime.UtcNow.AddSeconds(10);
-        while (!condition())
+        while (!await condition())
         {
             Assert.True(DateTime.UtcNow < until, "timed out");
             await Task.Delay(50);

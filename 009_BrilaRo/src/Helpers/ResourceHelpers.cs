@@ -15,7 +15,7 @@ public static class ResourceHelpers
     /// <summary>
     /// A resource as the element sees it: its own and its parents' resources first, then the application's.
     /// </summary>
-    public static object FindResource(Element element, string key)
+    public static object FindResource(this Element element, string key)
     {
         for (var current = element; current != null; current = current.Parent)
         {

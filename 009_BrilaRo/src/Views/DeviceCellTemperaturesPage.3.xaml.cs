@@ -16,6 +16,7 @@ namespace BrilaRo.Views;
 			/// The elements the row is built under, nearest first; resources are looked up through them.
 			/// </summary>
 			internal object[] parentValues = System.Array.Empty<object>();
+			internal DeviceCellTemperaturesPage root;
 
 			internal object LoadDataTemplate()
 			{

@@ -12,6 +12,11 @@ namespace BrilaRo.Views;
 public partial class DeviceCellTemperaturesPage : PageBase
 {
 	/// <summary>
+	/// The cell list, registered under this name in the page's name scope.
+	/// </summary>
+	private CollectionView MainCollectionView;
+
+	/// <summary>
 	/// Builds the whole page in code; resources resolve against page then application, throwing
 	/// KeyNotFoundException if neither has the key.
 	/// </summary>
@@ -336,7 +341,7 @@ public partial class DeviceCellTemperaturesPage : PageBase
 		};
 
 		var itemTemplate = new DataTemplate();
-		var itemTemplateLoader = new bt
+		var itemTemplateLoader = new CellTemperatureRowTemplate
 		{
 			parentValues = new object[] { itemTemplate, collectionView, listGrid, contentGrid, rootGrid, this },
 			root = this,

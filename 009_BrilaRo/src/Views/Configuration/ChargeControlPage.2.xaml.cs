@@ -7,6 +7,8 @@ namespace BrilaRo.Views.Configuration;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class ChargeControlPage : PageBase
 {
+    private ChargeControlPageViewModel ViewModel => BindingContext as ChargeControlPageViewModel;
+
     private async void OnMenuClicked(object sender, EventArgs e)
     {
         ViewModel.IsMenuVisible = true;

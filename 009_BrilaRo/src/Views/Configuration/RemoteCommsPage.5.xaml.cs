@@ -8,6 +8,13 @@ namespace BrilaRo.Views.Configuration;
 
 public partial class RemoteCommsPage : PageBase
 {
+    /// <summary>
+    /// The pending shrink after an editor lost focus; focusing an editor again cancels it.
+    /// </summary>
+    private CancellationTokenSource CancelToken;
+
+    private BrilaRo.ViewModels.Configuration.RemoteCommsPageViewModel ViewModel => BindingContext as BrilaRo.ViewModels.Configuration.RemoteCommsPageViewModel;
+
     private async void Picker_Focused(object sender, FocusEventArgs e)
     {
         if (Application.Current != null)
@@ -17,6 +24,7 @@ public partial class RemoteCommsPage : PageBase
             {
                 ((Editor)sender).FontSize = Convert.ToDouble(myColorA);
                 CancellationTokenSource cts = new();
+                CancelToken = cts;
                 await Editor_Unfocus(sender, e, cts.Token);
             }
         }
@@ -53,6 +61,7 @@ public partial class RemoteCommsPage : PageBase
     private void EditorR_Unfocus(object sender, FocusEventArgs e)
     {
         CancellationTokenSource cts = new();
+        CancelToken = cts;
         // Not awaited, so the handler returns at once and the resize lands about 400 ms later.
         Editor_Unfocus(sender, e, cts.Token);
     }

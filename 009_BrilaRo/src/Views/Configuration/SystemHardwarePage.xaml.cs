@@ -2,7 +2,6 @@ namespace BrilaRo.Views.Configuration;
 
 using Microsoft.Maui.Controls.Xaml;
 
-[XamlFilePath("Views\\Configuration\\SystemHardwarePage.xaml")]
 public partial class SystemHardwarePage : PageBase
 {
     public SystemHardwarePage()

@@ -269,14 +269,14 @@ public partial class TimeSyncPage : PageBase
 			VerticalOptions = LayoutOptions.Center
 		}, 4, 0, 1, 3);
 
-		var webSync = new CustomSwitch
+		var webSync = new CustomToggleView
 		{
 			HeightRequest = 16,
 			HorizontalOptions = LayoutOptions.End,
 			VerticalOptions = LayoutOptions.Center
 		};
 		webSync.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEdit"));
-		webSync.SetBinding(CustomSwitch.IsOnProperty, new Binding("TimeSyncModel.Setup.HasWebSync"));
+		webSync.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.HasWebSync"));
 		settingsGrid.AddWithSpan(webSync, 4, 3);
 
 		settingsGrid.AddWithSpan(new Label
@@ -288,14 +288,14 @@ public partial class TimeSyncPage : PageBase
 			VerticalOptions = LayoutOptions.Center
 		}, 5, 0, 1, 3);
 
-		var daylightSavings = new CustomSwitch
+		var daylightSavings = new CustomToggleView
 		{
 			HeightRequest = 16,
 			HorizontalOptions = LayoutOptions.End,
 			VerticalOptions = LayoutOptions.Center
 		};
 		daylightSavings.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEdit"));
-		daylightSavings.SetBinding(CustomSwitch.IsOnProperty, new Binding("TimeSyncModel.Setup.HasDST"));
+		daylightSavings.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.HasDST"));
 		settingsGrid.AddWithSpan(daylightSavings, 5, 3);
 
 		settingsGrid.AddWithSpan(new Label
@@ -446,14 +446,14 @@ public partial class TimeSyncPage : PageBase
 			VerticalOptions = LayoutOptions.Center
 		}, 14, 0, 1, 3);
 
-		var ignoreRtc = new CustomSwitch
+		var ignoreRtc = new CustomToggleView
 		{
 			HeightRequest = 16,
 			HorizontalOptions = LayoutOptions.End,
 			VerticalOptions = LayoutOptions.Center
 		};
 		ignoreRtc.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEdit"));
-		ignoreRtc.SetBinding(CustomSwitch.IsOnProperty, new Binding("TimeSyncModel.Setup.DisableSyncExtRtc"));
+		ignoreRtc.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.DisableSyncExtRtc"));
 		settingsGrid.AddWithSpan(ignoreRtc, 14, 3);
 
 		settingsGrid.AddWithSpan(new Label
@@ -466,14 +466,14 @@ public partial class TimeSyncPage : PageBase
 			VerticalOptions = LayoutOptions.Center
 		}, 15, 0, 1, 3);
 
-		var preventAutoSync = new CustomSwitch
+		var preventAutoSync = new CustomToggleView
 		{
 			HeightRequest = 16,
 			HorizontalOptions = LayoutOptions.End,
 			VerticalOptions = LayoutOptions.Center
 		};
 		preventAutoSync.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEdit"));
-		preventAutoSync.SetBinding(CustomSwitch.IsOnProperty, new Binding("TimeSyncModel.Setup.DisableSyncToolkit"));
+		preventAutoSync.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.DisableSyncToolkit"));
 		settingsGrid.AddWithSpan(preventAutoSync, 15, 3);
 
 		settingsGrid.AddWithSpan(new Border
