@@ -23,9 +23,16 @@ namespace Garlelio.Managers
             return json == null ? defaultValue : JsonSerializer.Deserialize<T>(json);
         }
 
+        /// <summary>
+        /// A null value removes the key, as the platform preferences do, so Get returns the
+        /// caller's default for it again.
+        /// </summary>
         public void Set(string key, object value)
         {
-            _preferenceRepository.Set(key, JsonSerializer.Serialize(value));
+            if (value == null)
+                _preferenceRepository.Remove(key);
+            else
+                _preferenceRepository.Set(key, JsonSerializer.Serialize(value));
         }
 
         public void Remove(string key)

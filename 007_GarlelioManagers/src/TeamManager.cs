@@ -65,7 +65,7 @@ namespace Garlelio.Managers
             await _semaphore.WaitAsync();
             try
             {
-                //x
+                await _teamRepository.ClearAsync(userId);
                 await _teamRepository.SaveTeamsAsync(userId, ManagerToolkit.Map<List<TeamDto>>(teams));
             }
             finally

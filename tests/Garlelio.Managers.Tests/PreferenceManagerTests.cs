@@ -32,5 +32,9 @@ public class PreferenceManagerTests
         manager.Remove("CurrentPageInfo");
         Assert.Null(manager.Get<CurrentPageInfoEntity>("CurrentPageInfo", default));
         Assert.Equal(7, manager.Get("MenuItemTypeValue", 7));
+        // Storing null (a signed-out user id) also gives the default back.
+        manager.Set("LoggedInUserId", "U1");
+        manager.Set("LoggedInUserId", null);
+        Assert.Equal(string.Empty, manager.Get("LoggedInUserId", string.Empty));
     }
 }

@@ -9,6 +9,13 @@ namespace BrilaRo.Views.Configuration;
 
 public partial class CriticalControlPage : PageBase
 {
+	private CriticalControlPageViewModel ViewModel => BindingContext as CriticalControlPageViewModel;
+
+	/// <summary>
+	/// Set once InitLayout has filled the controls.
+	/// </summary>
+	private bool IsInitialized { get; set; }
+
 	/// <summary>
 	/// InitializeComponent must run before InitLayout, because it creates the named controls that
 	/// InitLayout fills in.
