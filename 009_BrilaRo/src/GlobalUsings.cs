@@ -1,6 +1,6 @@
 // Project-level usings the app's files rely on (the original project declared them as global usings;
 // files such as MenuViewViewModel, ToolsPageViewModel and UserPreferencesPageViewModel carry none of their own).
-// System.Threading stays out (Directory.Build.props): its ITimer clashes with Garlelio.Core.ToolkitBase.Interfaces.ITimer.
+// System.Threading stays out (Using Remove in BrilaRo.csproj): its ITimer clashes with Garlelio.Core.ToolkitBase.Interfaces.ITimer.
 global using CommunityToolkit.Mvvm.ComponentModel;
 global using CommunityToolkit.Mvvm.Input;
 global using Prism;

@@ -3,10 +3,17 @@ using System.Globalization;
 namespace BrilaRo.Converters;
 
 /// <summary>
-/// Formats a DisplayValueModel: values[0] is the value, values[1] its format (e.g. "F2").
+/// Formats a value for display: as a multi-binding, values[0] is the value and values[1] its format
+/// (a DisplayValueModel's Value and Format); as a single binding, the format is the parameter (e.g. "F2").
 /// </summary>
-public class DisplayValueConverter : IMultiValueConverter
+public class DisplayValueConverter : IMultiValueConverter, IValueConverter
 {
+    public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+        Convert(new[] { value, parameter }, targetType, null, culture);
+
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+        throw new NotSupportedException();
+
     public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
     {
         if (values == null || values.Length == 0 || values[0] == null)

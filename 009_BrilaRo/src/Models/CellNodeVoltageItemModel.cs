@@ -34,6 +34,11 @@ namespace BrilaRo.Models
         [ObservableProperty]
         DisplayValueModel<decimal> _voltDisplayValue = new DisplayValueModel<decimal>("F2", AppResources.Lbl_UnitVoltage);
 
+        /// <summary>
+        /// The visual of the cell rows' grid (the list item template sets it): the platform default.
+        /// </summary>
+        public static IVisual GridVisual { get; } = VisualMarker.Default;
+
         public CellNodeVoltageItemModel(CellNodeItem item) : base(item)
         {
             Map(item);

@@ -4,7 +4,7 @@ namespace BrilaRo.Views;
 
 public partial class ConnectionSelectionPage : PageBase {
     public ConnectionSelectionPage() {
-        // Loads the XAML, where card taps pass TransportModes.Web or Wifi to
+        // Loads the XAML, where card taps pass TransportModes.MQTT (web) or Wifi to
         // SelectConnectionModeCommand.
         InitializeComponent();
     }

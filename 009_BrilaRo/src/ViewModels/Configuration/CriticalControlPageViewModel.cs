@@ -31,6 +31,12 @@ public partial class CriticalControlPageViewModel : ConfigViewModelBase
     [ObservableProperty]
     private bool _isCRate;
 
+    /// <summary>
+    /// The limit the critical page last laid out (CriticalControlPage.InitLayout writes it per row).
+    /// </summary>
+    [ObservableProperty]
+    private decimal _e0;
+
     public CriticalControlPageViewModel(BaseServices baseServices
         , MenuViewViewModel menuViewViewModel
         , StatusIconsViewModel statusIconsViewModel
