@@ -173,6 +173,12 @@ namespace Garlelio.Localization {
             }
         }
         
+        public static string Lbl_AddEventLo1 {
+            get {
+                return ResourceManager.GetString("Lbl_AddEventLo1", resourceCulture);
+            }
+        }
+        
         public static string Lbl_AdditionalRules {
             get {
                 return ResourceManager.GetString("Lbl_AdditionalRules", resourceCulture);
@@ -188,6 +194,12 @@ namespace Garlelio.Localization {
         public static string Lbl_Advanced {
             get {
                 return ResourceManager.GetString("Lbl_Advanced", resourceCulture);
+            }
+        }
+        
+        public static string Lbl_Alarm {
+            get {
+                return ResourceManager.GetString("Lbl_Alarm", resourceCulture);
             }
         }
         
@@ -260,6 +272,18 @@ namespace Garlelio.Localization {
         public static string Lbl_BasedOn {
             get {
                 return ResourceManager.GetString("Lbl_BasedOn", resourceCulture);
+            }
+        }
+        
+        public static string Lbl_DeviceConnected {
+            get {
+                return ResourceManager.GetString("Lbl_DeviceConnected", resourceCulture);
+            }
+        }
+        
+        public static string Lbl_Event1 {
+            get {
+                return ResourceManager.GetString("Lbl_Event1", resourceCulture);
             }
         }
         
@@ -1121,6 +1145,12 @@ namespace Garlelio.Localization {
             }
         }
         
+        public static string Lbl_Limit {
+            get {
+                return ResourceManager.GetString("Lbl_Limit", resourceCulture);
+            }
+        }
+        
         public static string Lbl_Limited {
             get {
                 return ResourceManager.GetString("Lbl_Limited", resourceCulture);
@@ -1679,6 +1709,12 @@ namespace Garlelio.Localization {
             }
         }
         
+        public static string Lbl_RemoveEventLo1 {
+            get {
+                return ResourceManager.GetString("Lbl_RemoveEventLo1", resourceCulture);
+            }
+        }
+        
         public static string Lbl_Repeat {
             get {
                 return ResourceManager.GetString("Lbl_Repeat", resourceCulture);
@@ -1814,6 +1850,12 @@ namespace Garlelio.Localization {
         public static string Lbl_SkipStartupPreload {
             get {
                 return ResourceManager.GetString("Lbl_SkipStartupPreload", resourceCulture);
+            }
+        }
+        
+        public static string Lbl_Soc1 {
+            get {
+                return ResourceManager.GetString("Lbl_Soc1", resourceCulture);
             }
         }
         
@@ -2564,6 +2606,12 @@ namespace Garlelio.Localization {
         public static string Title_ForgotPassword {
             get {
                 return ResourceManager.GetString("Title_ForgotPassword", resourceCulture);
+            }
+        }
+        
+        public static string Title_GeneralSettings {
+            get {
+                return ResourceManager.GetString("Title_GeneralSettings", resourceCulture);
             }
         }
         

@@ -167,6 +167,7 @@ namespace BrilaRo
             containerRegistry.RegisterSingleton<IOrientationService, OrientationService>();
             containerRegistry.RegisterScoped<ICountryService, CountryService>();
             containerRegistry.RegisterSingleton<IListenerService, ListenerService>(); 
+            containerRegistry.RegisterSingleton<Garlelio.Common.Toolkit.Logging.ILoggingService, Garlelio.Common.Toolkit.Logging.LoggingService>();
         }
 
         static void RegisterCore(this IContainerRegistry containerRegistry)
@@ -182,7 +183,8 @@ namespace BrilaRo
 
             containerRegistry.RegisterSingleton<IDataCache, DataCache>();
             containerRegistry.RegisterSingleton<ISettingsManager, SettingsManager>();
-            containerRegistry.RegisterSingleton<IWatchMonToolkitSettings, WatchMonToolkitSettings>();
+            // The shared instance, the one SettingsManager.Save writes to disk.
+            containerRegistry.RegisterInstance<IWatchMonToolkitSettings>(CustomProperties<WatchMonToolkitSettings>.Settings.Current);
             containerRegistry.RegisterSingleton<IConnectionBroker, ConnectionBroker>();
             containerRegistry.RegisterSingleton<ISenderProxy, SenderProxy01>();
             containerRegistry.RegisterSingleton<IConnectionMsgHeader, ConnectionStats>();

@@ -114,7 +114,7 @@ public static class ConsolePlatform
             try { done.SetResult(func()); }
             catch (Exception ex) { done.SetException(ex); }
         });
-        if (!done.Task.Wait(TimeSpan.FromSeconds(60)))
+        if (!((IAsyncResult)done.Task).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(60)))
             throw new TimeoutException("The UI thread did not answer within 60 s.");
         return done.Task.GetAwaiter().GetResult();
     }
@@ -173,7 +173,7 @@ public static class ConsolePlatform
         switch (e)
         {
             case Label l:
-                line = LabelText(l);
+                line = canTap && l.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? Add(l, $"tap: {LabelText(l)}") : LabelText(l);
                 break;
             case Button b:
                 if (canTap) line = Add(b, $"button \"{b.Text}\"{Enabled(b)}");
@@ -229,9 +229,14 @@ public static class ConsolePlatform
         foreach (var item in items)
         {
             var view = ItemView(owner, item, template);
-            sb.Append(pad).AppendLine(Add(view, $"item: {(view != null ? Collect(view) : item?.ToString())}", item, owner));
-            if (view != null)
-                Walk(view, pad + "    ", sb, true, false);
+            var text = view != null ? Collect(view) : item?.ToString();
+            // A tap that covers the whole item (same text) is the item's own tap: the item's number; what lies inside is listed below it.
+            var whole = view == null ? null : Descendants(view).OfType<View>().FirstOrDefault(x =>
+                x.IsVisible && x.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && Collect(x) == text);
+            sb.Append(pad).AppendLine(Add(whole ?? (Element)view, $"item: {text}", item, owner));
+            var inside = whole != null ? ((IVisualTreeElement)whole).GetVisualChildren().OfType<Element>() : new Element[] { view };
+            foreach (var child in inside.Where(x => x != null))
+                Walk(child, pad + "    ", sb, true, false);
         }
     }
 
@@ -270,6 +275,9 @@ public static class ConsolePlatform
         null => "",
         _ => source.GetType().Name
     };
+
+    private static IEnumerable<Element> Descendants(Element e) =>
+        new[] { e }.Concat(((IVisualTreeElement)e).GetVisualChildren().OfType<Element>().SelectMany(Descendants));
 
     /// <summary>The visible texts under an element, one string.</summary>
     private static string Collect(Element e)
@@ -317,19 +325,19 @@ public static class ConsolePlatform
                 cb.IsChecked = !cb.IsChecked;
                 return null;
         }
-        if (t.Owner is SelectableItemsView sel && sel.SelectionMode != SelectionMode.None)
+        var tap = (t.Element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+        if (tap == null && t.Owner is SelectableItemsView sel && sel.SelectionMode != SelectionMode.None)
         {
             if (sel.SelectionMode == SelectionMode.Single) sel.SelectedItem = t.Item;
             else if (!sel.SelectedItems.Contains(t.Item)) sel.SelectedItems.Add(t.Item);
             return null;
         }
-        if (t.Owner is ListView lv)
+        if (tap == null && t.Owner is ListView lv)
         {
             var cell = new ViewCell { View = (View)t.Element, BindingContext = t.Item };
             lv.NotifyRowTapped(lv.ItemsSource.Cast<object>().ToList().IndexOf(t.Item), cell);
             return null;
         }
-        var tap = (t.Element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
         if (tap == null)
             return t.Item != null ? "this item is not selectable" : "nothing to tap there";
         // TapGestureRecognizer.SendTapped (internal) runs the command and raises Tapped, as a platform tap does.

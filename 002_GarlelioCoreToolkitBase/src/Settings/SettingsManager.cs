@@ -19,8 +19,7 @@ public class SettingsManager : ISettingsManager {
 	#region Implementation of ISettingsManager
 
 	public void Save() {
-		// Saves the shared WatchMonToolkitSettings instance, not the one passed to the
-		// constructor.
+		// Saves the shared WatchMonToolkitSettings instance, the one the app registers and passes in.
 		CustomProperties<WatchMonToolkitSettings>.Settings.Save();
 	}
 	#endregion

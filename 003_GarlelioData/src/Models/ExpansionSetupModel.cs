@@ -475,67 +475,67 @@ namespace Garlelio.Data.Models
                                                                             };
 
         /// <summary>
-        /// The feature properties have private setters, so outside code can change a feature's
-        /// state but cannot swap the feature object. A view bound to one instance stays valid.
+        /// The expansion page's pickers replace a whole feature object, so the setters are public;
+        /// each swap raises PropertyChanged, so views bound through ExpansionSetup follow it.
         /// </summary>
         public ExpansionFeatureModel<RelayAssignments> FeatureOut1
         {
             get => this._featureOut1;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut1, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut1, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut2
         {
             get => this._featureOut2;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut2, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut2, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut3
         {
             get => this._featureOut3;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut3, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut3, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut4
         {
             get => this._featureOut4;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut4, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut4, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut5
         {
             get => this._featureOut5;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut5, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut5, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut6
         {
             get => this._featureOut6;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut6, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut6, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut7
         {
             get => this._featureOut7;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut7, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut7, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut8
         {
             get => this._featureOut8;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut8, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut8, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut9
         {
             get => this._featureOut9;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut9, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut9, value);
         }
 
         public ExpansionFeatureModel<RelayAssignments> FeatureOut10
         {
             get => this._featureOut10;
-            private set => this.RaiseAndSetIfChanged(ref this._featureOut10, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureOut10, value);
         }
 
         #endregion
@@ -543,49 +543,49 @@ namespace Garlelio.Data.Models
         public ExpansionFeatureModel<ExtensionInputOptions> FeatureIn1
         {
             get => this._featureIn1;
-            private set => this.RaiseAndSetIfChanged(ref this._featureIn1, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureIn1, value);
         }
 
         public ExpansionFeatureModel<ExtensionInputOptions> FeatureIn2
         {
             get => this._featureIn2;
-            private set => this.RaiseAndSetIfChanged(ref this._featureIn2, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureIn2, value);
         }
 
         public ExpansionFeatureModel<ExtensionInputOptions> FeatureIn3
         {
             get => this._featureIn3;
-            private set => this.RaiseAndSetIfChanged(ref this._featureIn3, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureIn3, value);
         }
 
         public ExpansionFeatureModel<ExtensionInputOptions> FeatureIn4
         {
             get => this._featureIn4;
-            private set => this.RaiseAndSetIfChanged(ref this._featureIn4, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureIn4, value);
         }
 
         public ExpansionFeatureModel<ExtensionInputOptions> FeatureIn5
         {
             get => this._featureIn5;
-            private set => this.RaiseAndSetIfChanged(ref this._featureIn5, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureIn5, value);
         }
 
         public ExpansionFeatureModel<ExtensionInputOptions> FeatureIn6
         {
             get => this._featureIn6;
-            private set => this.RaiseAndSetIfChanged(ref this._featureIn6, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureIn6, value);
         }
 
         public ExpansionFeatureModel<ExtensionInputOptions> FeatureAIN1
         {
             get => this._featureAIN1;
-            private set => this.RaiseAndSetIfChanged(ref this._featureAIN1, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureAIN1, value);
         }
 
         public ExpansionFeatureModel<ExtensionInputOptions> FeatureAIN2
         {
             get => this._featureAIN2;
-            private set => this.RaiseAndSetIfChanged(ref this._featureAIN2, value);
+            set => this.RaiseAndSetIfChanged(ref this._featureAIN2, value);
         }
         
         #endregion

@@ -240,6 +240,14 @@ public partial class PageBase : ContentPage, INavigatedAware
         BindingContext = viewModel;
     }
 
+    /// <summary>
+    /// For pages that set their header mode when built (e.g. Menu for the configuration pages).
+    /// </summary>
+    public PageBase(PageMode topPageMode) : this()
+    {
+        TopPageMode = topPageMode;
+    }
+
     #endregion
 
     /// <summary>

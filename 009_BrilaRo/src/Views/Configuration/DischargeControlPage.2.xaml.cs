@@ -4,7 +4,7 @@ namespace BrilaRo.Views.Configuration;
 
 public partial class DischargeControlPage
 {
-    public DischargeControlPage(DischargeControlPageViewModel viewModel) : base(Garlelio.Data.ViewTypeType.ConfigurationMenu) 
+    public DischargeControlPage(DischargeControlPageViewModel viewModel) : base(PageMode.Menu) 
     {
         // Set before InitializeComponent so XAML bindings resolve against the view model
         // immediately.

@@ -34,7 +34,7 @@ namespace BrilaRo.Views.Configuration
             // field uses its own edit flag instead.
             var valueField = CreateNumpadField(
                 "ControlDischarge.HighlightCellTempLo",
-                NumPadListType.Temperature,
+                NumPadListType.DischargeCellTempLoCel,
                 "IsEdit");
             var valueLabel = new Label();
             valueLabel.SetBinding(Label.TextProperty, "ControlDischarge.Setup.CellTempLo");
@@ -56,7 +56,7 @@ namespace BrilaRo.Views.Configuration
 
             var valueField = CreateNumpadField(
                 "ControlDischarge.HighlightCellTempHi",
-                NumPadListType.Temperature,
+                NumPadListType.ChargeCellTempHiCel,
                 "IsEdit");
             var valueLabel = new Label();
             valueLabel.SetBinding(Label.TextProperty, "ControlDischarge.Setup.CellTempHi");

@@ -1,4 +1,5 @@
 using BrilaRo.Base;
+using BrilaRo.Resources;
 using BrilaRo.ViewModels.Configuration;
 using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.Controls.Shapes;
@@ -128,8 +129,8 @@ public partial class StateOfChargeControlPage : PageBase
             {
                 new Label
                 {
-                    Text = AppResource.generalSettings,
-                    Style = (Style)resources["LabelHeader"]
+                    Text = AppResources.Title_GeneralSettings,
+                    Style = (Style)resources["LabelConfigHeaderStyle"]
                 },
                 new StackLayout
                 {
@@ -139,7 +140,7 @@ public partial class StateOfChargeControlPage : PageBase
                         {
                             new Label
                             {
-                                Text = AppResource.deviceConnected
+                                Text = AppResources.Lbl_DeviceConnected
                             },
                             deviceConnectedValue
                         },
@@ -157,7 +158,7 @@ public partial class StateOfChargeControlPage : PageBase
                         {
                             new Label
                             {
-                                Text = AppResource.deviceTime
+                                Text = AppResources.Lbl_DeviceTime
                             },
                             deviceTimeValue
                         },
@@ -215,7 +216,7 @@ public partial class StateOfChargeControlPage : PageBase
 
         setup1Header.Add(new Label
         {
-            Text = AppResource.setup1,
+            Text = AppResources.Lbl_SoCLimit1,
             TextColor = (Color)resources["White"]
         }, 0, 0);
 
@@ -225,7 +226,7 @@ public partial class StateOfChargeControlPage : PageBase
         {
             LineBreakMode = LineBreakMode.WordWrap,
             HorizontalOptions = LayoutOptions.End,
-            TextColor = (Color)resources["Grey3"],
+            TextColor = (Color)resources["Gray3"],
             Triggers =
             {
                 new DataTrigger(typeof(Label))
@@ -302,7 +303,7 @@ public partial class StateOfChargeControlPage : PageBase
             Stroke = new SolidColorBrush((Color)resources["DarkGrey8"]),
             Content = new Label
             {
-                Text = AppResource.event1,
+                Text = AppResources.Lbl_Event1,
                 FontSize = 12,
                 HorizontalTextAlignment = TextAlignment.Center,
                 TextColor = (Color)resources["White"]
@@ -332,7 +333,7 @@ public partial class StateOfChargeControlPage : PageBase
             Stroke = new SolidColorBrush((Color)resources["DarkGrey8"]),
             Content = new Label
             {
-                Text = AppResource.event1,
+                Text = AppResources.Lbl_Event1,
                 FontSize = 12,
                 HorizontalTextAlignment = TextAlignment.Center,
                 TextColor = (Color)resources["White"]
@@ -373,7 +374,7 @@ public partial class StateOfChargeControlPage : PageBase
             {
                 new Label
                 {
-                    Text = AppResource.basedOn
+                    Text = AppResources.Lbl_BasedOn
                 },
                 new StackLayout
                 {
@@ -396,7 +397,7 @@ public partial class StateOfChargeControlPage : PageBase
             {
                 new Label
                 {
-                    Text = AppResource.addEventLo1,
+                    Text = AppResources.Lbl_AddEventLo1,
                     Triggers =
                     {
                         new DataTrigger(typeof(Label))
@@ -407,7 +408,7 @@ public partial class StateOfChargeControlPage : PageBase
                             Value = true,
                             Setters =
                             {
-                                new Setter { Property = Label.TextProperty, Value = AppResource.removeEventLo1 }
+                                new Setter { Property = Label.TextProperty, Value = AppResources.Lbl_RemoveEventLo1 }
                             }
                         }
                     }
@@ -452,7 +453,7 @@ public partial class StateOfChargeControlPage : PageBase
         setup1Monitor.Add(monitorSoc1, 0, 0);
         setup1Monitor.Add(new Label
         {
-            Text = AppResource.soc1,
+            Text = AppResources.Lbl_Soc1,
             FontSize = 14,
             VerticalOptions = LayoutOptions.Center,
             TextColor = (Color)resources["White"],
@@ -465,8 +466,8 @@ public partial class StateOfChargeControlPage : PageBase
             {
                 new Label
                 {
-                    Text = AppResource.SocLimitingBox,
-                    Style = (Style)resources["LabelHeader"]
+                    Text = AppResources.Title_SoCLimit,
+                    Style = (Style)resources["LabelConfigHeaderStyle"]
                 },
                 new StackLayout
                 {
