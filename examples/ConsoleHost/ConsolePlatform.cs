@@ -374,7 +374,7 @@ public static class ConsolePlatform
     });
 
     private static Target TargetAt(int n) =>
-        n >= 1 && n <= _targets.Count ? _targets[n - 1] : throw new ArgumentOutOfRangeException(nameof(n), $"no element [{n}] on the page");
+        n >= 1 && n <= _targets.Count ? _targets[n - 1] : throw new InvalidOperationException($"no element [{n}] on the page");
 
     /// <summary>Answers the oldest waiting alert (true = accept).</summary>
     public static bool Answer(bool accept)
