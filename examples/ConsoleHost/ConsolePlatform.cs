@@ -148,7 +148,7 @@ public static class ConsolePlatform
         _targets = new List<Target>();
         if (page == null)
             return "(no page)";
-        sb.AppendLine($"== {page.Title} ({page.GetType().Name}{(Window.Navigation.ModalStack.Count > 0 ? ", modal" : "")}) ==");
+        sb.AppendLine($"== {(string.IsNullOrEmpty(page.Title) ? "" : page.Title + " ")}({page.GetType().Name}{(Window.Navigation.ModalStack.Count > 0 ? ", modal" : "")}) ==");
         Walk(page, "  ", sb, false, false);
         return sb.ToString().TrimEnd();
     });
