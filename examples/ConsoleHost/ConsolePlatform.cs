@@ -203,7 +203,9 @@ public static class ConsolePlatform
                 line = "(busy)";
                 break;
             case ItemsView iv:
-                WalkItems(iv, iv.ItemsSource, iv.ItemTemplate, pad, sb, iv.EmptyView);
+                // A grouped list shows the groups' items (each group is a list of them).
+                WalkItems(iv, iv is GroupableItemsView { IsGrouped: true } ? iv.ItemsSource?.Cast<IEnumerable>().SelectMany(g => g.Cast<object>()).ToList() : iv.ItemsSource,
+                    iv.ItemTemplate, pad, sb, iv.EmptyView);
                 return;
             case ListView lv:
                 WalkItems(lv, lv.ItemsSource, lv.ItemTemplate, pad, sb, null);
