@@ -366,6 +366,10 @@ public sealed class Device : IDisposable
             SystemSetup => $" (id {U16(r, 10)}, name \"{Text(r, 22, 20)}\", code \"{Text(r, 14, 8)}\", asset \"{Text(r, 42, 20)}\")",
             CellGroup => $" (cells {r[10]}..{r[11]}, nominal {U16(r, 12)} mV, low {U16(r, 14)} mV, high {U16(r, 16)} mV)",
             Shunt => $" (capacity {BitConverter.ToSingle(r, 24)} mAh, volt scale {U16(r, 9)})",
+            CommsCh => $" (CAN bus mode {r[13]}, base address {BitConverter.ToUInt32(r, 18)}, Wi-Fi mode {r[11]})",
+            Critical => $" (control mode {r[8]}, cell low {U16(r, 13)} mV, cell high {U16(r, 15)} mV)",
+            Charge => $" (control mode {r[8]}, cell high {U16(r, 30)} mV)",
+            Discharge => $" (control mode {r[8]}, cell low {U16(r, 24)} mV)",
             _ => "",
         };
     }

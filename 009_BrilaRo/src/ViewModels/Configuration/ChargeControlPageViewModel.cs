@@ -26,7 +26,7 @@ namespace BrilaRo.ViewModels.Configuration
         private readonly IPresetSetupAgent _presetSetup;
 
         [ObservableProperty]
-        private ControlChargeModel _controlCharge = new ControlChargeModel();
+        private ControlChargeModel _controlCharge = new ControlChargeModel { Setup = new(), Status = new() };
 
         public ChargeControlPageViewModel(
             BaseServices baseServices,

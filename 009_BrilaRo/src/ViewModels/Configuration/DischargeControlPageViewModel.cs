@@ -24,7 +24,7 @@ public partial class DischargeControlPageViewModel : ConfigViewModelBase
     private readonly IPresetSetupAgent _presetSetup;
 
     [ObservableProperty]
-    private ControlDischargeModel _controlDischarge = new();
+    private ControlDischargeModel _controlDischarge = new() { Setup = new(), Status = new() };
 
     public DischargeControlPageViewModel(BaseServices baseServices
         , MenuViewViewModel menuViewViewModel

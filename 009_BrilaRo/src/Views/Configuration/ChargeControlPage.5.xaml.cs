@@ -1,3 +1,4 @@
+using Garlelio.Data.Models;
 using BrilaRo.ViewModels.Configuration;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -17,7 +18,7 @@ public partial class ChargeControlPage : PageBase
 		// members of ChargeControlPageViewModel itself.
 		shuntVoltHiCheck.SetBinding(CheckBox.IsCheckedProperty, "ControlCharge.Status.hasShuntVoltHi");
 
-		var shuntVoltHiButton = new Button();
+		var shuntVoltHiButton = new Button { CommandParameter = NumPadListType.ChargeShuntHiCutout };
 		shuntVoltHiButton.SetBinding(Button.CommandProperty, nameof(ChargeControlPageViewModel.ShowNumpadCommand));
 		shuntVoltHiButton.SetBinding(IsEnabledProperty, nameof(ChargeControlPageViewModel.IsEdit));
 		shuntVoltHiButton.SetBinding(Button.TextProperty, "ControlCharge.Setup.ShuntVoltHi");
@@ -40,7 +41,7 @@ public partial class ChargeControlPage : PageBase
 		var shuntVoltPauseCheck = new CheckBox();
 		shuntVoltPauseCheck.SetBinding(CheckBox.IsCheckedProperty, "ControlCharge.Status.hasShuntVoltPause");
 
-		var shuntVoltResumeButton = new Button();
+		var shuntVoltResumeButton = new Button { CommandParameter = NumPadListType.ChargeShuntHiResume };
 		shuntVoltResumeButton.SetBinding(Button.CommandProperty, nameof(ChargeControlPageViewModel.ShowNumpadCommand));
 		// This button is enabled by its own flag rather than IsEdit, so it can stay disabled while
 		// the page is in edit mode.
@@ -62,7 +63,7 @@ public partial class ChargeControlPage : PageBase
 		var shuntVoltLimPowerCheck = new CheckBox();
 		shuntVoltLimPowerCheck.SetBinding(CheckBox.IsCheckedProperty, "ControlCharge.Status.hasShuntVoltLimPower");
 
-		var shuntVoltLimPowerButton = new Button();
+		var shuntVoltLimPowerButton = new Button { CommandParameter = NumPadListType.ChargeShuntLimitedPower };
 		shuntVoltLimPowerButton.SetBinding(Button.CommandProperty, nameof(ChargeControlPageViewModel.ShowNumpadCommand));
 		// The limp-power button is gated by EditLimpPower, not IsEdit.
 		shuntVoltLimPowerButton.SetBinding(IsEnabledProperty, "ControlCharge.EditLimpPower");

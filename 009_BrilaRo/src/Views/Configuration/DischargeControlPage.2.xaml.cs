@@ -10,5 +10,14 @@ public partial class DischargeControlPage
         // immediately.
         BindingContext = viewModel;
         InitializeComponent();
+        AddRows();
+    }
+
+    /// <summary>
+    /// The rows DischargeControlPage.4 builds go into their place in the layout.
+    /// </summary>
+    private void AddRows()
+    {
+        CellTempRows.Content = new VerticalStackLayout { CreateCellTempLoRow(), CreateCellTempHiRow(), CreateSupplyVoltRecoverRow() };
     }
 }

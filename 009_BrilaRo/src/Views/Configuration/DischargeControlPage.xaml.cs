@@ -13,6 +13,7 @@ namespace BrilaRo.Views.Configuration
             // Builds the controls declared in this page's XAML; named elements stay null until
             // this runs.
             InitializeComponent();
+            AddRows();
         }
     }
 }
