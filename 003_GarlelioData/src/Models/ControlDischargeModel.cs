@@ -48,7 +48,7 @@ namespace Garlelio.Data.Models
         private bool _editShuntSocRecover;
         private bool _editSupplyVoltRecover;
         private bool _editLimpPower;
-        private Dictionary<ControlDischgModes, string> _controlModes;
+        private Dictionary<ControlDischgModes, string> _controlModes = Garlelio.Core.ToolkitBase.Data.Types.EnumHelper.EnumToDictionary<ControlDischgModes>();
         private string _selectedControlMode;
 
         public ControlDischargeSetupSchema Setup
