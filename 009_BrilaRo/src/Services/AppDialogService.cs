@@ -83,7 +83,7 @@ namespace BrilaRo.Services
                     "Type", $"{param.NumberType}");
 
             // The dialog name must match the name registered for the numpad dialog.
-            return await _dialogService.ShowDialogAsync("NumpadDialog", new DialogParameters(parameters));
+            return Picked(await _dialogService.ShowDialogAsync("NumpadDialog", new DialogParameters(parameters)));
         }
 
         public async Task<IDialogResult?> DisplayShuntMetricsAsync(ShuntMetricsParams param)
@@ -104,15 +104,22 @@ namespace BrilaRo.Services
             foreach (var selection in selections)
                 parameters = ParamNames.AppendParam(parameters, "PickerSelection", selection);
 
-            return await _dialogService.ShowDialogAsync("PickerDialog", new DialogParameters(parameters));
+            return Picked(await _dialogService.ShowDialogAsync("PickerDialog", new DialogParameters(parameters)));
         }
 
         public async Task<IDialogResult?> DisplayPinCodeAsync()
         {
             // No parameters are passed; callers read the entered code from the result under
             // "Value".
-            return await _dialogService.ShowDialogAsync("PinCodeDialog");
+            return Picked(await _dialogService.ShowDialogAsync("PinCodeDialog"));
         }
+
+        /// <summary>
+        /// A dialog closed without a "Value" (close or cancel) gives null, which the callers take
+        /// as cancelled.
+        /// </summary>
+        private static IDialogResult? Picked(IDialogResult? result) =>
+            result?.Parameters?.ContainsKey("Value") == true ? result : null;
 
         #endregion
     }

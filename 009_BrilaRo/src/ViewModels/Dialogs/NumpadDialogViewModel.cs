@@ -79,8 +79,8 @@ public partial class NumpadDialogViewModel : ViewModelBase, IDialogAware
             case NumpadType.Down:
             case NumpadType.Up:
                 var up = key is NumpadType.Up;
-                // Up and Down add or subtract Step and then clamp the result. Typed digits are not
-                // clamped.
+                // Up and Down add or subtract Step and then clamp the result. Typed digits are
+                // clamped when accepted.
                 Spin(up);
                 break;
         }
@@ -91,6 +91,8 @@ public partial class NumpadDialogViewModel : ViewModelBase, IDialogAware
     {
         if (action)
         {
+            // A typed value past the limits is clamped to them, as Up and Down do.
+            SetLimit();
             // An empty entry is returned as "0", so an accepted result always carries a value.
             var val = !string.IsNullOrEmpty(Value) ? Value : "0";
             var p = ParamNames.AppendParam(ParamNames.Empty, "Value", val);
