@@ -740,6 +740,8 @@ public sealed class Device : IDisposable
         s[68] = 1; s[69] = 4;                     // hardware 4.1
         Put32(s, 70, _options.Serial);
         s[74] = 1;                                // show scheduler
+        Put16(s, 12, 10001);                      // hub ID and quick session interval within the app's accepted ranges
+        Put32(s, 78, 60);
 
         var g = _records[CellGroup];
         g[8] = 1; g[9] = 4; g[10] = 1; g[11] = (byte)_options.Cells;
