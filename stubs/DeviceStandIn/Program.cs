@@ -804,6 +804,7 @@ public sealed class Device : IDisposable
         _records[StripCycle][8] = 1;
         _records[SocLimit][8] = 1;
         _records[Expansion][8] = 1;
+        for (var i = 21; i <= 26; i++) _records[Expansion][i] = 255; // inputs 1-6 unassigned
         Step();
     }
 

@@ -103,10 +103,15 @@ public class HardwareSetupTests(AppFixture app)
             v => v.ExpansionSetup.SetupRxTime != DateTime.MinValue);
 
         Run(() => vm.EditCommand.Execute(null));
-        var template = vm.Templates.First(t => t.Key != vm.SelectedTemplate.Key && t.Key.ToString() != "None");
+        var outputs = ConsolePlatform.Invoke(() => new[]
+            { vm.ExpansionSetup.FeatureOut1, vm.ExpansionSetup.FeatureOut2, vm.ExpansionSetup.FeatureOut3, vm.ExpansionSetup.FeatureOut4 });
+        // a template that shows one of the first four outputs
+        var template = vm.Templates.First(t => t.Key != vm.SelectedTemplate.Key && t.Key.ToString() != "None" &&
+                                               outputs.Any(o => o.ExpansionTemplates.ContainsKey(t.Key)));
         Run(() => vm.OpenPickerETOCommand.Execute(vm.SelectedTemplate));
         AppFixture.Pick(template.Value);
-        var output = ConsolePlatform.Invoke(() => vm.ExpansionSetup.FeatureOut1);
+        var index = Array.FindIndex(outputs, o => o.IsVisible);
+        var output = outputs[index];
         var relay = output.Templates.First(t => t.Key != output.Selected.Key && t.Key.ToString() is not ("None" or "Undefined"));
         Run(() => vm.OpenPickerExCommand.Execute(output));
         AppFixture.Pick(relay.Value);
@@ -114,7 +119,7 @@ public class HardwareSetupTests(AppFixture app)
 
         var device = Read(MsgExpansionSetup.Parse, app.Device.Record(0x4D34)).ExpansionSetup;
         Assert.Equal(template.Key, device.ExtensionTemplate);
-        Assert.Equal(relay.Key, device.Relay1);
+        Assert.Equal(relay.Key, new[] { device.Relay1, device.Relay2, device.Relay3, device.Relay4 }[index]);
     }
 
     [Fact]

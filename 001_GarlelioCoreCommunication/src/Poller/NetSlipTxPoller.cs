@@ -17,6 +17,7 @@ public class NetSlipTxPoller : INetSlipTxPoller
         CmdRequestTypes.CellGroupSetupInfo,
         CmdRequestTypes.ShuntSetupInfo,
         CmdRequestTypes.CommsChSetupInfo,
+        CmdRequestTypes.Poller_SetupAll,
     };
 
     private readonly ITimer _timer;
