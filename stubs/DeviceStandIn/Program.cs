@@ -103,7 +103,8 @@ public sealed class Device : IDisposable
         TelemPwd = 0x5537, TelemGeneral = 0x5538, TelemId = 0x5539, Comms = 0x6132, RemoteStatus = 0x4932;
 
     // app -> device commands
-    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifyAuthMode = 0x2A45, StartActiveBroadcast = 0x2A66;
+    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifySocCapacity = 0x2A44, ModifyAuthMode = 0x2A45,
+        StartActiveBroadcast = 0x2A66;
 
     static readonly Dictionary<ushort, (string Name, int Length)> Setups = new()
     {
@@ -184,6 +185,7 @@ public sealed class Device : IDisposable
 
     public ushort SystemId => U16(_records[SystemSetup], 10);
     public byte AuthMode { get { lock (_lock) return _authMode; } }
+    public double StateOfCharge { get { lock (_lock) return _soc; } }
     public IPEndPoint LocalEndPoint => (IPEndPoint)_udp?.Client.LocalEndPoint;
 
     /// <summary>A copy of a setup record as the device would send it (read layout).</summary>
@@ -316,6 +318,11 @@ public sealed class Device : IDisposable
                     _clockOffset = BitConverter.ToUInt32(frame, 8) - (DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
                     Log($"<- time sync to {new DateTime(1970, 1, 1).AddSeconds(BitConverter.ToUInt32(frame, 8)):yyyy-MM-dd HH:mm:ss}{note}");
                     replies = new() { Record(TimeSync) };
+                    break;
+                case ModifySocCapacity:
+                    _soc = Math.Clamp((frame[8] - 10) / 2.0, 0, 100); // SoC byte = % * 2 + 10
+                    Log($"<- state of charge set to {_soc} %{note}");
+                    replies = new() { LiveFrame() };
                     break;
                 case StartActiveBroadcast:
                     Log($"<- start active broadcast, {BitConverter.ToInt16(frame, 8)} s{note}");

@@ -96,7 +96,7 @@ public sealed class AppFixture : IDisposable
     }
 
     /// <summary>The open dialog's view model (a dialog is shown as a modal page holding the dialog's view).</summary>
-    static T Dialog<T>() where T : class
+    public static T Dialog<T>() where T : class
     {
         Until(() => (ConsolePlatform.CurrentPage as ContentPage)?.Content?.BindingContext is T, 10, $"the {typeof(T).Name} dialog opens");
         return (T)ConsolePlatform.Invoke(() => ((ContentPage)ConsolePlatform.CurrentPage).Content.BindingContext);

@@ -1,5 +1,6 @@
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Configuration;
+using BrilaRo.ViewModels.Dialogs;
 using ConsoleHost;
 using Garlelio.Common.Enums;
 using Garlelio.Core.ToolkitBase.Data;
@@ -94,6 +95,21 @@ public class HardwareSetupTests(AppFixture app)
         var device = Read(MsgShuntSetup.Parse, app.Device.Record(0x4C34)).ShuntSetup;
         Assert.Equal(filter, device.FilterAmp.GetDescription());
         Assert.Equal(150_000m, device.NomCapacity_mAh);
+    }
+
+    [Fact]
+    public void ShuntMetrics_dialog_sets_the_battery_to_full()
+    {
+        var vm = app.Open<ShuntHardwarePageViewModel>(MenuSubItemType.ShuntHardware,
+            v => v.ShuntStatus.SetupRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        Run(() => vm.ShowMetricsCommand.Execute(null));
+        var metrics = AppFixture.Dialog<ShuntMetricsDialogViewModel>();
+
+        Run(() => metrics.SetToFullOrEmptySoCCommand.Execute("true"));
+        AppFixture.Until(() => app.Device.StateOfCharge > 99, 10, "the device's state of charge is 100 %");
+        Run(() => metrics.CloseCommand.Execute(null));
+        Run(() => vm.UndoCommand.Execute(null));
     }
 
     [Fact]
