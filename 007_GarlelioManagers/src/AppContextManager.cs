@@ -180,8 +180,6 @@ namespace Garlelio.Managers
                     // The cast is unchecked, so values above 65535 wrap. For example, 70000
                     // becomes 4464.
                     Broker.ModifyConnectionWifi((ushort)systemId);
-                    // The Wi-Fi poller fills the data cache (setups, then live status) while the link is up.
-                    BrokerScheduler.Start();
                     break;
 
                 case TransportModes.MQTT:

@@ -11,6 +11,7 @@ using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.Communication;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Hosting;
@@ -81,6 +82,7 @@ public static class ConsolePlatform
             return alert.Answer.Task;
         };
         Toast.Shown = text => Out.WriteLine($"[toast] {text}");
+        DependencyService.RegisterSingleton<IFontNamedSizeService>(new HostFontNamedSizeService());
     }
 
     private static void SetInternal(Type type, string method, params object[] args) =>
@@ -95,7 +97,10 @@ public static class ConsolePlatform
         Window = Invoke(() =>
         {
             var app = App.Services.GetRequiredService<IApplication>();
-            return (Window)app.CreateWindow(new ActivationState(new MauiContext(App.Services)));
+            var context = new MauiContext(App.Services);
+            // Elements not yet in a window (an animation started in a constructor) find the app's services through its handler.
+            app.Handler = new HostApplicationHandler(context);
+            return (Window)app.CreateWindow(new ActivationState(context));
         });
         WaitIdle();
         return Window;
@@ -148,7 +153,7 @@ public static class ConsolePlatform
         _targets = new List<Target>();
         if (page == null)
             return "(no page)";
-        sb.AppendLine($"== {page.Title} ({page.GetType().Name}{(Window.Navigation.ModalStack.Count > 0 ? ", modal" : "")}) ==");
+        sb.AppendLine($"== {(string.IsNullOrEmpty(page.Title) ? "" : page.Title + " ")}({page.GetType().Name}{(Window.Navigation.ModalStack.Count > 0 ? ", modal" : "")}) ==");
         Walk(page, "  ", sb, false, false);
         return sb.ToString().TrimEnd();
     });
@@ -203,7 +208,9 @@ public static class ConsolePlatform
                 line = "(busy)";
                 break;
             case ItemsView iv:
-                WalkItems(iv, iv.ItemsSource, iv.ItemTemplate, pad, sb, iv.EmptyView);
+                // A grouped list shows the groups' items (each group is a list of them).
+                WalkItems(iv, iv is GroupableItemsView { IsGrouped: true } ? iv.ItemsSource?.Cast<IEnumerable>().SelectMany(g => g.Cast<object>()).ToList() : iv.ItemsSource,
+                    iv.ItemTemplate, pad, sb, iv.EmptyView);
                 return;
             case ListView lv:
                 WalkItems(lv, lv.ItemsSource, lv.ItemTemplate, pad, sb, null);
@@ -374,7 +381,7 @@ public static class ConsolePlatform
     });
 
     private static Target TargetAt(int n) =>
-        n >= 1 && n <= _targets.Count ? _targets[n - 1] : throw new ArgumentOutOfRangeException(nameof(n), $"no element [{n}] on the page");
+        n >= 1 && n <= _targets.Count ? _targets[n - 1] : throw new InvalidOperationException($"no element [{n}] on the page");
 
     /// <summary>Answers the oldest waiting alert (true = accept).</summary>
     public static bool Answer(bool accept)
@@ -689,4 +696,37 @@ public sealed class HostBrowser : IBrowser
         ConsolePlatform.Out.WriteLine($"[browser] {uri}");
         return Task.FromResult(true);
     }
+}
+
+// -------------------------------------------------------------------- handlers and platform services
+
+/// <summary>The application's handler: no native application object here, only the app's MauiContext.</summary>
+public sealed class HostApplicationHandler(IMauiContext context) : IElementHandler
+{
+    public IMauiContext MauiContext { get; private set; } = context;
+    public IElement VirtualView { get; private set; }
+    public object PlatformView => null;
+    public void SetMauiContext(IMauiContext mauiContext) => MauiContext = mauiContext;
+    public void SetVirtualView(IElement view) => VirtualView = view;
+    public void UpdateValue(string property) { }
+    public void Invoke(string command, object args = null) { }
+    public void DisconnectHandler() => VirtualView = null;
+}
+
+/// <summary>Named font sizes (Device.GetNamedSize, FontSize="Large") in device-independent units, as a phone's type scale.</summary>
+public sealed class HostFontNamedSizeService : IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10,
+        NamedSize.Small => 12,
+        NamedSize.Medium => 16,
+        NamedSize.Large => 20,
+        NamedSize.Body => 16,
+        NamedSize.Caption => 12,
+        NamedSize.Header => 32,
+        NamedSize.Title => 24,
+        NamedSize.Subtitle => 18,
+        _ => 14
+    };
 }

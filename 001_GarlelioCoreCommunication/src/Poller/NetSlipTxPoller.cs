@@ -17,7 +17,17 @@ public class NetSlipTxPoller : INetSlipTxPoller
         CmdRequestTypes.CellGroupSetupInfo,
         CmdRequestTypes.ShuntSetupInfo,
         CmdRequestTypes.CommsChSetupInfo,
-        CmdRequestTypes.Poller_SetupAll,
+        CmdRequestTypes.ExpansionSetupInfo,
+        CmdRequestTypes.TimeSyncSetupInfo,
+        CmdRequestTypes.CriticalSetupInfo,
+        CmdRequestTypes.ChargeSetupInfo,
+        CmdRequestTypes.DischgSetupInfo,
+        CmdRequestTypes.ThermalSetupInfo,
+        CmdRequestTypes.RemoteSetupInfo,
+        CmdRequestTypes.SchedulerASetupInfo,
+        CmdRequestTypes.StripCycleSetupInfo,
+        CmdRequestTypes.SchedulerBSetupInfo,
+        CmdRequestTypes.SocLimitSetupInfo,
     };
 
     private readonly ITimer _timer;

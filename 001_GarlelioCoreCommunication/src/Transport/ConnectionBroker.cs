@@ -1,3 +1,4 @@
+using Garlelio.Core.Communication.Poller;
 using System;
 using Garlelio.Core.Communication.MQTT.Interfaces;
 using Garlelio.Core.Communication.Network.Interfaces;
@@ -19,13 +20,15 @@ namespace Garlelio.Core.Communication.Transport
         private readonly INetUdpService _netUdpService;
         private readonly IMqttService _mqttService;
         private readonly IDeviceMqttService _deviceMqttService;
+        private readonly INetSlipTxPoller _netPoller;
 
         public ConnectionBroker(IWatchMonToolkitSettings settings,
             ISettingsManager settingsManager,
             IConnectionMsgHeader stats,
             INetUdpService netUdpService,
             IMqttService mqttService,
-            IDeviceMqttService deviceMqttService)
+            IDeviceMqttService deviceMqttService,
+            INetSlipTxPoller netPoller = null)
         {
             _settings = settings;
             _settingsManager = settingsManager;
@@ -33,6 +36,7 @@ namespace Garlelio.Core.Communication.Transport
             _netUdpService = netUdpService;
             _mqttService = mqttService;
             _deviceMqttService = deviceMqttService;
+            _netPoller = netPoller;
         }
 
         public bool IsOpen => _stats.IsOpen;
@@ -71,11 +75,14 @@ namespace Garlelio.Core.Communication.Transport
             _settings.SystemID = systemId;
             SaveMode(TransportModes.Wifi);
             _netUdpService.Connect();
+            // The UDP poller asks for the setup records once the link is up, then polls the live status.
+            _netPoller?.Start();
         }
 
         public void ModifyConnectionMQTT()
         {
             _netUdpService.Close();
+            _netPoller?.Stop();
             _stats.Reset();
             _stats.Connected = false;
             SaveMode(TransportModes.MQTT);
@@ -85,6 +92,7 @@ namespace Garlelio.Core.Communication.Transport
         public void ModifyConnectionWebAccess(bool forceLoad = false)
         {
             _netUdpService.Close();
+            _netPoller?.Stop();
             SaveMode(TransportModes.WebAccess);
             if (forceLoad || !_mqttService.Client.IsStarted)
             {
@@ -167,6 +175,7 @@ namespace Garlelio.Core.Communication.Transport
         private void CloseAll()
         {
             _netUdpService.Close();
+            _netPoller?.Stop();
             _mqttService.cmdTx_Unregister();
             _stats.Connected = false;
             _stats.IsOpen = false;
