@@ -103,7 +103,8 @@ public sealed class Device : IDisposable
         TelemPwd = 0x5537, TelemGeneral = 0x5538, TelemId = 0x5539, Comms = 0x6132, RemoteStatus = 0x4932;
 
     // app -> device commands
-    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifyAuthMode = 0x2A45, StartActiveBroadcast = 0x2A66;
+    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifySocCapacity = 0x2A44, ModifyAuthMode = 0x2A45,
+        StartActiveBroadcast = 0x2A66;
 
     static readonly Dictionary<ushort, (string Name, int Length)> Setups = new()
     {
@@ -184,6 +185,7 @@ public sealed class Device : IDisposable
 
     public ushort SystemId => U16(_records[SystemSetup], 10);
     public byte AuthMode { get { lock (_lock) return _authMode; } }
+    public double StateOfCharge { get { lock (_lock) return _soc; } }
     public IPEndPoint LocalEndPoint => (IPEndPoint)_udp?.Client.LocalEndPoint;
 
     /// <summary>A copy of a setup record as the device would send it (read layout).</summary>
@@ -316,6 +318,11 @@ public sealed class Device : IDisposable
                     _clockOffset = BitConverter.ToUInt32(frame, 8) - (DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
                     Log($"<- time sync to {new DateTime(1970, 1, 1).AddSeconds(BitConverter.ToUInt32(frame, 8)):yyyy-MM-dd HH:mm:ss}{note}");
                     replies = new() { Record(TimeSync) };
+                    break;
+                case ModifySocCapacity:
+                    _soc = Math.Clamp((frame[8] - 10) / 2.0, 0, 100); // SoC byte = % * 2 + 10
+                    Log($"<- state of charge set to {_soc} %{note}");
+                    replies = new() { LiveFrame() };
                     break;
                 case StartActiveBroadcast:
                     Log($"<- start active broadcast, {BitConverter.ToInt16(frame, 8)} s{note}");
@@ -744,6 +751,8 @@ public sealed class Device : IDisposable
         s[68] = 1; s[69] = 4;                     // hardware 4.1
         Put32(s, 70, _options.Serial);
         s[74] = 1;                                // show scheduler
+        Put16(s, 12, 10001);                      // hub ID and quick session interval within the app's accepted ranges
+        Put32(s, 78, 60);
 
         var g = _records[CellGroup];
         g[8] = 1; g[9] = 4; g[10] = 1; g[11] = (byte)_options.Cells;
@@ -806,6 +815,7 @@ public sealed class Device : IDisposable
         _records[StripCycle][8] = 1;
         _records[SocLimit][8] = 1;
         _records[Expansion][8] = 1;
+        for (var i = 21; i <= 26; i++) _records[Expansion][i] = 255; // inputs 1-6 unassigned
         Step();
     }
 
