@@ -70,6 +70,8 @@ namespace BrilaRo
             {
                 var context = container.Resolve<IAppContextManager>();
                 context.Init();
+                // The menu's view model handles the hub's forced logout, so it exists from the start.
+                container.Resolve<MenuViewViewModel>();
                 // The idle handler is attached only after Init returns. Anything Init triggers
                 // before this line sees whatever handler was set before.
                 context.SessionManager.TerminateAppIdleSession = async () => await navigationService.NavigateAsync("NavigationPage/IdleWarningPage");

@@ -107,6 +107,7 @@ namespace BrilaRo.ViewModels
                     // messages are ignored.
                     await _authManager.UnsubscribeHubTopicsAsync();
                     _authManager.ForgotPasswordMessagedReceived -= OnForgotPasswordMessagedReceived;
+                    DisplayMessage = AppResources.Lbl_EmailSent;
                 }
                 else
                 {

@@ -87,7 +87,16 @@ namespace BrilaRo.ViewModels
                     App = _deviceInfo.Platform.Shorten(),
                     Env = AppEnvironment.mob.ToString()
                 };
-                await _authManager.LogonAsync(requestEntity);
+                try
+                {
+                    await _authManager.LogonAsync(requestEntity);
+                }
+                catch (ArgumentNullException)
+                {
+                    // An empty password is not sent (it cannot be encrypted), so no reply will come.
+                    DisplayMessage = AppResources.Lbl_InvalidCredentials;
+                    IsPageBusy = false;
+                }
             });
         }
 

@@ -58,7 +58,7 @@ public partial class MenuViewViewModel : ObservableObject, IDisposable
     private void ForceLogout(UserForcedLogoutResponse e)
     {
         // A forced logout for any other user is ignored.
-        if (e.UserId == _appContextManager.CurrentUser.UserId)
+        if (e.UserId == _appContextManager.CurrentUser?.UserId)
         {
             _menuNavigationService.LogoutUser();
         }

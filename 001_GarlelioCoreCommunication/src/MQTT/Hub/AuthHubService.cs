@@ -121,8 +121,7 @@ namespace Garlelio.Core.Communication.MQTT.Hub
                 CmdTopics.HubUserRegistrationPath,
                 CmdTopics.HubUserRegistrationVerificationPath,
                 CmdTopics.HubUserResendRegistrationCodePath,
-                CmdTopics.HubUserForgotPasswordPath,
-                CmdTopics.HubUserForcedLogoutPath
+                CmdTopics.HubUserForgotPasswordPath
             };
 
             await UnsubscribeHubSubscriptionsAsync(sessionId, topics);
