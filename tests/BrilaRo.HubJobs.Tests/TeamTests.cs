@@ -1,0 +1,87 @@
+using BrilaRo.ViewModels;
+using BrilaRo.ViewModels.Devices;
+using ConsoleHost;
+using Garlelio.Managers.Interfaces;
+using static BrilaRo.HubJobs.Tests.AppFixture;
+
+namespace BrilaRo.HubJobs.Tests;
+
+/// <summary>Teams, their devices, and logging out (J11-J13) against the hub stand-in.</summary>
+[Collection("app")]
+public class TeamTests(AppFixture app)
+{
+    static string[] Names<T>(IEnumerable<T> items, Func<T, string> name) => items.Select(name).ToArray();
+
+    /// <summary>Signs in, picks the seed team and opens the device with the given serial number; returns the dashboard's view model.</summary>
+    static DeviceDashboardPageViewModel OpenDevice(TeamListPageViewModel teams, string serial)
+    {
+        Until(() => teams.Teams.Any(t => t.TeamName == "Seed Team"), 10, "the seed team is listed");
+        Run(() => teams.SelectTeamCommand.Execute(teams.Teams.First(t => t.TeamName == "Seed Team")));
+        var devices = Page<TeamDeviceListPageViewModel>();
+        Until(() => devices.Devices.Count == 2, 10, "the team's devices are listed");
+        Run(() => devices.SelectDeviceCommand.Execute(devices.Devices.First(d => d.SerialNumber.ToString() == serial)));
+        return Page<DeviceDashboardPageViewModel>();
+    }
+
+    [Fact]
+    public void Teams_and_their_devices_are_searched_sorted_and_picked_and_the_dashboard_opens_with_the_hubs_device()
+    {
+        var teams = app.SignIn();
+        Until(() => teams.Teams.Count == 2, 10, "the user's two teams are listed");
+        Assert.Equal(new[] { "Alpha Team", "Seed Team" }, Names(teams.Teams, t => t.TeamName));
+        Run(() => teams.SortCommand.Execute(null));
+        Assert.Equal(new[] { "Seed Team", "Alpha Team" }, Names(teams.Teams, t => t.TeamName));
+        Run(() => { teams.SearchQuery = "seed"; teams.SearchCommand.Execute(null); });
+        Assert.Equal(new[] { "Seed Team" }, Names(teams.Teams, t => t.TeamName));
+
+        Run(() => teams.SelectTeamCommand.Execute(teams.Teams[0]));
+        var devices = Page<TeamDeviceListPageViewModel>();
+        Until(() => devices.Devices.Count == 2, 10, "the team's devices are listed");
+        Assert.Equal(new[] { "Bench A", "Bench B" }, Names(devices.Devices, d => d.Name));
+        Run(() => devices.SortCommand.Execute(null));
+        Until(() => devices.Devices[0].Name == "Bench B", 5, "the devices are sorted descending");
+        Run(() => { devices.SearchQuery = "123457"; devices.SearchCommand.Execute(null); });
+        Assert.Equal(new[] { "Bench B" }, Names(devices.Devices, d => d.Name));
+
+        Run(() => devices.SelectDeviceCommand.Execute(devices.Devices[0]));
+        var dashboard = Page<DeviceDashboardPageViewModel>();
+        Until(() => dashboard.Device != null, 10, "the dashboard loads the device");
+        Assert.Equal(("Bench B", 123457, 1002), (dashboard.Device.Name, dashboard.Device.SerialNumber, dashboard.Device.Id));
+        Until(() => app.Logged("pick: user DEMO@TEST.LOCAL team 1 serial 123457"), 10, "the hub is told of the pick");
+    }
+
+    [Fact]
+    public void Logging_out_from_the_menu_the_status_icon_and_the_team_list_asks_first_and_returns_to_the_welcome_page()
+    {
+        var context = Service<IAppContextManager>();
+        var entries = new (string From, Func<System.Windows.Input.ICommand> Command)[]
+        {
+            ("menu", () => { OpenDevice(app.SignIn(), "123456"); return Service<MenuViewViewModel>().Logout; }),
+            ("status icon", () => { OpenDevice(app.SignIn(), "123456"); return Service<StatusIconsViewModel>().StatusModel.IsConnected.StatusCommand; }),
+            ("team list", () => app.SignIn().LogoutCommand),
+        };
+        foreach (var (from, command) in entries)
+        {
+            var logout = command();
+            var page = ConsolePlatform.CurrentPage.GetType().Name;
+            Run(() => logout.Execute(null));
+            Confirm(false);
+            Assert.True(On(page), $"{from}: No keeps the page");
+            Assert.NotNull(context.LoggedInUserId);
+
+            Run(() => logout.Execute(null));
+            Confirm(true);
+            Until(() => On("WelcomePage"), 10, $"{from}: the welcome page shows");
+            Assert.Null(context.LoggedInUserId);
+        }
+    }
+
+    [Fact]
+    public void A_forced_logout_from_the_hub_returns_to_the_welcome_page()
+    {
+        app.SignIn();
+        Assert.True(app.Hub.ForceLogoutAsync(User).GetAwaiter().GetResult());
+        Until(() => On("WelcomePage"), 10, "the welcome page shows");
+        Assert.Null(Service<IAppContextManager>().LoggedInUserId);
+    }
+}
