@@ -68,10 +68,10 @@ namespace BrilaRo
             // the continuation task means exceptions from Init do surface to this await.
             await navigationService.NavigateAsync("NavigationPage/WelcomePage").ContinueWith(_ =>
             {
-                var context = container.Resolve<IAppContextManager>();
-                context.Init();
                 // The menu's view model handles the hub's forced logout, so it exists from the start.
                 container.Resolve<MenuViewViewModel>();
+                var context = container.Resolve<IAppContextManager>();
+                context.Init();
                 // The idle handler is attached only after Init returns. Anything Init triggers
                 // before this line sees whatever handler was set before.
                 context.SessionManager.TerminateAppIdleSession = async () => await navigationService.NavigateAsync("NavigationPage/IdleWarningPage");
