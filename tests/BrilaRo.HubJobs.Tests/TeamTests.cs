@@ -79,8 +79,10 @@ public class TeamTests(AppFixture app)
     [Fact]
     public void A_forced_logout_from_the_hub_returns_to_the_welcome_page()
     {
-        app.SignIn();
-        Assert.True(app.Hub.ForceLogoutAsync(User).GetAwaiter().GetResult());
+        // A user of its own, so the hub pushes only to this sign-in's session.
+        app.Hub.AddUser("forced@test.local", "password3", verified: true);
+        app.SignIn("forced@test.local", "password3");
+        Assert.True(app.Hub.ForceLogoutAsync("forced@test.local").GetAwaiter().GetResult());
         Until(() => On("WelcomePage"), 10, "the welcome page shows");
         Assert.Null(Service<IAppContextManager>().LoggedInUserId);
     }
