@@ -304,7 +304,7 @@ public static class ConsolePlatform
 
     // ---------------------------------------------------------------- commands
 
-    /// <summary>Taps the numbered element of the last Render: button, image button, tap gesture, item, switch, checkbox.</summary>
+    /// <summary>Taps the numbered element of the last Render: button, image button, entry (focus), tap gesture, item, switch, checkbox.</summary>
     public static string Tap(int n) => Invoke(() =>
     {
         var t = TargetAt(n);
@@ -317,6 +317,13 @@ public static class ConsolePlatform
                 return null;
             case ImageButton ib:
                 ib.SendClicked();
+                return null;
+            case Entry en:
+                // A tap focuses the field, as on the phone (its Focused handlers run), then leaves it.
+                var focused = (BindablePropertyKey)typeof(VisualElement)
+                    .GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                en.SetValue(focused, true);
+                en.SetValue(focused, false);
                 return null;
             case Switch sw:
                 sw.IsToggled = !sw.IsToggled;

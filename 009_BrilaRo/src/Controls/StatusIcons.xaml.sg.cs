@@ -260,6 +260,10 @@ namespace BrilaRo.Controls
 
         var imageButton17 = new ImageButton();
 
+        imageButton17.SetBinding(ImageButton.CommandProperty, new Binding("StatusIconsViewModel.StatusModel.WizardSetupRequired.StatusCommand"));
+
+        imageButton17.SetValue(ImageButton.CommandParameterProperty, global::Garlelio.Common.Enums.MenuSubItemType.SetupWizard);
+
         imageButton17.SetBinding(VisualElement.IsVisibleProperty, new Binding("StatusIconsViewModel.StatusModel.WizardSetupRequired.Value"));
 
         imageButton17.Source = ImageSource.FromFile("ic_status_setup_wizard");

@@ -52,6 +52,8 @@ public partial class StatusIconsViewModel : ObservableObject
     {
         StatusModel.IsConnected.StatusCommand = Logout;
         StatusModel.TransportMode.StatusCommand = Logout;
+        // The wizard-required icon opens the setup wizard.
+        StatusModel.WizardSetupRequired.StatusCommand = NavigateToItem;
     }
 
     public ICommand Logout { get; set; }

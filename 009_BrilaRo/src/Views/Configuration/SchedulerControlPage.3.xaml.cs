@@ -30,6 +30,12 @@ public partial class SchedulerControlPage : PageBase
         button.SetBinding(Button.CommandParameterProperty, new Binding("."));
 
         button.Style = FindResource("btnHr") as Style;
+        // The tile's name and state as text ("H07:True").
+        button.SetBinding(Button.TextProperty, new MultiBinding
+        {
+            StringFormat = "{0}:{1}",
+            Bindings = { new Binding(nameof(ControlSchedulerTileModel.TileName)), new Binding(nameof(ControlSchedulerTileModel.UseCustomBackColor)) }
+        });
 
         return button;
     }

@@ -25,6 +25,8 @@ public partial class SchedulerControlPage : PageBase
       FridayTiles.SetBinding(BindableLayout.ItemsSourceProperty, "SchedulerModel.Friday.ControlSchedulerTiles");
       SaturdayTiles.SetBinding(BindableLayout.ItemsSourceProperty, "SchedulerModel.Saturday.ControlSchedulerTiles");
       SundayTiles.SetBinding(BindableLayout.ItemsSourceProperty, "SchedulerModel.Sunday.ControlSchedulerTiles");
+      foreach (var day in new[] { MondayTiles, TuesdayTiles, WednesdayTiles, ThursdayTiles, FridayTiles, SaturdayTiles, SundayTiles })
+         BindableLayout.SetItemTemplate(day, CreateTileTemplate());
 
       // nameof guards only these top-level names, not the nested SchedulerModel paths.
       ConnectionIndicator.SetBinding(VisualElement.IsVisibleProperty, nameof(SchedulerControlPageViewModel.DeviceConnected));

@@ -14,6 +14,7 @@ public partial class SetupWizardPage : PageBase
         // uses.
         InitializeComponent();
         SetBindings();
+        AddWizardRows();
     }
 
     private void SetBindings()

@@ -1,6 +1,7 @@
 using BrilaRo.Base;
 using BrilaRo.Resources;
 using BrilaRo.ViewModels.Configuration;
+using Garlelio.Core.ToolkitBase.Data.Types;
 using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.Controls.Shapes;
 
@@ -83,6 +84,7 @@ public partial class StateOfChargeControlPage : PageBase
 
         var editButton = new Button
         {
+            Text = AppResources.Lbl_Edit,
             HorizontalOptions = LayoutOptions.End,
             ImageSource = new FontImageSource
             {
@@ -182,13 +184,13 @@ public partial class StateOfChargeControlPage : PageBase
             }
         };
 
-        var saveButton = new Button();
+        var saveButton = new Button { Text = AppResources.Btn_Save };
         saveButton.SetBinding(Button.CommandProperty, nameof(StateOfChargeControlPageViewModel.SaveCommand));
 
-        var undoButton = new Button();
+        var undoButton = new Button { Text = AppResources.Lbl_Undo };
         undoButton.SetBinding(Button.CommandProperty, nameof(StateOfChargeControlPageViewModel.UndoCommand));
 
-        var defaultButton = new Button();
+        var defaultButton = new Button { Text = AppResources.Lbl_Default };
         defaultButton.SetBinding(Button.CommandProperty, nameof(StateOfChargeControlPageViewModel.DefaultCommand));
 
         var editBar = new HorizontalStackLayout
@@ -256,6 +258,7 @@ public partial class StateOfChargeControlPage : PageBase
             },
         };
         openPickerButton.SetBinding(Button.CommandProperty, nameof(StateOfChargeControlPageViewModel.OpenPickerCommand));
+        openPickerButton.CommandParameter = PickerListType.SocLimitBasedOnMode1;
         // The picker can be opened only in edit mode.
         openPickerButton.SetBinding(VisualElement.IsEnabledProperty, nameof(StateOfChargeControlPageViewModel.IsEdit));
         setup1Header.Add(openPickerButton, 2, 0);
@@ -475,7 +478,12 @@ public partial class StateOfChargeControlPage : PageBase
                     {
                         setup1Header,
                         setup1Events,
-                        setup1Monitor
+                        setup1Monitor,
+                        // The limits of SoC 1, as the named labels of StateOfChargeControlPage.3 bind them.
+                        NumpadButton(NumPadListType.SocLimitLoCutout1, "SocLimit.Setup.ShuntSocLoCutout1"),
+                        NumpadButton(NumPadListType.SocLimitSoCLo1, "SocLimit.Setup.ShuntSocLo1"),
+                        NumpadButton(NumPadListType.SocLimitSoCHi1, "SocLimit.Setup.ShuntSocHi1"),
+                        NumpadButton(NumPadListType.SocLimitHiCutout1, "SocLimit.Setup.ShuntSocHiCutout1")
                     }
                 }
             }
@@ -491,5 +499,15 @@ public partial class StateOfChargeControlPage : PageBase
         pageContent.Add(new ScrollView { Content = stackLayout }, 0, 4);
 
         Content = pageContent;
+    }
+
+    /// <summary>A limit whose button opens the numpad for it while editing.</summary>
+    private static View NumpadButton(NumPadListType type, string path)
+    {
+        var button = new Button { CommandParameter = type };
+        button.SetBinding(Button.CommandProperty, nameof(StateOfChargeControlPageViewModel.ShowNumpadCommand));
+        button.SetBinding(VisualElement.IsEnabledProperty, nameof(StateOfChargeControlPageViewModel.IsEdit));
+        button.SetBinding(Button.TextProperty, path);
+        return new HorizontalStackLayout { new Label { Text = type.GetDescription() }, button };
     }
 }

@@ -1,6 +1,9 @@
 using BrilaRo.Services;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Configuration;
+using Garlelio.Core.ToolkitBase.Data.Types;
+using Garlelio.Data.Models;
+using Garlelio.Localization;
 using Microsoft.Maui.Controls;
 
 namespace BrilaRo.Views.Configuration;
@@ -26,16 +29,16 @@ public partial class ThermalControlPage : PageBase
         var statusResultLabel = new Label();
         statusResultLabel.SetBinding(Label.TextProperty, "StatusResult");
 
-        var editButton = new Button();
+        var editButton = new Button { Text = AppResources.Lbl_Edit };
         editButton.SetBinding(VisualElement.IsVisibleProperty, "AllowEdit");
 
-        var editingLabel = new Label();
+        var editingLabel = new Label { Text = AppResources.Lbl_Edit };
         // The editing label and the edit bar both follow IsEdit, so they always appear together.
         editingLabel.SetBinding(VisualElement.IsVisibleProperty, "IsEdit");
 
         editButton.SetBinding(Button.CommandProperty, "EditCommand");
 
-        var connectedLabel = new Label();
+        var connectedLabel = new Label { Text = "Connected" };
         connectedLabel.SetBinding(VisualElement.IsVisibleProperty, "DeviceConnected");
 
         var deviceTimeLabel = new Label();
@@ -49,13 +52,13 @@ public partial class ThermalControlPage : PageBase
         var editBar = new HorizontalStackLayout();
         editBar.SetBinding(VisualElement.IsVisibleProperty, "IsEdit");
 
-        var saveButton = new Button();
+        var saveButton = new Button { Text = AppResources.Btn_Save };
         saveButton.SetBinding(Button.CommandProperty, "SaveCommand");
 
-        var undoButton = new Button();
+        var undoButton = new Button { Text = AppResources.Lbl_Undo };
         undoButton.SetBinding(Button.CommandProperty, "UndoCommand");
 
-        var defaultButton = new Button();
+        var defaultButton = new Button { Text = AppResources.Lbl_Default };
         defaultButton.SetBinding(Button.CommandProperty, "DefaultCommand");
 
         editBar.Children.Add(saveButton);
@@ -71,6 +74,7 @@ public partial class ThermalControlPage : PageBase
 
         var controlModeButton = new Button();
         controlModeButton.SetBinding(Button.CommandProperty, "OpenPickerCommand");
+        controlModeButton.CommandParameter = PickerListType.ControlModeCool;
         // Tied to IsEdit, so the control mode changes only in edit mode.
         controlModeButton.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
         controlModeButton.SetBinding(Button.TextProperty, "ControlModel.ControlModeCool");
@@ -85,11 +89,13 @@ public partial class ThermalControlPage : PageBase
 
         var hiCellTempButton = new Button();
         hiCellTempButton.SetBinding(Button.CommandProperty, "ShowNumpadCommand");
+        hiCellTempButton.CommandParameter = NumPadListType.HiCellTemp;
         hiCellTempButton.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
         hiCellTempButton.SetBinding(Button.TextProperty, "ControlModel.HiCellTemp");
 
         var heatHiCellTempGapButton = new Button();
         heatHiCellTempGapButton.SetBinding(Button.CommandProperty, "ShowNumpadCommand");
+        heatHiCellTempGapButton.CommandParameter = NumPadListType.HiCellTempGapHeat;
         heatHiCellTempGapButton.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
         heatHiCellTempGapButton.SetBinding(Button.TextProperty, "ControlModel.HeatHiCellTempGap");
 
@@ -118,7 +124,34 @@ public partial class ThermalControlPage : PageBase
         layout.Children.Add(onStateCoolLabel);
         layout.Children.Add(controlModeButton);
         layout.Children.Add(hiCellTempRow);
+        // The settings the binding helpers (ThermalControlPage.3) name besides the ones above.
+        layout.Children.Add(SettingSwitch(NumPadListType.HiCellTemp.GetDescription(), "ControlModel.MonitorHiCellTemp"));
+        layout.Children.Add(SettingSwitch(NumPadListType.HiAmbientTemp.GetDescription(), "ControlModel.MonitorHiAmbient"));
+        layout.Children.Add(SettingSwitch("Cells in bypass", "ControlModel.MonitorInBypass"));
+        layout.Children.Add(NumpadButton(NumPadListType.HiAmbientTemp, "ControlModel.HiAmbientTemp"));
+        layout.Children.Add(NumpadButton(NumPadListType.HiAmbientGapHeat, "ControlModel.HeatHiAmbientGap"));
+        layout.Children.Add(NumpadButton(NumPadListType.StartTimerIntervalCool, "ControlModel.StartTimerIntervalCool"));
+        layout.Children.Add(NumpadButton(NumPadListType.StopTimerIntervalCool, "ControlModel.StopTimerIntervalCool"));
 
         return layout;
+    }
+
+    /// <summary>A named setting whose button opens the numpad for it while editing.</summary>
+    private static View NumpadButton(NumPadListType type, string path)
+    {
+        var button = new Button { CommandParameter = type };
+        button.SetBinding(Button.CommandProperty, "ShowNumpadCommand");
+        button.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
+        button.SetBinding(Button.TextProperty, path);
+        return new HorizontalStackLayout { new Label { Text = type.GetDescription() }, button };
+    }
+
+    /// <summary>A named on/off setting, changeable while editing.</summary>
+    private static View SettingSwitch(string name, string path)
+    {
+        var toggle = new Switch();
+        toggle.SetBinding(Switch.IsToggledProperty, path, BindingMode.TwoWay);
+        toggle.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
+        return new HorizontalStackLayout { new Label { Text = name }, toggle };
     }
 }

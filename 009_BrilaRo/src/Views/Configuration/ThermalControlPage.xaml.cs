@@ -9,5 +9,6 @@ public partial class ThermalControlPage : PageBase
     {
         // Builds the XAML layout; named elements stay null until this runs.
         InitializeComponent();
+        PageContent.Add(new ScrollView { Content = CreateThermalControlContent() });
     }
 }
