@@ -103,7 +103,9 @@ public sealed class Device : IDisposable
         TelemPwd = 0x5537, TelemGeneral = 0x5538, TelemId = 0x5539, Comms = 0x6132, RemoteStatus = 0x4932;
 
     // app -> device commands
-    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifyAuthMode = 0x2A45, StartActiveBroadcast = 0x2A66;
+    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifyAuthMode = 0x2A45, StartActiveBroadcast = 0x2A66,
+        ModifyWizardRecentTime = 0x2A4D;
+    const ushort LifetimeB = 0x5634; // lifetime metrics B: [24-27] when the setup wizard last completed
 
     static readonly Dictionary<ushort, (string Name, int Length)> Setups = new()
     {
@@ -170,6 +172,7 @@ public sealed class Device : IDisposable
     byte _authMode, _saveCount, _ticks, _seq;
     readonly ushort _authToken = (ushort)Random.Shared.Next(1, ushort.MaxValue);
     double _clockOffset; // seconds the app's time sync moved the device clock
+    uint _wizardTime;    // device time the app last noted a completed setup wizard (0: never)
     UdpClient _udp;
 
     public Device(DeviceOptions options, Action<string> log = null)
@@ -317,6 +320,11 @@ public sealed class Device : IDisposable
                     Log($"<- time sync to {new DateTime(1970, 1, 1).AddSeconds(BitConverter.ToUInt32(frame, 8)):yyyy-MM-dd HH:mm:ss}{note}");
                     replies = new() { Record(TimeSync) };
                     break;
+                case ModifyWizardRecentTime:
+                    _wizardTime = DeviceTime;
+                    Log($"<- wizard setup noted{note}");
+                    replies = new() { LifetimeBFrame() };
+                    break;
                 case StartActiveBroadcast:
                     Log($"<- start active broadcast, {BitConverter.ToInt16(frame, 8)} s{note}");
                     replies = new();
@@ -399,6 +407,7 @@ public sealed class Device : IDisposable
             37 => new() { Record(StripCycle) },
             38 => new() { Record(SchedulerB) },
             39 => new() { Record(SocLimit) },
+            44 => new() { LifetimeBFrame() },
             58 => new() { Record(TelemPwd) },
             59 => new() { Record(TelemGeneral) },
             60 => new() { Record(TelemId) },
@@ -524,6 +533,13 @@ public sealed class Device : IDisposable
     byte InBypass => (byte)_bypassMa.Count(a => a > 0);
     byte OpState => (byte)(_amp > 0.5 ? 4 : _amp < -0.5 ? 2 : 1); // charging, discharging, idle
     uint DeviceTime => (uint)((DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds + _clockOffset); // local seconds
+
+    byte[] LifetimeBFrame()
+    {
+        var f = Stamp(NewFrame(LifetimeB, 104));
+        Put32(f, 24, _wizardTime);
+        return f;
+    }
 
     byte[] DiscoFrame()
     {

@@ -52,6 +52,24 @@ namespace Garlelio.Data.Models
         public const long DAYS_PER_WEEK = 7;
 
         #endregion Private Properties
+        /// <summary>
+        /// An empty setup (Map writes into it), the seven weekday tile sets and the 24 hours.
+        /// </summary>
+        public ControlSchedulerSetupModel()
+        {
+            Setup = new ControlSchedulerSetupSchema();
+            Sunday = new ControlSchedulerTileSetModel(DayOfWeek.Sunday);
+            Monday = new ControlSchedulerTileSetModel(DayOfWeek.Monday);
+            Tuesday = new ControlSchedulerTileSetModel(DayOfWeek.Tuesday);
+            Wednesday = new ControlSchedulerTileSetModel(DayOfWeek.Wednesday);
+            Thursday = new ControlSchedulerTileSetModel(DayOfWeek.Thursday);
+            Friday = new ControlSchedulerTileSetModel(DayOfWeek.Friday);
+            Saturday = new ControlSchedulerTileSetModel(DayOfWeek.Saturday);
+            Hours = new ObservableCollection<HourTile>();
+            for (var h = 0; h < HOURS_PER_DAY; h++)
+                Hours.Add(new HourTile { Name = $"H{h:00}", HourIndex = h });
+        }
+
         #region Public Properties
         public DateTime StatusRxTime
         {

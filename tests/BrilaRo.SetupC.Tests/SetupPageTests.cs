@@ -1,0 +1,95 @@
+using BrilaRo.ViewModels;
+using BrilaRo.ViewModels.Configuration;
+using ConsoleHost;
+using Garlelio.Common.Enums;
+using Garlelio.Core.ToolkitBase.Data.Types.Enums;
+using Garlelio.Data.Models;
+using Garlelio.Localization;
+
+namespace BrilaRo.SetupC.Tests;
+
+/// <summary>
+/// Each page: open it from the menu, edit one number (numpad) and one option (picker), save; the device stand-in
+/// applies the save, sends the read-back, the page shows saved, and the stand-in's record holds the new values.
+/// Offsets are those of the device's read layouts (002 Data/Payload/RX).
+/// </summary>
+[Collection("app")]
+public class SetupPageTests(AppFixture app)
+{
+    const ushort Thermal = 0x5233, Remote = 0x4E33, SchedulerA = 0x5931, SocLimit = 0x5B31;
+
+    static void Run(Action action) => ConsolePlatform.Invoke(action);
+
+    static void SaveAndWait(ConfigViewModelBase vm)
+    {
+        Run(() => vm.SaveCommand.Execute(null));
+        AppFixture.Until(() => vm.StatusMessage == AppResources.Lbl_MessageConfigSavedOk, 20, "the page shows saved");
+    }
+
+    [Fact]
+    public void Thermal_saves_high_ambient_temperature_and_cooling_mode()
+    {
+        var vm = AppFixture.Open<ThermalControlPageViewModel>(MenuSubItemType.ThermalControl,
+            v => v.ControlModel.SetupRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.HiAmbientTemp));
+        AppFixture.Numpad("42");
+        Run(() => vm.OpenPickerCommand.Execute(PickerListType.ControlModeCool));
+        AppFixture.Pick("Manual On");
+        SaveAndWait(vm);
+
+        var record = app.Device.Record(Thermal);
+        Assert.Equal(42 + 40, record[26]);
+        Assert.Equal(ControlModes.ManualOn, (ControlModes)record[21]);
+    }
+
+    [Fact]
+    public void State_of_charge_limit_saves_low_limit_and_based_on()
+    {
+        var vm = AppFixture.Open<StateOfChargeControlPageViewModel>(MenuSubItemType.StateOfChargeControl,
+            v => v.SocLimit.Setup.CollectRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.SocLimitSoCLo1));
+        AppFixture.Numpad("20");
+        Run(() => vm.OpenPickerCommand.Execute(PickerListType.SocLimitBasedOnMode1));
+        AppFixture.Pick("Charging Primary");
+        SaveAndWait(vm);
+
+        var record = app.Device.Record(SocLimit);
+        Assert.Equal(20 * 2 + 10, record[12]);
+        Assert.Equal(SocLimitBasedOnModes.ChargePrimary, (SocLimitBasedOnModes)record[10]);
+    }
+
+    [Fact]
+    public void Remote_comms_saves_charger_normal_power_and_template()
+    {
+        var vm = AppFixture.Open<RemoteCommsPageViewModel>(MenuSubItemType.RemoteComms,
+            v => v.RemoteCommsSetup.SetupRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.ChargeNormVa));
+        AppFixture.Numpad("1234");
+        Run(() => vm.OpenPickerCommand.Execute(PickerListType.RemoteTemplateOptions));
+        AppFixture.Pick("High / Limited (Advanced)");
+        SaveAndWait(vm);
+
+        var record = app.Device.Record(Remote);
+        Assert.Equal(1234 * vm.RemoteCommsSetup.ScaleChgrVa, BitConverter.ToUInt16(record, 12));
+        Assert.Equal(RemoteTemplateOptions.HighLimpScale, (RemoteTemplateOptions)record[45]);
+    }
+
+    [Fact]
+    public void Scheduler_saves_a_half_hour_of_the_chosen_option()
+    {
+        var vm = AppFixture.Open<SchedulerControlPageViewModel>(MenuSubItemType.Scheduler,
+            v => v.SchedulerModel.SetupRxTime != DateTime.MinValue);
+        var before = app.Device.Record(SchedulerA)[8 + 24 + 8];
+        Run(() => vm.OpenPickerCommand.Execute(PickerListType.SchedulerOption));
+        AppFixture.Pick("Charging Alternative");
+        Run(() => vm.EditCommand.Execute(null));
+        // Monday 08:00-08:30 (TimeSlots byte 24 + 8; Charging Alternative is bit 1 of the first half hour).
+        Run(() => vm.ClickTileCommand.Execute(vm.SchedulerModel.Monday.ControlSchedulerTiles.Single(t => t.TileName == "H08")));
+        SaveAndWait(vm);
+
+        Assert.Equal(before ^ 0x02, app.Device.Record(SchedulerA)[8 + 24 + 8]);
+    }
+}
