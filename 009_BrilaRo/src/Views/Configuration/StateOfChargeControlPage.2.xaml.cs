@@ -249,6 +249,7 @@ public partial class StateOfChargeControlPage : PageBase
 
         var openPickerButton = new Button
         {
+            Text = AppResources.Lbl_BasedOn,
             ImageSource = new FontImageSource
             {
                 Glyph = Icons.Edit,
