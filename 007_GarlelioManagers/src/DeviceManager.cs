@@ -48,6 +48,18 @@ namespace Garlelio.Managers
         /// clear and save.
         /// </summary>
         private readonly SemaphoreSlim _semaphore = new SemaphoreSlim(1, 1);
+        /// <summary>
+        /// The device-row updates run one at a time: each replaces rows by delete-then-insert, so two
+        /// overlapping for the same row (live and rapid status both write the cell stats) fail the second insert.
+        /// </summary>
+        private readonly SemaphoreSlim _rowGate = new SemaphoreSlim(1, 1);
+
+        private void RunSerial(Func<Task> work) => Task.Run(async () =>
+        {
+            await _rowGate.WaitAsync();
+            try { await work(); }
+            finally { _rowGate.Release(); }
+        });
 
         public DeviceManager(IManagerToolkit managerToolkit,
             Interfaces.IAppContextManager appContextManager,
@@ -492,7 +504,7 @@ namespace Garlelio.Managers
         /// </summary>
         private void UpdateDeviceFromLiveDisplayStatus(int deviceId, LiveDisplayStatusSchema schema)
         {
-            Task.Run(async () =>
+            RunSerial(async () =>
             {
                 var cellStat = await _deviceRepository.GetCellStatsAsync(deviceId) ?? new Garlelio.DataObjects.DeviceCellStatsDto { Id = deviceId };
                 cellStat.MinCellVolt = schema.MinCellVolt;
@@ -523,7 +535,7 @@ namespace Garlelio.Managers
 
         private void UpdateDeviceFromRapidInfo(int deviceId, IDataCache data)
         {
-            Task.Run(async () =>
+            RunSerial(async () =>
             {
                 if (data == null)
                 {
@@ -543,7 +555,7 @@ namespace Garlelio.Managers
 
         private void UpdateDeviceFromFastInfo(int deviceId, IDataCache data)
         {
-            Task.Run(async () =>
+            RunSerial(async () =>
             {
                 if (data == null)
                 {
@@ -568,7 +580,7 @@ namespace Garlelio.Managers
         /// </summary>
         private void UpdateDeviceFromShuntSetup(int deviceId, IDataCache data)
         {
-            Task.Run(async () =>
+            RunSerial(async () =>
             {
                 if (data == null)
                 {
@@ -595,7 +607,7 @@ namespace Garlelio.Managers
         /// </summary>
         private void UpdateDeviceFromStatusSlow(int deviceId, IDataCache data)
         {
-            Task.Run(async () =>
+            RunSerial(async () =>
             {
                 if (data == null)
                 {
@@ -730,7 +742,7 @@ namespace Garlelio.Managers
 
         private void UpdateDeviceFromCellGroupSetup(int deviceId, IDataCache data)
         {
-            Task.Run(async () =>
+            RunSerial(async () =>
             {
                 if (data == null)
                 {
@@ -748,7 +760,7 @@ namespace Garlelio.Managers
 
         private void UpdateDeviceFromCommsChSetup(int deviceId, IDataCache data)
         {
-            Task.Run(async () =>
+            RunSerial(async () =>
             {
                 if (data == null)
                 {

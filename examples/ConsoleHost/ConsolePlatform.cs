@@ -73,6 +73,8 @@ public static class ConsolePlatform
         SetInternal(typeof(DeviceDisplay), "SetCurrent", new HostDeviceDisplay());
         SetInternal(typeof(Email), "SetDefault", new HostEmail());
         SetInternal(typeof(Browser), "SetDefault", new HostBrowser());
+        // Named font sizes (FontSize="Small" in XAML) come from the platform, as Android registers its own.
+        DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, HostFontNamedSizes>();
 
         PageDialogService.AlertHandler = (title, message, accept, cancel) =>
         {
@@ -667,6 +669,21 @@ public sealed class HostDeviceDisplay : IDeviceDisplay
     public bool KeepScreenOn { get; set; }
     public DisplayInfo MainDisplayInfo { get; } = new(1080, 2340, 3, DisplayOrientation.Portrait, DisplayRotation.Rotation0, 60);
     public event EventHandler<DisplayInfoChangedEventArgs> MainDisplayInfoChanged { add { } remove { } }
+}
+
+/// <summary>Named font sizes in device-independent units, a phone's usual values.</summary>
+public sealed class HostFontNamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10,
+        NamedSize.Small or NamedSize.Caption => 12,
+        NamedSize.Large => 18,
+        NamedSize.Body or NamedSize.Subtitle => 16,
+        NamedSize.Title => 24,
+        NamedSize.Header => 96,
+        _ => 14
+    };
 }
 
 /// <summary>The mail the app would hand to the mail app, shown as text.</summary>

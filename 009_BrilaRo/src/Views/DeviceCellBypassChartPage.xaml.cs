@@ -9,5 +9,7 @@ public partial class DeviceCellBypassChartPage
     public DeviceCellBypassChartPage()
     {
         InitializeComponent();
+        // The rows are built by the code template written for the page's item model (CellNodeBypassItemModel).
+        MainCollectionView.ItemTemplate = CreateBypassItemTemplate();
     }
 }
