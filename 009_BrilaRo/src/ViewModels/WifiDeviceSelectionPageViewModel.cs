@@ -235,6 +235,9 @@ public partial class WifiDeviceSelectionPageViewModel : ViewModelBase
             // Remove devices not presented in the new collection
             Devices.Remove(item);
         }
+
+        // A device found after the search gave up replaces the "No device found" placeholder.
+        UpdateEmptyPlaceholder();
     }
 
     #endregion
