@@ -71,8 +71,9 @@ namespace BrilaRo
                 var context = container.Resolve<IAppContextManager>();
                 context.Init();
                 // The idle handler is attached only after Init returns. Anything Init triggers
-                // before this line sees whatever handler was set before.
-                context.SessionManager.TerminateAppIdleSession = async () => await navigationService.NavigateAsync("NavigationPage/IdleWarningPage");
+                // before this line sees whatever handler was set before. The monitor calls it from a
+                // timer thread, so the navigation is handed to the UI thread.
+                context.SessionManager.TerminateAppIdleSession = async () => await MainThread.InvokeOnMainThreadAsync(() => navigationService.NavigateAsync("NavigationPage/IdleWarningPage"));
             });
         }
 

@@ -5,6 +5,8 @@ using CommunityToolkit.Mvvm.Messaging;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Core.ToolkitBase.Interfaces;
 using Garlelio.Core.ToolkitBase.Settings.Types;
+using Garlelio.Managers;
+using Garlelio.Managers.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
 
@@ -20,9 +22,11 @@ public static class AppStart
         public string HubServer { get; init; } = "127.0.0.1";
         public ushort HubPort { get; init; } = 1883;
         public bool HubTls { get; init; }
+        /// <summary>The idle monitor's time (SessionManager.IdleTime), to see the idle warning sooner.</summary>
+        public double? IdleSeconds { get; init; }
     }
 
-    /// <summary>Options from --data DIR --device ADDRESS --hub HOST --hub-port N --hub-tls.</summary>
+    /// <summary>Options from --data DIR --device ADDRESS --hub HOST --hub-port N --hub-tls --idle SECONDS.</summary>
     public static Options Parse(string[] args)
     {
         var o = new Options();
@@ -36,7 +40,8 @@ public static class AppStart
                 "--hub" => o with { HubServer = Value() },
                 "--hub-port" => o with { HubPort = ushort.Parse(Value()) },
                 "--hub-tls" => o with { HubTls = true },
-                _ => throw new ArgumentException($"unknown option {args[i]}; options: --data DIR --device ADDRESS --hub HOST --hub-port N --hub-tls")
+                "--idle" => o with { IdleSeconds = double.Parse(Value(), System.Globalization.CultureInfo.InvariantCulture) },
+                _ => throw new ArgumentException($"unknown option {args[i]}; options: --data DIR --device ADDRESS --hub HOST --hub-port N --hub-tls --idle SECONDS")
             };
         }
         return o;
@@ -49,7 +54,12 @@ public static class AppStart
         // The platform's back button: MainActivity.OnBackPressed sends this message.
         ConsolePlatform.Back = () => WeakReferenceMessenger.Default.Send(new RequestBackModel());
         return ConsolePlatform.Start(MauiProgram.CreateMauiApp,
-            app => PointAtThisMachine(app.Services.GetRequiredService<IWatchMonToolkitSettings>(), options));
+            app =>
+            {
+                PointAtThisMachine(app.Services.GetRequiredService<IWatchMonToolkitSettings>(), options);
+                if (options.IdleSeconds is { } idle && app.Services.GetRequiredService<ISessionManager>() is SessionManager sessions)
+                    sessions.IdleTime = TimeSpan.FromSeconds(idle);
+            });
     }
 
     /// <summary>The device address for the UDP transport; the hub as the MQTT connection's custom item (MqttService takes the first).</summary>

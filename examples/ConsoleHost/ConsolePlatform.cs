@@ -73,6 +73,8 @@ public static class ConsolePlatform
         SetInternal(typeof(DeviceDisplay), "SetCurrent", new HostDeviceDisplay());
         SetInternal(typeof(Email), "SetDefault", new HostEmail());
         SetInternal(typeof(Browser), "SetDefault", new HostBrowser());
+        // Device.GetNamedSize (pages built in C#) asks the platform for its named font sizes.
+        DependencyService.RegisterSingleton<Microsoft.Maui.Controls.Internals.IFontNamedSizeService>(new HostFontNamedSizes());
 
         PageDialogService.AlertHandler = (title, message, accept, cancel) =>
         {
@@ -202,6 +204,15 @@ public static class ConsolePlatform
             case ActivityIndicator { IsRunning: true }:
                 line = "(busy)";
                 break;
+            case GroupableItemsView { IsGrouped: true } g:
+                // A grouped list: each group's header (its template's text), then the group's items.
+                foreach (var group in g.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>())
+                {
+                    var header = ItemView(g, group, g.GroupHeaderTemplate);
+                    sb.Append(pad).AppendLine($"-- {(header != null ? Collect(header) : group?.ToString())} --");
+                    WalkItems(g, group as IEnumerable, g.ItemTemplate, pad, sb, null);
+                }
+                return;
             case ItemsView iv:
                 WalkItems(iv, iv.ItemsSource, iv.ItemTemplate, pad, sb, iv.EmptyView);
                 return;
@@ -233,7 +244,8 @@ public static class ConsolePlatform
             // A tap that covers the whole item (same text) is the item's own tap: the item's number; what lies inside is listed below it.
             var whole = view == null ? null : Descendants(view).OfType<View>().FirstOrDefault(x =>
                 x.IsVisible && x.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && Collect(x) == text);
-            sb.Append(pad).AppendLine(Add(whole ?? (Element)view, $"item: {text}", item, owner));
+            var selected = owner is SelectableItemsView sv && (Equals(sv.SelectedItem, item) || sv.SelectedItems?.Contains(item) == true);
+            sb.Append(pad).AppendLine(Add(whole ?? (Element)view, $"item: {text}{(selected ? " (selected)" : "")}", item, owner));
             var inside = whole != null ? ((IVisualTreeElement)whole).GetVisualChildren().OfType<Element>() : new Element[] { view };
             foreach (var child in inside.Where(x => x != null))
                 Walk(child, pad + "    ", sb, true, false);
@@ -679,6 +691,26 @@ public sealed class HostEmail : IEmail
         ConsolePlatform.Out.WriteLine($"[mail] to: {string.Join(", ", message?.To ?? new())} subject: {message?.Subject}\n{message?.Body}");
         return Task.CompletedTask;
     }
+}
+
+/// <summary>The named font sizes of a phone screen, in device-independent units.</summary>
+public sealed class HostFontNamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+{
+#pragma warning disable CS0612, CS0618 // NamedSize is obsolete, but pages still ask for it
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10,
+        NamedSize.Small => 14,
+        NamedSize.Medium => 17,
+        NamedSize.Large => 22,
+        NamedSize.Body => 16,
+        NamedSize.Caption => 12,
+        NamedSize.Header => 96,
+        NamedSize.Title => 24,
+        NamedSize.Subtitle => 16,
+        _ => 14,
+    };
+#pragma warning restore CS0612, CS0618
 }
 
 /// <summary>The address the app would open in the browser, shown as text.</summary>

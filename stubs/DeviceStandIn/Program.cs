@@ -103,7 +103,7 @@ public sealed class Device : IDisposable
         TelemPwd = 0x5537, TelemGeneral = 0x5538, TelemId = 0x5539, Comms = 0x6132, RemoteStatus = 0x4932;
 
     // app -> device commands
-    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifyAuthMode = 0x2A45, StartActiveBroadcast = 0x2A66;
+    const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifyAuthMode = 0x2A45, CellGroupMode = 0x2A46, StartActiveBroadcast = 0x2A66;
 
     static readonly Dictionary<ushort, (string Name, int Length)> Setups = new()
     {
@@ -168,6 +168,7 @@ public sealed class Device : IDisposable
     DateTime _last;
     double _soc = 62.5, _kWhCharge, _kWhDischarge;
     byte _authMode, _saveCount, _ticks, _seq;
+    byte _pollMode = 1; // cell poller: 1 normal, 4 sync start (set by the app)
     readonly ushort _authToken = (ushort)Random.Shared.Next(1, ushort.MaxValue);
     double _clockOffset; // seconds the app's time sync moved the device clock
     UdpClient _udp;
@@ -316,6 +317,11 @@ public sealed class Device : IDisposable
                     _clockOffset = BitConverter.ToUInt32(frame, 8) - (DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
                     Log($"<- time sync to {new DateTime(1970, 1, 1).AddSeconds(BitConverter.ToUInt32(frame, 8)):yyyy-MM-dd HH:mm:ss}{note}");
                     replies = new() { Record(TimeSync) };
+                    break;
+                case CellGroupMode:
+                    _pollMode = frame[8];
+                    Log($"<- cell poller mode {frame[8]}{note}");
+                    replies = new() { FastFrame() };
                     break;
                 case StartActiveBroadcast:
                     Log($"<- start active broadcast, {BitConverter.ToInt16(frame, 8)} s{note}");
@@ -598,7 +604,7 @@ public sealed class Device : IDisposable
     byte[] FastFrame()
     {
         var f = Stamp(NewFrame(Fast, 80));
-        f[8] = 1; // cell poller normal
+        f[8] = _pollMode; // cell poller mode
         Put16(f, 13, _mv.Min()); Put16(f, 15, _mv.Max());
         f[17] = Cel(_temp.Min()); f[18] = Cel(_temp.Max());
         f[23] = OpState;

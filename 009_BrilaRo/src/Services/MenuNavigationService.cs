@@ -105,6 +105,11 @@ namespace BrilaRo.Services
                 case MenuSubItemType.BypassConsumption:
                     strpage = "../DeviceCellBypassChartPage";
                     break;
+                case MenuSubItemType.DataCacheReset:
+                    // The reset item clears the cached messages, then shows the cache page.
+                    _appContextManager.ResetDataCache();
+                    strpage = "../DataCachePage";
+                    break;
                 case MenuSubItemType.DataCache:
                     strpage = "../DataCachePage";
                     break;

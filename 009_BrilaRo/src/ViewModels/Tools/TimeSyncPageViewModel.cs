@@ -33,8 +33,11 @@ public partial class TimeSyncPageViewModel : ConfigViewModelBase
     /// </summary>
     private bool _openSelection;
 
+    /// <summary>
+    /// The setup being edited and the time-zone table the list page offers.
+    /// </summary>
     [ObservableProperty]
-    private TimeSyncSetupModel _timeSyncModel = new();
+    private TimeSyncSetupModel _timeSyncModel = new() { Setup = new TimeSyncSetupSchema(), TimeZoneItems = TimeZoneGenericSource.Items };
 
     public TimeSyncPageViewModel(BaseServices baseServices, MenuViewViewModel menuViewViewModel,
         StatusIconsViewModel statusIconsViewModel, IMenuNavigationService menuNavigationService, IAppDialogService appDialogService,
@@ -109,6 +112,8 @@ public partial class TimeSyncPageViewModel : ConfigViewModelBase
                 SelectedDevice = entity;
             }
 
+            // The device's time settings are asked for on arrival; the timer maps them once they come.
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoTimeSyncSetup);
             Setup();
             _timer.Start();
             PageTitle = SelectedDevice?.Name ?? string.Empty;

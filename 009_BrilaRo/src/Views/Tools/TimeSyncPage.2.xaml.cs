@@ -276,7 +276,7 @@ public partial class TimeSyncPage : PageBase
 			VerticalOptions = LayoutOptions.Center
 		};
 		webSync.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEdit"));
-		webSync.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.HasWebSync"));
+		webSync.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.HasWebSync", BindingMode.TwoWay));
 		settingsGrid.AddWithSpan(webSync, 4, 3);
 
 		settingsGrid.AddWithSpan(new Label
@@ -295,7 +295,7 @@ public partial class TimeSyncPage : PageBase
 			VerticalOptions = LayoutOptions.Center
 		};
 		daylightSavings.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEdit"));
-		daylightSavings.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.HasDST"));
+		daylightSavings.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.HasDST", BindingMode.TwoWay));
 		settingsGrid.AddWithSpan(daylightSavings, 5, 3);
 
 		settingsGrid.AddWithSpan(new Label
@@ -453,7 +453,7 @@ public partial class TimeSyncPage : PageBase
 			VerticalOptions = LayoutOptions.Center
 		};
 		ignoreRtc.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEdit"));
-		ignoreRtc.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.DisableSyncExtRtc"));
+		ignoreRtc.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.DisableSyncExtRtc", BindingMode.TwoWay));
 		settingsGrid.AddWithSpan(ignoreRtc, 14, 3);
 
 		settingsGrid.AddWithSpan(new Label
@@ -473,7 +473,7 @@ public partial class TimeSyncPage : PageBase
 			VerticalOptions = LayoutOptions.Center
 		};
 		preventAutoSync.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEdit"));
-		preventAutoSync.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.DisableSyncToolkit"));
+		preventAutoSync.SetBinding(CustomToggleView.IsOnProperty, new Binding("TimeSyncModel.Setup.DisableSyncToolkit", BindingMode.TwoWay));
 		settingsGrid.AddWithSpan(preventAutoSync, 15, 3);
 
 		settingsGrid.AddWithSpan(new Border
