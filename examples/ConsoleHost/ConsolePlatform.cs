@@ -13,6 +13,7 @@ using Microsoft.Maui.ApplicationModel.Communication;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Animations;
 using Microsoft.Maui.Hosting;
 using Microsoft.Maui.Storage;
 using Microsoft.Extensions.DependencyInjection;
@@ -97,7 +98,12 @@ public static class ConsolePlatform
         Window = Invoke(() =>
         {
             var app = App.Services.GetRequiredService<IApplication>();
-            return (Window)app.CreateWindow(new ActivationState(new MauiContext(App.Services)));
+            // The app's context (its handler's), with the platform's animation clock: views that animate find it there.
+            var context = new MauiContext(new HostServices(App.Services, new AnimationManager(new HostTicker(Dispatcher))));
+            var handler = new HostApplicationHandler();
+            handler.SetMauiContext(context);
+            ((Element)app).Handler = handler;
+            return (Window)app.CreateWindow(new ActivationState(context));
         });
         WaitIdle();
         return Window;
@@ -221,6 +227,9 @@ public static class ConsolePlatform
                 return;
         }
 
+        // A two-part toggle control (a bool IsOn, its halves tapped below): its state.
+        if (line == null && e.GetType().GetProperty("IsOn")?.GetValue(e) is bool isOn)
+            line = $"toggle {(isOn ? "on" : "off")}{(e is VisualElement { IsEnabled: false } ? " (disabled)" : "")}:";
         if (line == null && canTap && e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
         {
             line = Add(v, $"tap: {Collect(v)}");
@@ -568,6 +577,31 @@ public sealed class UiDispatcherTimer(UiDispatcher dispatcher) : IDispatcherTime
 public sealed class UiDispatcherProvider(UiDispatcher dispatcher) : IDispatcherProvider
 {
     public IDispatcher GetForCurrentThread() => dispatcher;
+}
+
+/// <summary>The app's handler on the console: no native view, only the context it hands to the app's elements.</summary>
+public sealed class HostApplicationHandler() : Microsoft.Maui.Handlers.ElementHandler<IApplication, object>(new PropertyMapper<IApplication, HostApplicationHandler>())
+{
+    protected override object CreatePlatformElement() => new object();
+}
+
+/// <summary>The app's services, with the host's animation manager.</summary>
+public sealed class HostServices(IServiceProvider services, Microsoft.Maui.Animations.IAnimationManager animations) : IServiceProvider
+{
+    public object GetService(Type serviceType) =>
+        serviceType == typeof(Microsoft.Maui.Animations.IAnimationManager) ? animations : services.GetService(serviceType);
+}
+
+/// <summary>The animation clock: a console shows no frames, so animations step once a second, on the UI thread.</summary>
+public sealed class HostTicker(UiDispatcher dispatcher) : Microsoft.Maui.Animations.ITicker
+{
+    private Timer _timer;
+    public bool IsRunning => _timer != null;
+    public bool SystemEnabled => true;
+    public int MaxFps { get; set; } = 1;
+    public Action Fire { get; set; }
+    public void Start() => _timer ??= new Timer(_ => dispatcher.Dispatch(() => Fire?.Invoke()), null, 1000, 1000);
+    public void Stop() { _timer?.Dispose(); _timer = null; }
 }
 
 // -------------------------------------------------------------------- essentials

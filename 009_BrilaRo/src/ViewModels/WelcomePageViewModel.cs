@@ -57,10 +57,10 @@ public partial class WelcomePageViewModel : ViewModelBase
         bool navigateToSelectConnection = true;
         if (!string.IsNullOrEmpty(AppContextManager.CurrentPageInfo?.Page) && AppContextManager is not null)
         {
-            // The restored connection is reset to 0 and the data cache is cleared before the saved
-            // misc data and device are set.
+            // The restored connection is opened to the saved device (its system id, used on Wi-Fi)
+            // and the data cache is cleared before the saved misc data and device are set.
             AppContextManager.SetCurrentConnection(AppContextManager.CurrentPageInfo?.CurrentConnection ?? TransportModes.None);
-            AppContextManager.ModifyConnection(0, null);
+            AppContextManager.ModifyConnection(AppContextManager.CurrentPageInfo?.DeviceEntity?.Id ?? 0, null);
             AppContextManager.ResetDataCache();
             AppContextManager.SetMisc(AppContextManager.CurrentPageInfo?.Misc);
             AppContextManager.SetCurrentDevice(AppContextManager.CurrentPageInfo?.DeviceEntity);

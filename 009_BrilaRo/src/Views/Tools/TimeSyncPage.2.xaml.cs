@@ -493,7 +493,7 @@ public partial class TimeSyncPage : PageBase
 			WidthRequest = 200,
 			GestureRecognizers =
 							{
-								TapCommand("StartSyncCommand")
+								TapCommand("ExecuteClickSyncCommand")
 							},
 			Content = new Label
 			{
