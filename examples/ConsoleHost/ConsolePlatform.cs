@@ -14,6 +14,7 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Animations;
 using Microsoft.Maui.Hosting;
 using Microsoft.Maui.Storage;
 using Microsoft.Extensions.DependencyInjection;
@@ -84,7 +85,6 @@ public static class ConsolePlatform
             return alert.Answer.Task;
         };
         Toast.Shown = text => Out.WriteLine($"[toast] {text}");
-        DependencyService.RegisterSingleton<IFontNamedSizeService>(new HostFontNamedSizeService());
     }
 
     private static void SetInternal(Type type, string method, params object[] args) =>
@@ -99,9 +99,11 @@ public static class ConsolePlatform
         Window = Invoke(() =>
         {
             var app = App.Services.GetRequiredService<IApplication>();
-            var context = new MauiContext(App.Services);
-            // Elements not yet in a window (an animation started in a constructor) find the app's services through its handler.
-            app.Handler = new HostApplicationHandler(context);
+            // The app's context (its handler's), with the platform's animation clock: views that animate find it there.
+            var context = new MauiContext(new HostServices(App.Services, new AnimationManager(new HostTicker(Dispatcher))));
+            var handler = new HostApplicationHandler();
+            handler.SetMauiContext(context);
+            ((Element)app).Handler = handler;
             return (Window)app.CreateWindow(new ActivationState(context));
         });
         WaitIdle();
@@ -228,6 +230,9 @@ public static class ConsolePlatform
                 return;
         }
 
+        // A two-part toggle control (a bool IsOn, its halves tapped below): its state.
+        if (line == null && e.GetType().GetProperty("IsOn")?.GetValue(e) is bool isOn)
+            line = $"toggle {(isOn ? "on" : "off")}{(e is VisualElement { IsEnabled: false } ? " (disabled)" : "")}:";
         if (line == null && canTap && e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
         {
             line = Add(v, $"tap: {Collect(v)}");
@@ -584,6 +589,31 @@ public sealed class UiDispatcherProvider(UiDispatcher dispatcher) : IDispatcherP
     public IDispatcher GetForCurrentThread() => dispatcher;
 }
 
+/// <summary>The app's handler on the console: no native view, only the context it hands to the app's elements.</summary>
+public sealed class HostApplicationHandler() : Microsoft.Maui.Handlers.ElementHandler<IApplication, object>(new PropertyMapper<IApplication, HostApplicationHandler>())
+{
+    protected override object CreatePlatformElement() => new object();
+}
+
+/// <summary>The app's services, with the host's animation manager.</summary>
+public sealed class HostServices(IServiceProvider services, Microsoft.Maui.Animations.IAnimationManager animations) : IServiceProvider
+{
+    public object GetService(Type serviceType) =>
+        serviceType == typeof(Microsoft.Maui.Animations.IAnimationManager) ? animations : services.GetService(serviceType);
+}
+
+/// <summary>The animation clock: a console shows no frames, so animations step once a second, on the UI thread.</summary>
+public sealed class HostTicker(UiDispatcher dispatcher) : Microsoft.Maui.Animations.ITicker
+{
+    private Timer _timer;
+    public bool IsRunning => _timer != null;
+    public bool SystemEnabled => true;
+    public int MaxFps { get; set; } = 1;
+    public Action Fire { get; set; }
+    public void Start() => _timer ??= new Timer(_ => dispatcher.Dispatch(() => Fire?.Invoke()), null, 1000, 1000);
+    public void Stop() { _timer?.Dispose(); _timer = null; }
+}
+
 // -------------------------------------------------------------------- essentials
 
 /// <summary>Preferences in one JSON file: shared name -> key -> invariant text.</summary>
@@ -735,37 +765,4 @@ public sealed class HostBrowser : IBrowser
         ConsolePlatform.Out.WriteLine($"[browser] {uri}");
         return Task.FromResult(true);
     }
-}
-
-// -------------------------------------------------------------------- handlers and platform services
-
-/// <summary>The application's handler: no native application object here, only the app's MauiContext.</summary>
-public sealed class HostApplicationHandler(IMauiContext context) : IElementHandler
-{
-    public IMauiContext MauiContext { get; private set; } = context;
-    public IElement VirtualView { get; private set; }
-    public object PlatformView => null;
-    public void SetMauiContext(IMauiContext mauiContext) => MauiContext = mauiContext;
-    public void SetVirtualView(IElement view) => VirtualView = view;
-    public void UpdateValue(string property) { }
-    public void Invoke(string command, object args = null) { }
-    public void DisconnectHandler() => VirtualView = null;
-}
-
-/// <summary>Named font sizes (Device.GetNamedSize, FontSize="Large") in device-independent units, as a phone's type scale.</summary>
-public sealed class HostFontNamedSizeService : IFontNamedSizeService
-{
-    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
-    {
-        NamedSize.Micro => 10,
-        NamedSize.Small => 12,
-        NamedSize.Medium => 16,
-        NamedSize.Large => 20,
-        NamedSize.Body => 16,
-        NamedSize.Caption => 12,
-        NamedSize.Header => 32,
-        NamedSize.Title => 24,
-        NamedSize.Subtitle => 18,
-        _ => 14
-    };
 }

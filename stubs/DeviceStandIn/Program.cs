@@ -104,7 +104,7 @@ public sealed class Device : IDisposable
 
     // app -> device commands
     const ushort FetchInfo = 0x2A41, SystemTimeSync = 0x2A42, ModifySocCapacity = 0x2A44, ModifyAuthMode = 0x2A45,
-        StartActiveBroadcast = 0x2A66, ModifyWizardRecentTime = 0x2A4D;
+        CellGroupMode = 0x2A46, StartActiveBroadcast = 0x2A66, ModifyWizardRecentTime = 0x2A4D;
     const ushort LifetimeB = 0x5634; // lifetime metrics B: [24-27] when the setup wizard last completed
 
     static readonly Dictionary<ushort, (string Name, int Length)> Setups = new()
@@ -170,6 +170,7 @@ public sealed class Device : IDisposable
     DateTime _last;
     double _soc = 62.5, _kWhCharge, _kWhDischarge;
     byte _authMode, _saveCount, _ticks, _seq;
+    byte _pollMode = 1; // cell poller: 1 normal, 4 sync start (set by the app)
     readonly ushort _authToken = (ushort)Random.Shared.Next(1, ushort.MaxValue);
     double _clockOffset; // seconds the app's time sync moved the device clock
     uint _wizardTime;    // device time the app last noted a completed setup wizard (0: never)
@@ -330,6 +331,11 @@ public sealed class Device : IDisposable
                     _wizardTime = DeviceTime;
                     Log($"<- wizard setup noted{note}");
                     replies = new() { LifetimeBFrame() };
+                    break;
+                case CellGroupMode:
+                    _pollMode = frame[8];
+                    Log($"<- cell poller mode {frame[8]}{note}");
+                    replies = new() { FastFrame() };
                     break;
                 case StartActiveBroadcast:
                     Log($"<- start active broadcast, {BitConverter.ToInt16(frame, 8)} s{note}");
@@ -624,7 +630,7 @@ public sealed class Device : IDisposable
     byte[] FastFrame()
     {
         var f = Stamp(NewFrame(Fast, 80));
-        f[8] = 1; // cell poller normal
+        f[8] = _pollMode; // cell poller mode
         Put16(f, 13, _mv.Min()); Put16(f, 15, _mv.Max());
         f[17] = Cel(_temp.Min()); f[18] = Cel(_temp.Max());
         f[23] = OpState;
