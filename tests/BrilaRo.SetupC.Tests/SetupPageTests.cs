@@ -67,13 +67,13 @@ public class SetupPageTests(AppFixture app)
             v => v.RemoteCommsSetup.SetupRxTime != DateTime.MinValue);
         Run(() => vm.EditCommand.Execute(null));
         Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.ChargeNormVa));
-        AppFixture.Numpad("1234");
+        AppFixture.Numpad("567"); // within the field's numpad range 1..1000
         Run(() => vm.OpenPickerCommand.Execute(PickerListType.RemoteTemplateOptions));
         AppFixture.Pick("High / Limited (Advanced)");
         SaveAndWait(vm);
 
         var record = app.Device.Record(Remote);
-        Assert.Equal(1234 * vm.RemoteCommsSetup.ScaleChgrVa, BitConverter.ToUInt16(record, 12));
+        Assert.Equal(567 * vm.RemoteCommsSetup.ScaleChgrVa, BitConverter.ToUInt16(record, 12));
         Assert.Equal(RemoteTemplateOptions.HighLimpScale, (RemoteTemplateOptions)record[45]);
     }
 
