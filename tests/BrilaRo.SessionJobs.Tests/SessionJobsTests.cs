@@ -74,7 +74,7 @@ public class SessionJobsTests(AppFixture app)
         WaitFor(() => ConsolePlatform.Find("Bench") > 0, "the stand-in in the device list");
         ConsolePlatform.Tap(ConsolePlatform.Find("Bench"));
         WaitForPage<DeviceDashboardPage>();
-        WaitFor(() => Context.DataCache.RxMsgTypePayloads.Count > 0, "messages from the device");
+        WaitFor(() => Context.DataCache.RxMsgTypePayloads.Count > 0 && Context.ConnectionStats.Connected, "messages from the device on a live link");
     }
 
     static void Open(MenuSubItemType item)

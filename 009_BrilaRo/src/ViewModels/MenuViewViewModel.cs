@@ -157,7 +157,8 @@ public partial class MenuViewViewModel : ObservableObject, IDisposable
                         MainThread.InvokeOnMainThreadAsync(() =>
                         {
                             DeviceDisplay.Map(device);
-                            HasSelectedDevice = true;
+                            // A lookup that ends after the device was cleared leaves the items off.
+                            HasSelectedDevice = _appContextManager.CurrentDevice != null;
                         });
                     }
                 });
