@@ -104,7 +104,7 @@ public class Hub
         }
     }
 
-    /// <summary>Pushes usr/forcedout to every session the user logged in from; false when the user has none.</summary>
+    /// <summary>Pushes usr/forcedout to every session the user logged in or made a request from; false when the user has none.</summary>
     public async Task<bool> ForceLogoutAsync(string userId)
     {
         HubUser user;
@@ -194,6 +194,7 @@ public class Hub
         }
         var user = FindUser(Str(rq, "UserId"));
         if (user == null || !user.Verified) return Status(401, "Unknown user");
+        user.Sessions.Add(sid);   // a remembered user's new session (no login after a restart) can be pushed the forced logout
         if (path == "team/lst") return ListTeams(user, Str(rq, "Search"), Int(rq, "MaxItems"), Str(rq, "SortBy"));
         if (path == "team/add") return AddTeam(user, Str(rq, "TeamName"));
         var team = teams.FirstOrDefault(t => t.Id == Int(rq, "TeamId"));

@@ -18,6 +18,8 @@ namespace Garlelio.Core.Communication.MQTT.Hub
         public AuthHubService(IMqttService mqttService) : base(mqttService)
         {
             MqttService.ReceivePayloadHandle += OnReceivePayloadHandle;
+            // A remembered user is not logged on again after a restart, so this process's session listens for the forced logout from the start.
+            MqttService.Client.SubscribeAsync(CmdTopics.AppendPath(CmdTopics.AppendPath(CmdTopics.BaseHub(false), SessionIdMaker.SessionID), CmdTopics.HubUserForcedLogoutPath));
         }
 
         private void OnReceivePayloadHandle(MqttApplicationMessageReceivedEventArgs args)
