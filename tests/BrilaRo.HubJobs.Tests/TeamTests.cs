@@ -1,6 +1,11 @@
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Devices;
 using ConsoleHost;
+using Garlelio.Core.Communication.MQTT.Hub;
+using Garlelio.Core.Communication.MQTT.Interfaces;
+using Garlelio.Core.ToolkitBase.Data.Types.Enums;
+using Garlelio.Entities.Response;
+using Garlelio.Localization;
 using Garlelio.Managers.Interfaces;
 using static BrilaRo.HubJobs.Tests.AppFixture;
 
@@ -54,22 +59,24 @@ public class TeamTests(AppFixture app)
     public void Logging_out_from_the_menu_the_status_icon_and_the_team_list_asks_first_and_returns_to_the_welcome_page()
     {
         var context = Service<IAppContextManager>();
-        var entries = new (string From, Func<System.Windows.Input.ICommand> Command)[]
+        static Action Execute(System.Windows.Input.ICommand command) => () => Run(() => command.Execute(null));
+        var entries = new (string From, Func<Action> Open)[]
         {
-            ("menu", () => { OpenDevice(app.SignIn(), "123456"); return Service<MenuViewViewModel>().Logout; }),
-            ("status icon", () => { OpenDevice(app.SignIn(), "123456"); return Service<StatusIconsViewModel>().StatusModel.IsConnected.StatusCommand; }),
-            ("team list", () => app.SignIn().LogoutCommand),
+            ("menu", () => { OpenDevice(app.SignIn(), "123456"); return Execute(Service<MenuViewViewModel>().Logout); }),
+            ("status icon", () => { OpenDevice(app.SignIn(), "123456"); return Execute(Service<StatusIconsViewModel>().StatusModel.IsConnected.StatusCommand); }),
+            // The team list's header label, as the user taps it.
+            ("team list", () => { app.SignIn(); return () => Tap(AppResources.Btn_Logout); }),
         };
-        foreach (var (from, command) in entries)
+        foreach (var (from, open) in entries)
         {
-            var logout = command();
+            var logout = open();
             var page = ConsolePlatform.CurrentPage.GetType().Name;
-            Run(() => logout.Execute(null));
+            logout();
             Confirm(false);
             Assert.True(On(page), $"{from}: No keeps the page");
             Assert.NotNull(context.LoggedInUserId);
 
-            Run(() => logout.Execute(null));
+            logout();
             Confirm(true);
             Until(() => On("WelcomePage"), 10, $"{from}: the welcome page shows");
             Assert.Null(context.LoggedInUserId);
@@ -85,5 +92,41 @@ public class TeamTests(AppFixture app)
         Assert.True(app.Hub.ForceLogoutAsync("forced@test.local").GetAwaiter().GetResult());
         Until(() => On("WelcomePage"), 10, "the welcome page shows");
         Assert.Null(Service<IAppContextManager>().LoggedInUserId);
+    }
+
+    [Fact]
+    public void A_forced_logout_from_the_hub_reaches_a_remembered_user_who_has_not_signed_in_since_the_restart()
+    {
+        // What a remember-me sign-in of the last run left behind; this run never signs in.
+        const string user = "remembered@test.local";
+        app.Hub.AddUser(user, "password4", verified: true);
+        var context = Service<IAppContextManager>();
+        Run(() =>
+        {
+            context.SetCurrentUser(new UserLogonResponseEntity { UserId = user.ToUpperInvariant(), Email = user });
+            context.SetRememberLogin(true);
+            context.SetCurrentConnection(TransportModes.MQTT);
+            context.ResetPreviousPages();
+            context.SetCurrentPage("../TeamListPage");
+        });
+        // A restart: a new session, the hub service made at start, the context read back, then Get started.
+        SessionIdMaker.Build(true);
+        _ = new AuthHubService(Service<IMqttService>());
+        Run(() => context.Init());
+        Run(() => _ = Service<Prism.Navigation.INavigationService>().NavigateAsync("../WelcomePage", null));
+        Until(() => On("WelcomePage"), 10, "the welcome page shows");
+        Tap("Get started");
+        var teams = Page<TeamListPageViewModel>();
+
+        // The connection choice asks the hub for the team list: this session's first request.
+        Run(() => teams.NavigateBackCommand.Execute(null));
+        Until(() => On("ConnectionSelectionPage"), 10, "the connection choice shows");
+        Tap("Web");
+        Until(() => ConsolePlatform.CurrentPage.BindingContext is TeamListPageViewModel t && t.Teams.Any(x => x.TeamName == "Seed Team"), 10,
+            "the hub lists the user's team");
+
+        Assert.True(app.Hub.ForceLogoutAsync(user).GetAwaiter().GetResult(), "the hub knows the session");
+        Until(() => On("WelcomePage"), 10, "the welcome page shows");
+        Assert.Null(context.LoggedInUserId);
     }
 }
