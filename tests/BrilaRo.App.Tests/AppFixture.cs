@@ -1,42 +1,21 @@
 using ConsoleHost;
 using Microsoft.Maui.Controls;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace BrilaRo.App.Tests;
 
-/// <summary>
-/// The app started once per test process, as ConsoleHost starts it, with its home, data and preferences in a temp folder.
-/// </summary>
-public sealed class AppFixture : IDisposable
+/// <summary>The app started with no stand-in; its temp folder is removed afterwards.</summary>
+public sealed class AppFixture : AppFixtureBase
 {
-    public string Folder { get; } = Directory.CreateTempSubdirectory("brilaro-app-tests-").FullName;
-
     /// <summary>The page on top once the app's window was created.</summary>
     public Page StartPage { get; }
 
     public AppFixture()
     {
-        Environment.SetEnvironmentVariable("HOME", Folder);
-        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, ".local", "share"));
-        AppStart.Start(new AppStart.Options { DataFolder = Path.Combine(Folder, "data") });
+        Start(new AppStart.Options());
         StartPage = ConsolePlatform.CurrentPage;
     }
 
-    /// <summary>Polls until the condition holds (the UI thread works asynchronously); false after the timeout.</summary>
-    public static bool WaitFor(Func<bool> condition, int timeoutMs = 10000)
-    {
-        var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-        while (!condition())
-        {
-            if (DateTime.UtcNow > end)
-                return false;
-            System.Threading.Thread.Sleep(20);
-        }
-        return true;
-    }
-
-    public void Dispose()
+    public override void Dispose()
     {
         try { Directory.Delete(Folder, true); }
         catch (IOException) { }

@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using System.Collections.Concurrent;
 using BrilaRo.Services.Interfaces;
 using ConsoleHost;
@@ -8,9 +7,6 @@ using Garlelio.Core.Communication.MQTT.Interfaces;
 using Garlelio.Core.ToolkitBase.Data.Payload.Json.TX;
 using Garlelio.Managers.Interfaces;
 using HubStandIn;
-using Microsoft.Extensions.DependencyInjection;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace BrilaRo.HubJobs.Tests;
 
@@ -18,10 +14,10 @@ namespace BrilaRo.HubJobs.Tests;
 public class AppCollection : ICollectionFixture<AppFixture> { }
 
 /// <summary>
-/// One app per test process, started as ConsoleHost starts it, pointed at a hub stand-in in this process on a free
-/// loopback port. The hub knows one verified user, who owns a seed team with two devices and a second team.
+/// The app pointed at a hub stand-in in this process on a free loopback port. The hub knows one verified user, who owns
+/// a seed team with two devices and a second team.
 /// </summary>
-public sealed class AppFixture : IDisposable
+public sealed class AppFixture : AppFixtureBase
 {
     public const string User = "demo@test.local", Password = "password1";
     public readonly Hub Hub = new();
@@ -30,8 +26,6 @@ public sealed class AppFixture : IDisposable
 
     public AppFixture()
     {
-        var folder = Directory.CreateTempSubdirectory("hubjobs-tests").FullName;
-        Environment.SetEnvironmentVariable("HOME", folder);
         Hub.Log = line => { lock (_log) _log.Add(line); };
         Hub.CodeIssued += (user, code) => Codes[user] = code;
         Hub.AddUser(User, Password, verified: true);
@@ -42,40 +36,18 @@ public sealed class AppFixture : IDisposable
         var port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         Hub.StartAsync(port).GetAwaiter().GetResult();
-        AppStart.Start(new AppStart.Options { DataFolder = folder, HubPort = (ushort)port });
+        Start(new AppStart.Options { HubPort = (ushort)port });
         // Teams are made on the hub (the app has no page for it): the user's second team, through the app's hub service.
         Service<ITeamHubService>().AddTeamAsync(Service<IAppContextManager>().SessionId,
             new TeamAddRequest { UserId = User.ToUpperInvariant(), TeamName = "Alpha Team" }).GetAwaiter().GetResult();
         Until(() => Logged("team/add -> {\"Status\":200"), 10, "the hub adds the second team");
     }
 
-    public void Dispose() => Hub.StopAsync().GetAwaiter().GetResult();
-
-    public static T Service<T>() => ConsolePlatform.App.Services.GetRequiredService<T>();
+    public override void Dispose() => Hub.StopAsync().GetAwaiter().GetResult();
 
     public bool Logged(string text) { lock (_log) return _log.Any(l => l.Contains(text)); }
 
     // ------------------------------------------------------------ driving the app
-
-    public static void Run(Action action) => ConsolePlatform.Invoke(action);
-
-    public static void Until(Func<bool> condition, int seconds, string what)
-    {
-        var end = DateTime.UtcNow.AddSeconds(seconds);
-        while (!ConsolePlatform.Invoke(condition))
-        {
-            Assert.True(DateTime.UtcNow < end, $"timed out waiting until {what}:\n{ConsolePlatform.Render()}");
-            Thread.Sleep(50);
-        }
-    }
-
-    public static void Tap(string text)
-    {
-        var n = ConsolePlatform.Find(text);
-        Assert.True(n > 0, $"\"{text}\" is not on the page:\n{ConsolePlatform.Render()}");
-        Assert.Null(ConsolePlatform.Tap(n));
-        ConsolePlatform.WaitIdle();
-    }
 
     /// <summary>The view model of the page on screen, once that page is a <typeparamref name="T"/> page.</summary>
     public static T Page<T>() where T : class

@@ -1,5 +1,4 @@
 // The start, session, menu and tools jobs (issue 12), through the view models as the app joins them, with the device stand-in in-process.
-using System.Threading;
 using BrilaRo.Base;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Tools;
@@ -7,7 +6,6 @@ using BrilaRo.Views;
 using BrilaRo.Views.Tools;
 using ConsoleHost;
 using DeviceStandIn;
-using Device = DeviceStandIn.Device;
 using Garlelio.Common.Enums;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Localization;
@@ -16,30 +14,17 @@ using Garlelio.Managers.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace BrilaRo.SessionJobs.Tests;
 
-/// <summary>One app per process (its state is static), started as ConsoleHost starts it, and the device stand-in.</summary>
-public sealed class AppFixture : IDisposable
+/// <summary>The app and the device stand-in, whose log the tests read.</summary>
+public sealed class AppFixture : AppFixtureBase
 {
-    private readonly CancellationTokenSource _cts = new();
     public readonly List<string> DeviceLog = new();
-    public Device Device { get; }
 
     public AppFixture()
     {
-        var folder = Directory.CreateTempSubdirectory("session-jobs-").FullName;
-        Environment.SetEnvironmentVariable("HOME", folder);
-        Device = new Device(new DeviceOptions { Name = "Bench", Serial = 2001001, IntervalMs = 500 }, line => { lock (DeviceLog) DeviceLog.Add(line); });
-        _ = Device.RunAsync(_cts.Token);
-        AppStart.Start(new AppStart.Options { DataFolder = folder, HubPort = 1894 });
-    }
-
-    public void Dispose()
-    {
-        _cts.Cancel();
-        Device.Dispose();
+        RunDevice(new DeviceOptions { Name = "Bench", Serial = 2001001, IntervalMs = 500 }, line => { lock (DeviceLog) DeviceLog.Add(line); });
+        Start(new AppStart.Options { HubPort = 1894 });
     }
 }
 
@@ -49,23 +34,6 @@ public class AppCollection : ICollectionFixture<AppFixture> { }
 [Collection("app")]
 public class SessionJobsTests(AppFixture app)
 {
-    static IAppContextManager Context => ConsolePlatform.App.Services.GetRequiredService<IAppContextManager>();
-    static T Vm<T>() where T : class => ConsolePlatform.Invoke(() => ConsolePlatform.CurrentPage?.BindingContext as T);
-
-    static void WaitFor(Func<bool> condition, string what, int ms = 10000)
-    {
-        var end = DateTime.UtcNow.AddMilliseconds(ms);
-        while (!ConsolePlatform.Invoke(condition))
-        {
-            if (DateTime.UtcNow > end) throw new TimeoutException($"waited {ms} ms for {what}; page: {ConsolePlatform.Render()}");
-            Thread.Sleep(50);
-        }
-    }
-
-    static void WaitForPage<TPage>() where TPage : Page => WaitFor(() => ConsolePlatform.CurrentPage is TPage, typeof(TPage).Name);
-
-    static void Run(Action action) => ConsolePlatform.Invoke(action);
-
     /// <summary>The local Wi-Fi switch from the page's connection panel, then the stand-in picked from the device list.</summary>
     static void ConnectToDevice()
     {

@@ -29,14 +29,6 @@ public class HardwareSetupTests(AppFixture app)
         return cache;
     }
 
-    static void Run(Action action) => ConsolePlatform.Invoke(action);
-
-    static void SaveAndWait(ConfigViewModelBase vm, string expected)
-    {
-        Run(() => vm.SaveCommand.Execute(null));
-        AppFixture.Until(() => vm.StatusMessage == expected, 30, $"the page shows \"{expected}\"");
-    }
-
     static string OtherOption(PickerListType type, string current) =>
         type.GetValues().First(x => x != current && !x.Contains("Custom", StringComparison.OrdinalIgnoreCase));
 

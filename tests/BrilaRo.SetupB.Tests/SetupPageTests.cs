@@ -18,14 +18,6 @@ public class SetupPageTests(AppFixture app)
 {
     const ushort CommsCh = 0x5335, Critical = 0x4F33, Charge = 0x5034, Discharge = 0x5158;
 
-    static void Run(Action action) => ConsolePlatform.Invoke(action);
-
-    static void SaveAndWait(ConfigViewModelBase vm)
-    {
-        Run(() => vm.SaveCommand.Execute(null));
-        AppFixture.Until(() => vm.StatusMessage == AppResources.Lbl_MessageConfigSavedOk, 20, "the page shows saved");
-    }
-
     ushort U16(ushort record, int at) => BitConverter.ToUInt16(app.Device.Record(record), at);
 
     [Fact]

@@ -18,14 +18,6 @@ public class SetupPageTests(AppFixture app)
 {
     const ushort Thermal = 0x5233, Remote = 0x4E33, SchedulerA = 0x5931, SocLimit = 0x5B31;
 
-    static void Run(Action action) => ConsolePlatform.Invoke(action);
-
-    static void SaveAndWait(ConfigViewModelBase vm)
-    {
-        Run(() => vm.SaveCommand.Execute(null));
-        AppFixture.Until(() => vm.StatusMessage == AppResources.Lbl_MessageConfigSavedOk, 20, "the page shows saved");
-    }
-
     [Fact]
     public void Thermal_saves_high_ambient_temperature_and_cooling_mode()
     {

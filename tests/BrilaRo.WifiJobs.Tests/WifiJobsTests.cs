@@ -1,40 +1,24 @@
 // The local Wi-Fi jobs (issue 9) through the pages and view models as the app joins them, with the device stand-in in-process.
-using System.Threading;
 using BrilaRo.Base;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Devices;
 using BrilaRo.Views;
 using ConsoleHost;
 using DeviceStandIn;
-using Device = DeviceStandIn.Device;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Managers.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace BrilaRo.WifiJobs.Tests;
 
-/// <summary>One app per process (its state is static), started as ConsoleHost starts it, and one device stand-in with 8 cells.</summary>
-public sealed class AppFixture : IDisposable
+/// <summary>The app and one device stand-in with 8 cells.</summary>
+public sealed class AppFixture : AppFixtureBase
 {
-    private readonly CancellationTokenSource _cts = new();
-    public Device Device { get; }
-
     public AppFixture()
     {
-        var folder = Directory.CreateTempSubdirectory("wifi-jobs-").FullName;
-        Environment.SetEnvironmentVariable("HOME", folder);
-        Device = new Device(new DeviceOptions { Name = "Bench A", Serial = 123456, Cells = 8, IntervalMs = 500 });
-        _ = Device.RunAsync(_cts.Token);
-        AppStart.Start(new AppStart.Options { DataFolder = folder, HubPort = 1891 });
-    }
-
-    public void Dispose()
-    {
-        _cts.Cancel();
-        Device.Dispose();
+        RunDevice(new DeviceOptions { Name = "Bench A", Serial = 123456, Cells = 8, IntervalMs = 500 });
+        Start(new AppStart.Options { HubPort = 1891 });
     }
 }
 
@@ -44,22 +28,6 @@ public class AppCollection : ICollectionFixture<AppFixture> { }
 [Collection("app")]
 public class WifiJobsTests(AppFixture app)
 {
-    static IAppContextManager Context => ConsolePlatform.App.Services.GetRequiredService<IAppContextManager>();
-    static T Vm<T>() where T : class => ConsolePlatform.Invoke(() => ConsolePlatform.CurrentPage?.BindingContext as T);
-    static void Run(Action action) => ConsolePlatform.Invoke(action);
-
-    static void WaitFor(Func<bool> condition, string what, int ms = 15000)
-    {
-        var end = DateTime.UtcNow.AddMilliseconds(ms);
-        while (!ConsolePlatform.Invoke(condition))
-        {
-            if (DateTime.UtcNow > end) throw new TimeoutException($"waited {ms} ms for {what}; page: {ConsolePlatform.Render()}");
-            Thread.Sleep(50);
-        }
-    }
-
-    static void WaitForPage<TPage>() where TPage : Page => WaitFor(() => ConsolePlatform.CurrentPage is TPage, typeof(TPage).Name);
-
     /// <summary>A new user: Get started, local Wi-Fi; later on, the connection panel's Wi-Fi switch.</summary>
     static void ToDeviceList()
     {
