@@ -2,7 +2,9 @@ namespace Garlelio.Common.Enums;
 
 /// <summary>
 /// How PageBase places its content rows. PageBase lays out Stretch, MoveDown, MoveDownWithFooter
-/// and MoveToSmallHeader; the other names are the values the pages set.
+/// and MoveToSmallHeader; the other names are the values the pages set. The pages that fill the
+/// footer (status icons, page title) set Full, Fill, Scrollable or Scroll, which are laid out as
+/// MoveDownWithFooter.
 /// </summary>
 public enum ContentDisplayMode
 {
@@ -10,10 +12,10 @@ public enum ContentDisplayMode
     MoveDown = 1,
     MoveDownWithFooter = 2,
     MoveToSmallHeader = 3,
-    Full = 4,
-    Fill = 5,
-    Scrollable = 6,
-    Scroll = 7,
+    Full = MoveDownWithFooter,
+    Fill = MoveDownWithFooter,
+    Scrollable = MoveDownWithFooter,
+    Scroll = MoveDownWithFooter,
     NoScroll = 8,
     FullScreen = 9,
     ScrollView = 10,
