@@ -4,7 +4,7 @@ namespace BrilaRo.Converters;
 
 /// <summary>
 /// A remote setting value to its text by the localized StringFormat pattern; no value (or zero) shows
-/// the localized DefaultValue text. The entered text goes back as the bound number type.
+/// the localized DefaultValue pattern. The entered text goes back as the bound number type.
 /// </summary>
 public class TimespanToConverter : IValueConverter
 {
@@ -14,7 +14,10 @@ public class TimespanToConverter : IValueConverter
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
         if (value == null || (value is IConvertible c && value is not string && System.Convert.ToDecimal(c, CultureInfo.InvariantCulture) == 0))
-            return ConverterHelpers.ResolveText(DefaultValue);
+        {
+            var pattern = ConverterHelpers.ResolveText(DefaultValue);
+            return string.IsNullOrEmpty(pattern) ? pattern : string.Format(culture, pattern, value);
+        }
         var format = ConverterHelpers.ResolveText(StringFormat);
         return string.IsNullOrEmpty(format) ? value.ToString() : string.Format(culture, format, value);
     }
