@@ -344,10 +344,8 @@ public static class ConsolePlatform
                 return null;
             case Entry en:
                 // A tap focuses the field, as on the phone (its Focused handlers run), then leaves it.
-                var focused = (BindablePropertyKey)typeof(VisualElement)
-                    .GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-                en.SetValue(focused, true);
-                en.SetValue(focused, false);
+                en.SetValue(VisualElement.IsFocusedPropertyKey, true);
+                en.SetValue(VisualElement.IsFocusedPropertyKey, false);
                 return null;
             case Switch sw:
                 sw.IsToggled = !sw.IsToggled;
