@@ -316,6 +316,8 @@ namespace Garlelio.Managers
         public void ResetDataCache()
         {
             DataCache.Reset();
+            // The link's poller asks for the setup records again (on Wi-Fi it asks once per start).
+            BrokerScheduler.Start();
         }
         /// <summary>
         /// The stored team is cleared through SetCurrentTeam and the user through SetCurrentUser.
