@@ -1,10 +1,13 @@
+using BrilaRo.Services.Interfaces;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Configuration;
 using ConsoleHost;
+using Garlelio.Core.Communication.Poller;
 using Garlelio.Common.Enums;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Data.Models;
 using Garlelio.Localization;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace BrilaRo.SetupC.Tests;
 
@@ -75,6 +78,40 @@ public class SetupPageTests(AppFixture app)
         var record = app.Device.Record(Remote);
         Assert.Equal(567 * vm.RemoteCommsSetup.ScaleChgrVa, BitConverter.ToUInt16(record, 12));
         Assert.Equal(RemoteTemplateOptions.HighLimpScale, (RemoteTemplateOptions)record[45]);
+    }
+
+    [Fact]
+    public void Remote_comms_number_field_shows_its_value_and_a_tap_on_it_opens_the_numpad()
+    {
+        var vm = AppFixture.Open<RemoteCommsPageViewModel>(MenuSubItemType.RemoteComms,
+            v => v.RemoteCommsSetup.SetupRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.ChargeNormVa));
+        AppFixture.Numpad("777");
+
+        // The field shows the number through its value pattern; a tap on it focuses it, which opens the numpad.
+        AppFixture.Tap("entry <> \"777\"");
+        AppFixture.Numpad("778");
+        Assert.Equal(778, vm.RemoteCommsSetup.Charge_NormVA);
+    }
+
+    [Fact]
+    public void Remote_comms_opened_after_the_dashboard_cleared_the_cache_shows_the_device_setup_again()
+    {
+        var services = ConsolePlatform.App.Services;
+        var poller = services.GetRequiredService<INetSlipTxPoller>();
+        var menu = services.GetRequiredService<IMenuNavigationService>();
+        // The link's poller has asked for the setup records and moved on to the live status.
+        AppFixture.Until(() => poller.PollMode == ClientPollerModes.CellmonInfo, 30, "the poller polls the live status");
+        // A new dashboard clears the data cache on its first load.
+        Run(() => { _ = menu.SelectMenuItem(MenuSubItemType.Dashboard); });
+        AppFixture.Until(() => ConsolePlatform.CurrentPage?.GetType().Name == "DeviceDashboardPage", 15, "the dashboard opens");
+        Run(() => { _ = menu.SelectMenuItem(MenuSubItemType.RemoteComms); });
+        AppFixture.Until(() => ConsolePlatform.CurrentPage?.BindingContext is RemoteCommsPageViewModel, 15, "remote comms opens");
+        var vm = (RemoteCommsPageViewModel)ConsolePlatform.Invoke(() => ConsolePlatform.CurrentPage.BindingContext);
+
+        AppFixture.Until(() => vm.RemoteCommsSetup.SetupRxTime != DateTime.MinValue, 15, "the page shows the device's remote setup");
+        Assert.Equal(BitConverter.ToUInt16(app.Device.Record(Remote), 26), vm.RemoteCommsSetup.Discharge_NormVolt * vm.RemoteCommsSetup.ScaleDiscVolt);
     }
 
     [Fact]
