@@ -554,7 +554,9 @@ public sealed class UiDispatcher : IDispatcher
 public sealed class UiDispatcherTimer(UiDispatcher dispatcher) : IDispatcherTimer
 {
     private Timer _timer;
-    public TimeSpan Interval { get; set; }
+    private TimeSpan _interval;
+    /// <summary>As on the phone, a new interval of a running timer applies from the next tick.</summary>
+    public TimeSpan Interval { get => _interval; set { _interval = value; _timer?.Change(value, IsRepeating ? value : Timeout.InfiniteTimeSpan); } }
     public bool IsRepeating { get; set; } = true;
     public bool IsRunning { get; private set; }
     public event EventHandler Tick;
