@@ -63,8 +63,14 @@ public class TeamTests(AppFixture app)
         var entries = new (string From, Func<Action> Open)[]
         {
             ("menu", () => { OpenDevice(app.SignIn(), "123456"); return Execute(Service<MenuViewViewModel>().Logout); }),
-            ("status icon", () => { OpenDevice(app.SignIn(), "123456"); return Execute(Service<StatusIconsViewModel>().StatusModel.IsConnected.StatusCommand); }),
-            // The team list's header label, as the user taps it.
+            // The transport icon in the footer of a page that shows the status icons, and the team list's header label, as the user taps them.
+            ("status icon", () =>
+            {
+                OpenDevice(app.SignIn(), "123456");
+                Tap("Cell voltages");
+                Until(() => On("DeviceCellVoltagesPage"), 10, "the cell voltages page shows");
+                return () => Tap("ic_status_mqtt_connection");
+            }),
             ("team list", () => { app.SignIn(); return () => Tap(AppResources.Btn_Logout); }),
         };
         foreach (var (from, open) in entries)
