@@ -251,6 +251,19 @@ public partial class PageBase : ContentPage, INavigatedAware
     #endregion
 
     /// <summary>
+    /// A named setting of a C#-built setup page whose button opens the numpad for it while editing
+    /// (the page's view model has ShowNumpadCommand and IsEdit).
+    /// </summary>
+    protected static View NumpadButton(Garlelio.Data.Models.NumPadListType type, string path)
+    {
+        var button = new Button { CommandParameter = type };
+        button.SetBinding(Button.CommandProperty, "ShowNumpadCommand");
+        button.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
+        button.SetBinding(Button.TextProperty, path);
+        return new HorizontalStackLayout { new Label { Text = Garlelio.Core.ToolkitBase.Data.Types.EnumHelper.GetDescription(type) }, button };
+    }
+
+    /// <summary>
     /// Prism tells the page, as it tells its view model, when it is navigated to and when it is left;
     /// pages that react override these.
     /// </summary>

@@ -501,14 +501,4 @@ public partial class StateOfChargeControlPage : PageBase
 
         Content = pageContent;
     }
-
-    /// <summary>A limit whose button opens the numpad for it while editing.</summary>
-    private static View NumpadButton(NumPadListType type, string path)
-    {
-        var button = new Button { CommandParameter = type };
-        button.SetBinding(Button.CommandProperty, nameof(StateOfChargeControlPageViewModel.ShowNumpadCommand));
-        button.SetBinding(VisualElement.IsEnabledProperty, nameof(StateOfChargeControlPageViewModel.IsEdit));
-        button.SetBinding(Button.TextProperty, path);
-        return new HorizontalStackLayout { new Label { Text = type.GetDescription() }, button };
-    }
 }

@@ -136,16 +136,6 @@ public partial class ThermalControlPage : PageBase
         return layout;
     }
 
-    /// <summary>A named setting whose button opens the numpad for it while editing.</summary>
-    private static View NumpadButton(NumPadListType type, string path)
-    {
-        var button = new Button { CommandParameter = type };
-        button.SetBinding(Button.CommandProperty, "ShowNumpadCommand");
-        button.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
-        button.SetBinding(Button.TextProperty, path);
-        return new HorizontalStackLayout { new Label { Text = type.GetDescription() }, button };
-    }
-
     /// <summary>A named on/off setting, changeable while editing.</summary>
     private static View SettingSwitch(string name, string path)
     {
