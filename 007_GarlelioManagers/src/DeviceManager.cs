@@ -311,6 +311,8 @@ namespace Garlelio.Managers
                         }
 
                         _liveDisplayStatusSchema.Copy(liveStatus);
+                        // Copy leaves the receive times out; the MQTT wake-up reads the heartbeat from the shared schema.
+                        _liveDisplayStatusSchema.HeartbeatRxTime = liveStatus.HeartbeatRxTime;
                         x.SystemStatus.MqttIsActiveBroadcast = liveStatus.IsActiveBroadcast;
                         x.SystemStatus.MqttPollRxToken = liveStatus.MqttPollRxToken;
                         // Any live status counts as a reply for the MQTT command scheduler.

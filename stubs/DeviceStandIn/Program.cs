@@ -1,4 +1,5 @@
-// Stand-in for the BMS device: plays the device's local Wi-Fi UDP protocol towards the app on this machine.
+// Stand-in for the BMS device: plays the device's local Wi-Fi UDP protocol towards the app on this machine,
+// and with --hub joins the hub's MQTT broker as a device does (Device.Hub.cs).
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -45,9 +46,10 @@ public class DeviceOptions
 {
     public const string Usage =
         "usage: DeviceStandIn [--id SYSTEMID] [--name NAME] [--serial N] [--pin N] [--cells N]\n" +
-        "                     [--bind ADDRESS] [--port PORT] [--app ADDRESS:PORT] [--interval MS]\n" +
+        "                     [--bind ADDRESS] [--port PORT] [--app ADDRESS:PORT] [--interval MS] [--hub HOST:PORT]\n" +
         "defaults: --id 1001 --name \"Stand-in 1001\" --serial 2001001 --cells 8 --bind 127.0.0.1 --port 18547\n" +
-        "          --app 127.0.0.1:18542 --interval 2000; with --pin the device asks the app for a technician PIN.\n" +
+        "          --app 127.0.0.1:18542 --interval 2000; with --pin the device asks the app for a technician PIN;\n" +
+        "with --hub it also publishes its records on BAT/<serial>/dat of that MQTT broker and takes commands from BAT/<serial>/cmd.\n" +
         "A second device needs its own address (the app always sends to port 18547): --bind 127.0.0.2";
 
     public ushort SystemId { get; set; } = 1001;
@@ -59,6 +61,7 @@ public class DeviceOptions
     public int Port { get; set; } = 18547;
     public IPEndPoint App { get; set; } = new(IPAddress.Loopback, 18542);
     public int IntervalMs { get; set; } = 2000;
+    public DnsEndPoint Hub { get; set; }
 
     public static DeviceOptions Parse(string[] args)
     {
@@ -77,6 +80,11 @@ public class DeviceOptions
                 case "--port": o.Port = int.Parse(Next()); break;
                 case "--app": o.App = IPEndPoint.Parse(Next()); break;
                 case "--interval": o.IntervalMs = int.Parse(Next()); break;
+                case "--hub":
+                    var hub = Next();
+                    var colon = hub.LastIndexOf(':');
+                    o.Hub = colon > 0 ? new DnsEndPoint(hub[..colon], int.Parse(hub[(colon + 1)..])) : throw new ArgumentException("--hub takes HOST:PORT");
+                    break;
                 default: throw new ArgumentException($"unknown option {args[i]}");
             }
         }
@@ -91,7 +99,7 @@ public class DeviceOptions
 /// <summary>
 /// The device: its setup records (kept in their read layouts), a simulated battery, the UDP socket.
 /// </summary>
-public sealed class Device : IDisposable
+public sealed partial class Device : IDisposable
 {
     // device -> app record types (read layouts) and their lengths
     const ushort Disco = 0x5732, SystemSetup = 0x4A36, LiveDisplay = 0x3233, Rapid = 0x3E32, Fast = 0x3F33,
@@ -211,18 +219,26 @@ public sealed class Device : IDisposable
         {
             while (!token.IsCancellationRequested)
             {
-                SendAll(Periodic());
+                await JoinHubAsync(token);
+                var frames = Periodic();
+                SendAll(frames);
+                if (!Paused) Publish(frames);
                 await Task.Delay(_options.IntervalMs, token);
             }
         }
         finally
         {
             _udp.Dispose();
+            _hub?.Dispose();
             try { await receive; } catch (Exception) { }
         }
     }
 
-    public void Dispose() => _udp?.Dispose();
+    public void Dispose()
+    {
+        _udp?.Dispose();
+        _hub?.Dispose();
+    }
 
     #region receive
 
@@ -282,9 +298,9 @@ public sealed class Device : IDisposable
 
     void Handle(byte[] frame, IPEndPoint from)
     {
-        if (frame.Length < 9 || frame[0] != (byte)'$')
+        if (frame.Length < 9 || frame[0] is not ((byte)'$' or (byte)'#'))
         {
-            Log($"<- {from}: ignored {frame.Length} bytes (not a '$' frame)");
+            Log($"<- {from}: ignored {frame.Length} bytes (not a '$' or '#' frame)");
             return;
         }
         var type = U16(frame, 1);
@@ -339,6 +355,8 @@ public sealed class Device : IDisposable
                     break;
                 case StartActiveBroadcast:
                     Log($"<- start active broadcast, {BitConverter.ToInt16(frame, 8)} s{note}");
+                    _activeUntil = DateTime.UtcNow.AddSeconds(BitConverter.ToInt16(frame, 8));
+                    if (frame[0] == '#') _pollToken = frame[7]; // the MQTT command's token, echoed in the live status
                     replies = new();
                     break;
                 default:
@@ -354,12 +372,13 @@ public sealed class Device : IDisposable
             }
         }
         SendAll(replies);
+        Publish(replies);
     }
 
     void Apply(byte[] frame, ushort record, string map)
     {
         var target = _records[record];
-        var dataEnd = frame.Length - 3; // auth token and checksum follow the data
+        var dataEnd = frame[0] == '#' ? frame.Length : frame.Length - 3; // over UDP the auth token and checksum follow the data
         foreach (var item in map.Split(' '))
         {
             var parts = item.Split('>', ':');

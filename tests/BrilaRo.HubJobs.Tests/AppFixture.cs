@@ -43,7 +43,18 @@ public sealed class AppFixture : AppFixtureBase
         Until(() => Logged("team/add -> {\"Status\":200"), 10, "the hub adds the second team");
     }
 
-    public override void Dispose() => Hub.StopAsync().GetAwaiter().GetResult();
+    public override void Dispose()
+    {
+        base.Dispose();
+        Hub.StopAsync().GetAwaiter().GetResult();
+    }
+
+    /// <summary>Runs the device stand-in of Bench A joined to the hub, as with --hub.</summary>
+    public void RunHubDevice() => RunDevice(new DeviceStandIn.DeviceOptions
+    {
+        SystemId = 1001, Name = "Bench A", Serial = 123456, Bind = IPAddress.Parse("127.0.0.9"), IntervalMs = 1000,
+        Hub = new DnsEndPoint("127.0.0.1", Hub.Port),
+    });
 
     public bool Logged(string text) { lock (_log) return _log.Any(l => l.Contains(text)); }
 

@@ -40,125 +40,130 @@ namespace Garlelio.Core.Communication.MQTT
                 var Opcode = MsgTypeHelper.Convert(ref rxbytes);
                 switch (Opcode)
                 {
-                    case MsgTypes.ChargeRapidData_03:
+                    case MsgTypes.DeviceDiscoInfo_03:
                         MsgDeviceDisco_03.ParseDisco(rxbytes, data, dateTime);
                         MsgDeviceDisco_03.Parse(rxbytes, data);
                         break;
 
-                    case MsgTypes.ChargeRapidData_02:
+                    case MsgTypes.DeviceDiscoInfo_02:
                         MsgDeviceDisco_02.ParseDisco(rxbytes, data, dateTime);
                         MsgDeviceDisco_02.Parse(rxbytes, data);
                         break;
 
-                    case MsgTypes.ChargeRapidData:
+                    case MsgTypes.SystemSetupInfo:
                         MsgSystemSetup.ParseDisco(rxbytes, data);
                         MsgSystemSetup.Parse(rxbytes, data, dateTime);
                         break;
 
-                    case MsgTypes.CellStatus:
+                    case MsgTypes.CellNodeBypassInfo:
                         MsgCellNodeBypass.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.Bypass, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.CellNodeBypassInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.CellStatus_01:
+                    case MsgTypes.CellNodeBypassInfo_01:
                         MsgCellNodeBypass_01.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.Bypass, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.CellNodeBypassInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.CellStatus_02:
+                    case MsgTypes.CellNodeStatusInfo:
                         MsgCellNodeStatus.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.Status, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.CellNodeStatusInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.CellStatus_03:
+                    case MsgTypes.CELLS_STATUS_INFO:
                         MsgCellNodeStatus_01.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.Status, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.CellNodeStatusInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.CellSetup:
+                    case MsgTypes.CellNodeParamInfo:
                         MsgCellNodeParam.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.Params, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.CellNodeParamInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.CellFullStatus:
+                    case MsgTypes.CellsFullInfo:
                         MsgCellNodeFull.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.Full, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.CellsFullInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.RapidData_02:
+                    case MsgTypes.CmdReply_DeviceLink:
+                        MsgDeviceLink.Parse(rxbytes, data);
+                        action?.Invoke(MsgUpdateStatus.DeviceLink, dateTime, null);
+                        break;
+
+                    case MsgTypes.StatusRapidInfo:
                         MsgStatusRapid.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.Rapid, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.StatusRapidInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.RapidData_03:
+                    case MsgTypes.StatusRapidInfo_02:
                         MsgStatusRapid_02.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.Rapid, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.StatusRapidInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.RapidData_04:
+                    case MsgTypes.StatusFastInfo:
                         MsgStatusFast.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.Fast, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.StatusFastInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.RapidData_05:
+                    case MsgTypes.StatusFastInfo_03:
                         MsgStatusFast_03.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.Fast, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.StatusFastInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.CurrentData_77:
+                    case MsgTypes.StatusLiveDisplayInfo:
                         MsgStatusLiveDisplay.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.LiveDisplay, dateTime, MsgStatusLiveDisplay.ParseBuffer(rxbytes, data));
+                        action?.Invoke(MsgUpdateStatus.StatusLiveDisplayInfo, dateTime, MsgStatusLiveDisplay.ParseBuffer(rxbytes, data));
                         break;
 
-                    case MsgTypes.CurrentData_78:
+                    case MsgTypes.StatusLiveDisplayInfo_02:
                         MsgStatusLiveDisplay_02.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.LiveDisplay, dateTime, MsgStatusLiveDisplay_02.ParseBuffer(rxbytes, data));
+                        action?.Invoke(MsgUpdateStatus.StatusLiveDisplayInfo, dateTime, MsgStatusLiveDisplay_02.ParseBuffer(rxbytes, data));
                         break;
 
-                    case MsgTypes.CurrentData_79:
+                    case MsgTypes.StatusLiveDisplayInfo_03:
                         MsgStatusLiveDisplay_03.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.LiveDisplay, dateTime, MsgStatusLiveDisplay_03.ParseBuffer(rxbytes, data));
+                        action?.Invoke(MsgUpdateStatus.StatusLiveDisplayInfo, dateTime, MsgStatusLiveDisplay_03.ParseBuffer(rxbytes, data));
                         break;
 
-                    case MsgTypes.CurrentData_80:
+                    case MsgTypes.ShuntSetupInfo:
                         MsgShuntSetup.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.Shunt, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.ShuntSetup, dateTime, null);
                         break;
 
-                    case MsgTypes.CurrentData_81:
+                    case MsgTypes.RemoteStatusInfo:
                         MsgControlRemoteStatus.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.Supervisor, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.ControlRemoteStatus, dateTime, null);
                         break;
 
-                    case MsgTypes.CurrentData_82:
+                    case MsgTypes.SystemDiscoInfo:
                         MsgSystemDisco.ParseDisco(rxbytes, data, dateTime);
                         MsgSystemDisco.Parse(rxbytes, data);
                         break;
 
-                    case MsgTypes.CurrentData_83:
+                    case MsgTypes.RemoteSetupInfo:
                         MsgControlRemoteSetup.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.SupervisorSetup, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.ControlRemoteSetup, dateTime, null);
                         break;
 
-                    case MsgTypes.CurrentData_84:
+                    case MsgTypes.RemoteSetupInfo_02:
                         MsgControlRemoteSetup_02.Parse(rxbytes, data);
-                        action?.Invoke(MsgUpdateStatus.SupervisorSetup, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.ControlRemoteSetup, dateTime, null);
                         break;
 
-                    case MsgTypes.CurrentData_85:
+                    case MsgTypes.CellNodeCommsInfo:
                         MsgCellNodeComms.Parse(rxbytes, data, dateTime);
-                        action?.Invoke(MsgUpdateStatus.Comms, dateTime, null);
+                        action?.Invoke(MsgUpdateStatus.CellNodeCommsInfo, dateTime, null);
                         break;
 
-                    case MsgTypes.CurrentData_110:
+                    case MsgTypes.EventLog_Critical:
                         MsgEventLogCritical.Parse(rxbytes, data, dateTime);
                         break;
 
-                    case MsgTypes.CurrentData_111:
+                    case MsgTypes.EventLog_Charge:
                         MsgEventLogCharge.Parse(rxbytes, data, dateTime);
                         break;
 
-                    case MsgTypes.CurrentData_112:
+                    case MsgTypes.EventLog_Discharge:
                         MsgEventLogDischarge.Parse(rxbytes, data, dateTime);
                         break;
                 }

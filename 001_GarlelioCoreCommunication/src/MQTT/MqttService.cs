@@ -213,14 +213,9 @@ namespace Garlelio.Core.Communication.MQTT
             _ = _client.EnqueueAsync(message);
         }
 
-        /// <summary>
-        /// The binary layout of device payloads on MQTT is not known to this build (the filter
-        /// written for it, MqttRxFilter, names a frame layout that exists nowhere), so device data
-        /// is not decoded.
-        /// </summary>
         public void ProcessPayload(byte[] rxbytes, IDataCache data, Action<MsgUpdateStatus, DateTime, IDataSchema> action)
         {
-            throw new NotSupportedException("MQTT device payload layout is not available");
+            MqttRxFilter.ProcessPayload(rxbytes, data, action);
         }
 
         private Task OnApplicationMessageReceived(MqttApplicationMessageReceivedEventArgs args)

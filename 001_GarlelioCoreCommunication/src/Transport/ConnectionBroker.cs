@@ -86,6 +86,8 @@ namespace Garlelio.Core.Communication.Transport
             _stats.Reset();
             _stats.Connected = false;
             SaveMode(TransportModes.MQTT);
+            // A client that connected before this mode was chosen (hub requests) raises no new connected event.
+            if (_mqttService.IsConnected) _stats.ConnectOk();
             _ = _mqttService.StartAsync();
         }
 

@@ -215,7 +215,7 @@ public static class MsgConverter
         return secs == 0 ? null : Jan1St1970.AddSeconds(secs);
     }
 
-    public static DateTime ToDateTime(byte[] msg, int index)
+    public static DateTime ToDateTime(this byte[] msg, int index)
     {
         var secs = BitConverter.ToUInt32(msg, index); //4bytes
 

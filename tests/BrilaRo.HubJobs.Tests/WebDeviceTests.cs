@@ -1,0 +1,42 @@
+using System.Text;
+using BrilaRo.ViewModels;
+using BrilaRo.ViewModels.Configuration;
+using BrilaRo.ViewModels.Devices;
+using Garlelio.Common.Enums;
+using Garlelio.Localization;
+using static BrilaRo.HubJobs.Tests.AppFixture;
+
+namespace BrilaRo.HubJobs.Tests;
+
+/// <summary>A team device opened over the web, with the device stand-in joined to the hub.</summary>
+[Collection("app")]
+public class WebDeviceTests(AppFixture app)
+{
+    [Fact]
+    public void A_device_opened_over_the_web_shows_its_figures_and_takes_a_setup_save()
+    {
+        app.RunHubDevice();
+        try
+        {
+            var teams = app.SignIn();
+            Until(() => teams.Teams.Any(t => t.TeamName == "Seed Team"), 10, "the seed team is listed");
+            Run(() => teams.SelectTeamCommand.Execute(teams.Teams.First(t => t.TeamName == "Seed Team")));
+            var devices = Page<TeamDeviceListPageViewModel>();
+            Until(() => devices.Devices.Any(d => d.SerialNumber == 123456), 10, "the team's devices are listed");
+            Run(() => devices.SelectDeviceCommand.Execute(devices.Devices.First(d => d.SerialNumber == 123456)));
+            var dashboard = Page<DeviceDashboardPageViewModel>();
+            Until(() => dashboard.DeviceConnected && dashboard.DeviceDisplay.AvgCellVolt.Value > 3, 15, "the device's figures on the dashboard");
+
+            var vm = Open<SystemHardwarePageViewModel>(MenuSubItemType.SystemHardware, v => v.SystemSetup.SysName == "Bench A");
+            // The link's status icon shows connected once the app's watchdog has seen the hub link open.
+            Until(() => Context.Broker.IsConnected, 15, "the MQTT link shows connected");
+            Run(() => { vm.EditCommand.Execute(null); vm.SystemSetup.SysName = "Bench A2"; });
+            SaveAndWait(vm);
+            Assert.Equal("Bench A2", Encoding.ASCII.GetString(app.Device.Record(0x4A36), 22, 20).TrimEnd('\0'));
+        }
+        finally
+        {
+            app.StopDevice();
+        }
+    }
+}
