@@ -50,11 +50,12 @@ namespace Garlelio.Managers
         private readonly SemaphoreSlim _semaphore = new SemaphoreSlim(1, 1);
         /// <summary>
         /// The device-row updates run one at a time: each replaces rows by delete-then-insert, so two
-        /// overlapping for the same row (live and rapid status both write the cell stats) fail the second insert.
+        /// overlapping for the same row (live and rapid status both write the cell stats, a picked device
+        /// and the hub's device list both write the device) fail the second insert.
         /// </summary>
         private readonly SemaphoreSlim _rowGate = new SemaphoreSlim(1, 1);
 
-        private void RunSerial(Func<Task> work) => Task.Run(async () =>
+        private Task RunSerial(Func<Task> work) => Task.Run(async () =>
         {
             await _rowGate.WaitAsync();
             try { await work(); }
@@ -110,7 +111,7 @@ namespace Garlelio.Managers
                 DeviceListMessageReceived?.Invoke(null, entity);
                 // Persisting runs off the caller's thread. Failed replies and a missing current
                 // team leave stored team devices untouched.
-                Task.Run(async () =>
+                RunSerial(async () =>
                 {
                     if(entity.IsSuccess)
                     {
@@ -705,7 +706,7 @@ namespace Garlelio.Managers
 
             if (deviceDto != null)
             {
-                await _deviceRepository.SaveDeviceAsync(deviceDto);
+                await RunSerial(() => _deviceRepository.SaveDeviceAsync(deviceDto));
             }
         }
 
