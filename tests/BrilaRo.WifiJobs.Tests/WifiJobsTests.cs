@@ -75,6 +75,10 @@ public class WifiJobsTests(AppFixture app)
         var page = ConsolePlatform.Render();
         Assert.Contains("Bench A", page);
         Assert.Contains("Serial number: 123456", page);
+        // Figures are followed by their units' symbols.
+        Assert.Matches(@"State of charge: [\d.]+ %\s", page);
+        Assert.Matches(@"Avg volt: \d\.\d\d V\s", page);
+        Assert.Matches(@"Avg temp: -?\d+ °C\s", page);
         Assert.InRange(vm.DeviceDisplay.AvgCellVolt.Value, 3.2m, 3.45m);
         Assert.InRange(vm.DeviceDisplay.AvgCellTemp.Value, (sbyte)15, (sbyte)35);
         var power = ConsolePlatform.Invoke(() => vm.DeviceDisplay.ShuntPowerVaText);
