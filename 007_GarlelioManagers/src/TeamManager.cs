@@ -22,7 +22,8 @@ namespace Garlelio.Managers
         private readonly ITeamHubService _teamHubService;
         private readonly ITeamRepository _teamRepository;
         /// <summary>
-        /// One store update at a time, so two replies cannot interleave clear and save.
+        /// One store update at a time, so two replies cannot interleave clear and save, and a team
+        /// read waits for the update, so it never finds the store cleared.
         /// </summary>
         private readonly System.Threading.SemaphoreSlim _semaphore = new System.Threading.SemaphoreSlim(1, 1);
 
@@ -47,7 +48,6 @@ namespace Garlelio.Managers
             if (e.Topic.EndsWith(CmdTopics.HubTeamListPath))
             {
                 var entity = ManagerToolkit.Map<TeamListResponseEntity>(e.Payload);
-                TeamListMessageReceived?.Invoke(null, entity);
 
                 var userId = _requestedUserId;
                 Task.Run(async () =>
@@ -56,6 +56,8 @@ namespace Garlelio.Managers
                     {
                         await SaveTeamsAsync(userId, entity.Teams ?? new List<TeamEntity>());
                     }
+                    // Stored first, so a team the list shows is one the device list can read back.
+                    TeamListMessageReceived?.Invoke(null, entity);
                 });
             }
         }
@@ -89,8 +91,16 @@ namespace Garlelio.Managers
 
         public async Task<TeamEntity> GetCachedTeamAsync(string userId, int teamId)
         {
-            var team = await _teamRepository.GetTeamAsync(userId, teamId);
-            return ManagerToolkit.Map<TeamEntity>(team);
+            await _semaphore.WaitAsync();
+            try
+            {
+                var team = await _teamRepository.GetTeamAsync(userId, teamId);
+                return ManagerToolkit.Map<TeamEntity>(team);
+            }
+            finally
+            {
+                _semaphore.Release();
+            }
         }
 
         public async Task UnsubscribeHubTopicsAsync()

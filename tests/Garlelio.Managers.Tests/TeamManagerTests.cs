@@ -31,9 +31,7 @@ public class TeamManagerTests
         Assert.True(last.IsSuccess);
         Assert.Equal("Seed Team", Assert.Single(last.Teams).TeamName);
 
-        // The reply is stored after the event, in the background.
-        await WaitUntil(async () => (await manager.GetCachedTeamsAsync("OWNER@EXAMPLE.COM")).Count > 0);
-        await Task.Delay(300);
+        // The reply is stored before the event.
         var team = Assert.Single(await manager.GetCachedTeamsAsync("OWNER@EXAMPLE.COM"));
         Assert.Equal("Seed Team", team.TeamName);
         Assert.Equal("Seed Team", (await manager.GetCachedTeamAsync("OWNER@EXAMPLE.COM", team.TeamId)).TeamName);

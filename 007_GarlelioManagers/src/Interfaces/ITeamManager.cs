@@ -13,7 +13,7 @@ namespace Garlelio.Managers.Interfaces
     public interface ITeamManager : IManager
     {
         /// <summary>
-        /// Raised with each team list the hub sends, before it is stored.
+        /// Raised with each team list the hub sends, once it is stored.
         /// </summary>
         event EventHandler<TeamListResponseEntity> TeamListMessageReceived;
 
