@@ -69,6 +69,17 @@ public sealed class AppFixture : AppFixtureBase
 
     public static bool On(string page) => ConsolePlatform.CurrentPage?.GetType().Name == page;
 
+    /// <summary>Signs in, picks the seed team and opens the device with the given serial number; returns the dashboard's view model.</summary>
+    public static BrilaRo.ViewModels.Devices.DeviceDashboardPageViewModel OpenDevice(BrilaRo.ViewModels.TeamListPageViewModel teams, string serial)
+    {
+        Until(() => teams.Teams.Any(t => t.TeamName == "Seed Team"), 10, "the seed team is listed");
+        Run(() => teams.SelectTeamCommand.Execute(teams.Teams.First(t => t.TeamName == "Seed Team")));
+        var devices = Page<BrilaRo.ViewModels.TeamDeviceListPageViewModel>();
+        Until(() => devices.Devices.Count == 2, 10, "the team's devices are listed");
+        Run(() => devices.SelectDeviceCommand.Execute(devices.Devices.First(d => d.SerialNumber.ToString() == serial)));
+        return Page<BrilaRo.ViewModels.Devices.DeviceDashboardPageViewModel>();
+    }
+
     /// <summary>Answers the confirmation the app asks (waits for it).</summary>
     public static void Confirm(bool yes)
     {

@@ -17,17 +17,6 @@ public class TeamTests(AppFixture app)
 {
     static string[] Names<T>(IEnumerable<T> items, Func<T, string> name) => items.Select(name).ToArray();
 
-    /// <summary>Signs in, picks the seed team and opens the device with the given serial number; returns the dashboard's view model.</summary>
-    static DeviceDashboardPageViewModel OpenDevice(TeamListPageViewModel teams, string serial)
-    {
-        Until(() => teams.Teams.Any(t => t.TeamName == "Seed Team"), 10, "the seed team is listed");
-        Run(() => teams.SelectTeamCommand.Execute(teams.Teams.First(t => t.TeamName == "Seed Team")));
-        var devices = Page<TeamDeviceListPageViewModel>();
-        Until(() => devices.Devices.Count == 2, 10, "the team's devices are listed");
-        Run(() => devices.SelectDeviceCommand.Execute(devices.Devices.First(d => d.SerialNumber.ToString() == serial)));
-        return Page<DeviceDashboardPageViewModel>();
-    }
-
     [Fact]
     public void Teams_and_their_devices_are_searched_sorted_and_picked_and_the_dashboard_opens_with_the_hubs_device()
     {

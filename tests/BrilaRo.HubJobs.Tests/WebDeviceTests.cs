@@ -1,9 +1,6 @@
 using System.Text;
-using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Configuration;
-using BrilaRo.ViewModels.Devices;
 using Garlelio.Common.Enums;
-using Garlelio.Localization;
 using static BrilaRo.HubJobs.Tests.AppFixture;
 
 namespace BrilaRo.HubJobs.Tests;
@@ -18,13 +15,7 @@ public class WebDeviceTests(AppFixture app)
         app.RunHubDevice();
         try
         {
-            var teams = app.SignIn();
-            Until(() => teams.Teams.Any(t => t.TeamName == "Seed Team"), 10, "the seed team is listed");
-            Run(() => teams.SelectTeamCommand.Execute(teams.Teams.First(t => t.TeamName == "Seed Team")));
-            var devices = Page<TeamDeviceListPageViewModel>();
-            Until(() => devices.Devices.Any(d => d.SerialNumber == 123456), 10, "the team's devices are listed");
-            Run(() => devices.SelectDeviceCommand.Execute(devices.Devices.First(d => d.SerialNumber == 123456)));
-            var dashboard = Page<DeviceDashboardPageViewModel>();
+            var dashboard = OpenDevice(app.SignIn(), "123456");
             Until(() => dashboard.DeviceConnected && dashboard.DeviceDisplay.AvgCellVolt.Value > 3, 15, "the device's figures on the dashboard");
 
             var vm = Open<SystemHardwarePageViewModel>(MenuSubItemType.SystemHardware, v => v.SystemSetup.SysName == "Bench A");
