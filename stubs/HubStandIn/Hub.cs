@@ -66,7 +66,21 @@ public class Hub
         server = new MqttServerFactory().CreateMqttServer(options);
         server.ValidatingConnectionAsync += _ => Task.CompletedTask;   // any credentials are accepted
         server.InterceptingPublishAsync += OnPublishAsync;
+        // A known device is offline until it joins: the link state its will leaves, retained on BAT/<SN>/d/link.
+        server.LoadingRetainedMessageAsync += e =>
+        {
+            lock (sync) e.LoadedRetainedMessages = devices.Keys.Select(OfflineLink).ToList();
+            return Task.CompletedTask;
+        };
         await server.StartAsync();
+    }
+
+    /// <summary>The device link frame with '0' (offline): ':', type 0x313F, check byte at 3, send time 0 at 4.</summary>
+    static MqttApplicationMessage OfflineLink(int serialNo)
+    {
+        var frame = new byte[] { 0x3A, 0x3F, 0x31, 0, 0, 0, 0, 0, (byte)'0' };
+        frame[3] = (byte)(256 - frame.Sum(b => b) % 256);
+        return new MqttApplicationMessageBuilder().WithTopic($"BAT/{serialNo}/d/link").WithPayload(frame).WithRetainFlag().Build();
     }
 
     public async Task StopAsync()
