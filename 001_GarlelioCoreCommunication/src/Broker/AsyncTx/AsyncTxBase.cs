@@ -53,46 +53,51 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
         protected virtual void TimerAgentOnTick(object sender, EventArgs e)
         {
             // Skips a tick that overlaps one still running. Unlike the sub-task base, exceptions
-            // are not caught, so a throw here would leave IsBusy set and block every later tick.
+            // are not caught, but IsBusy is still cleared when one is thrown.
             lock (ThisLock)
             {
                 if (IsBusy) return;
                 IsBusy = true;
             }
 
-            Part++;
+            try
+            {
+                Part++;
 
-            if (Part < StageCount)
-            {
-                CmdWrite();
+                if (Part < StageCount)
+                {
+                    CmdWrite();
+                }
+                else if (Part == StageCount)
+                {
+                    // A longer interval after the request gives the device 1000 ms to reply before the
+                    // next compare.
+                    TimerAgent.SetInterval(IntervalRqstReply);
+                    RequestInfo();
+                }
+                else if (MatchEqual())
+                {
+                    TimerAgent.Stop();
+                    InvokeSaved();
+                }
+                else if (Attempt > 3)
+                {
+                    TimerAgent.Stop();
+                    InvokedError();
+                }
+                else if (Part > StageCount)
+                {
+                    TimerAgent.SetInterval(IntervalShort);
+                    Part = 0;
+                    Attempt++;
+                }
             }
-            else if (Part == StageCount)
+            finally
             {
-                // A longer interval after the request gives the device 1000 ms to reply before the
-                // next compare.
-                TimerAgent.SetInterval(IntervalRqstReply);
-                RequestInfo();
-            }
-            else if (MatchEqual())
-            {
-                TimerAgent.Stop();
-                InvokeSaved();
-            }
-            else if (Attempt > 3)
-            {
-                TimerAgent.Stop();
-                InvokedError();
-            }
-            else if (Part > StageCount)
-            {
-                TimerAgent.SetInterval(IntervalShort);
-                Part = 0;
-                Attempt++;
-            }
-
-            lock (ThisLock)
-            {
-                IsBusy = false;
+                lock (ThisLock)
+                {
+                    IsBusy = false;
+                }
             }
         }
 
