@@ -32,7 +32,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
     private Stopwatch tmrWake;
     /// <summary>
     /// Seconds. A master transmits a wake-up only if at least this long has passed since the
-    /// previous check.
+    /// previous wake-up.
     /// </summary>
     private const double WakeupInterval_PING = 5 * 60;
     /// <summary>
@@ -211,7 +211,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
     }
 
     /// <summary>
-    /// Measures the time since the previous call, not since the previous wake-up. The first call
+    /// Measures the time since the previous overdue result, not since the previous call. The first call
     /// after a stop returns false.
     /// </summary>
     private bool HasPingOverdue()
@@ -223,7 +223,8 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
             result = tmrWake.Elapsed.TotalSeconds >= WakeupInterval_PING;
         }
 
-        tmrWake.Restart();
+        if (result || !tmrWake.IsRunning)
+            tmrWake.Restart();
         return result;
     }
     #endregion
