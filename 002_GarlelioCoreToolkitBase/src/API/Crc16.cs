@@ -34,7 +34,7 @@ namespace Garlelio.Core.ToolkitBase.API
         public static ushort ComputeChecksum(byte[] bytes, int start, int length)
         {
             ushort crc = 0;
-            for (int i = start; i < length; ++i)
+            for (int i = start; i < start + length; ++i)
             {
                 byte ch = (byte)(crc ^ bytes[i]);
                 crc = (ushort)((crc >> 8) ^ table[ch]);
