@@ -92,11 +92,12 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                         break;
                     }
 
-                    // A bypass current mismatch skips the remaining comparisons for this node
-                    // rather than flagging it, so the temperature and voltage limits of that node
-                    // go unchecked.
+                    // A bypass current mismatch flags a re-sync like any other setting.
                     if( node.BypassAmpLimit != setup.BypassAmpLimit )
-                        continue;
+                    {
+                        yes = true;
+                        break;
+                    }
 
                     if( node.BypassTempLimit != setup.BypassTempLimit )
                     {
