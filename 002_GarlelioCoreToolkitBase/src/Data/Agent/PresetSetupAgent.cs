@@ -137,10 +137,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
             result.BypassExtraMode = BypassExtraModes.None;
             result.BypassExtraInterval = 25000;
 
-            // This switch reads the monitor type of the cached setup in _data, not the cellMonType
-            // argument, so BypassTempLimit follows whatever cell group setup is already held in
-            // the cache.
-            switch(_data.CellGroupSetup.CellMonTypeID)
+            // This switch reads the cellMonType argument, so BypassTempLimit follows the
+            // requested cell monitor type.
+            switch(cellMonType)
             {
                 default:
                     result.BypassTempLimit = 65;
@@ -1109,7 +1108,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
             else
             {
                 // Found match, can use matching location with DST support (if applicable)
-                result.HasDST = isDST;
+                result.HasDST = hasDST;
                 result.AreaID = template.AreaID;
                 result.LocationID = template.LocationID;
                 // Zones with daylight saving use the template's daylight rule, all others its
