@@ -261,10 +261,10 @@ namespace Garlelio.Core.ToolkitBase.Data.Agent
                 // next window.
                 rtcProcessTime = DateTime.UtcNow;
 
-                // A sync is sent only when the last system status is over 30 s away from local
+                // A sync is sent only when the last system status is within 30 s of local
                 // time and the device clock differs by over 15 s. A never-received status counts
-                // as far away.
-                if (Math.Abs(DateTime.Now.Subtract(_dataCache.SystemStatus.CollectRxTime).TotalSeconds) > 30)
+                // as far away, so it never triggers a sync.
+                if (Math.Abs(DateTime.Now.Subtract(_dataCache.SystemStatus.CollectRxTime).TotalSeconds) <= 30)
                     if (Math.Abs(DateTime.Now.Subtract(_dataCache.SystemStatus.DeviceTime).TotalSeconds) > 15)
                         try
                         {
