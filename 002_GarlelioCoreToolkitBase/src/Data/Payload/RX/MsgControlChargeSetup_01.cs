@@ -76,10 +76,9 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                         schema.ShuntVoltLimPower = MsgConverter.ToShuntVolt(buffer, 41, data);
 
                         schema.MonitorShuntSocHi = BitConverter.ToBoolean(buffer, 43);
-                        // The SOC limits are single bytes at 44 and 45, yet they pass through the
-                        // shunt voltage conversion with the data cache.
-                        schema.ShuntSocHi = MsgConverter.ToShuntVolt(buffer, 44, data);
-                        schema.ShuntSocResume = MsgConverter.ToShuntVolt(buffer, 45, data);
+                        // The SOC limits are single bytes at 44 and 45, decoded as SOC.
+                        schema.ShuntSocHi = MsgConverter.ToSoc(buffer, 44);
+                        schema.ShuntSocResume = MsgConverter.ToSoc(buffer, 45);
 
                         // The two timer intervals are four-byte values, at 46 and at 50. The
                         // second ends at byte 53, which fills the 54-byte length.
