@@ -53,10 +53,10 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             float fShuntAmpTarget = (float)(setup.ShuntAmpTarget * 1000);
             MsgConverter.Merge(buffer, 3 + 1 + 14, fShuntAmpTarget);
 
-            float fShuntAmpDelta = (ushort)(setup.ShuntAmpDelta * 1000);
+            ushort fShuntAmpDelta = (ushort)(setup.ShuntAmpDelta * 1000);
             MsgConverter.Merge(buffer, 3 + 1 +18, fShuntAmpDelta);
 
-            MsgConverter.MergeShuntV(buffer, 3 + 1 + 20, setup.ShuntAmpDelta, data);
+            MsgConverter.MergeShuntV(buffer, 3 + 1 + 20, setup.ShuntVoltDelta, data);
 
             // The token offset 3+1+22 is 26, leaving the last byte, 28, for the checksum.
             MsgConverter.MergeAuthToken(buffer, 3 + 1 + 22, data);
