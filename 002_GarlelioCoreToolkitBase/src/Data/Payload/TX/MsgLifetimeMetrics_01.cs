@@ -44,8 +44,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.TX
             Types.MsgConverter.MergeTime(bytMsg, 80, setup.RecentTime_HeatOff);     //32Bit {render as date time} Last known; kept even after turning heater state. Overwritten by next heat off.
             Types.MsgConverter.Merge(bytMsg, 84, (int)setup.Count_CoolOn);          //32Bit
             Types.MsgConverter.MergeTime(bytMsg, 88, setup.RecentTime_CoolOn);      //32Bit {render as date time} Last known; kept even after leaving cooling state. Overwritten by next cool on.
-            // Offset 92 writes RecentTime_CoolOn again, the same property as offset 88.
-            Types.MsgConverter.MergeTime(bytMsg, 92, setup.RecentTime_CoolOn);      //32Bit {render as date time} Last known; kept even after turning cooler state. Overwritten by next cool off.
+            // Offset 92 writes RecentTime_CoolOff, the counterpart of offset 88.
+            Types.MsgConverter.MergeTime(bytMsg, 92, setup.RecentTime_CoolOff);     //32Bit {render as date time} Last known; kept even after turning cooler state. Overwritten by next cool off.
             Types.MsgConverter.MergeTime(bytMsg, 96, setup.RecentTime_WizardSetup); //32Bit {render as date time} Last known; set after first connection is established. Cleared after factory wizard completes.
             Types.MsgConverter.MergeTime(bytMsg, 100, setup.RecentTime_BypassExtra);  //32Bit {render as date time} Last known; kept even after bypass aborts. Overwritten by next extra bypass.
             Types.MsgConverter.MergeTime(bytMsg, 104, setup.RecentTime_BypassInitial);//32Bit {render as date time} Last known; kept even after leaving balanced state. Overwritten by next initial balance.
