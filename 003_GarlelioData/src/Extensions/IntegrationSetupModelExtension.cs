@@ -32,7 +32,7 @@ public static class IntegrationSetupModelExtension
                 break;
 
             case PickerListType.UsbBroadcastMode:
-                setup.UsbProtocolMode = default;
+                setup.UsbProtocolMode = EnumHelper.GetValueFromDescription<UsbProtocolModes>(value);
                 break;
             case PickerListType.MqttBroadcastMode:
                 setup.MqttBroadcastMode = EnumHelper.GetValueFromDescription<MqttBroadcastModes>(value);
