@@ -752,6 +752,7 @@ namespace Garlelio.Data.Models
 
                 setup.Charge_NormVA = Convert(Charge_NormVA * ScaleChgrVa);
                 setup.Charge_LimpVA = Convert(Charge_LimpVA * ScaleChgrVa);
+                setup.Charge_Scale16_va = (UInt16)ScaleChgrVa;
                 setup.Charge_Ramp1Amp = 0;
                 setup.Charge_Ramp2Amp = 0;
                 setup.Charge_Ramp3Amp = 0;
@@ -762,6 +763,7 @@ namespace Garlelio.Data.Models
 
                 setup.Discharge_NormVA = Convert(Discharge_NormVA * ScaleDiscVa);
                 setup.Discharge_LimpVA = Convert(Discharge_LimpVA * ScaleDiscVa);
+                setup.Discharge_Scale16_va = (UInt16)ScaleDiscVa;
                 setup.Discharge_Ramp1Amp = 0;
                 setup.Discharge_Ramp2Amp = 0;
                 setup.Discharge_Ramp3Amp = 0;
