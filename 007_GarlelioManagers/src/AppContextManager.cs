@@ -330,6 +330,7 @@ namespace Garlelio.Managers
             _preferenceManager.Remove("LoggedInUserId");
             _preferenceManager.Remove("RememberLogin");
             _preferenceManager.Remove("Device");
+            CmdScheduler.Stop();
             _preferenceManager.Remove("MenuItemTypeValue");
             SessionId = SessionManager.GetSessionId(true);
 
