@@ -11,9 +11,8 @@ public partial class BatteryStatus : AbsoluteLayout
 {
 
    /// <summary>
-   /// Default is Charging, but MAUI raises propertyChanged only on a change. Until PowerStatus is
-   /// first set to another value, all three flags stay false and no status layout shows. Since
-   /// IsIdle is then false, the pulse still runs.
+   /// Default is Charging, but MAUI raises propertyChanged only on a change, so the constructor
+   /// applies the initial value to the three flags once.
    /// </summary>
    public static readonly BindableProperty PowerStatusProperty = BindableProperty.Create(
      nameof(PowerStatus),
@@ -139,6 +138,7 @@ public partial class BatteryStatus : AbsoluteLayout
    public BatteryStatus()
    {
       this.InitializeComponent();
+      OnPowerStatusChanged(this, null, this.PowerStatus);
       // Resolved from the Prism container, so ITimer must be registered before this control is
       // constructed.
       _timer = ContainerLocator.Current.Resolve<ITimer>();
