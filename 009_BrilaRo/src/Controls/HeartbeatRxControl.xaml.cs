@@ -50,7 +50,7 @@ public partial class HeartbeatRxControl
         // 30 s or more ahead of DeviceTime, gives empty.
         var message = diff.TotalSeconds is > -30 and < 60
             ? "Recent"
-            : diff.Minutes >= 1 && diff.Hours < 1
+            : diff.Minutes >= 1 && diff.Hours < 1 && diff.Days < 1
                 ? $"{diff.Minutes}m"
                 : diff.Hours >= 1 && diff.Hours < 24 && diff.Days < 1
                     ? $"{diff.Hours}h {diff.Minutes}m"
