@@ -327,7 +327,7 @@ namespace BrilaRo.Controls
 
         imageButton24.SetBinding(VisualElement.IsVisibleProperty, new Binding("StatusIconsViewModel.StatusModel.LoVoltAlert.Value"));
 
-        imageButton24.Source = ImageSource.FromFile("ic_status_low_supervisor_volt");
+        imageButton24.Source = ImageSource.FromFile("ic_status_low_volt_alert");
 
         horizontalStackLayout1.Children.Add(imageButton24);
 
@@ -335,7 +335,7 @@ namespace BrilaRo.Controls
 
         imageButton25.SetBinding(VisualElement.IsVisibleProperty, new Binding("StatusIconsViewModel.StatusModel.SupervisorAccLoVoltAlert.Value"));
 
-        imageButton25.Source = ImageSource.FromFile("ic_status_low_volt_alert");
+        imageButton25.Source = ImageSource.FromFile("ic_status_low_supervisor_volt");
 
         horizontalStackLayout1.Children.Add(imageButton25);
 
