@@ -27,16 +27,21 @@ namespace BrilaRo.Utils
 
         public void Start()
         {
-            // Adds the Tick delegate as it is when Start runs; handlers subscribed later are not
-            // attached.
-            _timer.Tick += this.Tick;
+            // Forwards timer ticks to the current Tick handlers, including those subscribed later.
+            _timer.Tick -= OnTimerTick;
+            _timer.Tick += OnTimerTick;
             _timer.Start();
         }
 
         public void Stop()
         {
-            _timer.Tick -= this.Tick;
+            _timer.Tick -= OnTimerTick;
             _timer.Stop();
+        }
+
+        private void OnTimerTick(object? sender, EventArgs e)
+        {
+            Tick?.Invoke(sender, e);
         }
 
         public void SetInterval(int interval)

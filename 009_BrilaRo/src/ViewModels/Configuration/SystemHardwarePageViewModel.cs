@@ -215,8 +215,6 @@ namespace BrilaRo.ViewModels.Configuration
 
             _deviceManager.SubscribeDeviceTopics();
             _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
-            // AppTimer.Start attaches the handlers subscribed at that moment, so Tick must be
-            // subscribed before Start.
             _timer.Tick += TimerOnTick;
             _timer.Start();
 

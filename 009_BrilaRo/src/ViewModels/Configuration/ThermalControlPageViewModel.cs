@@ -162,8 +162,6 @@ namespace BrilaRo.ViewModels.Configuration
             _deviceManager.SubscribeDeviceTopics();
             _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
             _timer.Tick += TimerOnTick;
-            // Tick must be subscribed before Start, because AppTimer attaches only the handlers
-            // present when Start is called.
             _timer.Start();
 
             // A save refreshes both the control information and the thermal setup, resumes the
