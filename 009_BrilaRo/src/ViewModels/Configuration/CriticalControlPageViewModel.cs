@@ -77,28 +77,10 @@ public partial class CriticalControlPageViewModel : ConfigViewModelBase
 
         // SavedOk and ErrorTimeout both re-request the critical setup so the cache reflects what
         // the device holds. Both also resume the broker scheduler that SaveSetup paused.
-        _asyncTxManager.CriticalSetup.SavedOk += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCriticalSetup);
-            AppContextManager.BrokerScheduler.Resume();
-
-            // The event may arrive off the UI thread, so the edit flags are cleared on the main
-            // thread.
-            InvokeOnMainThread(() =>
-            {
-                IsEdit = false;
-                IsAdvanceEdit = false;
-            }, true, true);
-            
-            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Ok);
-        };
-        _asyncTxManager.CriticalSetup.ErrorTimeout += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCriticalSetup);
-            AppContextManager.BrokerScheduler.Resume();
-            
-            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-        };
+        _asyncTxManager.CriticalSetup.SavedOk -= OnCriticalSetupSavedOk;
+        _asyncTxManager.CriticalSetup.SavedOk += OnCriticalSetupSavedOk;
+        _asyncTxManager.CriticalSetup.ErrorTimeout -= OnCriticalSetupErrorTimeout;
+        _asyncTxManager.CriticalSetup.ErrorTimeout += OnCriticalSetupErrorTimeout;
         
         // The device is fetched and mapped only when none is selected. Otherwise the timer's Setup
         // calls keep the model current.
@@ -129,6 +111,13 @@ public partial class CriticalControlPageViewModel : ConfigViewModelBase
         _deviceManager.UnsubscribeDeviceTopics();
         _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
         _timer.Tick -= TimerOnTick;
+    }
+
+    protected override void Destroy()
+    {
+        // The senders are shared, so a page that is gone no longer answers their outcomes.
+        _asyncTxManager.CriticalSetup.SavedOk -= OnCriticalSetupSavedOk;
+        _asyncTxManager.CriticalSetup.ErrorTimeout -= OnCriticalSetupErrorTimeout;
     }
 
     protected override void Setup()
@@ -348,6 +337,30 @@ public partial class CriticalControlPageViewModel : ConfigViewModelBase
     private void OnDeviceDataUpdated(object sender, Garlelio.Entities.DeviceEntity e)
     {
         SelectedDevice = e;
+    }
+
+    private void OnCriticalSetupSavedOk(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCriticalSetup);
+        AppContextManager.BrokerScheduler.Resume();
+
+        // The event may arrive off the UI thread, so the edit flags are cleared on the main
+        // thread.
+        InvokeOnMainThread(() =>
+        {
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        }, true, true);
+        
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Ok);
+    }
+
+    private void OnCriticalSetupErrorTimeout(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCriticalSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        
+        ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
     }
 
     private void TimerOnTick(object sender, EventArgs e)
