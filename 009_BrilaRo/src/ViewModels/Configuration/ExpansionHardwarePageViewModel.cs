@@ -173,28 +173,10 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
             _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
             _timer.Tick += TimerOnTick;
             _timer.Start();
-            _asyncTxManager.ExpansionSetup.SavedOk += (_, _) =>
-            {
-                // After a save or a timeout, the setup is re-requested so the cache reflects the
-                // controller. The scheduler paused in Save is resumed.
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoExpansionSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                InvokeOnMainThread(() =>
-                {
-                    // Leaving edit mode lets the one-second Setup refresh overwrite the model from
-                    // the cache again.
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success, true);
-            };
-
-            _asyncTxManager.ExpansionSetup.ErrorTimeout += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoExpansionSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
-            };
+            _asyncTxManager.ExpansionSetup.SavedOk -= OnExpansionSetupSavedOk;
+            _asyncTxManager.ExpansionSetup.SavedOk += OnExpansionSetupSavedOk;
+            _asyncTxManager.ExpansionSetup.ErrorTimeout -= OnExpansionSetupErrorTimeout;
+            _asyncTxManager.ExpansionSetup.ErrorTimeout += OnExpansionSetupErrorTimeout;
 
             // The device is fetched only when none is selected yet. Setup runs after
             // SelectedDevice is set because it does nothing without a device.
@@ -269,6 +251,36 @@ public partial class ExpansionHardwarePageViewModel : ConfigViewModelBase
         _deviceManager.UnsubscribeDeviceTopics();
         _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
         _timer.Tick -= TimerOnTick;
+    }
+
+    protected override void Destroy()
+    {
+        // The sender is shared, so a page that is gone no longer answers its outcomes.
+        _asyncTxManager.ExpansionSetup.SavedOk -= OnExpansionSetupSavedOk;
+        _asyncTxManager.ExpansionSetup.ErrorTimeout -= OnExpansionSetupErrorTimeout;
+    }
+
+    private void OnExpansionSetupSavedOk(object sender, EventArgs e)
+    {
+        // After a save or a timeout, the setup is re-requested so the cache reflects the
+        // controller. The scheduler paused in Save is resumed.
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoExpansionSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        InvokeOnMainThread(() =>
+        {
+            // Leaving edit mode lets the one-second Setup refresh overwrite the model from
+            // the cache again.
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        });
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success, true);
+    }
+
+    private void OnExpansionSetupErrorTimeout(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoExpansionSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
     }
 
     /// <summary>
