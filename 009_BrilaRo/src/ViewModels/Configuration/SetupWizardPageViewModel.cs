@@ -455,6 +455,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage1);
+            Stage1Unsubscribe();
         }
     }
 
@@ -507,6 +509,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage2);
+            Stage2Unsubscribe();
         }
     }
 
@@ -551,6 +555,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage3);
+            Stage3Unsubscribe();
         }
     }
 
@@ -595,6 +601,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage4);
+            Stage4Unsubscribe();
         }
     }
 
@@ -642,6 +650,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage5);
+            Stage5Unsubscribe();
         }
     }
 
@@ -686,6 +696,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage6);
+            Stage6Unsubscribe();
         }
     }
 
@@ -733,6 +745,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage7);
+            Stage7Unsubscribe();
         }
     }
 
@@ -777,6 +791,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage8);
+            Stage8Unsubscribe();
         }
     }
 
@@ -821,6 +837,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage9);
+            Stage9Unsubscribe();
         }
     }
 
@@ -865,6 +883,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage10);
+            Stage10Unsubscribe();
         }
     }
 
@@ -909,6 +929,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage11);
+            Stage11Unsubscribe();
         }
     }
 
@@ -953,6 +975,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage12);
+            Stage12Unsubscribe();
         }
     }
 
@@ -997,6 +1021,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage13);
+            Stage13Unsubscribe();
         }
     }
 
@@ -1041,6 +1067,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage14);
+            Stage14Unsubscribe();
         }
     }
 
@@ -1088,6 +1116,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage15);
+            Stage15Unsubscribe();
         }
     }
 
@@ -1164,6 +1194,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage16);
+            Stage16Unsubscribe();
         }
     }
 
@@ -1232,6 +1264,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage17);
+            Stage17Unsubscribe();
         }
     }
 
@@ -1297,6 +1331,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage18);
+            Stage18Unsubscribe();
         }
     }
 
