@@ -166,27 +166,10 @@ namespace BrilaRo.ViewModels.Configuration
 
             // A save refreshes both the control information and the thermal setup, resumes the
             // scheduler paused in InitModify, and leaves edit mode on the main thread.
-            _asyncTxManager.ControlThermalSetup.SavedOk += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalStatus);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                InvokeOnMainThread(() =>
-                {
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
-            };
-            // On timeout both records are re-requested and the scheduler is resumed, while edit
-            // mode stays on for a retry.
-            _asyncTxManager.ControlThermalSetup.ErrorTimeout += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalStatus);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-            };
+            _asyncTxManager.ControlThermalSetup.SavedOk -= OnThermalSetupSavedOk;
+            _asyncTxManager.ControlThermalSetup.SavedOk += OnThermalSetupSavedOk;
+            _asyncTxManager.ControlThermalSetup.ErrorTimeout -= OnThermalSetupErrorTimeout;
+            _asyncTxManager.ControlThermalSetup.ErrorTimeout += OnThermalSetupErrorTimeout;
 
             // SelectedDevice is cleared in OnNavigatedFrom, so the device is fetched again on each
             // arrival.
@@ -213,9 +196,39 @@ namespace BrilaRo.ViewModels.Configuration
             _timer.Tick -= TimerOnTick;
         }
 
+        protected override void Destroy()
+        {
+            // The sender is shared, so a page that is gone no longer answers its outcomes.
+            _asyncTxManager.ControlThermalSetup.SavedOk -= OnThermalSetupSavedOk;
+            _asyncTxManager.ControlThermalSetup.ErrorTimeout -= OnThermalSetupErrorTimeout;
+        }
+
         #endregion
 
         #region Private Methods
+
+        private void OnThermalSetupSavedOk(object sender, EventArgs e)
+        {
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalStatus);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalSetup);
+            AppContextManager.BrokerScheduler.Resume();
+            InvokeOnMainThread(() =>
+            {
+                IsEdit = false;
+                IsAdvanceEdit = false;
+            });
+            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
+        }
+
+        // On timeout both records are re-requested and the scheduler is resumed, while edit
+        // mode stays on for a retry.
+        private void OnThermalSetupErrorTimeout(object sender, EventArgs e)
+        {
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalStatus);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoThermalSetup);
+            AppContextManager.BrokerScheduler.Resume();
+            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
+        }
 
         private void TimerOnTick(object sender, EventArgs e)
         {
