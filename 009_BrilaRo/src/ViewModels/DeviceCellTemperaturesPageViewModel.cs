@@ -61,14 +61,14 @@ namespace BrilaRo.ViewModels
                 DeviceDisplay = parameters.GetValue<DeviceDisplayModel>("CachedDashboard");
             }
 
-            // Handlers are attached only on a fresh navigation, so repeated visits do not stack
+            // Handlers are detached before being attached, so repeated visits do not stack
             // subscriptions; OnNavigatedFrom always detaches them.
-            if (parameters.GetNavigationMode() == NavigationMode.New)
-            {
-                _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
-                _deviceManager.LiveDisplayStatusReceived += OnLiveDisplayReceived;
-                _deviceManager.CellNodesInfoReceived += OnCellNodesInfoReceived;
-            }
+            _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
+            _deviceManager.LiveDisplayStatusReceived -= OnLiveDisplayReceived;
+            _deviceManager.CellNodesInfoReceived -= OnCellNodesInfoReceived;
+            _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
+            _deviceManager.LiveDisplayStatusReceived += OnLiveDisplayReceived;
+            _deviceManager.CellNodesInfoReceived += OnCellNodesInfoReceived;
         }
 
         protected override void OnNavigatedFrom(INavigationParameters parameters)
