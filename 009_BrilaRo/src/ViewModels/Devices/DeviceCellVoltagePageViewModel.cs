@@ -77,10 +77,14 @@ public partial class DeviceCellVoltagePageViewModel : DeviceViewModelBase
         if (parameters.ContainsKey(NavigationKeys.CachedDashboard))
             DeviceDisplay = parameters.GetValue<DeviceDisplayModel>(NavigationKeys.CachedDashboard);
 
-        // Handlers are attached only on a New navigation, so arriving again any other way does not
-        // attach a second copy.
+        // On any navigation other than New, handlers are detached before being attached, so arriving
+        // again does not attach a second copy.
         if (parameters.GetNavigationMode() != NavigationMode.New)
-            return;
+        {
+            _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
+            _deviceManager.LiveDisplayStatusReceived -= OnLiveDisplayReceived;
+            _deviceManager.CellNodesInfoReceived -= OnCellNodesInfoReceived;
+        }
 
         _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
         _deviceManager.LiveDisplayStatusReceived += OnLiveDisplayReceived;
