@@ -131,12 +131,20 @@ public partial class DeviceDashboardPageViewModel : DeviceViewModelBase
 
         _timer.Tick -= TimerOnTick;
 
-        // Topics and handlers stay active when moving forward to a chart. They are released only
-        // when leaving by Back.
+        // Topics and handlers stay active when moving forward to a chart. They are released when
+        // leaving by Back, and the handlers also when the page is destroyed.
         if (parameters.GetNavigationMode() != NavigationMode.Back)
             return;
 
         _deviceManager.UnsubscribeDeviceTopics();
+        _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
+        _deviceManager.LiveDisplayStatusReceived -= OnLiveDisplayReceived;
+    }
+
+    protected override void Destroy()
+    {
+        // A chart or menu page that replaces the dashboard keeps the topics, but this page's
+        // handlers go with it.
         _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
         _deviceManager.LiveDisplayStatusReceived -= OnLiveDisplayReceived;
     }
