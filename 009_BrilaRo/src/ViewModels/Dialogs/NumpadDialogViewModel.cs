@@ -114,7 +114,7 @@ public partial class NumpadDialogViewModel : ViewModelBase, IDialogAware
     /// </summary>
     private void SetLimit(decimal additional = 0)
     {
-        decimal.TryParse(Value, out var d);
+        decimal.TryParse(Value?.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, "."), NumberStyles.Number, CultureInfo.InvariantCulture, out var d);
         d += additional;
         Value = (d >= Maximum ? Maximum : d <= Minimum ? Minimum : d).ToString(CultureInfo.InvariantCulture);
     }
