@@ -75,6 +75,7 @@ namespace BrilaRo.ViewModels
                 else
                 {
                     IsPageBusy = true;
+                    SendLinkCommand.NotifyCanExecuteChanged();
                     // Any earlier error is cleared before a new request.
                     DisplayMessage = string.Empty;
 
@@ -125,6 +126,7 @@ namespace BrilaRo.ViewModels
                 // The busy state is reset on both success and failure, so the form can be used
                 // again.
                 IsPageBusy = false;
+                SendLinkCommand.NotifyCanExecuteChanged();
             });
         }
     }
