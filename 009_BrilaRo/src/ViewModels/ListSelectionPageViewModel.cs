@@ -19,7 +19,7 @@ namespace BrilaRo.ViewModels
         private ObservableCollection<string> _listSelection;
         private List<string> _originalSelection;
         /// <summary>
-        /// One token source serves every load; Close and Select cancel it to stop batches still
+        /// The token source of the current load; Close and Select cancel it to stop batches still
         /// pending.
         /// </summary>
         private CancellationTokenSource cancelLoading = new CancellationTokenSource();
@@ -81,7 +81,9 @@ namespace BrilaRo.ViewModels
             // Ceiling division: 65 entries give 2 + 1 = 3 batches of 30, 30 and 5.
             int jump = (total / div) + (total % div > 0 ? 1 : 0);
 
-            // A new collection drops the results of any earlier load.
+            // A new collection drops the results of any earlier load, whose batches are cancelled.
+            cancelLoading.Cancel();
+            cancelLoading = new CancellationTokenSource();
             ListSelection = new();
             CancellationToken token = cancelLoading.Token;
 
