@@ -154,6 +154,12 @@ namespace BrilaRo.ViewModels
             base.OnNavigatedTo(parameters);
         }
 
+        protected override void Destroy()
+        {
+            // The auth manager outlives this page, so a page that is gone no longer answers logins.
+            _authManager.LoginMessageReceived -= OnLoginMessageReceived;
+        }
+
         #endregion
 
         /// <summary>
