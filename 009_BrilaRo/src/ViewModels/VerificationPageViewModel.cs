@@ -63,11 +63,17 @@ public partial class VerificationPageViewModel : ViewModelBase
     {
         InvokeOnMainThread(async () =>
         {
-            // Only emptiness is checked here. The code must be digits that fit in Int32, or
-            // Convert.ToInt32 throws.
+            // Emptiness is checked first. A code that is not a number fitting in Int32 gets the
+            // invalid code message.
             if (string.IsNullOrEmpty(RegistrationCode))
             {
                 DisplayMessage = string.Format(AppResources.Lbl_FieldRequired, AppResources.Title_RegistrationCode);
+                return;
+            }
+
+            if (!int.TryParse(RegistrationCode, out var code))
+            {
+                DisplayMessage = AppResources.Lbl_InvalidRegistrationCode;
                 return;
             }
 
@@ -78,7 +84,7 @@ public partial class VerificationPageViewModel : ViewModelBase
             await _authManager.VerifyAsync(new UserRegistrationVerifyRequestEntity
                                           {
                                               UserId = UserID,
-                                              RegistrationCode = Convert.ToInt32(RegistrationCode)
+                                              RegistrationCode = code
                                           }
             );
         });
