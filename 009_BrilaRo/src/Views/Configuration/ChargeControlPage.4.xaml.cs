@@ -12,8 +12,7 @@ public partial class ChargeControlPage :  PageBase
     /// </summary>
     private View CreateResumeAndSupplyVoltLayout()
     {
-        var completeResumeCellVolt = new Button();
-        completeResumeCellVolt.SetBinding(Button.TextProperty, "ControlCharge.Setup.CompleteResumeCellVolt");
+        var completeResumeCellVolt = CreateNumpadButton("ControlCharge.Setup.CompleteResumeCellVolt", NumPadListType.ChargeCompleteResumeCellVolt, "IsEdit");
 
         var completeResumeShuntSoc = CreateNumpadButton("ControlCharge.Setup.CompleteResumeShuntSoc", NumPadListType.CompleteResumeShuntSoc, "IsEdit");
         var completeResumeMinInterval = CreateNumpadButton("ControlCharge.Setup.CompleteResumeMinInterval", NumPadListType.CompleteResumeMinInterval, "IsEdit");
