@@ -26,7 +26,8 @@ public partial class ChargeControlPage : PageBase
 		var shuntVoltLabel = new Label();
 		shuntVoltLabel.SetBinding(Label.TextProperty, "ControlCharge.ShuntVolt");
 
-		var shuntSocHiButton = new Button();
+		var shuntSocHiButton = new Button { CommandParameter = NumPadListType.ChargeSoCHiCutout };
+		shuntSocHiButton.SetBinding(Button.CommandProperty, nameof(ChargeControlPageViewModel.ShowNumpadCommand));
 		shuntSocHiButton.SetBinding(IsEnabledProperty, nameof(ChargeControlPageViewModel.IsEdit));
 		shuntSocHiButton.SetBinding(Button.TextProperty, "ControlCharge.Setup.ShuntSocHi");
 
