@@ -67,6 +67,7 @@ namespace BrilaRo.Views.Configuration
             valueField.Children.Add(maxCellTempLabel);
 
             var monitorCheckBox = CreateMonitorCheckBox();
+            monitorCheckBox.SetBinding(CheckBox.IsCheckedProperty, "ControlDischarge.Setup.MonitorCellTempHi");
 
             return new HorizontalStackLayout { Children = { statusIndicator, valueField, monitorCheckBox } };
         }
