@@ -53,6 +53,12 @@ public partial class RemoteCommsPage : PageBase
         dischargeNormalValueEntry.SetBinding(VisualElement.IsEnabledProperty, "IsEdit");
         grid.Children.Add(dischargeNormalValueEntry);
 
+        for (var row = 0; row < grid.Children.Count; row++)
+        {
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            Grid.SetRow((BindableObject)grid.Children[row], row);
+        }
+
         return grid;
     }
 
