@@ -35,7 +35,7 @@ public partial class StateOfChargeControlPage : PageBase
         LabelShuntSocLoCutout1.SetBinding(LabelTextWithUnit.IsSettingProperty,
             nameof(StateOfChargeControlPageViewModel.IsEdit), BindingMode.OneWayToSource);
         LabelShuntSocLoCutout1.SetBinding(LabelTextWithUnit.ValueProperty,
-            "SocLimit.Setup.ShuntSocLoCutout1");
+            "SocLimit.Setup.ShuntSocLoCutout2");
 
         #endregion
 
@@ -46,7 +46,7 @@ public partial class StateOfChargeControlPage : PageBase
         LabelShuntSocLo1.SetBinding(LabelTextWithUnit.IsSettingProperty,
             nameof(StateOfChargeControlPageViewModel.IsEdit), BindingMode.OneWayToSource);
         LabelShuntSocLo1.SetBinding(LabelTextWithUnit.ValueProperty,
-            "SocLimit.Setup.ShuntSocLo1");
+            "SocLimit.Setup.ShuntSocLo2");
 
         #endregion
 
@@ -57,7 +57,7 @@ public partial class StateOfChargeControlPage : PageBase
         LabelShuntSocHiCutout1.SetBinding(LabelTextWithUnit.IsSettingProperty,
             nameof(StateOfChargeControlPageViewModel.IsEdit), BindingMode.OneWayToSource);
         LabelShuntSocHiCutout1.SetBinding(LabelTextWithUnit.ValueProperty,
-            "SocLimit.Setup.ShuntSocHiCutout1");
+            "SocLimit.Setup.ShuntSocHiCutout2");
 
         #endregion
 
@@ -68,7 +68,7 @@ public partial class StateOfChargeControlPage : PageBase
         LabelShuntSocHi1.SetBinding(LabelTextWithUnit.IsSettingProperty,
             nameof(StateOfChargeControlPageViewModel.IsEdit), BindingMode.OneWayToSource);
         LabelShuntSocHi1.SetBinding(LabelTextWithUnit.ValueProperty,
-            "SocLimit.Setup.ShuntSocHi1");
+            "SocLimit.Setup.ShuntSocHi2");
         
         #endregion
 
