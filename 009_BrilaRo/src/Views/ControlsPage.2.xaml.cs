@@ -14,6 +14,8 @@ public partial class ControlsPage : PageBase
 {
 	public ControlsPage(ControlsPageViewModel vm) : base(vm)
 	{
+		InitializeComponent();
+
 		// Hide the menu on every unload so it starts closed when the page is shown again.
 		this.Unloaded += (obj, args) => { 
 			// The handler captures the constructor argument, so a null view model is skipped.
