@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Garlelio.Managers.Interfaces;
 using Garlelio.Data.Models;
 using System;
+using System.Globalization;
 using Garlelio.Common.Enums;
 using Prism.Services;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
@@ -328,8 +329,8 @@ namespace BrilaRo.ViewModels.Configuration
                     if (result != null)
                     {
                         // The numpad uses integer style, but the text is parsed as a decimal using
-                        // the current culture.
-                        var value = decimal.Parse(result.Parameters.GetValue<string>("Value"));
+                        // the invariant culture the numpad writes it in.
+                        var value = decimal.Parse(result.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
 
                         CellMonSetup.SetValue(type, value);
                     }

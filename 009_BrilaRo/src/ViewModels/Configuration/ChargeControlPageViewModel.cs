@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using BrilaRo.Services;
 using BrilaRo.Services.Interfaces;
@@ -218,8 +219,8 @@ namespace BrilaRo.ViewModels.Configuration
                 // A null result means the numpad was cancelled.
                 if (result != null)
                 {
-                    // The entered text is parsed with decimal.Parse using the current culture.
-                    var value = decimal.Parse(result.Parameters.GetValue<string>("Value"));
+                    // The entered text is parsed with decimal.Parse using the invariant culture.
+                    var value = decimal.Parse(result.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
 
                     ControlCharge.SetControlChargeValue(type, value);
                 }

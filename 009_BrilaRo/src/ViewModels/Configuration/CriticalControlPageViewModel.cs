@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Garlelio.Common.Enums;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
@@ -223,7 +224,7 @@ public partial class CriticalControlPageViewModel : ConfigViewModelBase
             // A null result means the numpad was dismissed, and the value stays unchanged.
             if (result != null)
             {
-                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"));
+                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                 
                 CriticalSetup.SetValue(type, value);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using BrilaRo.Services;
 using Prism.Navigation;
@@ -219,7 +220,7 @@ public partial class DischargeControlPageViewModel : ConfigViewModelBase
             // A null result means the numpad was dismissed, and the value stays as it was.
             if (result != null)
             {
-                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"));
+                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                         
                 ControlDischarge.SetControlDischargeValue(type, value);
             }

@@ -240,8 +240,8 @@ public partial class IntegrationHardwarePageViewModel : ConfigViewModelBase
             var resultData = await _appDialogService.DisplayNumpadAsync(type.GetDescription(), numParams);
             if (resultData != null)
             {
-                // The numpad returns text under "Value", which is parsed with the current culture.
-                decimal value = decimal.Parse(resultData.Parameters.GetValue<string>("Value"));
+                // The numpad returns text under "Value", which is parsed with the invariant culture.
+                decimal value = decimal.Parse(resultData.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                 IntegrationSetup.SetValue(type, value);
             }
         });

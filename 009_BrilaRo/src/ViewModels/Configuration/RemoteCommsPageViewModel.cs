@@ -307,9 +307,9 @@ public partial class RemoteCommsPageViewModel : ConfigViewModelBase
             if (result != null)
             {
                 // A null result means the numpad was cancelled and the model is left unchanged.
-                // Otherwise the returned text is parsed with decimal.Parse under the current
-                // culture.
-                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"));
+                // Otherwise the returned text is parsed with decimal.Parse under the invariant
+                // culture the numpad writes it in.
+                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                 RemoteCommsSetup.SetValue(type, value);
             }
         });        

@@ -22,6 +22,7 @@ using Prism.Common;
 using Prism.Navigation;
 using Prism.Services;
 using System;
+using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 using System.Threading.Tasks;
@@ -269,7 +270,7 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
             var result = await _appDialogService.DisplayNumpadAsync(EnumHelper.GetDescription(type), numpadParams);
             if (result != null)
             {
-                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"));
+                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                 SetupWizard.SetValue(type, value);
             }
         });

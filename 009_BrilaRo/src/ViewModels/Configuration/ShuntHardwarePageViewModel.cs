@@ -18,6 +18,7 @@ using CommunityToolkit.Mvvm.Input;
 using Prism.Navigation;
 using Prism.Services;
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using System.Timers;
 using Garlelio.Common;
@@ -268,7 +269,7 @@ public partial class ShuntHardwarePageViewModel : ConfigViewModelBase
             // A null result means the dialog was dismissed and the value stays unchanged.
             if (param != null)
             {
-                var val = decimal.Parse(param.Parameters.GetValue<string>("Value"));
+                var val = decimal.Parse(param.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                 ShuntSetup.SetValue(type, val);
             }
         });

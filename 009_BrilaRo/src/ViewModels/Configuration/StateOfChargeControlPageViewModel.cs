@@ -16,6 +16,7 @@ using CommunityToolkit.Mvvm.Input;
 using Prism.Navigation;
 using Prism.Services;
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using System.Timers;
 using BrilaRo.Services;
@@ -269,7 +270,7 @@ public partial class StateOfChargeControlPageViewModel : ConfigViewModelBase
             var param = await _appDialogService.DisplayNumpadAsync(EnumHelper.GetDescription(type), numpadParams);
             if (param != null)
             {
-                var val = decimal.Parse(param.Parameters.GetValue<string>("Value"));
+                var val = decimal.Parse(param.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                 SocLimit.SetSoCLImitValue(type, val);
             }
         });

@@ -197,9 +197,8 @@ namespace BrilaRo.ViewModels.Configuration
                 if (result != null)
                 {
                     var value = result.Parameters.GetValue<string>("Value");
-                    // The returned string is parsed with the current culture before being stored
-                    // on the model.
-                    decimal newValue = decimal.Parse(value);
+                    // The numpad writes its result in the invariant culture.
+                    decimal newValue = decimal.Parse(value, CultureInfo.InvariantCulture);
                     SystemSetup.SetValue(type, newValue);
                 }
             });

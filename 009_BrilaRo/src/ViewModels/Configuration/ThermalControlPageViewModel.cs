@@ -131,8 +131,8 @@ namespace BrilaRo.ViewModels.Configuration
                 if (result != null)
                 {
                     var value = result.Parameters.GetValue<string>("Value");
-                    // The string result is parsed with the current culture before being stored.
-                    decimal newValue = decimal.Parse(value);
+                    // The numpad writes its result in the invariant culture.
+                    decimal newValue = decimal.Parse(value, CultureInfo.InvariantCulture);
                     ControlModel.SetValue(type, newValue);
                 }
             });

@@ -119,9 +119,9 @@ public partial class ShuntMetricsDialogViewModel : ConfigViewModelBase, IDialogA
             // A cancelled numpad sends nothing and leaves the values as shown.
             if (result == null) return;
             var valueString = result.Parameters.GetValue<string>("Value");
-            // Throws on text that is not a number in the current culture, before any command is
-            // sent.
-            _ = double.Parse(valueString);
+            // Throws on text that is not a number as the numpad writes it (invariant culture),
+            // before any command is sent.
+            _ = double.Parse(valueString, CultureInfo.InvariantCulture);
 
             // The edit flags are cleared here, and TimeSent then starts the 30 second hold in
             // RefreshData.
@@ -148,7 +148,7 @@ public partial class ShuntMetricsDialogViewModel : ConfigViewModelBase, IDialogA
 
     private void SetSoCCapacity(string value)
     {
-        var v = Convert.ToDecimal(value);
+        var v = Convert.ToDecimal(value, CultureInfo.InvariantCulture);
         ShuntMetrics.StatusSoC = v;
         AppContextManager.CmdTx.Modify_ToSocCapacity(v);
         ShuntMetrics.TimeSent = DateTime.UtcNow;

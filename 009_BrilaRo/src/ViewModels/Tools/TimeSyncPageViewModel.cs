@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using BrilaRo.Services;
@@ -243,7 +244,7 @@ public partial class TimeSyncPageViewModel : ConfigViewModelBase
             // A null result means the numpad was dismissed, and the model is left unchanged.
             if (result != null)
             {
-                var val = double.Parse(result.Parameters.GetValue<string>("Value"));
+                var val = double.Parse(result.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                 TimeSyncModel.SetTimeSyncValue(type, val);
             }
         });
