@@ -62,43 +62,48 @@ namespace Garlelio.Core.Communication.Broker.AsyncTx
                 IsBusy = true;
             }
 
-            // Tick sequence: parts 1 and 2 write, 3 and 4 request setup and grid, and from 5 on
-            // each tick compares the reply.
-            Part++;
-
-            switch (Part)
+            try
             {
-                case 1:
-                case 2:
-                case 3:
-                case 4:
-                    CmdWrite();
-                    break;
-                default:
-                    // The compare ticks keep the short interval, because this override never sets
-                    // the longer reply interval.
-                    if (MatchEqual())
-                    {
-                        TimerAgent.Stop();
-                        InvokeSaved();
-                    }
-                    else if (Attempt > 3)
-                    {
-                        TimerAgent.Stop();
-                        InvokedError();
-                    }
-                    else if (Part > 4)
-                    {
-                        TimerAgent.SetInterval(IntervalShort);
-                        Part = 0;
-                        Attempt++;
-                    }
-                    break;
+                // Tick sequence: parts 1 and 2 write, 3 and 4 request setup and grid, and from 5 on
+                // each tick compares the reply.
+                Part++;
+
+                switch (Part)
+                {
+                    case 1:
+                    case 2:
+                    case 3:
+                    case 4:
+                        CmdWrite();
+                        break;
+                    default:
+                        // The compare ticks keep the short interval, because this override never sets
+                        // the longer reply interval.
+                        if (MatchEqual())
+                        {
+                            TimerAgent.Stop();
+                            InvokeSaved();
+                        }
+                        else if (Attempt > 3)
+                        {
+                            TimerAgent.Stop();
+                            InvokedError();
+                        }
+                        else if (Part > 4)
+                        {
+                            TimerAgent.SetInterval(IntervalShort);
+                            Part = 0;
+                            Attempt++;
+                        }
+                        break;
+                }
             }
-
-            lock (ThisLock)
+            finally
             {
-                IsBusy = false;
+                lock (ThisLock)
+                {
+                    IsBusy = false;
+                }
             }
         }
 
