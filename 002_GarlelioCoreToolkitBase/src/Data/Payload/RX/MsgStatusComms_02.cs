@@ -90,7 +90,7 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                     schema4.RxUnknownTicks = buffer[38];
                     schema4.RxErrorTicks = buffer[39];
                     schema4.TxCmdTicks = buffer[40];
-                    schema4.Reserved1 = buffer[35];
+                    schema4.Reserved1 = buffer[41];
                     schema4.CollectRxMisc = rxTime;
                 }
 
