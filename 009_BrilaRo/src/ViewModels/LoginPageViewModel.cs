@@ -78,6 +78,8 @@ namespace BrilaRo.ViewModels
             InvokeOnMainThread(async () =>
             {
                 IsPageBusy = true;
+                SignInCommand.NotifyCanExecuteChanged();
+                RegisterCommand.NotifyCanExecuteChanged();
                 DisplayMessage = string.Empty;
 
                 UserLogonRequestEntity requestEntity = new UserLogonRequestEntity
@@ -96,6 +98,8 @@ namespace BrilaRo.ViewModels
                     // An empty password is not sent (it cannot be encrypted), so no reply will come.
                     DisplayMessage = AppResources.Lbl_InvalidCredentials;
                     IsPageBusy = false;
+                    SignInCommand.NotifyCanExecuteChanged();
+                    RegisterCommand.NotifyCanExecuteChanged();
                 }
             });
         }
@@ -198,6 +202,8 @@ namespace BrilaRo.ViewModels
                     DisplayMessage = AppResources.Lbl_InvalidCredentials;
                 }
                 IsPageBusy = false;
+                SignInCommand.NotifyCanExecuteChanged();
+                RegisterCommand.NotifyCanExecuteChanged();
             });
         }
     }

@@ -159,6 +159,8 @@ public partial class RegistrationPageViewModel : ViewModelBase
             }
 
             IsPageBusy = true;
+            RegisterCommand.NotifyCanExecuteChanged();
+            SignInCommand.NotifyCanExecuteChanged();
             // The old message is cleared so an unmapped failure status leaves the label empty.
             DisplayMessage = string.Empty;
             await _authManager.RegisterAsync(new UserRegistrationRequestEntity
@@ -210,6 +212,8 @@ public partial class RegistrationPageViewModel : ViewModelBase
 
             // Runs for success and failure alike, re-enabling the commands.
             IsPageBusy = false;
+            RegisterCommand.NotifyCanExecuteChanged();
+            SignInCommand.NotifyCanExecuteChanged();
         });
     }
 

@@ -78,6 +78,7 @@ public partial class VerificationPageViewModel : ViewModelBase
             }
 
             IsPageBusy = true;
+            AuthorizeCommand.NotifyCanExecuteChanged();
             DisplayMessage = string.Empty;
             // The result arrives through RegistrationVerifyMessageReceived, which clears
             // IsPageBusy.
@@ -98,6 +99,7 @@ public partial class VerificationPageViewModel : ViewModelBase
         {
             // DisplayMessage is left as it was. The resend answer only clears the busy flag.
             IsPageBusy = true;
+            AuthorizeCommand.NotifyCanExecuteChanged();
             await _authManager.ResendRegistrationCodeAsync(new UserResendRegistrationCodeRequestEntity
                                           {
                                               UserId = UserID,
@@ -152,6 +154,7 @@ public partial class VerificationPageViewModel : ViewModelBase
             }
 
             IsPageBusy = false;
+            AuthorizeCommand.NotifyCanExecuteChanged();
         });
     }
 
@@ -162,6 +165,7 @@ public partial class VerificationPageViewModel : ViewModelBase
         InvokeOnMainThread(() =>
         {
             IsPageBusy = false;
+            AuthorizeCommand.NotifyCanExecuteChanged();
         });
     }
 }
