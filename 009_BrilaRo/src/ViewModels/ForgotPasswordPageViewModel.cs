@@ -97,6 +97,12 @@ namespace BrilaRo.ViewModels
 
         bool CanSendLink() => !IsPageBusy;
 
+        protected override void Destroy()
+        {
+            // The auth manager outlives this page, so a page that is gone no longer answers replies.
+            _authManager.ForgotPasswordMessagedReceived -= OnForgotPasswordMessagedReceived;
+        }
+
         void OnForgotPasswordMessagedReceived(object sender, ResponseEntityBase e)
         {
             // The message sets bound properties, so it is handled on the main thread.

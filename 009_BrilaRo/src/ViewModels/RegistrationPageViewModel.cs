@@ -241,4 +241,10 @@ public partial class RegistrationPageViewModel : ViewModelBase
         base.OnNavigatedTo( parameters );
 
     }
+
+    protected override void Destroy()
+    {
+        // The auth manager outlives this page, so a page that is gone no longer answers replies.
+        _authManager.RegistrationMessageReceived -= OnRegistrationMessageReceived;
+    }
 }

@@ -41,8 +41,8 @@ public partial class VerificationPageViewModel : ViewModelBase
     {
         _authManager = authManager;
         _deviceInfo = deviceInfo;
-        // Both handlers are attached for this instance's whole life. They are removed only after a
-        // successful verification.
+        // Both handlers are attached for this instance's whole life. They are removed after a
+        // successful verification, or when the page is destroyed.
         _authManager.RegistrationVerifyMessageReceived += OnRegistrationVerificationMessageReceived;
         _authManager.ResendRegistrationCodeMessageReceived += OnResendRegistrationCodeMessageReceived;
         SupportLink = SupportLinks.Login;
@@ -121,6 +121,12 @@ public partial class VerificationPageViewModel : ViewModelBase
         {
             UserID = paramId;
         }
+    }
+
+    protected override void Destroy()
+    {
+        _authManager.RegistrationVerifyMessageReceived -= OnRegistrationVerificationMessageReceived;
+        _authManager.ResendRegistrationCodeMessageReceived -= OnResendRegistrationCodeMessageReceived;
     }
 
     private void OnRegistrationVerificationMessageReceived(object sender, UserRegistrationVerifyResponseEntity e)
