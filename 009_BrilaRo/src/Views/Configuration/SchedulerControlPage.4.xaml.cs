@@ -13,5 +13,6 @@ public partial class SchedulerControlPage : PageBase
         : base(vm)
     {
         InitializeComponent();
+        ApplySchedulerBindings();
     }
 }
