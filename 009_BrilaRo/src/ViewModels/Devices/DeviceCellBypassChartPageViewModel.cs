@@ -48,14 +48,11 @@ public partial class DeviceCellBypassChartPageViewModel : DeviceViewModelBase
         if (parameters.ContainsKey("CachedDashboard"))
             DeviceDisplay = parameters.GetValue<DeviceDisplayModel>("CachedDashboard");
 
-        // Handlers are attached only on New navigation, but OnNavigatedFrom detaches them every
-        // time the page is left.
-        if (NavigationMode.New == parameters.GetNavigationMode())
-        {
-            _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
-            _deviceManager.LiveDisplayStatusReceived += OnLiveDisplayReceived;
-            _deviceManager.CellNodesInfoReceived += OnCellNodesInfoReceived;
-        }
+        // Handlers are attached on every arrival, as OnNavigatedFrom detaches them every time the
+        // page is left.
+        _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
+        _deviceManager.LiveDisplayStatusReceived += OnLiveDisplayReceived;
+        _deviceManager.CellNodesInfoReceived += OnCellNodesInfoReceived;
     }
 
     protected override void OnNavigatedFrom(INavigationParameters parameters)
