@@ -86,9 +86,11 @@ namespace BrilaRo.ViewModels
                 });
             }
 
-            // Returning to this page means no team is selected any more.
+            // Returning to this page means no team is selected any more, nor a device of it, so the
+            // device's ping stops with the team it needs (as the menu's team list does).
             if (parameters.GetNavigationMode() == NavigationMode.Back)
             {
+                AppContextManager.SetCurrentDevice(null);
                 AppContextManager.SetCurrentTeam(null);
             }
         }
