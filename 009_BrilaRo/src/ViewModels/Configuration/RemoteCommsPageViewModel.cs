@@ -297,7 +297,7 @@ public partial class RemoteCommsPageViewModel : ConfigViewModelBase
                 case NumPadListType.RemoteCommDischargerAmpRampVal2:
                 case NumPadListType.RemoteCommDischargerAmpRampVal1:
                     var discScaleAmp = dataCache.ControlRemoteSetup.Discharge_Scale16_amp;
-                    RemoteCommsSetup.ScaleChgrAmp = discScaleAmp;
+                    RemoteCommsSetup.ScaleDiscAmp = discScaleAmp;
                     config.AdjustScale(discScaleAmp);
                     break;
             }
