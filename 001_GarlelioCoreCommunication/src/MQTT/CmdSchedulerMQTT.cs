@@ -127,45 +127,50 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
             IsBusy = true;
         }
 
-        // Losing the wake-up setting or the device online status always drops the state machine
-        // back to Disconnected.
-        if (IsWakeupEnabled && _dataCache.SystemStatus.MqttDeviceRxOnline)
+        try
         {
-            switch (OperatingState)
+            // Losing the wake-up setting or the device online status always drops the state machine
+            // back to Disconnected.
+            if (IsWakeupEnabled && _dataCache.SystemStatus.MqttDeviceRxOnline)
             {
-                case MqttWakeupOpstate.Offline:
-                    SwitchTo_Listener();
-                    break;
+                switch (OperatingState)
+                {
+                    case MqttWakeupOpstate.Offline:
+                        SwitchTo_Listener();
+                        break;
 
-                case MqttWakeupOpstate.Listener:
-                    PollTask_Listener();
-                    break;
+                    case MqttWakeupOpstate.Listener:
+                        PollTask_Listener();
+                        break;
 
-                case MqttWakeupOpstate.Promote:
-                    PollTask_Promote();
-                    break;
+                    case MqttWakeupOpstate.Promote:
+                        PollTask_Promote();
+                        break;
 
-                case MqttWakeupOpstate.Promoting:
-                    PollTask_Promoting();
-                    break;
+                    case MqttWakeupOpstate.Promoting:
+                        PollTask_Promoting();
+                        break;
 
-                case MqttWakeupOpstate.Verify:
-                    PollTask_Verify();
-                    break;
+                    case MqttWakeupOpstate.Verify:
+                        PollTask_Verify();
+                        break;
 
-                case MqttWakeupOpstate.Master:
-                    PollTask_Master();
-                    break;
+                    case MqttWakeupOpstate.Master:
+                        PollTask_Master();
+                        break;
+                }
+            }
+            else
+            {
+                OperatingState = MqttWakeupOpstate.Offline;
             }
         }
-        else
+        finally
         {
-            OperatingState = MqttWakeupOpstate.Offline;
-        }
-
-        lock (thisLock)
-        {
-            IsBusy = false;
+            lock (thisLock)
+            {
+                IsBusy = false;
+            }
         }
     }
 
