@@ -220,26 +220,13 @@ namespace BrilaRo.ViewModels.Configuration
             // After a successful save, the setup is requested again so the page shows the values
             // the device now holds. The scheduler paused in InitModify is resumed, and edit mode
             // is cleared on the main thread.
-            _asyncTxManager.SystemSetup.SavedOk += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                InvokeOnMainThread(() =>
-                {
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
-            };
+            _asyncTxManager.SystemSetup.SavedOk -= OnSystemSetupSavedOk;
+            _asyncTxManager.SystemSetup.SavedOk += OnSystemSetupSavedOk;
 
             // On timeout the setup is re-requested and the scheduler is resumed, but edit mode is
             // left on so the user can send again.
-            _asyncTxManager.SystemSetup.ErrorTimeout += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-            };
+            _asyncTxManager.SystemSetup.ErrorTimeout -= OnSystemSetupErrorTimeout;
+            _asyncTxManager.SystemSetup.ErrorTimeout += OnSystemSetupErrorTimeout;
 
             // OnNavigatedFrom sets SelectedDevice to null, so the device is looked up again on
             // each arrival when a current device exists.
@@ -268,9 +255,35 @@ namespace BrilaRo.ViewModels.Configuration
             _timer.Tick -= TimerOnTick;
         }
 
+        protected override void Destroy()
+        {
+            // The sender is shared, so a page that is gone no longer answers its outcomes.
+            _asyncTxManager.SystemSetup.SavedOk -= OnSystemSetupSavedOk;
+            _asyncTxManager.SystemSetup.ErrorTimeout -= OnSystemSetupErrorTimeout;
+        }
+
         #endregion
 
         #region Private Methods
+
+        private void OnSystemSetupSavedOk(object sender, EventArgs e)
+        {
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
+            AppContextManager.BrokerScheduler.Resume();
+            InvokeOnMainThread(() =>
+            {
+                IsEdit = false;
+                IsAdvanceEdit = false;
+            });
+            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
+        }
+
+        private void OnSystemSetupErrorTimeout(object sender, EventArgs e)
+        {
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
+            AppContextManager.BrokerScheduler.Resume();
+            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
+        }
 
         private void TimerOnTick(object sender, EventArgs e)
         {
