@@ -260,25 +260,12 @@ namespace BrilaRo.ViewModels.Configuration
 
             // The broker scheduler paused in PerformSave is resumed in both outcomes. A fresh cell
             // group status is requested so the cache reflects what the device now holds.
-            _asyncTxManager.CellMonHardwareSetup.SavedOk += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCellGroupStatus);
-                AppContextManager.BrokerScheduler.Resume();
-                InvokeOnMainThread(() =>
-                {
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
-            };
+            _asyncTxManager.CellMonHardwareSetup.SavedOk -= OnCellMonHardwareSetupSavedOk;
+            _asyncTxManager.CellMonHardwareSetup.SavedOk += OnCellMonHardwareSetupSavedOk;
 
             // Edit mode is left on after a timeout, so the entered values stay on screen.
-            _asyncTxManager.CellMonHardwareSetup.ErrorTimeout += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCellGroupStatus);
-                AppContextManager.BrokerScheduler.Resume();
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-            };
+            _asyncTxManager.CellMonHardwareSetup.ErrorTimeout -= OnCellMonHardwareSetupErrorTimeout;
+            _asyncTxManager.CellMonHardwareSetup.ErrorTimeout += OnCellMonHardwareSetupErrorTimeout;
 
             // Scanned through barcode
             if (SelectedDevice == null && AppContextManager.CurrentDevice != null)
@@ -310,6 +297,32 @@ namespace BrilaRo.ViewModels.Configuration
             _deviceManager.UnsubscribeDeviceTopics();
             _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
             _timer.Tick -= TimerOnTick;
+        }
+
+        protected override void Destroy()
+        {
+            // The sender is shared, so a page that is gone no longer answers its outcomes.
+            _asyncTxManager.CellMonHardwareSetup.SavedOk -= OnCellMonHardwareSetupSavedOk;
+            _asyncTxManager.CellMonHardwareSetup.ErrorTimeout -= OnCellMonHardwareSetupErrorTimeout;
+        }
+
+        private void OnCellMonHardwareSetupSavedOk(object sender, EventArgs e)
+        {
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCellGroupStatus);
+            AppContextManager.BrokerScheduler.Resume();
+            InvokeOnMainThread(() =>
+            {
+                IsEdit = false;
+                IsAdvanceEdit = false;
+            });
+            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
+        }
+
+        private void OnCellMonHardwareSetupErrorTimeout(object sender, EventArgs e)
+        {
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCellGroupStatus);
+            AppContextManager.BrokerScheduler.Resume();
+            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
         }
 
         protected override void ShowNumpad(NumPadListType type)
