@@ -150,7 +150,7 @@ public partial class ShuntHardwarePageViewModel : ConfigViewModelBase
     {
         base.OnNavigatedTo(parameters);
 
-        // Each subscription made here is undone in OnNavigatedFrom.
+        // Each subscription made here is undone in OnNavigatedFrom, the save handlers in Destroy.
         _deviceManager.SubscribeDeviceTopics();
         _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
 
@@ -159,41 +159,13 @@ public partial class ShuntHardwarePageViewModel : ConfigViewModelBase
 
         // After a successful write, ratings, shunt setup and charger setup are requested again so
         // the cache matches the device. The broker paused in SendNewConfig is resumed here.
-        _asyncTxManager.ShuntSetup.SavedOk +=
-            (sender, args) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntMetrics);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntSetup);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
-
-                //Resume Broker Query
-                AppContextManager.BrokerScheduler.Resume();
-
-                // The event may be raised off the UI thread, so the edit flags are cleared on the
-                // main thread.
-                InvokeOnMainThread(() =>
-                {
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Info);
-            };
+        _asyncTxManager.ShuntSetup.SavedOk -= OnShuntSetupSavedOk;
+        _asyncTxManager.ShuntSetup.SavedOk += OnShuntSetupSavedOk;
 
         // On a timeout the broker is resumed as well, so polling does not stay paused. Edit mode
         // is kept so the user can retry.
-        _asyncTxManager.ShuntSetup.ErrorTimeout +=
-            (sender, args) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntMetrics);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntSetup);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
-
-                //Resume Broker Query
-                AppContextManager.BrokerScheduler.Resume();
-
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-            };
+        _asyncTxManager.ShuntSetup.ErrorTimeout -= OnShuntSetupErrorTimeout;
+        _asyncTxManager.ShuntSetup.ErrorTimeout += OnShuntSetupErrorTimeout;
 
         // Setup is only called when a device is loaded here. Otherwise the first refresh waits for
         // a timer tick.
@@ -220,6 +192,45 @@ public partial class ShuntHardwarePageViewModel : ConfigViewModelBase
         _deviceManager.UnsubscribeDeviceTopics();
         _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
         _timer.Tick -= TimerOnTick;
+    }
+
+    protected override void Destroy()
+    {
+        // The sender is shared, so a page that is gone no longer answers its outcomes.
+        _asyncTxManager.ShuntSetup.SavedOk -= OnShuntSetupSavedOk;
+        _asyncTxManager.ShuntSetup.ErrorTimeout -= OnShuntSetupErrorTimeout;
+    }
+
+    private void OnShuntSetupSavedOk(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntMetrics);
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntSetup);
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
+
+        //Resume Broker Query
+        AppContextManager.BrokerScheduler.Resume();
+
+        // The event may be raised off the UI thread, so the edit flags are cleared on the
+        // main thread.
+        InvokeOnMainThread(() =>
+        {
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        });
+
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Info);
+    }
+
+    private void OnShuntSetupErrorTimeout(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntMetrics);
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoShuntSetup);
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
+
+        //Resume Broker Query
+        AppContextManager.BrokerScheduler.Resume();
+
+        ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
     }
 
     private void TimerOnTick(object sender, EventArgs e)
