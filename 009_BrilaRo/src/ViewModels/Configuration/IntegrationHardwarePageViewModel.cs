@@ -58,44 +58,11 @@ public partial class IntegrationHardwarePageViewModel : ConfigViewModelBase
         _deviceManager.SubscribeDeviceTopics();
         _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
         _timer.Tick += TimerOnTick;
-        _asyncTxManager.IntegrationSetup.SavedOk += (_, _) =>
-        {
-            // Re-request the comms channel setup so the cache reflects what the device actually
-            // holds after the save.
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCommsChSetup);
-            AppContextManager.BrokerScheduler.Resume();
-            InvokeOnMainThread(() =>
-            {
-                IsEdit = false;
-                IsAdvanceEdit = false;
-            });
+        _asyncTxManager.IntegrationSetup.SavedOk -= OnIntegrationSetupSavedOk;
+        _asyncTxManager.IntegrationSetup.SavedOk += OnIntegrationSetupSavedOk;
 
-            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Ok, true);
-        };
-
-        _asyncTxManager.IntegrationSetup.ErrorTimeout += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCommsChSetup);
-            AppContextManager.BrokerScheduler.Resume();
-            string message = AppResources.Lbl_MessageConfigErrorTimeout;
-            // A CollectRxTime of DateTime.MinValue means no setup has been received from the
-            // device yet, so there is nothing to compare against.
-            if (AppContextManager.DataCache.CommsChSetup.CollectRxTime != DateTime.MinValue)
-            {
-                //Determine if any setup was changed
-                CommsChSetupSchema newCh = IntegrationSetup.MapSchema();
-                var dif = AppContextManager.DataCache.CommsChSetup.WhatIsDifferent(newCh);
-                // Only a short list of differing fields goes into the message, so an overlong text
-                // never replaces the generic timeout warning; 100 characters or more keeps the
-                // default text.
-                if (dif.Length < 100)
-                {
-                    message = $"The following {dif} have not been saved.";
-                }
-            }
-
-            ShowResult(message, ResultType.Warning, true);
-        };
+        _asyncTxManager.IntegrationSetup.ErrorTimeout -= OnIntegrationSetupErrorTimeout;
+        _asyncTxManager.IntegrationSetup.ErrorTimeout += OnIntegrationSetupErrorTimeout;
 
         //When no device is selected, load the current device
         if (SelectedDevice == null && AppContextManager.CurrentDevice != null)
@@ -124,6 +91,52 @@ public partial class IntegrationHardwarePageViewModel : ConfigViewModelBase
         _deviceManager.UnsubscribeDeviceTopics();
         _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
         _timer.Tick -= TimerOnTick;
+    }
+
+    protected override void Destroy()
+    {
+        // The sender is shared, so a page that is gone no longer answers its outcomes.
+        _asyncTxManager.IntegrationSetup.SavedOk -= OnIntegrationSetupSavedOk;
+        _asyncTxManager.IntegrationSetup.ErrorTimeout -= OnIntegrationSetupErrorTimeout;
+    }
+
+    private void OnIntegrationSetupSavedOk(object? sender, EventArgs e)
+    {
+        // Re-request the comms channel setup so the cache reflects what the device actually
+        // holds after the save.
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCommsChSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        InvokeOnMainThread(() =>
+        {
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        });
+
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Ok, true);
+    }
+
+    private void OnIntegrationSetupErrorTimeout(object? sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoCommsChSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        string message = AppResources.Lbl_MessageConfigErrorTimeout;
+        // A CollectRxTime of DateTime.MinValue means no setup has been received from the
+        // device yet, so there is nothing to compare against.
+        if (AppContextManager.DataCache.CommsChSetup.CollectRxTime != DateTime.MinValue)
+        {
+            //Determine if any setup was changed
+            CommsChSetupSchema newCh = IntegrationSetup.MapSchema();
+            var dif = AppContextManager.DataCache.CommsChSetup.WhatIsDifferent(newCh);
+            // Only a short list of differing fields goes into the message, so an overlong text
+            // never replaces the generic timeout warning; 100 characters or more keeps the
+            // default text.
+            if (dif.Length < 100)
+            {
+                message = $"The following {dif} have not been saved.";
+            }
+        }
+
+        ShowResult(message, ResultType.Warning, true);
     }
 
     protected override void Setup()
