@@ -94,30 +94,11 @@ namespace BrilaRo.ViewModels.Configuration
             // SelectedDevice is still null map nothing.
             _timer.Start();
 
-            _asyncTxManager.ControlChargeSetup.SavedOk += (_, _) =>
-            {
-                // Both the status and the received setup are requested again, so the cache picks
-                // up the configuration the device now holds.
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeStatus);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                InvokeOnMainThread(() =>
-                {
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
-            };
+            _asyncTxManager.ControlChargeSetup.SavedOk -= OnChargeSetupSavedOk;
+            _asyncTxManager.ControlChargeSetup.SavedOk += OnChargeSetupSavedOk;
 
-            _asyncTxManager.ControlChargeSetup.ErrorTimeout += (_, _) =>
-            {
-                // The same refresh runs on timeout, so the form can show what the device actually
-                // kept.
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeStatus);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-            };
+            _asyncTxManager.ControlChargeSetup.ErrorTimeout -= OnChargeSetupErrorTimeout;
+            _asyncTxManager.ControlChargeSetup.ErrorTimeout += OnChargeSetupErrorTimeout;
 
             // Scanned through barcode
             if (SelectedDevice == null && AppContextManager.CurrentDevice != null)
@@ -144,6 +125,38 @@ namespace BrilaRo.ViewModels.Configuration
             _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
 
             _timer.Tick -= TimerOnTick;
+        }
+
+        protected override void Destroy()
+        {
+            // The sender is shared, so a page that is gone no longer answers its outcomes.
+            _asyncTxManager.ControlChargeSetup.SavedOk -= OnChargeSetupSavedOk;
+            _asyncTxManager.ControlChargeSetup.ErrorTimeout -= OnChargeSetupErrorTimeout;
+        }
+
+        private void OnChargeSetupSavedOk(object sender, EventArgs e)
+        {
+            // Both the status and the received setup are requested again, so the cache picks
+            // up the configuration the device now holds.
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeStatus);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
+            AppContextManager.BrokerScheduler.Resume();
+            InvokeOnMainThread(() =>
+            {
+                IsEdit = false;
+                IsAdvanceEdit = false;
+            });
+            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
+        }
+
+        private void OnChargeSetupErrorTimeout(object sender, EventArgs e)
+        {
+            // The same refresh runs on timeout, so the form can show what the device actually
+            // kept.
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeStatus);
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoChargeSetup);
+            AppContextManager.BrokerScheduler.Resume();
+            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
         }
 
         private void TimerOnTick(object sender, EventArgs e)
