@@ -109,31 +109,11 @@ public partial class DischargeControlPageViewModel : ConfigViewModelBase
 
         // Both handlers re-request the discharge setup and monitor info so the cache reflects the
         // device. Both also resume the broker scheduler paused in SaveSetup.
-        _asyncTxManager.ControlDischargeSetup.SavedOk += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeSetup);
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeStatus);
-            AppContextManager.BrokerScheduler.Resume();
-            
-            // The event may arrive off the UI thread, so the edit flags are cleared on the main
-            // thread.
-            InvokeOnMainThread(() =>
-            {
-                IsEdit = false;
-                IsAdvanceEdit = false;
-            }, true, true);
-            
-            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Ok);
-        };
+        _asyncTxManager.ControlDischargeSetup.SavedOk -= OnDischargeSetupSavedOk;
+        _asyncTxManager.ControlDischargeSetup.SavedOk += OnDischargeSetupSavedOk;
 
-        _asyncTxManager.ControlDischargeSetup.ErrorTimeout += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeSetup);
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeStatus);
-            AppContextManager.BrokerScheduler.Resume();
-            
-            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-        };
+        _asyncTxManager.ControlDischargeSetup.ErrorTimeout -= OnDischargeSetupErrorTimeout;
+        _asyncTxManager.ControlDischargeSetup.ErrorTimeout += OnDischargeSetupErrorTimeout;
         
         if(SelectedDevice == null && AppContextManager.CurrentDevice != null)
         {
@@ -158,6 +138,39 @@ public partial class DischargeControlPageViewModel : ConfigViewModelBase
 
         _deviceManager.UnsubscribeDeviceTopics();
         _timer.Tick -= TimerOnTick;
+    }
+
+    protected override void Destroy()
+    {
+        // The sender is shared, so a page that is gone no longer answers its outcomes.
+        _asyncTxManager.ControlDischargeSetup.SavedOk -= OnDischargeSetupSavedOk;
+        _asyncTxManager.ControlDischargeSetup.ErrorTimeout -= OnDischargeSetupErrorTimeout;
+    }
+
+    private void OnDischargeSetupSavedOk(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeSetup);
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeStatus);
+        AppContextManager.BrokerScheduler.Resume();
+        
+        // The event may arrive off the UI thread, so the edit flags are cleared on the main
+        // thread.
+        InvokeOnMainThread(() =>
+        {
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        }, true, true);
+        
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Ok);
+    }
+
+    private void OnDischargeSetupErrorTimeout(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeSetup);
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoDischargeStatus);
+        AppContextManager.BrokerScheduler.Resume();
+        
+        ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
     }
 
     protected override void Edit()
