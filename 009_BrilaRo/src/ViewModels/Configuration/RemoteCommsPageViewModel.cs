@@ -65,27 +65,13 @@ public partial class RemoteCommsPageViewModel : ConfigViewModelBase
 
         // On success the flash info is requested again so the cache is refreshed from the device,
         // and the scheduler paused in Save2 is resumed.
-        _asyncTxManager.RemoteCommsSetup.SavedOk += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoRemoteSetup);
-            AppContextManager.BrokerScheduler.Resume();
-            //clear IsEdit on main thread whether it's called from background thread or not
-            InvokeOnMainThread(() =>
-            {
-                IsEdit = false;
-                IsAdvanceEdit = false;
-            });
-            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success, true);
-        };
+        _asyncTxManager.RemoteCommsSetup.SavedOk -= OnRemoteCommsSetupSavedOk;
+        _asyncTxManager.RemoteCommsSetup.SavedOk += OnRemoteCommsSetupSavedOk;
 
         // The timeout path also re-requests the flash info and resumes the scheduler. A failed
         // send therefore leaves the scheduler running, the same as a successful one.
-        _asyncTxManager.RemoteCommsSetup.ErrorTimeout += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoRemoteSetup);
-            AppContextManager.BrokerScheduler.Resume();
-            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
-        };
+        _asyncTxManager.RemoteCommsSetup.ErrorTimeout -= OnRemoteCommsSetupErrorTimeout;
+        _asyncTxManager.RemoteCommsSetup.ErrorTimeout += OnRemoteCommsSetupErrorTimeout;
 
         // SelectedDevice is cleared in OnNavigatedFrom, so each visit to the page loads the
         // current device again.
@@ -118,6 +104,33 @@ public partial class RemoteCommsPageViewModel : ConfigViewModelBase
         _deviceManager.UnsubscribeDeviceTopics();
         _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
         _timer.Tick -= TimerOnTick;
+    }
+
+    protected override void Destroy()
+    {
+        // The sender is shared, so a page that is gone no longer answers its outcomes.
+        _asyncTxManager.RemoteCommsSetup.SavedOk -= OnRemoteCommsSetupSavedOk;
+        _asyncTxManager.RemoteCommsSetup.ErrorTimeout -= OnRemoteCommsSetupErrorTimeout;
+    }
+
+    private void OnRemoteCommsSetupSavedOk(object? sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoRemoteSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        //clear IsEdit on main thread whether it's called from background thread or not
+        InvokeOnMainThread(() =>
+        {
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        });
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success, true);
+    }
+
+    private void OnRemoteCommsSetupErrorTimeout(object? sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoRemoteSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
     }
 
     protected override void Edit()
