@@ -96,36 +96,12 @@ public partial class StateOfChargeControlPageViewModel : ConfigViewModelBase
 
         // After a successful write, the SoC limits and device status are requested again, and the
         // broker paused in SendNewConfig is resumed.
-        _asyncTxManager.ControlSoCLimitSetup.SavedOk +=
-            (sender, args) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSoCLimitSetup);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
-                //Resume Broker Query
-                AppContextManager.BrokerScheduler.Resume();
-
-                // The event may come from a non-UI thread, so the edit flags are reset on the main
-                // thread.
-                InvokeOnMainThread(() =>
-                {
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Info);
-            };
+        _asyncTxManager.ControlSoCLimitSetup.SavedOk -= OnSoCLimitSetupSavedOk;
+        _asyncTxManager.ControlSoCLimitSetup.SavedOk += OnSoCLimitSetupSavedOk;
 
         // The broker is resumed on a timeout too. Edit mode stays on so the user can resend.
-        _asyncTxManager.ControlSoCLimitSetup.ErrorTimeout +=
-            (sender, args) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSoCLimitSetup);
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
-                //Resume Broker Query
-                AppContextManager.BrokerScheduler.Resume();
-
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-            };
+        _asyncTxManager.ControlSoCLimitSetup.ErrorTimeout -= OnSoCLimitSetupErrorTimeout;
+        _asyncTxManager.ControlSoCLimitSetup.ErrorTimeout += OnSoCLimitSetupErrorTimeout;
 
         if ((SelectedDevice == null) && (AppContextManager.CurrentDevice != null))
         {
@@ -154,6 +130,41 @@ public partial class StateOfChargeControlPageViewModel : ConfigViewModelBase
         _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
 
         _timer.Tick -= TimerOnTick;
+    }
+
+    protected override void Destroy()
+    {
+        // The sender is shared, so a page that is gone no longer answers its outcomes.
+        _asyncTxManager.ControlSoCLimitSetup.SavedOk -= OnSoCLimitSetupSavedOk;
+        _asyncTxManager.ControlSoCLimitSetup.ErrorTimeout -= OnSoCLimitSetupErrorTimeout;
+    }
+
+    private void OnSoCLimitSetupSavedOk(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSoCLimitSetup);
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
+        //Resume Broker Query
+        AppContextManager.BrokerScheduler.Resume();
+
+        // The event may come from a non-UI thread, so the edit flags are reset on the main
+        // thread.
+        InvokeOnMainThread(() =>
+        {
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        });
+
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Info);
+    }
+
+    private void OnSoCLimitSetupErrorTimeout(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSoCLimitSetup);
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemStatus);
+        //Resume Broker Query
+        AppContextManager.BrokerScheduler.Resume();
+
+        ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
     }
 
     protected override void Edit()
