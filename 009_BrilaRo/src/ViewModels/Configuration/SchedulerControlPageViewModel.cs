@@ -63,26 +63,11 @@ public partial class SchedulerControlPageViewModel : ConfigViewModelBase
 
         // After a save or a timeout, the scheduler info is requested again so the cache reflects
         // what the device now holds.
-        _asyncTxManager.ControlSchedulerSetup.SavedOk += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSchedulerSetup);
-            AppContextManager.BrokerScheduler.Resume();
-            // Leaving edit mode here lets the next timer tick map the refreshed cache into the
-            // model.
-            InvokeOnMainThread(() =>
-            {
-                IsEdit = false;
-                IsAdvanceEdit = false;
-            });
-            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success, true);
-        };
+        _asyncTxManager.ControlSchedulerSetup.SavedOk -= OnSchedulerSetupSavedOk;
+        _asyncTxManager.ControlSchedulerSetup.SavedOk += OnSchedulerSetupSavedOk;
 
-        _asyncTxManager.ControlSchedulerSetup.ErrorTimeout += (_, _) =>
-        {
-            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSchedulerSetup);
-            AppContextManager.BrokerScheduler.Resume();
-            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
-        };
+        _asyncTxManager.ControlSchedulerSetup.ErrorTimeout -= OnSchedulerSetupErrorTimeout;
+        _asyncTxManager.ControlSchedulerSetup.ErrorTimeout += OnSchedulerSetupErrorTimeout;
 
         if (SelectedDevice == null && AppContextManager.CurrentDevice != null)
         {
@@ -107,6 +92,34 @@ public partial class SchedulerControlPageViewModel : ConfigViewModelBase
         _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
 
         _timer.Tick -= TimerOnTick;
+    }
+
+    protected override void Destroy()
+    {
+        // The sender is shared, so a page that is gone no longer answers its outcomes.
+        _asyncTxManager.ControlSchedulerSetup.SavedOk -= OnSchedulerSetupSavedOk;
+        _asyncTxManager.ControlSchedulerSetup.ErrorTimeout -= OnSchedulerSetupErrorTimeout;
+    }
+
+    private void OnSchedulerSetupSavedOk(object? sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSchedulerSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        // Leaving edit mode here lets the next timer tick map the refreshed cache into the
+        // model.
+        InvokeOnMainThread(() =>
+        {
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        });
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success, true);
+    }
+
+    private void OnSchedulerSetupErrorTimeout(object? sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSchedulerSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error, true);
     }
 
     protected override void Edit()
