@@ -88,23 +88,10 @@ public partial class TimeSyncPageViewModel : ConfigViewModelBase
             _timer.Tick += TimerOnTick;
             // Both outcomes request fresh TimeSyncSetup info and resume the broker scheduler that
             // Save paused.
-            _asyncTxManager.TimeSyncSetup.SavedOk += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoTimeSyncSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                InvokeOnMainThread(() =>
-                {
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Ok);
-            };
-            _asyncTxManager.TimeSyncSetup.ErrorTimeout += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoTimeSyncSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-            };
+            _asyncTxManager.TimeSyncSetup.SavedOk -= OnTimeSyncSetupSavedOk;
+            _asyncTxManager.TimeSyncSetup.SavedOk += OnTimeSyncSetupSavedOk;
+            _asyncTxManager.TimeSyncSetup.ErrorTimeout -= OnTimeSyncSetupErrorTimeout;
+            _asyncTxManager.TimeSyncSetup.ErrorTimeout += OnTimeSyncSetupErrorTimeout;
             // The device is loaded only when none is selected yet.
             if (SelectedDevice == null && AppContextManager.CurrentDevice != null)
             {
@@ -132,6 +119,32 @@ public partial class TimeSyncPageViewModel : ConfigViewModelBase
             _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
             _timer.Tick -= TimerOnTick;
         }
+    }
+
+    protected override void Destroy()
+    {
+        // The sender is shared, so a page that is gone no longer answers its outcomes.
+        _asyncTxManager.TimeSyncSetup.SavedOk -= OnTimeSyncSetupSavedOk;
+        _asyncTxManager.TimeSyncSetup.ErrorTimeout -= OnTimeSyncSetupErrorTimeout;
+    }
+
+    private void OnTimeSyncSetupSavedOk(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoTimeSyncSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        InvokeOnMainThread(() =>
+        {
+            IsEdit = false;
+            IsAdvanceEdit = false;
+        });
+        ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Ok);
+    }
+
+    private void OnTimeSyncSetupErrorTimeout(object sender, EventArgs e)
+    {
+        AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoTimeSyncSetup);
+        AppContextManager.BrokerScheduler.Resume();
+        ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
     }
 
     protected override void Setup()
