@@ -90,6 +90,21 @@ public class AccountTests(AppFixture app)
     }
 
     [Fact]
+    public void Sign_in_is_answered_by_the_login_page_on_screen_alone_after_a_detour_to_registration()
+    {
+        var left = app.ToLogin();
+        Run(() => left.RegisterCommand.Execute(null));
+        var registration = Page<RegistrationPageViewModel>();
+        Run(() => registration.SignInCommand.Execute(null));
+        var login = Page<LoginPageViewModel>();
+        Assert.NotSame(left, login);
+
+        Run(() => { login.UserID = User; login.UserPassword = "wrong-password"; login.SignInCommand.Execute(null); });
+        Until(() => login.DisplayMessage == AppResources.Lbl_InvalidCredentials && !login.IsPageBusy, 10, "the wrong password is refused");
+        Assert.True(string.IsNullOrEmpty(left.DisplayMessage));
+    }
+
+    [Fact]
     public void Registration_shows_the_pages_message_for_an_empty_email_and_an_email_in_use()
     {
         var login = app.ToLogin();

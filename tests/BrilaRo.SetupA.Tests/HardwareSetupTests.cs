@@ -1,6 +1,7 @@
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Configuration;
 using BrilaRo.ViewModels.Dialogs;
+using System.Globalization;
 using ConsoleHost;
 using Garlelio.Common.Enums;
 using Garlelio.Core.ToolkitBase.Data;
@@ -68,6 +69,56 @@ public class HardwareSetupTests(AppFixture app)
         var device = Read(MsgCellGroupSetup.Parse, app.Device.Record(0x4B36)).CellGroupSetup;
         Assert.Equal(battType, device.BattTypeID.GetDescription());
         Assert.Equal(3.75m, device.HiCellVolt);
+    }
+
+    [Fact]
+    public void CellMonitorHardware_high_cell_volt_typed_and_stepped_up_in_a_decimal_comma_culture_is_saved_as_entered()
+    {
+        var (culture, uiCulture) = (CultureInfo.DefaultThreadCurrentCulture, ConsolePlatform.Invoke(() => CultureInfo.CurrentCulture));
+        var german = new CultureInfo("de-DE");
+        CultureInfo.DefaultThreadCurrentCulture = german;
+        Run(() => CultureInfo.CurrentCulture = german);
+        try
+        {
+            var vm = app.Open<CellMonitorHardwarePageViewModel>(MenuSubItemType.CellMonitorHardware,
+                v => v.CellMonSetup.SetupRxTime != DateTime.MinValue);
+            Run(() => vm.EditCommand.Execute(null));
+            Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.HiCellVolt));
+            var numpad = AppFixture.Dialog<NumpadDialogViewModel>();
+            Run(() =>
+            {
+                numpad.NumpadCommand.Execute(NumpadType.Clear);
+                foreach (var key in new[] { NumpadType.Three, NumpadType.Decimal, NumpadType.Six, NumpadType.Five, NumpadType.Up, NumpadType.Enter })
+                    numpad.NumpadCommand.Execute(key);
+            });
+            ConsolePlatform.WaitIdle();
+            SaveAndWait(vm, AppResources.Lbl_MessageConfigSavedOk);
+
+            Assert.Equal(3.70m, Read(MsgCellGroupSetup.Parse, app.Device.Record(0x4B36)).CellGroupSetup.HiCellVolt);
+        }
+        finally
+        {
+            CultureInfo.DefaultThreadCurrentCulture = culture;
+            Run(() => CultureInfo.CurrentCulture = uiCulture);
+        }
+    }
+
+    [Fact]
+    public void SystemHardware_save_is_answered_by_the_page_on_screen_alone_after_the_page_was_left_and_opened_again()
+    {
+        var left = app.Open<SystemHardwarePageViewModel>(MenuSubItemType.SystemHardware,
+            v => v.SystemSetup.SetupRxTime != DateTime.MinValue);
+        app.Open<CellMonitorHardwarePageViewModel>(MenuSubItemType.CellMonitorHardware, v => true);
+        var vm = app.Open<SystemHardwarePageViewModel>(MenuSubItemType.SystemHardware,
+            v => v.SystemSetup.SetupRxTime != DateTime.MinValue);
+
+        Run(() => vm.EditCommand.Execute(null));
+        Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.HubId));
+        AppFixture.Numpad("50505");
+        SaveAndWait(vm, AppResources.Lbl_MessageConfigSavedOk);
+
+        Assert.NotSame(left, vm);
+        Assert.NotEqual(AppResources.Lbl_MessageConfigSavedOk, left.StatusMessage);
     }
 
     [Fact]

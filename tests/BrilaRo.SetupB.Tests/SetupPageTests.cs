@@ -5,6 +5,8 @@ using Garlelio.Common.Enums;
 using Garlelio.Core.ToolkitBase.Data.Types.Enums;
 using Garlelio.Data.Models;
 using Garlelio.Localization;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
 
 namespace BrilaRo.SetupB.Tests;
 
@@ -67,6 +69,29 @@ public class SetupPageTests(AppFixture app)
 
         Assert.Equal(3600, U16(Charge, 30));
         Assert.Equal(ControlChargeModes.ManualOff, (ControlChargeModes)app.Device.Record(Charge)[8]);
+    }
+
+    [Fact]
+    public void Charge_page_buttons_of_the_complete_resume_cell_volt_and_the_soc_high_cutout_open_their_numpads_in_edit_mode()
+    {
+        var vm = AppFixture.Open<ChargeControlPageViewModel>(MenuSubItemType.ChargeControl,
+            v => v.ControlCharge.Setup.CollectRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        foreach (var (type, value) in new[] { (NumPadListType.ChargeCompleteResumeCellVolt, "3.3"), (NumPadListType.ChargeSoCHiCutout, "95") })
+        {
+            var button = ConsolePlatform.Invoke(() => ConsolePlatform.CurrentPage.GetVisualTreeDescendants().OfType<Button>()
+                .Single(b => Equals(b.CommandParameter, type)));
+            Run(() =>
+            {
+                Assert.True(button.IsEnabled);
+                button.SendClicked();
+            });
+            AppFixture.Numpad(value);
+        }
+
+        Assert.Equal(3.3m, vm.ControlCharge.Setup.CompleteResumeCellVolt);
+        Assert.Equal(95m, vm.ControlCharge.Setup.ShuntSocHi);
+        Run(() => vm.UndoCommand.Execute(null));
     }
 
     [Fact]

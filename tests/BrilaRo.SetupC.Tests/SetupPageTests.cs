@@ -73,6 +73,25 @@ public class SetupPageTests(AppFixture app)
     }
 
     [Fact]
+    public void Remote_comms_saves_a_changed_charger_power_scale_with_the_power_it_scales()
+    {
+        var vm = AppFixture.Open<RemoteCommsPageViewModel>(MenuSubItemType.RemoteComms,
+            v => v.RemoteCommsSetup.SetupRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        Run(() => vm.OpenPickerCommand.Execute(PickerListType.RemoteTemplateOptions));
+        AppFixture.Pick("High / Limited (Advanced)");
+        var scale = (ushort)(vm.RemoteCommsSetup.ScaleChgrVa == 10 ? 20 : 10);
+        Run(() => vm.RemoteCommsSetup.Charge_Scale16_va = scale); // as the page's scale field writes it
+        Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.ChargeNormVa));
+        AppFixture.Numpad("567");
+        SaveAndWait(vm);
+
+        var record = app.Device.Record(Remote);
+        Assert.Equal(scale, BitConverter.ToUInt16(record, 24));
+        Assert.Equal(567 * scale, BitConverter.ToUInt16(record, 12));
+    }
+
+    [Fact]
     public void Remote_comms_number_field_shows_its_value_and_a_tap_on_it_opens_the_numpad()
     {
         var vm = AppFixture.Open<RemoteCommsPageViewModel>(MenuSubItemType.RemoteComms,
@@ -120,5 +139,19 @@ public class SetupPageTests(AppFixture app)
         SaveAndWait(vm);
 
         Assert.Equal(before ^ 0x02, app.Device.Record(SchedulerA)[8 + 24 + 8]);
+    }
+
+    [Fact]
+    public void Scheduler_page_shows_the_days_tiles_and_a_tap_on_one_marks_it()
+    {
+        var vm = AppFixture.Open<SchedulerControlPageViewModel>(MenuSubItemType.Scheduler,
+            v => v.SchedulerModel.SetupRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        var tile = vm.SchedulerModel.Monday.ControlSchedulerTiles.First();
+        var marked = tile.UseCustomBackColor;
+
+        AppFixture.Tap($"{tile.TileName}:{marked}");
+        Assert.NotEqual(marked, tile.UseCustomBackColor);
+        Run(() => vm.UndoCommand.Execute(null));
     }
 }

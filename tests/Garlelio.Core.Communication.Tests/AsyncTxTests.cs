@@ -19,13 +19,17 @@ public class AsyncTxTests
     private readonly ManualTimer _timer = new();
     private readonly List<byte[]> _sent = new();
     private readonly SystemSetupTx _tx;
-    private bool _saved, _timedOut;
+    private bool _saved, _timedOut, _linkDown;
 
     public AsyncTxTests()
     {
         var stats = new ConnectionStats(_settings, _data);
         var proxy = new SenderProxy01(_data, stats, _settings);
-        proxy.SenderPacket += frame => _sent.Add(frame);
+        proxy.SenderPacket += frame =>
+        {
+            if (_linkDown) throw new IOException("link down");
+            _sent.Add(frame);
+        };
         var broker = new ConnectionBroker(_settings, new NoSaveSettingsManager(), stats, null, null, null);
         _tx = new SystemSetupTx(_timer, proxy, broker, _data);
         _tx.SavedOk += (_, _) => _saved = true;
@@ -86,5 +90,22 @@ public class AsyncTxTests
         Assert.True(_timedOut);
         Assert.False(_saved);
         Assert.Equal(4, _sent.Count(f => TypeOf(f) == (ushort)MsgTypes.CmdSave_SystemSetup));
+    }
+
+    [Fact]
+    public void A_tick_whose_write_throws_leaves_the_save_going_on_to_its_end()
+    {
+        _tx.BeginSend(Wanted());
+        _linkDown = true;
+        Assert.Throws<IOException>(() => _timer.Fire());
+        _linkDown = false;
+
+        for (int i = 0; i < 30 && _timer.Enabled; i++)
+        {
+            MsgSystemSetup.Parse(ReadBack("Bank A"), _data);
+            _timer.Fire();
+        }
+
+        Assert.True(_saved);
     }
 }
