@@ -32,7 +32,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
     private Stopwatch tmrWake;
     /// <summary>
     /// Seconds. A master transmits a wake-up only if at least this long has passed since the
-    /// previous check.
+    /// previous wake-up.
     /// </summary>
     private const double WakeupInterval_PING = 5 * 60;
     /// <summary>
@@ -127,45 +127,50 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
             IsBusy = true;
         }
 
-        // Losing the wake-up setting or the device online status always drops the state machine
-        // back to Disconnected.
-        if (IsWakeupEnabled && _dataCache.SystemStatus.MqttDeviceRxOnline)
+        try
         {
-            switch (OperatingState)
+            // Losing the wake-up setting or the device online status always drops the state machine
+            // back to Disconnected.
+            if (IsWakeupEnabled && _dataCache.SystemStatus.MqttDeviceRxOnline)
             {
-                case MqttWakeupOpstate.Offline:
-                    SwitchTo_Listener();
-                    break;
+                switch (OperatingState)
+                {
+                    case MqttWakeupOpstate.Offline:
+                        SwitchTo_Listener();
+                        break;
 
-                case MqttWakeupOpstate.Listener:
-                    PollTask_Listener();
-                    break;
+                    case MqttWakeupOpstate.Listener:
+                        PollTask_Listener();
+                        break;
 
-                case MqttWakeupOpstate.Promote:
-                    PollTask_Promote();
-                    break;
+                    case MqttWakeupOpstate.Promote:
+                        PollTask_Promote();
+                        break;
 
-                case MqttWakeupOpstate.Promoting:
-                    PollTask_Promoting();
-                    break;
+                    case MqttWakeupOpstate.Promoting:
+                        PollTask_Promoting();
+                        break;
 
-                case MqttWakeupOpstate.Verify:
-                    PollTask_Verify();
-                    break;
+                    case MqttWakeupOpstate.Verify:
+                        PollTask_Verify();
+                        break;
 
-                case MqttWakeupOpstate.Master:
-                    PollTask_Master();
-                    break;
+                    case MqttWakeupOpstate.Master:
+                        PollTask_Master();
+                        break;
+                }
+            }
+            else
+            {
+                OperatingState = MqttWakeupOpstate.Offline;
             }
         }
-        else
+        finally
         {
-            OperatingState = MqttWakeupOpstate.Offline;
-        }
-
-        lock (thisLock)
-        {
-            IsBusy = false;
+            lock (thisLock)
+            {
+                IsBusy = false;
+            }
         }
     }
 
@@ -211,7 +216,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
     }
 
     /// <summary>
-    /// Measures the time since the previous call, not since the previous wake-up. The first call
+    /// Measures the time since the previous overdue result, not since the previous call. The first call
     /// after a stop returns false.
     /// </summary>
     private bool HasPingOverdue()
@@ -223,7 +228,8 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
             result = tmrWake.Elapsed.TotalSeconds >= WakeupInterval_PING;
         }
 
-        tmrWake.Restart();
+        if (result || !tmrWake.IsRunning)
+            tmrWake.Restart();
         return result;
     }
     #endregion

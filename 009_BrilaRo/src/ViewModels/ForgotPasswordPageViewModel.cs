@@ -75,6 +75,7 @@ namespace BrilaRo.ViewModels
                 else
                 {
                     IsPageBusy = true;
+                    SendLinkCommand.NotifyCanExecuteChanged();
                     // Any earlier error is cleared before a new request.
                     DisplayMessage = string.Empty;
 
@@ -95,6 +96,12 @@ namespace BrilaRo.ViewModels
         }
 
         bool CanSendLink() => !IsPageBusy;
+
+        protected override void Destroy()
+        {
+            // The auth manager outlives this page, so a page that is gone no longer answers replies.
+            _authManager.ForgotPasswordMessagedReceived -= OnForgotPasswordMessagedReceived;
+        }
 
         void OnForgotPasswordMessagedReceived(object sender, ResponseEntityBase e)
         {
@@ -125,6 +132,7 @@ namespace BrilaRo.ViewModels
                 // The busy state is reset on both success and failure, so the form can be used
                 // again.
                 IsPageBusy = false;
+                SendLinkCommand.NotifyCanExecuteChanged();
             });
         }
     }

@@ -78,6 +78,8 @@ namespace BrilaRo.ViewModels
             InvokeOnMainThread(async () =>
             {
                 IsPageBusy = true;
+                SignInCommand.NotifyCanExecuteChanged();
+                RegisterCommand.NotifyCanExecuteChanged();
                 DisplayMessage = string.Empty;
 
                 UserLogonRequestEntity requestEntity = new UserLogonRequestEntity
@@ -96,6 +98,8 @@ namespace BrilaRo.ViewModels
                     // An empty password is not sent (it cannot be encrypted), so no reply will come.
                     DisplayMessage = AppResources.Lbl_InvalidCredentials;
                     IsPageBusy = false;
+                    SignInCommand.NotifyCanExecuteChanged();
+                    RegisterCommand.NotifyCanExecuteChanged();
                 }
             });
         }
@@ -154,6 +158,12 @@ namespace BrilaRo.ViewModels
             base.OnNavigatedTo(parameters);
         }
 
+        protected override void Destroy()
+        {
+            // The auth manager outlives this page, so a page that is gone no longer answers logins.
+            _authManager.LoginMessageReceived -= OnLoginMessageReceived;
+        }
+
         #endregion
 
         /// <summary>
@@ -192,6 +202,8 @@ namespace BrilaRo.ViewModels
                     DisplayMessage = AppResources.Lbl_InvalidCredentials;
                 }
                 IsPageBusy = false;
+                SignInCommand.NotifyCanExecuteChanged();
+                RegisterCommand.NotifyCanExecuteChanged();
             });
         }
     }

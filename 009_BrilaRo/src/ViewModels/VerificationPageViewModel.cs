@@ -41,8 +41,8 @@ public partial class VerificationPageViewModel : ViewModelBase
     {
         _authManager = authManager;
         _deviceInfo = deviceInfo;
-        // Both handlers are attached for this instance's whole life. They are removed only after a
-        // successful verification.
+        // Both handlers are attached for this instance's whole life. They are removed after a
+        // successful verification, or when the page is destroyed.
         _authManager.RegistrationVerifyMessageReceived += OnRegistrationVerificationMessageReceived;
         _authManager.ResendRegistrationCodeMessageReceived += OnResendRegistrationCodeMessageReceived;
         SupportLink = SupportLinks.Login;
@@ -63,22 +63,29 @@ public partial class VerificationPageViewModel : ViewModelBase
     {
         InvokeOnMainThread(async () =>
         {
-            // Only emptiness is checked here. The code must be digits that fit in Int32, or
-            // Convert.ToInt32 throws.
+            // Emptiness is checked first. A code that is not a number fitting in Int32 gets the
+            // invalid code message.
             if (string.IsNullOrEmpty(RegistrationCode))
             {
                 DisplayMessage = string.Format(AppResources.Lbl_FieldRequired, AppResources.Title_RegistrationCode);
                 return;
             }
 
+            if (!int.TryParse(RegistrationCode, out var code))
+            {
+                DisplayMessage = AppResources.Lbl_InvalidRegistrationCode;
+                return;
+            }
+
             IsPageBusy = true;
+            AuthorizeCommand.NotifyCanExecuteChanged();
             DisplayMessage = string.Empty;
             // The result arrives through RegistrationVerifyMessageReceived, which clears
             // IsPageBusy.
             await _authManager.VerifyAsync(new UserRegistrationVerifyRequestEntity
                                           {
                                               UserId = UserID,
-                                              RegistrationCode = Convert.ToInt32(RegistrationCode)
+                                              RegistrationCode = code
                                           }
             );
         });
@@ -92,6 +99,7 @@ public partial class VerificationPageViewModel : ViewModelBase
         {
             // DisplayMessage is left as it was. The resend answer only clears the busy flag.
             IsPageBusy = true;
+            AuthorizeCommand.NotifyCanExecuteChanged();
             await _authManager.ResendRegistrationCodeAsync(new UserResendRegistrationCodeRequestEntity
                                           {
                                               UserId = UserID,
@@ -113,6 +121,12 @@ public partial class VerificationPageViewModel : ViewModelBase
         {
             UserID = paramId;
         }
+    }
+
+    protected override void Destroy()
+    {
+        _authManager.RegistrationVerifyMessageReceived -= OnRegistrationVerificationMessageReceived;
+        _authManager.ResendRegistrationCodeMessageReceived -= OnResendRegistrationCodeMessageReceived;
     }
 
     private void OnRegistrationVerificationMessageReceived(object sender, UserRegistrationVerifyResponseEntity e)
@@ -146,6 +160,7 @@ public partial class VerificationPageViewModel : ViewModelBase
             }
 
             IsPageBusy = false;
+            AuthorizeCommand.NotifyCanExecuteChanged();
         });
     }
 
@@ -156,6 +171,7 @@ public partial class VerificationPageViewModel : ViewModelBase
         InvokeOnMainThread(() =>
         {
             IsPageBusy = false;
+            AuthorizeCommand.NotifyCanExecuteChanged();
         });
     }
 }

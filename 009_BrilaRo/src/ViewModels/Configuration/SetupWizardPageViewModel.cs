@@ -22,6 +22,7 @@ using Prism.Common;
 using Prism.Navigation;
 using Prism.Services;
 using System;
+using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 using System.Threading.Tasks;
@@ -269,7 +270,7 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
             var result = await _appDialogService.DisplayNumpadAsync(EnumHelper.GetDescription(type), numpadParams);
             if (result != null)
             {
-                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"));
+                var value = decimal.Parse(result.Parameters.GetValue<string>("Value"), CultureInfo.InvariantCulture);
                 SetupWizard.SetValue(type, value);
             }
         });
@@ -455,6 +456,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage1);
+            Stage1Unsubscribe();
         }
     }
 
@@ -507,6 +510,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage2);
+            Stage2Unsubscribe();
         }
     }
 
@@ -551,6 +556,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage3);
+            Stage3Unsubscribe();
         }
     }
 
@@ -595,6 +602,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage4);
+            Stage4Unsubscribe();
         }
     }
 
@@ -642,6 +651,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage5);
+            Stage5Unsubscribe();
         }
     }
 
@@ -686,6 +697,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage6);
+            Stage6Unsubscribe();
         }
     }
 
@@ -733,6 +746,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage7);
+            Stage7Unsubscribe();
         }
     }
 
@@ -777,6 +792,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage8);
+            Stage8Unsubscribe();
         }
     }
 
@@ -821,6 +838,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage9);
+            Stage9Unsubscribe();
         }
     }
 
@@ -865,6 +884,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage10);
+            Stage10Unsubscribe();
         }
     }
 
@@ -909,6 +930,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage11);
+            Stage11Unsubscribe();
         }
     }
 
@@ -953,6 +976,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage12);
+            Stage12Unsubscribe();
         }
     }
 
@@ -997,6 +1022,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage13);
+            Stage13Unsubscribe();
         }
     }
 
@@ -1041,6 +1068,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage14);
+            Stage14Unsubscribe();
         }
     }
 
@@ -1088,6 +1117,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage15);
+            Stage15Unsubscribe();
         }
     }
 
@@ -1164,6 +1195,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage16);
+            Stage16Unsubscribe();
         }
     }
 
@@ -1232,6 +1265,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage17);
+            Stage17Unsubscribe();
         }
     }
 
@@ -1297,6 +1332,8 @@ public partial class SetupWizardPageViewModel : ConfigViewModelBase
         {
             Console.WriteLine(e);
             ShowResult(e.Message, ResultType.Error);
+            SetError(_noteStage18);
+            Stage18Unsubscribe();
         }
     }
 

@@ -197,9 +197,8 @@ namespace BrilaRo.ViewModels.Configuration
                 if (result != null)
                 {
                     var value = result.Parameters.GetValue<string>("Value");
-                    // The returned string is parsed with the current culture before being stored
-                    // on the model.
-                    decimal newValue = decimal.Parse(value);
+                    // The numpad writes its result in the invariant culture.
+                    decimal newValue = decimal.Parse(value, CultureInfo.InvariantCulture);
                     SystemSetup.SetValue(type, newValue);
                 }
             });
@@ -215,34 +214,19 @@ namespace BrilaRo.ViewModels.Configuration
 
             _deviceManager.SubscribeDeviceTopics();
             _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
-            // AppTimer.Start attaches the handlers subscribed at that moment, so Tick must be
-            // subscribed before Start.
             _timer.Tick += TimerOnTick;
             _timer.Start();
 
             // After a successful save, the setup is requested again so the page shows the values
             // the device now holds. The scheduler paused in InitModify is resumed, and edit mode
             // is cleared on the main thread.
-            _asyncTxManager.SystemSetup.SavedOk += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                InvokeOnMainThread(() =>
-                {
-                    IsEdit = false;
-                    IsAdvanceEdit = false;
-                });
-                ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
-            };
+            _asyncTxManager.SystemSetup.SavedOk -= OnSystemSetupSavedOk;
+            _asyncTxManager.SystemSetup.SavedOk += OnSystemSetupSavedOk;
 
             // On timeout the setup is re-requested and the scheduler is resumed, but edit mode is
             // left on so the user can send again.
-            _asyncTxManager.SystemSetup.ErrorTimeout += (_, _) =>
-            {
-                AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
-                AppContextManager.BrokerScheduler.Resume();
-                ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
-            };
+            _asyncTxManager.SystemSetup.ErrorTimeout -= OnSystemSetupErrorTimeout;
+            _asyncTxManager.SystemSetup.ErrorTimeout += OnSystemSetupErrorTimeout;
 
             // OnNavigatedFrom sets SelectedDevice to null, so the device is looked up again on
             // each arrival when a current device exists.
@@ -271,9 +255,35 @@ namespace BrilaRo.ViewModels.Configuration
             _timer.Tick -= TimerOnTick;
         }
 
+        protected override void Destroy()
+        {
+            // The sender is shared, so a page that is gone no longer answers its outcomes.
+            _asyncTxManager.SystemSetup.SavedOk -= OnSystemSetupSavedOk;
+            _asyncTxManager.SystemSetup.ErrorTimeout -= OnSystemSetupErrorTimeout;
+        }
+
         #endregion
 
         #region Private Methods
+
+        private void OnSystemSetupSavedOk(object sender, EventArgs e)
+        {
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
+            AppContextManager.BrokerScheduler.Resume();
+            InvokeOnMainThread(() =>
+            {
+                IsEdit = false;
+                IsAdvanceEdit = false;
+            });
+            ShowResult(AppResources.Lbl_MessageConfigSavedOk, ResultType.Success);
+        }
+
+        private void OnSystemSetupErrorTimeout(object sender, EventArgs e)
+        {
+            AppContextManager.CmdTx.RequestInfo(CommandTypes.InfoSystemSetup);
+            AppContextManager.BrokerScheduler.Resume();
+            ShowResult(AppResources.Lbl_MessageConfigErrorTimeout, ResultType.Error);
+        }
 
         private void TimerOnTick(object sender, EventArgs e)
         {
