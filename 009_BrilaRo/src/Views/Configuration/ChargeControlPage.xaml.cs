@@ -8,7 +8,7 @@ public partial class ChargeControlPage : PageBase
     {
         // Loads the XAML layout; named elements stay null until this runs.
         InitializeComponent();
-        // The sections ChargeControlPage.4 and .5 build go into their places in the layout.
+        // The sections ChargeControlPage.ResumeAndSupplyVoltSection and .ShuntVoltageSection build go into their places in the layout.
         ShuntVoltageSection.Content = CreateShuntVoltageSection();
         ResumeAndSupplyVoltSection.Content = CreateResumeAndSupplyVoltLayout();
     }
