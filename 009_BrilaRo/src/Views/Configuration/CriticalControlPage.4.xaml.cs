@@ -1,9 +1,0 @@
-using Garlelio.Data.Models;
-using BrilaRo.ViewModels.Configuration;
-
-namespace BrilaRo.Views.Configuration;
-
-public partial class CriticalControlPage : PageBase
-{
-    
-}
