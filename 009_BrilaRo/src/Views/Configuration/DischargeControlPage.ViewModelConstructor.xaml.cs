@@ -14,7 +14,7 @@ public partial class DischargeControlPage
     }
 
     /// <summary>
-    /// The rows DischargeControlPage.4 builds go into their place in the layout.
+    /// The rows DischargeControlPage.CellTempAndSupplyVoltRows builds go into their place in the layout.
     /// </summary>
     private void AddRows()
     {

@@ -1,5 +1,0 @@
-namespace BrilaRo.Views.Configuration;
-
-public partial class DischargeControlPage : PageBase
-{
-}

@@ -1,7 +1,0 @@
-using BrilaRo.ViewModels.Configuration;
-
-namespace BrilaRo.Views.Configuration;
-
-public partial class DischargeControlPage : PageBase
-{
-}
