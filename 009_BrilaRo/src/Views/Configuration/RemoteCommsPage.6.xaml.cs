@@ -1,7 +1,0 @@
-
-namespace BrilaRo.Views.Configuration;
-
-public partial class RemoteCommsPage : PageBase
-{
-
-}
