@@ -7,7 +7,7 @@ public partial class SetupWizardPage : PageBase
 {
     /// <summary>
     /// The rows above the named toggles: status line, Edit/Save/Default, the wizard's progress and
-    /// summary, the areas to update (bindings of SetupWizardPage.2), capacity and CAN bus mode.
+    /// summary, the areas to update (bindings of SetupWizardPage.WizardBindings), capacity and CAN bus mode.
     /// </summary>
     private void AddWizardRows()
     {
