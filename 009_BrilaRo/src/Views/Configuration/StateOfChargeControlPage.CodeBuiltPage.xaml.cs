@@ -480,7 +480,7 @@ public partial class StateOfChargeControlPage : PageBase
                         setup1Header,
                         setup1Events,
                         setup1Monitor,
-                        // The limits of SoC 1, as the named labels of StateOfChargeControlPage.3 bind them.
+                        // The limits of SoC 1, as the named labels of StateOfChargeControlPage.NamedLabelBindings bind them.
                         NumpadButton(NumPadListType.SocLimitLoCutout1, "SocLimit.Setup.ShuntSocLoCutout1"),
                         NumpadButton(NumPadListType.SocLimitSoCLo1, "SocLimit.Setup.ShuntSocLo1"),
                         NumpadButton(NumPadListType.SocLimitSoCHi1, "SocLimit.Setup.ShuntSocHi1"),
