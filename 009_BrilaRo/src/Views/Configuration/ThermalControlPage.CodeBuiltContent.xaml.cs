@@ -124,7 +124,7 @@ public partial class ThermalControlPage : PageBase
         layout.Children.Add(onStateCoolLabel);
         layout.Children.Add(controlModeButton);
         layout.Children.Add(hiCellTempRow);
-        // The settings the binding helpers (ThermalControlPage.3) name besides the ones above.
+        // The settings the binding helpers (ThermalControlPage.BindingAccessors) name besides the ones above.
         layout.Children.Add(SettingSwitch(NumPadListType.HiCellTemp.GetDescription(), "ControlModel.MonitorHiCellTemp"));
         layout.Children.Add(SettingSwitch(NumPadListType.HiAmbientTemp.GetDescription(), "ControlModel.MonitorHiAmbient"));
         layout.Children.Add(SettingSwitch("Cells in bypass", "ControlModel.MonitorInBypass"));
