@@ -1,5 +1,0 @@
-namespace BrilaRo.Views;
-
-public partial class DeviceDashboardPage : PageBase
-{
-}
