@@ -13,7 +13,7 @@ namespace BrilaRo.SetupB.Tests;
 /// <summary>
 /// Each page: open it from the menu, edit one number (numpad) and one option (picker), save; the device stand-in
 /// applies the save, sends the read-back, the page shows saved, and the stand-in's record holds the new values.
-/// Offsets are those of the device's read layouts (002 Data/Payload/RX).
+/// Offsets are those of the device's read layouts (Garlelio.Core.ToolkitBase Data/Payload/RX).
 /// </summary>
 [Collection("app")]
 public class SetupPageTests(AppFixture app)
