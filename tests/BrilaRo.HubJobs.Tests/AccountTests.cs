@@ -7,7 +7,7 @@ using static BrilaRo.HubJobs.Tests.AppFixture;
 
 namespace BrilaRo.HubJobs.Tests;
 
-/// <summary>The account jobs (J5-J10) through the pages' view models as the app joins them, against the hub stand-in.</summary>
+/// <summary>The account jobs through the pages' view models as the app joins them, against the hub stand-in.</summary>
 [Collection("app")]
 public class AccountTests(AppFixture app)
 {

@@ -11,7 +11,7 @@ using static BrilaRo.HubJobs.Tests.AppFixture;
 
 namespace BrilaRo.HubJobs.Tests;
 
-/// <summary>Teams, their devices, and logging out (J11-J13) against the hub stand-in.</summary>
+/// <summary>Teams, their devices, and logging out against the hub stand-in.</summary>
 [Collection("app")]
 public class TeamTests(AppFixture app)
 {

@@ -1,4 +1,4 @@
-// The start, session, menu and tools jobs (issue 12), through the view models as the app joins them, with the device stand-in in-process.
+// The start, session, menu and tools jobs, through the view models as the app joins them, with the device stand-in in-process.
 using BrilaRo.Base;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Tools;

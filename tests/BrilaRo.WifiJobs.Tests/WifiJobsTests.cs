@@ -1,4 +1,4 @@
-// The local Wi-Fi jobs (issue 9) through the pages and view models as the app joins them, with the device stand-in in-process.
+// The local Wi-Fi jobs through the pages and view models as the app joins them, with the device stand-in in-process.
 using BrilaRo.Base;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Devices;
