@@ -7,7 +7,7 @@ using System;
 namespace Garlelio.Core.Communication.Broker
 {
     /// <summary>
-    /// Passes start, stop, pause and resume to the net poller only in the BroughtUART mode; in any
+    /// Passes start, stop, pause and resume to the net poller only in the Wifi mode; in any
     /// other mode these calls do nothing.
     /// </summary>
     public class CmdScheduler : ICmdScheduler
