@@ -82,7 +82,7 @@ namespace BrilaRo.Services
         {
             // The casts pick the overloads that take a nullable device and a string; a bare null
             // would not resolve between them.
-            _appContextManager.SetCurrentDevice((DeviceEntity?)null);
+            _appContextManager.SetCurrentDevice(null);
             _appContextManager.ModifyConnection(0, (string)null);
         }
 
@@ -134,8 +134,8 @@ namespace BrilaRo.Services
                     // opens with no selection.
                     strpage = "TeamListPage";
 
-                    _appContextManager.SetCurrentDevice((DeviceEntity?)null);
-                    _appContextManager.SetCurrentTeam((TeamEntity?)null);
+                    _appContextManager.SetCurrentDevice(null);
+                    _appContextManager.SetCurrentTeam(null);
 
                     break;
                 case MenuSubItemType.ShuntHardware:
