@@ -61,11 +61,8 @@ namespace BrilaRo.ViewModels
                 DeviceDisplay = parameters.GetValue<DeviceDisplayModel>("CachedDashboard");
             }
 
-            // Handlers are detached before being attached, so repeated visits do not stack
-            // subscriptions; OnNavigatedFrom always detaches them.
-            _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
-            _deviceManager.LiveDisplayStatusReceived -= OnLiveDisplayReceived;
-            _deviceManager.CellNodesInfoReceived -= OnCellNodesInfoReceived;
+            // Handlers are attached on every arrival, as OnNavigatedFrom detaches them every time
+            // the page is left.
             _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
             _deviceManager.LiveDisplayStatusReceived += OnLiveDisplayReceived;
             _deviceManager.CellNodesInfoReceived += OnCellNodesInfoReceived;

@@ -77,15 +77,8 @@ public partial class DeviceCellVoltagePageViewModel : DeviceViewModelBase
         if (parameters.ContainsKey(NavigationKeys.CachedDashboard))
             DeviceDisplay = parameters.GetValue<DeviceDisplayModel>(NavigationKeys.CachedDashboard);
 
-        // On any navigation other than New, handlers are detached before being attached, so arriving
-        // again does not attach a second copy.
-        if (parameters.GetNavigationMode() != NavigationMode.New)
-        {
-            _deviceManager.DeviceDataUpdated -= OnDeviceDataUpdated;
-            _deviceManager.LiveDisplayStatusReceived -= OnLiveDisplayReceived;
-            _deviceManager.CellNodesInfoReceived -= OnCellNodesInfoReceived;
-        }
-
+        // Handlers are attached on every arrival, as OnNavigatedFrom detaches them every time the
+        // page is left.
         _deviceManager.DeviceDataUpdated += OnDeviceDataUpdated;
         _deviceManager.LiveDisplayStatusReceived += OnLiveDisplayReceived;
         _deviceManager.CellNodesInfoReceived += OnCellNodesInfoReceived;
