@@ -70,6 +70,20 @@ public class LiveStatusFrameTests
     }
 
     [Fact]
+    public void Version_01_frame_reads_heating_and_cooling_from_the_same_flag_bits_as_the_newer_ones()
+    {
+        var data = new DataCache();
+        var frame = Frames.Raw(0x3231, 40, 0x0102);
+        frame[10] = 0b0000_1001;        // batt ok, heating on
+
+        Assert.Equal(MsgTypes.StatusLiveDisplayInfo_01, MsgTypeHelper.Convert(ref frame));
+        MsgStatusLiveDisplay_01.Parse(frame, data);
+
+        Assert.True(data.ControlThermalStatus.IsOnStateHeat);
+        Assert.False(data.ControlThermalStatus.IsOnStateCool);
+    }
+
+    [Fact]
     public void Frame_of_the_older_length_is_rejected_and_leaves_the_cache_alone()
     {
         var data = new DataCache();

@@ -67,8 +67,8 @@ namespace Garlelio.Core.ToolkitBase.Data.Payload.RX
                 var dataThermal = data.ControlThermalStatus;
                 lock (dataThermal.thisLock)
                 {
-                    dataThermal.IsOnStateCool = MsgConverter.ToBit(buffer, 10, BitPosition.Three);
-                    dataThermal.IsOnStateHeat = MsgConverter.ToBit(buffer, 10, BitPosition.Four);
+                    dataThermal.IsOnStateHeat = MsgConverter.ToBit(buffer, 10, BitPosition.Three);
+                    dataThermal.IsOnStateCool = MsgConverter.ToBit(buffer, 10, BitPosition.Four);
                     dataThermal.CollectRxMisc = dtNow;
                 }
 
