@@ -1,3 +1,4 @@
+using BrilaRo.Controls;
 using BrilaRo.ViewModels;
 using BrilaRo.ViewModels.Configuration;
 using ConsoleHost;
@@ -53,6 +54,25 @@ public class SetupPageTests(AppFixture app)
 
         Assert.Equal(3650, U16(Critical, 15));
         Assert.Equal(ControlModes.ManualOn, (ControlModes)app.Device.Record(Critical)[8]);
+    }
+
+    [Fact]
+    public void Critical_page_idle_low_voltage_row_shows_its_own_limit_and_monitor_flag()
+    {
+        var vm = AppFixture.Open<CriticalControlPageViewModel>(MenuSubItemType.CriticalControl,
+            v => v.CriticalSetup.SetupRxTime != DateTime.MinValue);
+        Run(() => vm.EditCommand.Execute(null));
+        Run(() => vm.ShowNumpadCommand.Execute(NumPadListType.IdleShuntVolt));
+        AppFixture.Numpad("48");
+
+        Run(() =>
+        {
+            var entry = ConsolePlatform.CurrentPage.GetVisualTreeDescendants().OfType<NumPadEntry>()
+                .Single(e => Equals(e.ShowNumPadCommandParameter, NumPadListType.IdleShuntVolt));
+            Assert.Equal("48", entry.EntryText);
+            Assert.Equal(vm.CriticalSetup.MonitorShuntVoltLoIdle, ((Layout)entry.Parent).Children.OfType<CheckBox>().Single().IsChecked);
+            vm.UndoCommand.Execute(null);
+        });
     }
 
     [Fact]

@@ -95,13 +95,13 @@ public partial class CriticalControlPage : PageBase
 
 
             this.ShuntUnderIdleVoltHighlightSwitch.IsToggled = this.ViewModel.CriticalSetup.HighlightLoShuntIdleVolt;
-            this.ShuntUnderIdleVoltToggleCheck.IsChecked = this.ViewModel.CriticalSetup.HasShuntLoIdleVolt;
+            this.ShuntUnderIdleVoltToggleCheck.IsChecked = this.ViewModel.CriticalSetup.MonitorShuntVoltLoIdle;
             this.ShuntUnderIdleVoltLbl.Text = this.ViewModel.CriticalSetup.ShuntVoltText;
             this.LTEntryNPHShuntUnderIdle.IsEnabled = this.ViewModel.IsEdit;
             this.LTEntryNPHShuntUnderIdle.ShowNumPadCommand = vm.ShowNumpadCommand;
             this.LTEntryNPHShuntUnderIdle.EntryMaxDigits = 4;
-            this.LTEntryNPHShuntUnderIdle.EntryText = this.ViewModel.CriticalSetup.ShuntVoltLo.ToString();
-            this.ViewModel.E0 = this.ViewModel.CriticalSetup.ShuntVoltLo;
+            this.LTEntryNPHShuntUnderIdle.EntryText = this.ViewModel.CriticalSetup.ShuntVoltLoIdle.ToString();
+            this.ViewModel.E0 = this.ViewModel.CriticalSetup.ShuntVoltLoIdle;
         }
 		this.IsInitialized = true;
 	}
