@@ -128,6 +128,7 @@ public partial class DeviceSyncViewModel : ConfigViewModelBase
                 if (AppContextManager.DataAgent.Authorisation.VerifiedTechAuth())
                 {
                     Started = true;
+                    _verifyAttempt = 0;
                     AppContextManager.CmdTx.Modify_CellGroupPollMode(CmuPollerModes.SyncStart);
                 }
                 else
