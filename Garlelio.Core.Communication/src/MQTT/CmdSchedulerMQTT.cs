@@ -280,7 +280,7 @@ public class CmdSchedulerMQTT : ICmdSchedulerMQTT, IDisposable
         double touchTime = Int16.MaxValue;
         if (_liveDisplayStatusSchema.HeartbeatRxTime != null)
         {
-            touchTime = DateTime.UtcNow.Subtract((DateTime)_liveDisplayStatusSchema.HeartbeatRxTime).TotalSeconds;
+            touchTime = DateTime.Now.Subtract((DateTime)_liveDisplayStatusSchema.HeartbeatRxTime).TotalSeconds;
         }
         return touchTime < (double)WakeupInterval_KEEP / 3;
     }
